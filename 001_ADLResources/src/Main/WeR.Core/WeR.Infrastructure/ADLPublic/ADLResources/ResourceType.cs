@@ -1,0 +1,10 @@
+namespace ADLResources
+{
+    public enum ResourceType
+    {
+        SMS,
+        Mail,
+        ReportRules,
+        HistoryEvents
+    }
+}

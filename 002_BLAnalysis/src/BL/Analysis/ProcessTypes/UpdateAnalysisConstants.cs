@@ -1,0 +1,10 @@
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
+
+namespace BL.Analysis.ProcessTypes
+{
+    public class UpdateAnalysisConstants
+    {
+        public static readonly WeR.Infrastructure.Logging.Logger logger = new WeR.Infrastructure.Logging.Logger(typeof(UpdateAnalysisConstants), WeRLogicalUnit.Analysis);
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using ElraRa.Infrastructure.Interfaces.ServicePackages;
+using ElraRa.Infrastructure.Entites;
+   
+namespace BL.Devices
+{
+    public class ServicePackagesValidator : IServicePackagesValidator
+    {
+        private static readonly IDictionary<DeviceType, int> AvailableMaxDevices = new Dictionary<DeviceType, int>
+        {
+            {DeviceType.Panel, 1},
+            {DeviceType.PanelInternal, 0}
+        };
+
+        private const int AvailableMaxUsers = 1;
+
+        #region IServicePackagesValidator members
+
+        public static int GetAvailableMaxUsers()
+        {
+            return AvailableMaxUsers;
+        }
+
+        public static int GetAvailableMaxDevices(DeviceType deviceType)
+        {
+            return AvailableMaxDevices[deviceType];
+        }
+
+        public string Validate(int panelId, IServicePackageAction action)
+        {
+            var validator = action == null
+                ? (IServicePackagesValidator) new ServicePackagesValidatorEmpty()
+                : new ServicePackagesValidatorInternal();
+
+            return validator.Validate(panelId, action);
+        }
+
+        public string Validate(int panelId, int targetPackageId)
+        {
+            var validator = new ServicePackagesValidatorInternal();
+
+            return validator.Validate(panelId, targetPackageId);
+        }
+        
+        #endregion
+    }
+}

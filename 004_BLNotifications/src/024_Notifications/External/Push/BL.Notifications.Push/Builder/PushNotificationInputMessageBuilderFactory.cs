@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Linq;
+using ElraRa.Infrastructure.Infrastructure.Ioc;
+using ElraRa.Infrastructure.Interfaces.Notification;
+
+namespace BL.Notifications.Push.Builder
+{
+    public class PushNotificationInputMessageBuilderFactory : IPushNotificationInputMessageBuilderFactory
+    {
+        private readonly List<IPushNotificationInputMessageBuilder> _messageBuilders = new List<IPushNotificationInputMessageBuilder>();
+
+        public PushNotificationInputMessageBuilderFactory()
+        {
+            _messageBuilders.AddRange(IocManager.Instance.ResolveAll<IPushNotificationInputMessageBuilder>());
+        }
+
+        public IPushNotificationInputMessage Build(PushNotificationInputMessageBuilderInput input)
+        {
+            return _messageBuilders.Where(o => o.CanHandle(input)).OrderByDescending(o => o.Priority).First().Build(input);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using LORRITOR.Zeus.Core.Model;
+using PostSharp.Patterns.Diagnostics;
+using System.Collections.Generic;
+using WeR.Infrastructure.Adl;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Notification;
+
+namespace BL.Notifications.Push.Builder
+{
+    public class PushNotificationInputMessageBuilderEventTorviDexPanic : PushNotificationInputMessageBuilderEventBaseTorviDex
+    {
+        protected override AdlEventModel.EHCP_EVENT GetHandledEventCode()
+        {
+            return AdlEventModel.EHCP_EVENT.EV_I_GLOBAL_ALT_PANIC_START;
+        }
+
+        protected override string GetSoundFile()
+        {
+            return "sos.mp3";
+        }
+
+        protected override void FillMessageDataInternal(IPushNotificationInputMessage message, PushNotificationInputMessageBuilderInput input, WeR.Infrastructure.Entites.Resources.ResourceLocalizedValueDto resourceValueDto)
+        {
+            message.Title = "Panic Alert!";
+
+            message.IrregularBodyValues = new Dictionary<string, string>
+            {
+                { IrregularBodyTypeKey, IrregularBodyTypeValuePers },
+                { IrregularBodyOpactKey, AlertAttributeCollectionHelper.TryGetValueFromAttributeCollection(input.AlertMsg.AlertAttributes, AlertAttributeTypeEnum.MessageFamily, "4005") },
+                { IrregularBodyTimeStampKey, (input.AlertMsg.PanelUtcTime - new System.DateTime(1970, 1, 1)).TotalSeconds.ToString("N0") },
+            };
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using ElraRa.Infrastructure.Adl;
+using ElraRa.Infrastructure.Entites.Resources;
+using ElraRa.Infrastructure.Enums;
+using ElraRa.Infrastructure.Interfaces.Notification;
+
+namespace BL.Notifications.Push.Builder
+{
+    public class PushNotificationInputMessageBuilderEventTorviDexDoorOpen
+        : PushNotificationInputMessageBuilderEventBaseTorviDex
+    {
+
+        protected override AdlEventModel.EHCP_EVENT GetHandledEventCode()
+        {
+            return AdlEventModel.EHCP_EVENT.DOOR;
+        }
+
+        protected override string GetSoundFile()
+        {
+            return @"door.mp3";
+        }
+
+        protected override void FillMessageDataInternal(IPushNotificationInputMessage message, PushNotificationInputMessageBuilderInput input, ResourceLocalizedValueDto resourceValueDto)
+        {
+            message.Title = "CHL Alert!";
+            message.Boby = string.Format(resourceValueDto.Value,
+                AlertAttributeCollectionHelper.TryGetValueFromAttributeCollection(input.AlertMsg.AlertAttributes, AlertAttributeTypeEnum.CHL_MSG_CODE));
+
+            var irregularBodyValues = new Dictionary<string, string>
+            {
+                {IrregularBodyTypeKey, IrregularBodyTypeValueChl}
+            };
+
+            message.IrregularBodyValues = irregularBodyValues;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using ElraRa.Infrastructure.Entites;
+using ElraRa.Infrastructure.Interfaces.Notification;
+
+namespace BL.Notifications.Push
+{
+    public class PushNotificationFeedbackData : IPushNotificationFeedbackData
+    {
+        public PushTypes PushType { get; set; }
+        public string ApplicationId { get; set; }
+        public string Token { get; set; }
+        public string AdditionalData { get; set; }
+    }
+
+    public class PushNotificationFeedbackDataBulk : List<IPushNotificationFeedbackData>, IPushNotificationFeedbackDataBulk
+    {
+        public void AddMultiple(IPushNotificationFeedbackData[] pushNotificationFeedbackData)
+        {
+            base.AddRange(pushNotificationFeedbackData);
+        }
+    }
+}

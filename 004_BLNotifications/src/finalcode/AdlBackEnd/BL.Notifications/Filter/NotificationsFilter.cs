@@ -1,0 +1,29 @@
+namespace BL.Notifications.Filter
+{
+    using System.Collections.Generic;
+
+    using PostSharp.Patterns.Diagnostics;
+
+    using ElraRa.Infrastructure.Enums;
+    using ElraRa.Infrastructure.Interfaces.Notification.Filter;
+    using ElraRa.Infrastructure.Settings;
+
+    [Log]
+    public class NotificationsFilter : INotificationsFilter
+    {
+        private readonly INotificationPreferencesDal _notificationPreferencesDal;
+
+        public NotificationsFilter(INotificationPreferencesDal notificationPreferencesDal)
+        {
+            _notificationPreferencesDal = notificationPreferencesDal;
+        }
+
+        public List<NotificationMethodTypesEnum> GetNotificationMethodsFor(
+            int userId,
+            int panelId,
+            AdlEventModel.EHCP_EVENT eventType)
+        {
+            return _notificationPreferencesDal.GetNotificationMethodsFor(userId, panelId, eventType);
+        }
+    }
+}

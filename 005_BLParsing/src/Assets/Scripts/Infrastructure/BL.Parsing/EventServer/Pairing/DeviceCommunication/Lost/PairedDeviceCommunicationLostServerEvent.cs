@@ -1,0 +1,33 @@
+using System;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.ServerEvent;
+
+namespace BL.Parsing;
+
+[Serializable]
+public class PairedDeviceCommunicationLostServerEvent : ServerEventBase, IPairedDeviceCommunicationLostServerEvent, IServerEvent
+{
+  public override ServerEventTypesEnum EventType => ServerEventTypesEnum.PairedDeviceCommunicationLost;
+
+  public IAlertMsg GetAlertMessage()
+  {
+    IAlertMsg alertMessage = base.GetAlertMessage();
+    IEHCP_PAIRED_DEVICE_COMMUNICATION_LOST eventMessage = IocManager.Instance.Resolve<IEHCP_PAIRED_DEVICE_COMMUNICATION_LOST>();
+    IDeviceAdl device = this.GetDeviceByKey();
+    eventMessage.deviceNumber = device.DeviceId;
+    Nullable<WeR.Infrastructure.Enums.AdlEventModel.DEVICE_TYPE> deviceType = device.BaseDeviceType;
+    if (deviceType.HasValue)
+    {
+      IAlertMsg alertMsg1 = alertMessage;
+      deviceType = device.BaseDeviceType;
+      alertMsg1.DeviceType = deviceType.Value;
+    }
+    eventMessage.ehcpEvent = WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT.PAIRED_DEVICE_COMMUNICATION_LOST;
+    alertMessage.SpecificEvent = (IEHCP_EVENT_MESSAGE) eventMessage;
+    IAlertMsg alertMessage1 = alertMessage;
+    return alertMessage1;
+  }
+}

@@ -1,0 +1,52 @@
+using System;
+using LORRITOR.Zeus.Core.Model.Common;
+using BL.Parsing.ServerEvents;
+using ElraRa.Infrastructure.Enums.Adl;
+using ElraRa.Infrastructure.Interfaces.ServerEvent;
+using ElraRa.Infrastructure.Interfaces.Panel;
+using ElraRa.Infrastructure.Utils.Logging;
+
+namespace BL.Parsing
+{
+    public class MobileLocationServicesStatusSpecificEventHandler : MobileApplicationStatusEventBase
+    {
+        public MobileLocationServicesStatusSpecificEventHandler(IDevicesDataManagerAdl devicesDataManagerAdl) : base(devicesDataManagerAdl)
+        {
+        }
+
+        #region Overrides of MobileApplicationStatusEventBase
+
+        public override bool ShouldRun(ServerEventTypesEnum eventType)
+        {
+            try
+            {
+                return eventType == ServerEventTypesEnum.MobileLocationServicesStatusServerEventType;
+            }
+            catch (Exception exc)
+            {
+                LogWriter.MtLogError(exc);
+            }
+
+            return false;
+        }
+
+        public override bool HandleSpecificEvent(IServerEvent serverEvent, out string status)
+        {
+            status = null;
+
+            try
+            {
+                var mobileApplicationStatusServerEvent = ((IMobileApplicationLocationStatusServerEvent)serverEvent).LocationsServicesStatus;
+                status = mobileApplicationStatusServerEvent.ToDbString();
+                return mobileApplicationStatusServerEvent == LocationStatusTypes.Enables;
+            }
+            catch (Exception exc)
+            {
+                LogWriter.MtLogError(exc);
+            }
+
+            return false;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using LORRITOR.Zeus.Core.Model.Common;
+using ElraRa.Infrastructure.Enums.Adl;
+using ElraRa.Infrastructure.Interfaces.ServerEvent;
+using ServiceBroker.Infrastructure.Cache;
+using ServiceBroker.Infrastructure.Interfaces;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using ElraRa.Infrastructure.Interfaces.Parsing;
+using ElraRa.Infrastructure.Utils.Logging;
+
+namespace BL.Parsing
+{
+    public class PairedDeviceBatteryStatusHandler : IServerEventHandleExtension
+    {
+        private readonly IServerMessageBuilder _serverMessageBuilder;
+        private readonly IServerMessagePayloadFactory _serverMessagePayloadFactory;
+        private readonly IServerEventFactory _serverEventFactory;
+
+        public PairedDeviceBatteryStatusHandler(IServerMessageBuilder serverMessageBuilder, IServerMessagePayloadFactory serverMessagePayloadFactory, IServerEventFactory serverEventFactory)
+        {
+            _serverMessageBuilder = serverMessageBuilder;
+            _serverMessagePayloadFactory = serverMessagePayloadFactory;
+            _serverEventFactory = serverEventFactory;
+        }
+
+
+        #region Implementation of IServerEventHandleExtension
+        public bool ShouldRun(ServerEventTypesEnum eventType)
+        {
+            try
+            {
+                return eventType == ServerEventTypesEnum.WatchStatusServerEventType;
+            }
+            catch (Exception exc)
+            {
+                LogWriter.MtLogError(exc);
+            }
+
+            return false;
+        }
+
+        public bool HandleServerMessage(IServerEvent serverEvent, string serializedEvent)
+        {
+            try
+            {
+                var pairedDevices = ((IMobileApplicationStatusServerEvent) serverEvent).DevicesStatus;
+
+                if (pairedDevices != null && pairedDevices.Count > 0)
+                {
+                    foreach (var pairedDevice in pairedDevices)
+                    {
+                        var outboundMessagePayload = _serverMessagePayloadFactory.Build<IServerEventServerMessagePayload>();
+                        outboundMessagePayload.ServerEvent = CreateMobileApplicationStatusEvent(serverEvent, pairedDevice);
+
+                        var outboundMessage = _serverMessageBuilder.Build(outboundMessagePayload);
+
+                        using (var publisherProxy = ServiceBrokerCache.Instance.GetPublisherProxy("ParserActivities"))
+                        {
+                            var publishedMessage = publisherProxy.Publish(outboundMessage).Result;
+                        }
+                    }
+                }
+
+                return true;
+            }
+            catch (Exception exc)
+            {
+                LogWriter.MtLogError(exc);
+            }
+
+            return false;
+        }
+        #endregion
+
+        #region Other Methods
+
+        private IServerEvent CreateMobileApplicationStatusEvent(IServerEvent serverEvent, IDevicePairedStatus device)
+        {
+            try
+            {
+                var mobileApplicationLocationStatusServerEvent = (IPairedDeviceBatteryStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceBatteryStatusServerEventType, serverEvent);
+                mobileApplicationLocationStatusServerEvent.BatteryStatus = device.BatteryStatus;
+                mobileApplicationLocationStatusServerEvent.DeviceId = device.DeviceId;
+
+                return mobileApplicationLocationStatusServerEvent;
+            }
+            catch (Exception exc)
+            {
+                LogWriter.MtLogError(exc);
+            }
+
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using ElraRa.Infrastructure.Enums;
+using ElraRa.Infrastructure.Enums.AdlEventModel;
+using ElraRa.Infrastructure.Infrastructure.Ioc;
+using ElraRa.Infrastructure.Interfaces.AdlEventModel;
+using ElraRa.Infrastructure.Interfaces.KafkaEvents;
+
+namespace BL.Parsing.Kafka;
+
+public class KafkaEventDoorSensor : ExternalSystemKafkaEventBase, IExternalSystemEventDoorSensor
+{
+    public override EHCP_EVENT EhcpEvent { get { return EHCP_EVENT.OnDoorOpen; } }
+
+    public override ExternalSystemEventTypesEnum EventType
+    {
+        get { return ExternalSystemEventTypesEnum.DoorsSensor; }
+    }
+
+    public override ExternalSystemStateTypeEnum StateType { get { return ExternalSystemStateTypeEnum.Open; } }
+
+    public IAlertMsg GetAlertMessage()
+    {
+        var alertMessage = base.GetAlertMessage();
+        var ehcpEvent = IocManager.Instance.Resolve<IEHCP_EVENT_Door_Open>();
+        ehcpEvent.ehcpEvent = EhcpEvent;
+        ehcpEvent.AdditionalAttributes = GetAdditionalAttributes();
+        alertMessage.SpecificEvent = ehcpEvent;
+        return alertMessage;
+    }
+}

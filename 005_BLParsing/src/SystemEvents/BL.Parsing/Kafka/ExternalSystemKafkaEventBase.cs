@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.KafkaEvents;
+
+namespace BL.Parsing.Kafka {
+  public abstract class ExternalSystemKafkaEventBase : ExternalSystemEventBase, IExternalSystemEvent {
+    public IAlertMsg GetAlertMessage() {
+      IAlertMsg resultAlertMessage = base.GetAlertMessage();
+      return resultAlertMessage;
+    }
+    public List<KeyValuePair<AlertAttributeTypeEnum, string>> GetAdditionalAttributes() {
+      List<KeyValuePair<AlertAttributeTypeEnum, string>> dictionary = base.GetAdditionalAttributes();
+      dictionary.Add(new KeyValuePair<AlertAttributeTypeEnum, string>(AlertAttributeTypeEnum.UUniqueImportId_207, InstanceName));
+      return dictionary;
+    }
+  }
+}

@@ -1,0 +1,37 @@
+using BL.Parsing.Infra;
+using PostSharp.Patterns.Diagnostics;
+using ElraRa.Infrastructure.Interfaces.AdlEventModel;
+using ElraRa.Infrastructure.Interfaces.Parsing;
+using IElraRaContainer = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager;
+
+namespace BL.Parsing
+{
+    /// <summary>
+    /// The event message parser IT3 class
+    /// </summary>
+    /// <seealso cref="BL.Parsing.EventMessageParserBase" />
+    public class EventMessageParserIt3 : EventMessageParserBase
+    {
+        /// <summary>
+        /// Gets the event code.
+        /// </summary>
+        /// <returns></returns>
+        [Log(AttributePriority = 25)]
+        protected override string GetEventCode()
+        {
+            return "IT3";
+        }
+        /// <summary>
+        /// Gets the specific.
+        /// </summary>
+        /// <param name="input">The input.</param>
+        /// <returns></returns>
+        [Log(AttributePriority = 25)]
+        protected override IEHCP_EVENT_MESSAGE GetSpecific(EventMessageParserInputDto input)
+        {
+          
+            return IElraRaContainer.Instance.Resolve<IEHCP_DEVICES_STATUS_INFO_IT3>();
+        
+        }
+    }
+}

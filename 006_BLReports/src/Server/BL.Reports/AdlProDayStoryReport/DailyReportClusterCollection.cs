@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using BL.Model.ZeusModel;
+using ElraRa.Infrastructure;
+using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using System;
+
+#pragma warning disable 1591 // disables warnings about missing comments in visibility tags
+
+namespace BL.Reports.AdlProDayStoryReport
+{
+    public class DailyReportClusterCollection : System.Collections.Generic.List<IClusterData>, IDailyReportClusterCollection
+    {
+        int IDailyReportClusterCollection.RemoveAll(Predicate<IClusterData> match)
+        {
+            return base.RemoveAll((Predicate<IClusterData>)match);
+        }
+
+        void IDailyReportClusterCollection.AddRange(System.Collections.Generic.IEnumerable<IClusterData> collection)
+        {
+            base.AddRange((System.Collections.Generic.IEnumerable<IClusterData>)collection);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Collections.Generic;
+using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+
+namespace BL.Reports.AdlProDayStoryReport
+{
+  public class PanelCombinedInstalltionCollection : List<IPanelCombinedInstalltion>, IPanelCombinedInstalltionCollection, IList<IPanelCombinedInstalltion>, ICollection<IPanelCombinedInstalltion>, IEnumerable<IPanelCombinedInstalltion>, IEnumerable
+  {
+    /// <summary>
+    /// Initializes a new instance of the PanelCombinedInstalltionCollection class.
+    /// </summary>
+    public PanelCombinedInstalltionCollection()
+    {
+    }
+  }
+}

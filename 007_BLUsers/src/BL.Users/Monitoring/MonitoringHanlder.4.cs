@@ -1,0 +1,29 @@
+using ElraRa.Infrastructure.Interfaces;
+using ElraRa.Infrastructure.Interfaces.Monitoring;
+
+namespace BL.Users.Monitoring
+{
+    public partial class MonitoringHanlder : IMonitoringHanlder
+    {
+
+        private partial class Alert
+        {
+            public string sAlertCloseCode
+            {
+                get { return closeCode; }
+                set { closeCode = value; }
+            }
+
+            public string sAlertInfo
+            {
+                get { return alertInfo; }
+                set { alertInfo = value; }
+            }
+
+            public string overrideClosingUser { get => closingUser; set => closingUser = value; }
+            public LocationDetails Location { get => location; set => location = value; }
+            public int? EventCode { get => escalationLevel; set => escalationLevel = value; }
+            public int? baseDeviceType { get => assignedUserId; set => assignedUserId = value; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using ElraRa.Infrastructure.Interfaces.PoliciesAcceptance;
+
+namespace BL.Users.PoliciesAcceptance;
+
+public class PoliciesInvalidateData
+    : List<IPolicyInvalidateData>
+    , IPoliciesInvalidateData;

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElraRa.Infrastructure.Infrastructure.Ioc;
+using ElraRa.Infrastructure.Enums.AdlEventModel;
+using ElraRa.Infrastructure.Extensions;
+using ElraRa.Infrastructure.Interfaces.AdlEventModel;
+using ElraRa.Infrastructure.Interfaces.Extensions;
+using ElraRa.Infrastructure.Interfaces.Users;
+using ElraRa.Infrastructure.Interfaces.Users.SuperAdmin;
+using ElraRa.Infrastructure.SystemParameters;
+using LORRITOR.Zeus.Core.Model.Enums;
+using Newtonsoft.Json;
+
+namespace BL.Users.SuperAdmin
+{
+    public class SuperAdminMailRecipientsExtension : IMailRecipientsExtension
+    {
+        readonly ISystemParametersManager _systemParametersManager;
+
+        public SuperAdminMailRecipientsExtension(ISystemParametersManager systemParametersManager)
+        {
+            this._systemParametersManager = systemParametersManager;
+        }
+
+        public Dictionary<string, List<string>> GetMailRecipients(int panelId, E_AlertType alertType, IAlertMsg alertMsg)
+        {
+            try
+            {
+                var logicalEvents = IocManager.Instance.Resolve<ILogicalEvents>();
+
+
+                var logicalEvent = logicalEvents.GetCpUsrTblLogicalEvent(alertMsg).Single();
+
+                var recipients = new Dictionary<string, List<string>>();
+                var superAdmin = GetSuperAdminDefinition();
+
+                if (superAdmin != null && !string.IsNullOrEmpty(superAdmin.MailAddress) && ValitateAlertTypewhitelistedGroup(superAdmin, logicalEvents, logicalEvent))
+                {
+                    if (!recipients.ContainsKey(superAdmin.LanguageId))
+                    {
+                        var recipientsByLanguageId = new List<string>();
+                        recipientsByLanguageId.Add(superAdmin.MailAddress);
+
+                        recipients.Add(superAdmin.LanguageId, recipientsByLanguageId);
+                    }
+                }
+
+                return recipients;
+            }
+            catch { }
+
+            return new Dictionary<string, List<string>>();
+        }
+        bool ValitateAlertTypewhitelistedGroup(SuperAdminUserDefinitionDto superAdmin, ILogicalEvents logicalEvents, int logicalEvent)
+        {
+            try
+            {
+                if (!superAdmin.AlertGroupType.Any())
+                    return false;
+
+                if (!logicalEvents.NumericConvertToAlertTypesList.ContainsKey(logicalEvent))
+                    return false;
+
+                if (logicalEvents.NumericConvertToAlertTypesList.ContainsKey(logicalEvent) && !this.IsLogicalEventAllow(logicalEvents.NumericConvertToAlertTypesList[(int)logicalEvent], superAdmin.AlertGroupType))
+                    return false;
+
+                return true;
+            }
+            catch { }
+            return false;
+        }
+        bool IsLogicalEventAllow(AlertTypes logicalEvent, List<AlertTypes> alertGroupType)
+        {
+            try
+            {
+                return alertGroupType.Any(x => x.Equals(logicalEvent));
+            }
+            catch { }
+            return false;
+        }
+
+        SuperAdminUserDefinitionDto GetSuperAdminDefinition()
+        {
+            try
+            {
+                var superAdminDefinition = new SuperAdminUserDefinitionDto();
+
+                var argsSystemParameterData = new SystemParameterData()
+                {
+                    SystemParameterKey = new SystemParameterKey()
+                    {
+                        CallerIdentifier = SystemParameterKey.CallerIdentifierDefault,
+                        CallerName = "SuperAdmin"
+                    }
+                };
+
+                var systemParameters = _systemParametersManager.LoadDefenition(argsSystemParameterData).ToList();
+
+                var mailAddress = systemParameters.FirstOrDefault(x => x.SystemParameterKey.ParameterKey == "ToMailBox");
+                var languageId = systemParameters.FirstOrDefault(x => x.SystemParameterKey.ParameterKey == "LanguageId");
+                var alertTypesWhiteList = systemParameters.FirstOrDefault(x => x.SystemParameterKey.ParameterKey == "AlertTypesWhiteList");
+
+                if (mailAddress != null)
+                {
+                    superAdminDefinition.MailAddress = mailAddress.Value;
+                }
+
+                if (languageId != null)
+                {
+                    superAdminDefinition.LanguageId = languageId.Value;
+                }
+
+                if (alertTypesWhiteList != null)
+                {
+                    var tmpAllowAlertTypes = (AllowAlertTypes)JsonConvert.DeserializeObject(alertTypesWhiteList.Value, typeof(AllowAlertTypes));
+
+                    foreach (var singleAlertTypeString in tmpAllowAlertTypes.AlertTypesWhiteList)
+                    {
+                        AlertTypes singleAlertTypeEnum;
+                        if (Enum.TryParse(singleAlertTypeString, out singleAlertTypeEnum))
+                        {
+                            superAdminDefinition.AlertGroupType.Add(singleAlertTypeEnum);
+                        }
+                    }
+                }
+
+                return superAdminDefinition;
+            }
+            catch(Exception ex)
+            {
+                throw ex;
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using PostSharp.Patterns.Diagnostics;
+using ElraRa.Infrastructure.Interfaces.Users;
+using ElraRa.Infrastructure.Enums.AdlUser;
+using ADLResources;
+using ElraRa.Infrastructure.Enums.User;
+
+namespace BL.Users.User
+{
+    [Log]
+    public class GetUserResponseList : List<IGetUserResponse>, IGetUserResponseList
+    {
+        private GetUserOrderByEnum _orderBy;
+        public GetUserOrderByEnum OrderBy
+        {
+            get { return _orderBy; }
+            set { _orderBy = value; }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ElraRa.Infrastructure.Infrastructure.Ioc;
+using ElraRa.Infrastructure.Interfaces.Api;
+using ElraRa.Infrastructure.Interfaces.TempToken;
+using ElraRa.Infrastructure.Interfaces.Users;
+
+namespace BL.Users;
+
+public class UserResetPasswordTokenWithUser : UserResetPasswordToken, IUserResetPasswordTokenWithUser
+{
+    public IBaseAdlUser User { get; set; }
+
+    public IAdlResetTokenSessionUser ToResetTokenSessionUser()
+    {
+        var ret = IocManager.Instance.Resolve<IAdlResetTokenSessionUser>();
+        ret.UserId = User.UserId;
+        ret.Role = User.Role;
+        ret.VendorId = User.VendorId;
+        ret.ResetToken = Token;
+        ret.IssueTime = IssueTime;
+        return ret;
+    }
+}

@@ -1,0 +1,12 @@
+using LORRITOR.EventUploader.Infrastructure.Communication;
+using LORRITOR.EventUploader.Infrastructure.Communication.Interfaces;
+using LORRITOR.EventUploader.Infrastructure.Interfaces;
+using System.Collections.Concurrent;
+
+namespace LORRITOR.EventUploader.BE.Consumer
+{
+    public interface ISubscriberFactory
+    {
+        ISubscriberManager Factory(int id);
+    }
+}
