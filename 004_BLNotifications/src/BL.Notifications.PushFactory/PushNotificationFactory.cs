@@ -1,9 +1,9 @@
 using LORRITOR.Zeus.Core.Model.Ioc;
 using System.Collections.Concurrent;
 using System.Linq;
-using ElraRa.Infrastructure.AOP;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using Ioc = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager;
+using WeR.Infrastructure.AOP;
+using WeR.Infrastructure.Interfaces.Notification;
+using Ioc = WeR.Infrastructure.Infrastructure.Ioc.IocManager;
 
 namespace BL.Notifications.Push
 {
@@ -50,7 +50,7 @@ namespace BL.Notifications.Push
             }
             catch
             {
-                return Ioc.Instance.Resolve<IPushNotificationSender>(ElraRa.Infrastructure.Entites.PushTypes.Adapter.ToString());
+                return Ioc.Instance.Resolve<IPushNotificationSender>(WeR.Infrastructure.Entites.PushTypes.Adapter.ToString());
             }
         }
     }

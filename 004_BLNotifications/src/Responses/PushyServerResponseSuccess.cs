@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System.Text;
-using ElraRa.Infrastructure.Extenders;
+using WeR.Infrastructure.Extenders;
 
 namespace BL.Notifications.Push
 {

@@ -1,13 +1,13 @@
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
-using ElraRa.Infrastructure.Sms;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Sms;
 
 namespace BL.Notifications.Sms.Ext;
 
 public class SmsSendingLoggingExt : ISmsSendingExt
 {
-    private readonly Logger _logger = new Logger(typeof(SmsSendingLoggingExt), ElraRaLogicalUnit.Notifications);
+    private readonly Logger _logger = new Logger(typeof(SmsSendingLoggingExt), WeRLogicalUnit.Notifications);
 
     [Log(AttributePriority = 1)]
     public void OnNewMessageSent(string message, bool isError)

@@ -1,6 +1,6 @@
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Parsing;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Parsing
 {

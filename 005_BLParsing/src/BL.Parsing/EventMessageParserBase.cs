@@ -1,8 +1,8 @@
 using PostSharp.Patterns.Diagnostics;
 using System.Runtime.ExceptionServices;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Parsing;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
 using ElraRa.Zeus.Core.BaseClasses.Attributes;
 
 namespace BL.Parsing;

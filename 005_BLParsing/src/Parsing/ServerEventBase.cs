@@ -1,12 +1,12 @@
 using System;
 using ServiceBroker.Infrastructure;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
-using ElraRa.Infrastructure.Interfaces.Helpers;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Interfaces.Helpers;
 
 namespace BL.Parsing
 {
@@ -60,13 +60,13 @@ namespace BL.Parsing
             originalAlertMessage.DualCommunicationStatusType = DualCommunicationStatusTypes.None;
             //Add attribtes here
             originalAlertMessage.AlertAttributes = IocManager.Instance.Resolve<IAlertAttributeCollection>();
-            var parameter = IocManager.Instance.Resolve<ElraRa.Infrastructure.Interfaces.Alerts.INotificationParameter>();
+            var parameter = IocManager.Instance.Resolve<WeR.Infrastructure.Interfaces.Alerts.INotificationParameter>();
             parameter.Key = AlertAttributeTypeEnum.SenderId;
             parameter.Value = SenderId;
             originalAlertMessage.AlertAttributes.AddOrUpdateAttribute(parameter);
             originalAlertMessage.AlertRawId = AlertRawId;
             //Add attribtes here
-            var parameter1 = IocManager.Instance.Resolve<ElraRa.Infrastructure.Interfaces.Alerts.INotificationParameter>();
+            var parameter1 = IocManager.Instance.Resolve<WeR.Infrastructure.Interfaces.Alerts.INotificationParameter>();
 
             parameter1.Key = AlertAttributeTypeEnum.SenderType;
             parameter1.Value = SenderType;
@@ -74,9 +74,9 @@ namespace BL.Parsing
 
             return originalAlertMessage;
         }
-        protected ElraRa.Infrastructure.Interfaces.Device.IDeviceAdl GetDeviceByKey()
+        protected WeR.Infrastructure.Interfaces.Device.IDeviceAdl GetDeviceByKey()
         {
-            return IocManager.Instance.Resolve<ElraRa.Infrastructure.Interfaces.Panel.IDevicesDataManagerAdl>().GetDeviceByRowId(DeviceId, PanelId);
+            return IocManager.Instance.Resolve<WeR.Infrastructure.Interfaces.Panel.IDevicesDataManagerAdl>().GetDeviceByRowId(DeviceId, PanelId);
         }
     }
 }

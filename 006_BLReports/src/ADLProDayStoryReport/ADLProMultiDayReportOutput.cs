@@ -2,8 +2,8 @@ using MvcAdlApi.NewCode.Enum;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -1,6 +1,6 @@
 using System;
-using ElraRa.Infrastructure.Interfaces.Api;
-using ElraRa.Infrastructure.Interfaces.TempToken;
+using WeR.Infrastructure.Interfaces.Api;
+using WeR.Infrastructure.Interfaces.TempToken;
 
 namespace BL.Users;
 

@@ -1,7 +1,7 @@
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Api;
-using ElraRa.Infrastructure.Interfaces.TempToken;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Api;
+using WeR.Infrastructure.Interfaces.TempToken;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Analysis.ProcessTypes
 {
@@ -66,7 +66,7 @@ namespace BL.Analysis.ProcessTypes
         /// </summary>
         public ActvtProcLogCls()
         {
-            logger = new Logger(typeof(ActvtProcLogCls), ElraRaLogicalUnit.Analysis);
+            logger = new Logger(typeof(ActvtProcLogCls), WeRLogicalUnit.Analysis);
         }
         /// <summary>
         /// Initialize the class to update log table name sActvtTbl
@@ -74,7 +74,7 @@ namespace BL.Analysis.ProcessTypes
         /// <param name="sActvtTbl">The name of the table to update</param>
         public ActvtProcLogCls(string sActvtTbl)
         {
-            logger = new Logger(typeof(ActvtProcLogCls), ElraRaLogicalUnit.Analysis);
+            logger = new Logger(typeof(ActvtProcLogCls), WeRLogicalUnit.Analysis);
             sLogActvtTbl = sActvtTbl;
             iMaxLogId = 0;
             sErrMsg = "";

@@ -1,13 +1,13 @@
-using ElraRa.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.Adl;
 using System;
 using System.Data.SqlClient;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Constants.Analysis;
-using ElraRa.Infrastructure.Configuration;
-using ElraRa.Infrastructure.Logging.Entites;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Interfaces.Task;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Constants.Analysis;
+using WeR.Infrastructure.Configuration;
+using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.Task;
 
 namespace BL.Analysis.ProcessTypes
 {
@@ -15,7 +15,7 @@ namespace BL.Analysis.ProcessTypes
     {
         private readonly int VLID_CNFIG_TIME = Config.GetSettingByKey<int>("VLID_CNFIG_TIME", 30);
         private readonly IPanelConfigSetDataAccess _panelConfigSetDataAccess = IocManager.Instance.Resolve<IPanelConfigSetDataAccess>();
-        private readonly Logger _logger = new Logger(typeof(PushCnfigCls), ElraRaLogicalUnit.PushConfig);
+        private readonly Logger _logger = new Logger(typeof(PushCnfigCls), WeRLogicalUnit.PushConfig);
 
         public PushCnfigCls() { }
 

@@ -5,15 +5,15 @@ using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using System;
 using ElraRa.Core.Aspects;
-using ElraRa.Infrastructure.Dto.Api;
-using ElraRa.Infrastructure.Dto.ApiZeus;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Device;
-using ElraRa.Infrastructure.Interfaces.PanelInformation;
-using ElraRa.Infrastructure.Model;
+using WeR.Infrastructure.Dto.Api;
+using WeR.Infrastructure.Dto.ApiZeus;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Model;
 
 /// <summary>
 /// A device as defined by the ADL and used in Device communication

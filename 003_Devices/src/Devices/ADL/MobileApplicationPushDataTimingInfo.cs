@@ -3,7 +3,7 @@ using System.Text;
 
 using PostSharp.Patterns.Diagnostics;
 
-using ElraRa.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Device;
 
 namespace BL.Devices.ADL;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Interfaces.ServicePackages;
-using ElraRa.Infrastructure.Entites;
+using WeR.Infrastructure.Interfaces.ServicePackages;
+using WeR.Infrastructure.Entites;
    
 namespace BL.Devices
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder
 {

@@ -1,6 +1,6 @@
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Entites.Resources;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Entites.Resources;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder
 {

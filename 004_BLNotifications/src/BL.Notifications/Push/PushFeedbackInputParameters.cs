@@ -1,7 +1,7 @@
 using PostSharp.Aspects;
-using ElraRa.Infrastructure.RepositoriesInterfaces;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.RepositoriesInterfaces;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Infrastructure.Ioc;
 
 namespace BL.Notifications.Push;
 

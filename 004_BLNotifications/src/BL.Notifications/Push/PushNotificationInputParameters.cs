@@ -1,8 +1,8 @@
 using System.Text;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification;
 
-using ElraRa.Infrastructure.Interfaces;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces;
+using WeR.Infrastructure.Infrastructure.Ioc;
 
 using Newtonsoft.Json;
 using LORRITOR.Zeus.Core.Model.Notification;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BL.Notifications.Push;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push
 {

@@ -1,6 +1,6 @@
 using System;
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push
 {

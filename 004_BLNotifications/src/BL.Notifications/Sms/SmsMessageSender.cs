@@ -6,12 +6,12 @@ using System.Threading.Tasks;
 using ServiceBroker.Infrastructure.Cache;
 using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using ElraRa.Infrastructure.AOP;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
-using ElraRa.Infrastructure.Sms;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.AOP;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Sms;
+using WeR.Infrastructure.Infrastructure.Ioc;
 
 namespace BL.Notifications.Sms;
 
@@ -19,7 +19,7 @@ public class SmsMessageSender : ISmsMessageSender
 {
     private readonly IServerMessagePayloadFactory _serverMessagePayloadFactory;
     private readonly IServerMessageBuilder _serverMessageBuilder;
-    private readonly Logger _logger = new Logger(typeof(SmsMessageSender), ElraRaLogicalUnit.Notifications);
+    private readonly Logger _logger = new Logger(typeof(SmsMessageSender), WeRLogicalUnit.Notifications);
 
     public SmsMessageSender(IServerMessagePayloadFactory serverMessagePayloadFactory,
         IServerMessageBuilder serverMessageBuilder)

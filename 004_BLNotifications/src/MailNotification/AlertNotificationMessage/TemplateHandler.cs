@@ -6,16 +6,16 @@ using System.Net;
 using System.Text;
 using System.Timers;
 using System.Globalization;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
-using ElraRa.Infrastructure.TimerUtils;
-using ElraRa.Infrastructure.Interfaces.Api;
-using ElraRa.Infrastructure.SystemParameters;
-using ElraRa.Infrastructure.Configuration;
-using ElraRa.Infrastructure.Interfaces.Resources;
-using ElraRa.Infrastructure.Entites.Resources;
-using ElraRa.Infrastructure.Enums.Resources;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.TimerUtils;
+using WeR.Infrastructure.Interfaces.Api;
+using WeR.Infrastructure.SystemParameters;
+using WeR.Infrastructure.Configuration;
+using WeR.Infrastructure.Interfaces.Resources;
+using WeR.Infrastructure.Entites.Resources;
+using WeR.Infrastructure.Enums.Resources;
 
 namespace BL.Notifications.AlertNotificationMessages
 {
@@ -47,7 +47,7 @@ namespace BL.Notifications.AlertNotificationMessages
             instance = new TemplateHandler();
         }
 
-        private readonly Logger _loggerMail = new Logger(typeof(TemplateHandler), ElraRaLogicalUnit.MailSender);
+        private readonly Logger _loggerMail = new Logger(typeof(TemplateHandler), WeRLogicalUnit.MailSender);
         
         ResourceLocalizedValueDtoCollection _localizedResources = new ResourceLocalizedValueDtoCollection();
         object _resourceSyncObject = new object();

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.AOP;
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Device;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Interfaces.Notification.Filter;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.HighPerformance.OpenAccess;
-using ElraRa.Infrastructure.Enums;
+using WeR.Infrastructure.AOP;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification.Filter;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.HighPerformance.OpenAccess;
+using WeR.Infrastructure.Enums;
 
 namespace BL.Notifications {
     public class PushNotificationHandler : IPushNotificationHandler {
@@ -100,7 +100,7 @@ namespace BL.Notifications {
             }
         }
 
-        private List<IMobileApplicationPushDataWithUserData> FilterUsersForNotification(List<IMobileApplicationPushDataWithUserData> usersPushData, ElraRa.Infrastructure.Enums.AdlEventModel.EHCP_EVENT eventType) {
+        private List<IMobileApplicationPushDataWithUserData> FilterUsersForNotification(List<IMobileApplicationPushDataWithUserData> usersPushData, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT eventType) {
             var usersWhoAllowNotifications = usersPushData.Where(mobileApplicationPushDataWithUserData => _notificationsFilter.GetNotificationMethodsFor(mobileApplicationPushDataWithUserData.UserId, mobileApplicationPushDataWithUserData.PanelId, eventType).Contains(NotificationMethodTypesEnum.Alert)).ToList();
             return usersWhoAllowNotifications;
         }

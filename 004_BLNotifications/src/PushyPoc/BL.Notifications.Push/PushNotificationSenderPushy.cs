@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using Newtonsoft.Json;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Utilities;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Utilities;
 
 namespace BL.Notifications.Push
 {

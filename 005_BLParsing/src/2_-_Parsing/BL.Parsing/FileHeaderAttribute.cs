@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Interfaces.PanelInformation;
 
 internal class FileHeaderAttribute
 {

@@ -1,5 +1,5 @@
 using System.Reflection;
-using ElraRa.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Interfaces.PanelInformation;
 
 public static class FileHeaderAttributesExt
 {

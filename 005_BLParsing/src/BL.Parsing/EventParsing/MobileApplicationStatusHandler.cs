@@ -1,7 +1,7 @@
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Interfaces.Parsing;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Interfaces.Parsing;
+using WeR.Infrastructure.Interfaces.ServerEvent;
 
 namespace BL.Parsing
 {

@@ -1,6 +1,6 @@
 using PostSharp.Patterns.Diagnostics;
 using ElraRa.Core.Services;
-using ElraRa.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Interfaces.PanelInformation;
 
 [assembly: DebugTrace]
 

@@ -4,9 +4,9 @@ namespace BL.Parsing.PanelInformation
 {
     using System;
     using System.Collections.Generic;
-    using ElraRa.Infrastructure.Interfaces.PanelInformation;
-    using ElraRa.Infrastructure.Enums;
-    using ElraRa.Infrastructure.Infrastructure.Ioc;
+    using WeR.Infrastructure.Interfaces.PanelInformation;
+    using WeR.Infrastructure.Enums;
+    using WeR.Infrastructure.Infrastructure.Ioc;
 
     public class PanelInformationRecords : IPanelInformationRecords
     {

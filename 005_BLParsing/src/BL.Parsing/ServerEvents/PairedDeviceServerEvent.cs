@@ -1,10 +1,10 @@
 using System;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Device;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.ServerEvent;
 
 namespace BL.Parsing
 {
@@ -80,8 +80,8 @@ namespace BL.Parsing
         {
             IAlertAttributeCollection alertAttrs = IocManager.Instance.Resolve<IAlertAttributeCollection>();
 
-            var batteryStatusAttributes = IocManager.Instance.Resolve<ElraRa.Infrastructure.Interfaces.Alerts.INotificationParameter>();
-            batteryStatusAttributes.Key = ElraRa.Infrastructure.Enums.AlertAttributeTypeEnum.BatteryStatus;
+            var batteryStatusAttributes = IocManager.Instance.Resolve<WeR.Infrastructure.Interfaces.Alerts.INotificationParameter>();
+            batteryStatusAttributes.Key = WeR.Infrastructure.Enums.AlertAttributeTypeEnum.BatteryStatus;
             batteryStatusAttributes.Value = BatteryStatus.ToDbString();
             alertAttrs.AddOrUpdateAttribute(batteryStatusAttributes);
             return alertAttrs;

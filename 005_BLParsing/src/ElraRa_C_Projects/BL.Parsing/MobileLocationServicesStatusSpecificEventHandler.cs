@@ -1,10 +1,10 @@
 using System;
 using LORRITOR.Zeus.Core.Model.Common;
 using BL.Parsing.ServerEvents;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Utils.Logging;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Utils.Logging;
 
 namespace BL.Parsing
 {

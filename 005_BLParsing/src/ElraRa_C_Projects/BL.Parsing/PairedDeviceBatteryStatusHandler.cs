@@ -1,12 +1,12 @@
 using System;
 using LORRITOR.Zeus.Core.Model.Common;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Interfaces.ServerEvent;
 using ServiceBroker.Infrastructure.Cache;
 using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using ElraRa.Infrastructure.Interfaces.Parsing;
-using ElraRa.Infrastructure.Utils.Logging;
+using WeR.Infrastructure.Interfaces.Parsing;
+using WeR.Infrastructure.Utils.Logging;
 
 namespace BL.Parsing
 {

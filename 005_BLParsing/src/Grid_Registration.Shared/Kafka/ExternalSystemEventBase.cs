@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using PostSharp.Aspects;
-using ElraRa.Infrastructure.Interfaces.KafkaEvents;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.KafkaEvents;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 

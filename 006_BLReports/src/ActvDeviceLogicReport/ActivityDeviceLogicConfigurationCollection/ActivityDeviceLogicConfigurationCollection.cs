@@ -1,8 +1,8 @@
 using PostSharp.Patterns.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -2,14 +2,14 @@ using BL.Reports.AdlProDayStoryReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.AOP.Reports;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Helpers;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Interfaces.Patient;
-using ElraRa.Infrastructure.Interfaces.Reports;
-using ElraRa.Infrastructure.Interfaces.TimeZone;
+using WeR.Infrastructure.AOP.Reports;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Helpers;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.Patient;
+using WeR.Infrastructure.Interfaces.Reports;
+using WeR.Infrastructure.Interfaces.TimeZone;
 
 
 namespace BL.Reports.ActivityLevelReport

@@ -1,6 +1,6 @@
 using MvcAdlApi.NewCode.Enum;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

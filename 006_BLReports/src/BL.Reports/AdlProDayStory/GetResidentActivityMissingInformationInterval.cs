@@ -1,5 +1,5 @@
 using System;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using Newtonsoft.Json;
 
 namespace BL.Reports.AdlProDayStoryReport

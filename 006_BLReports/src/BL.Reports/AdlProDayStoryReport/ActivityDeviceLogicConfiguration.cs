@@ -1,5 +1,5 @@
-using ElraRa.Infrastructure.Interfaces.Reports;
-using ElraRa.Infrastructure.Logic;
+using WeR.Infrastructure.Interfaces.Reports;
+using WeR.Infrastructure.Logic;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Extensions;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Extensions;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

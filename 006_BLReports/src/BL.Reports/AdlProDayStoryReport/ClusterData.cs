@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -1,6 +1,6 @@
 using MvcAdlApi.NewCode.Enum;
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -1,6 +1,6 @@
 using System;
-using ElraRa.Infrastructure;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 namespace BL.Reports.AdlProDayStoryReport
 {
     public abstract class EventDataBase<TType>: IEventDataBase where TType : IEventDataBase

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using ElraRa.Infrastructure.AOP.Reports;
-using ElraRa.Infrastructure.Entites.TimeZone;
-using ElraRa.Infrastructure.Entities.Patient.StepTracker;
-using ElraRa.Infrastructure.Interfaces.Reports;
-using ElraRa.Infrastructure.Reports;
-using static ElraRa.Infrastructure.Interfaces.Patient.IStepTrackerDataManager;
+using WeR.Infrastructure.AOP.Reports;
+using WeR.Infrastructure.Entites.TimeZone;
+using WeR.Infrastructure.Entities.Patient.StepTracker;
+using WeR.Infrastructure.Interfaces.Reports;
+using WeR.Infrastructure.Reports;
+using static WeR.Infrastructure.Interfaces.Patient.IStepTrackerDataManager;
 
 namespace BL.Reports.StepCountReport
 {

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Interfaces.Eula;
+using WeR.Infrastructure.Interfaces.Eula;
 
 namespace BL.Users.Eula
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Interfaces.Eula;
+using WeR.Infrastructure.Interfaces.Eula;
 
 namespace BL.Users.Eula
 {

@@ -1,5 +1,5 @@
-using ElraRa.Infrastructure.Interfaces;
-using ElraRa.Infrastructure.Interfaces.Monitoring;
+using WeR.Infrastructure.Interfaces;
+using WeR.Infrastructure.Interfaces.Monitoring;
 
 namespace BL.Users.Monitoring
 {

@@ -1,14 +1,14 @@
 using System;
 
-using ElraRa.Infrastructure.Interfaces.Desktop;
-using ElraRa.Infrastructure.Enums.Desktop;
-using ElraRa.Infrastructure.Interfaces.Monitoring;
-using ElraRa.Infrastructure.Observers.Network;
-using ElraRa.Infrastructure.SystemConstants;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Observers;
+using WeR.Infrastructure.Interfaces.Desktop;
+using WeR.Infrastructure.Enums.Desktop;
+using WeR.Infrastructure.Interfaces.Monitoring;
+using WeR.Infrastructure.Observers.Network;
+using WeR.Infrastructure.SystemConstants;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Observers;
 
-using static ElraRa.Infrastructure.Helpers.MainAlertModel;
+using static WeR.Infrastructure.Helpers.MainAlertModel;
 using System.Linq.Expressions;
 
 using Newtonsoft.Json;

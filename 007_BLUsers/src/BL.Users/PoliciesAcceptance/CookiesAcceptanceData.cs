@@ -1,5 +1,5 @@
-using ElraRa.Infrastructure.Interfaces.PoliciesAcceptance;
-using ElraRa.Infrastructure.Converters;
+using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
+using WeR.Infrastructure.Converters;
 using Newtonsoft.Json;
 
 namespace BL.Users.PoliciesAcceptance

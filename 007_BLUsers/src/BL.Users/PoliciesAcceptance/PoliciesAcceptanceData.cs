@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.PoliciesAcceptance;
+using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
 
 namespace BL.Users.PoliciesAcceptance;
 

@@ -1,6 +1,6 @@
-using ElraRa.Infrastructure.Interfaces.Eula;
-using ElraRa.Infrastructure.Interfaces.PoliciesAcceptance;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Interfaces.Eula;
+using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users.PoliciesAcceptance;
 

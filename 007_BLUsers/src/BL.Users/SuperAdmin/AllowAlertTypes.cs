@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ElraRa.Infrastructure.Converters;
+using WeR.Infrastructure.Converters;
 using System.ComponentModel;
 
 namespace BL.Users.SuperAdmin

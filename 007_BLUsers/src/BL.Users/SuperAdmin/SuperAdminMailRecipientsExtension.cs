@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Extensions;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Extensions;
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.Interfaces.Users.SuperAdmin;
-using ElraRa.Infrastructure.SystemParameters;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Extensions;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Extensions;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Interfaces.Users.SuperAdmin;
+using WeR.Infrastructure.SystemParameters;
 using LORRITOR.Zeus.Core.Model.Enums;
 using Newtonsoft.Json;
 

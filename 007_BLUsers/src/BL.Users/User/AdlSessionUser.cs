@@ -1,9 +1,9 @@
 using System;
-using ElraRa.Infrastructure.Enums.ExternalParty;
-using ElraRa.Infrastructure.Exceptions;
-using ElraRa.Infrastructure.Interfaces.Credentials.ExternalParty;
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.JsonEntities;
+using WeR.Infrastructure.Enums.ExternalParty;
+using WeR.Infrastructure.Exceptions;
+using WeR.Infrastructure.Interfaces.Credentials.ExternalParty;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.JsonEntities;
 
 namespace BL.Users.User
 {

@@ -1,8 +1,8 @@
 using System;
 using PostSharp.Patterns.Diagnostics;
 using System.Text;
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.Extenders;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Extenders;
 
 namespace BL.Users.User
 {

@@ -1,7 +1,7 @@
-using ElraRa.Infrastructure.Entites.Account;
-using ElraRa.Infrastructure.Interfaces.Api;
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Entites.Account;
+using WeR.Infrastructure.Interfaces.Api;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using System;
 
 namespace BL.Users.User;

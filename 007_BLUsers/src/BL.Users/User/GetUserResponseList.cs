@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.Enums.AdlUser;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Enums.AdlUser;
 using ADLResources;
-using ElraRa.Infrastructure.Enums.User;
+using WeR.Infrastructure.Enums.User;
 
 namespace BL.Users.User
 {

@@ -1,8 +1,8 @@
 #region Using Directives
 
 using System;
-using ElraRa.Infrastructure.Interfaces.TempToken;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Interfaces.TempToken;
+using WeR.Infrastructure.Interfaces.Users;
 
 #endregion
 

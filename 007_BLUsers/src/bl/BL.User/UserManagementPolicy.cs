@@ -1,5 +1,5 @@
-using ElraRa.Infrastructure.Enums.User;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Enums.User;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users.User;
 

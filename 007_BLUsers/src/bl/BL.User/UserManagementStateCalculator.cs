@@ -1,5 +1,5 @@
-using ElraRa.Infrastructure.Interfaces.Users;
-using ElraRa.Infrastructure.Response.Api.Users;
+using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Response.Api.Users;
 
 namespace BL.Users.User;
 

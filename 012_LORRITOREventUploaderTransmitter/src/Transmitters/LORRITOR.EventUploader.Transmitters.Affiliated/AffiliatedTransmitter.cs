@@ -4,10 +4,10 @@ using System.Net;
 using LORRITOR.EventUploader.Common;
 using LORRITOR.EventUploader.Common.Interfaces;
 using LORRITOR.EventUploader.Transmitters.Affiliated.Common.Entities;
-using ElraRa.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated;
-using ElraRa.Infrastructure.SystemParameters;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated;
+using WeR.Infrastructure.SystemParameters;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 using Newtonsoft.Json.Linq;
 
 namespace LORRITOR.EventUploader.Transmitters.Affiliated
@@ -25,7 +25,7 @@ namespace LORRITOR.EventUploader.Transmitters.Affiliated
 
         #region Members
 
-        private static readonly Logger Logger = new Logger(typeof(AffiliatedTransmitter), ElraRaLogicalUnit.AffiliatedTransmitter);
+        private static readonly Logger Logger = new Logger(typeof(AffiliatedTransmitter), WeRLogicalUnit.AffiliatedTransmitter);
         private ISystemParametersManager _systemParametersManager;
         private readonly IAffiliatedHandler _affiliatedHandler;
         private string _affiliatedConfiguration;
@@ -36,7 +36,7 @@ namespace LORRITOR.EventUploader.Transmitters.Affiliated
 
         private ISystemParametersManager SystemParametersManager
         {
-            get { return _systemParametersManager ?? (_systemParametersManager = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<ISystemParametersManager>()); }
+            get { return _systemParametersManager ?? (_systemParametersManager = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<ISystemParametersManager>()); }
         }
 
         private string AffiliatedConfiguration

@@ -1,7 +1,7 @@
 using LORRITOR.Zeus.Core.Model.Ioc;
-using ElraRa.Infrastructure.Interfaces;
-using ElraRa.Infrastructure.Utilities;
-using ElraRa.Infrastructure.Utilities.WebApi;
+using WeR.Infrastructure.Interfaces;
+using WeR.Infrastructure.Utilities;
+using WeR.Infrastructure.Utilities.WebApi;
 
 
 namespace LORRITOR.IocConfiguration.Additional
@@ -10,9 +10,9 @@ namespace LORRITOR.IocConfiguration.Additional
     {
         private void RegisterInfrastructure(IIocManager iocManager)
         {
-            iocManager.RegisterType<ElraRa.Infrastructure.Interfaces.Helpers.IDateTimeProvider, ElraRa.Infrastructure.Interfaces.Helpers.DateTimeProvider>();
-            iocManager.RegisterType<ElraRa.Infrastructure.Interfaces.Helpers.IRulesConfigsetProvider, ElraRa.Infrastructure.Interfaces.Helpers.RulesConfigsetProvider>();
-            iocManager.RegisterType<ElraRa.Infrastructure.Interfaces.Helpers.IServerEventSequenceProvider, ElraRa.Infrastructure.Interfaces.Helpers.ServerEventSequenceProvider>();
+            iocManager.RegisterType<WeR.Infrastructure.Interfaces.Helpers.IDateTimeProvider, WeR.Infrastructure.Interfaces.Helpers.DateTimeProvider>();
+            iocManager.RegisterType<WeR.Infrastructure.Interfaces.Helpers.IRulesConfigsetProvider, WeR.Infrastructure.Interfaces.Helpers.RulesConfigsetProvider>();
+            iocManager.RegisterType<WeR.Infrastructure.Interfaces.Helpers.IServerEventSequenceProvider, WeR.Infrastructure.Interfaces.Helpers.ServerEventSequenceProvider>();
             iocManager.RegisterType<IWebRequest, BasicWebRequest>();
             iocManager.RegisterType<IWebRequestDispatcher, WebRequestDispatcher>();
             iocManager.RegisterType<IAntiXssPolicy, AntiXssPolicy>(iocLifetime: IocRegistrationLifetime.Singleton);

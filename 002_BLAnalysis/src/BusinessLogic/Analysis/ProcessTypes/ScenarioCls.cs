@@ -1,8 +1,8 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Analysis.ProcessTypes
 {
@@ -53,7 +53,7 @@ namespace BL.Analysis.ProcessTypes
 
         public ScenarioCls()
         {
-            logger = new Logger(typeof(ScenarioCls), ElraRaLogicalUnit.Scenario);
+            logger = new Logger(typeof(ScenarioCls), WeRLogicalUnit.Scenario);
         }
 
         /// <summary>

@@ -6,8 +6,8 @@ namespace BL.Analysis.ProcessTypes
     using System.Data.SqlClient;
     using System.Diagnostics;
     using System.Linq;
-    using ElraRa.Infrastructure.Logging;
-    using ElraRa.Infrastructure.Logging.Entites;
+    using WeR.Infrastructure.Logging;
+    using WeR.Infrastructure.Logging.Entites;
 
     /// <summary>
     /// This class handles creating ActvtCluster 
@@ -31,7 +31,7 @@ namespace BL.Analysis.ProcessTypes
         //  default cluster span
         const int DEFAULT_CLUST_SPAN = 3;
         
-        private readonly ElraRa.Infrastructure.Logging.Logger logger;
+        private readonly WeR.Infrastructure.Logging.Logger logger;
 
         #endregion // Members
 
@@ -39,7 +39,7 @@ namespace BL.Analysis.ProcessTypes
 
         public ActvtClusterCls()
         {
-            logger = new ElraRa.Infrastructure.Logging.Logger(typeof(ActvtClusterCls), ElraRaLogicalUnit.BL_ANALYSIS);
+            logger = new WeR.Infrastructure.Logging.Logger(typeof(ActvtClusterCls), WeRLogicalUnit.BL_ANALYSIS);
         }
 
         #endregion // Constructors

@@ -1,20 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
-using ElraRa.Infrastructure.Panels;
-using ElraRa.Infrastructure.SystemParameters;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Panels;
+using WeR.Infrastructure.SystemParameters;
 
 namespace BL.Devices.PanelConfigurations
 {
     public class PanelConfigurationsValidator : IPanelConfigurationsValidator
     {
-        private readonly Logger _logger = new Logger(typeof(PanelConfigurationsValidator), ElraRaLogicalUnit.ConfigurationServer);
+        private readonly Logger _logger = new Logger(typeof(PanelConfigurationsValidator), WeRLogicalUnit.ConfigurationServer);
 
         private IPanelsDataManager _panelsDataManager;
         private ISystemParametersDataManager _systemParametersDataManager;

@@ -1,12 +1,12 @@
-using ElraRa.Infrastructure.Configuration.Email;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Configuration.Email;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Notifications.Configuration.Ext;
 
 public class EmailSendingLoggingExt : IEmailSendingExt
 {
-    private readonly Logger _logger = new(typeof(EmailSendingLoggingExt), ElraRaLogicalUnit.Notifications);
+    private readonly Logger _logger = new(typeof(EmailSendingLoggingExt), WeRLogicalUnit.Notifications);
 
     #region IEMailSendingExt members
 

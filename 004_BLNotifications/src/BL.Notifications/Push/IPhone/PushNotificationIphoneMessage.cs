@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification;
 
 
 namespace BL.Notifications.Push

@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification;
 using Newtonsoft.Json;
 
 namespace BL.Notifications.Push

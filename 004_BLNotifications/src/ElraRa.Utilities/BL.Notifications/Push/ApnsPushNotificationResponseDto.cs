@@ -1,6 +1,6 @@
 using PushSharp.Apple;
 using System;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push
 {

@@ -1,7 +1,7 @@
 using System;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Interfaces.Notification.Push;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification.Push;
 
 namespace BL.Notifications.Push
 {

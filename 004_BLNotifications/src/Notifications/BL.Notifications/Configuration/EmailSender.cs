@@ -5,11 +5,11 @@ using System.Net;
 using System.Net.Mail;
 using System.Text;
 using System.Threading.Tasks;
-using ElraRa.Infrastructure.AOP;
-using ElraRa.Infrastructure.Configuration.Email;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.AOP;
+using WeR.Infrastructure.Configuration.Email;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Notifications.Configuration
 {
@@ -22,26 +22,26 @@ namespace BL.Notifications.Configuration
         private EmailServiceConfigurationDto _emailConfiguration;
         private EmailServiceConfigurationLoadingParametersBase _configurationLoadingParameters;
 
-        private readonly Logger _logger = new Logger(typeof(EmailSender), ElraRaLogicalUnit.Emails);
+        private readonly Logger _logger = new Logger(typeof(EmailSender), WeRLogicalUnit.Emails);
 
         public EmailSender(IEmailConfigurationLoader configurationLoader)
         {
             _configurationLoader = configurationLoader;
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         public void Send(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName = null, IEnumerable<Attachment> attachments = null)
         {
             Task.Factory.StartNew(() => { SendNoResponse(subject, body, recipients, emailDisplayName, attachments); });
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         private void SendNoResponse(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName, IEnumerable<Attachment> attachments)
         {
             SendInternal(subject, body, recipients, emailDisplayName, attachments);
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         public EmailSenderResponseDto SendWithResponse(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName = null, IEnumerable<Attachment> attachments = null)
         {
             EmailSenderResponseDto response = new EmailSenderResponseDto { Success = true };
@@ -60,13 +60,13 @@ namespace BL.Notifications.Configuration
             return response;
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         public void Init(EmailServiceConfigurationLoadingParametersBase loadingParameters)
         {
             _configurationLoadingParameters = loadingParameters;
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         private void SendInternal(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName, IEnumerable<Attachment> attachments)
         {
             Encoding messageEncoding = Encoding.UTF8;
@@ -114,12 +114,12 @@ namespace BL.Notifications.Configuration
             }
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails, LogOutput = false)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails, LogOutput = false)]
         private void SaveMailFile(MailMessage emailMessage)
         {
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails, LogOutput = false)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails, LogOutput = false)]
         private void NotifyOnNewEmail(MailMessage emailMessage)
         {
             string emailAsString = emailMessage.GetMailMessageToString();
@@ -129,7 +129,7 @@ namespace BL.Notifications.Configuration
             });
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         private void SendMessage(MailMessage emailMessage)
         {
             using (SmtpClient smtpClient = new SmtpClient(EmailConfiguration.SmtpHostName, EmailConfiguration.SmtpPortNumber))
@@ -141,7 +141,7 @@ namespace BL.Notifications.Configuration
             }
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         private void FillRecipientList(MailMessage mailMessage, EmailRecipientsDto recipients)
         {
             FillRecipientList(mailMessage.To, recipients.To);
@@ -149,7 +149,7 @@ namespace BL.Notifications.Configuration
             FillRecipientList(mailMessage.Bcc, recipients.Bcc);
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Emails)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Emails)]
         private void FillRecipientList(MailAddressCollection addressCollection, List<string> recipients)
         {
             if (recipients == null)
@@ -162,7 +162,7 @@ namespace BL.Notifications.Configuration
             }
         }
 
-        [BaseMethodAspect(LogicalUnit = ElraRaLogicalUnit.Common)]
+        [BaseMethodAspect(LogicalUnit = WeRLogicalUnit.Common)]
         private EmailServiceConfigurationDto EmailConfiguration
         {
             get

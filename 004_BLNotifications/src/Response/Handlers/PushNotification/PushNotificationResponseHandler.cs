@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.ServicePackages;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.ServicePackages;
 
 namespace BL.Notifications.Push.Response
 {

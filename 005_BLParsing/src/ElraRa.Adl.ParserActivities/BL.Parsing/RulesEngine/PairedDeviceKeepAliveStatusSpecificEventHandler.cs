@@ -2,13 +2,13 @@ using PostSharp.Patterns.Diagnostics;
 using ServiceBroker.Infrastructure.Cache;
 using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Enums.Panel;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Interfaces.Parsing;
-using ElraRa.Infrastructure.Interfaces.ServerEvent;
-using ElraRa.Infrastructure.Transformations;
-using ElraRa.Infrastructure.Utils;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.Panel;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.Parsing;
+using WeR.Infrastructure.Interfaces.ServerEvent;
+using WeR.Infrastructure.Transformations;
+using WeR.Infrastructure.Utils;
 
 
 namespace BL.Parsing

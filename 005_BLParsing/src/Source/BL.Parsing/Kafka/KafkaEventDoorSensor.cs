@@ -1,8 +1,8 @@
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Enums.AdlEventModel;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.KafkaEvents;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.KafkaEvents;
 
 namespace BL.Parsing.Kafka;
 

@@ -1,16 +1,16 @@
 using PostSharp.Patterns.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Parsing;
-using IElraRaContainer = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
+using IElraRaContainer = WeR.Infrastructure.Infrastructure.Ioc.IocManager;
 
 namespace BL.Parsing
 {
     /// <summary>
     /// The event message parser factory class
     /// </summary>
-    /// <seealso cref="ElraRa.Infrastructure.Interfaces.Parsing.IEventMessageParserFactory" />
+    /// <seealso cref="WeR.Infrastructure.Interfaces.Parsing.IEventMessageParserFactory" />
     public class EventMessageParserFactory : IEventMessageParserFactory
     {
         /// <summary>

@@ -1,8 +1,8 @@
 using BL.Parsing.Infra;
 using PostSharp.Patterns.Diagnostics;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Parsing;
-using IElraRaContainer = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
+using IElraRaContainer = WeR.Infrastructure.Infrastructure.Ioc.IocManager;
 
 namespace BL.Parsing
 {

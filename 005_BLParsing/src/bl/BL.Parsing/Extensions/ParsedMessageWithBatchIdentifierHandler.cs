@@ -1,9 +1,9 @@
-using ElraRa.Infrastructure.Infrastructure.Logging;
-using ElraRa.Infrastructure.Interfaces.AdlEventModel;
-using ElraRa.Infrastructure.Interfaces.Account;
-using ElraRa.Infrastructure.Interfaces.Extensions;
-using ElraRa.Infrastructure.Interfaces.Helpers;
-using ElraRa.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Infrastructure.Logging;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Account;
+using WeR.Infrastructure.Interfaces.Extensions;
+using WeR.Infrastructure.Interfaces.Helpers;
+using WeR.Infrastructure.Interfaces.Panel;
 
 namespace BL.Parsing.Extensions
 {
@@ -95,11 +95,11 @@ namespace BL.Parsing.Extensions
             {
                 case BatchFileStateDataConditionMatchResultTypesEnum.Complete:
                 case BatchFileStateDataConditionMatchResultTypesEnum.CompleteWithErrors:
-                    var configurationFile = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResultItemConfigurationFile>();
+                    var configurationFile = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResultItemConfigurationFile>();
                     configurationFile.PanelId = panelId;
                     configurationFile.AccountNumber = account;
                     configurationFile.ResultFromStateConditionMatchResult(result);
-                    var commandManagerHandling = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResult>();
+                    var commandManagerHandling = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResult>();
                     commandManagerHandling.Add(configurationFile);
                     _batchFileManager.SetCommandManagerJobResults(batchData, commandManagerHandling);
                     break;
@@ -114,11 +114,11 @@ namespace BL.Parsing.Extensions
             {
                 case BatchFileStateDataConditionMatchResultTypesEnum.Complete:
                 case BatchFileStateDataConditionMatchResultTypesEnum.CompleteWithErrors:
-                    var rsu = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResultItemRsu>();
+                    var rsu = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResultItemRsu>();
                     rsu.PanelId = panelId;
                     rsu.AccountNumber = account;
                     rsu.ResultFromStateConditionMatchResult(result);
-                    var commandManagerHandling = ElraRa.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResult>();
+                    var commandManagerHandling = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResult>();
                     commandManagerHandling.Add(rsu);
                     _batchFileManager.SetCommandManagerJobResults(batchData, commandManagerHandling);
                     break;

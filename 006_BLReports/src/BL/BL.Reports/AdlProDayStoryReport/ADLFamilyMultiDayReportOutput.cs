@@ -2,10 +2,10 @@ using MvcAdlApi.NewCode.Enum;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Enums.Adl;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

@@ -4,13 +4,13 @@ using DbBase;
 using System.Data;
 using DateTimeExtension = LORRITOR.TimeZone.DateTimeExtension;
 using LORRITOR.TimeZone;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using PostSharp.Patterns.Diagnostics;
 using PostSharp.Patterns.Threading;
 using MvcAdlApi.NewCode.Debug;
-using ElraRa.Infrastructure;
-using ElraRa.Infrastructure.Interfaces.Models;
+using WeR.Infrastructure;
+using WeR.Infrastructure.Interfaces.Models;
 using DeviceContext;
 using MvcAdlApi.NewCode.Enum;
 

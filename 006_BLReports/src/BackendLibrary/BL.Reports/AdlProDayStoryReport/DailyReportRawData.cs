@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory.EventData;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory.EventData;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

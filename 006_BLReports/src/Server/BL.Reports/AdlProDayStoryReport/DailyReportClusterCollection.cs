@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BL.Model.ZeusModel;
-using ElraRa.Infrastructure;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using System;
 
 #pragma warning disable 1591 // disables warnings about missing comments in visibility tags

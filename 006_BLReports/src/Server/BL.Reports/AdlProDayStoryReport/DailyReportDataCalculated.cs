@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using LORRITOR.Zeus.Core.Model;
 using MvcAdlApi.NewCode.Enum;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 
 #pragma warning disable 1591 // disables warnings about missing comments in visibility tags
 

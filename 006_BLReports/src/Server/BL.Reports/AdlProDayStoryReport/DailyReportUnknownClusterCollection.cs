@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using System;
 
 #pragma warning disable 1591 // disables warnings about missing comments in visibility tags

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using PostSharp.Aspects;
 using PostSharp.Serialization;
 using PostSharp.Extensibility;

@@ -1,4 +1,4 @@
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users.User
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Interfaces.Eula;
+using WeR.Infrastructure.Interfaces.Eula;
 
 namespace BL.Users.Eula
 {

@@ -1,6 +1,6 @@
 using System;
-using ElraRa.Infrastructure.Interfaces.Eula;
-using ElraRa.Infrastructure.Interfaces.PoliciesAcceptance;
+using WeR.Infrastructure.Interfaces.Eula;
+using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
 
 namespace BL.Users.Eula
 {

@@ -1,7 +1,7 @@
 using System;
-using ElraRa.Infrastructure.Enums.User;
-using ElraRa.Infrastructure.Interfaces.Settings.Adl;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Enums.User;
+using WeR.Infrastructure.Interfaces.Settings.Adl;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users.User;
 public class UserServicePackageSettings : IUserServicePackageSettings

@@ -1,8 +1,8 @@
-using ElraRa.Infrastructure.Interfaces.Monitoring;
+using WeR.Infrastructure.Interfaces.Monitoring;
 using ADLResources;
 using LORRITOR.Zeus.Core.Model;
 using Newtonsoft.Json.Linq;
-using ElraRa.Infrastructure.Interfaces.Users.User;
+using WeR.Infrastructure.Interfaces.Users.User;
 using System.Collections.Concurrent;
 using static System.Net.Mime.MediaTypeNames;
 

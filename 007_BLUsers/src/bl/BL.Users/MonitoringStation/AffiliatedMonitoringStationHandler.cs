@@ -1,15 +1,15 @@
 using System.Linq;
-using ElraRa.Infrastructure.Communication.Affiliated;
-using ElraRa.Infrastructure.Exceptions;
-using ElraRa.Infrastructure.Interfaces.Account;
-using ElraRa.Infrastructure.Interfaces.Device;
-using ElraRa.Infrastructure.Interfaces.Panel;
-using ElraRa.Infrastructure.JsonEntities;
-using ElraRa.Infrastructure.MonitoringStation;
-using ElraRa.Infrastructure.ServicePackages;
-using ElraRa.Infrastructure.Utilities.PhoneNumber;
-using ElraRa.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated;
-using ElraRa.Infrastructure.Interfaces.Vendors;
+using WeR.Infrastructure.Communication.Affiliated;
+using WeR.Infrastructure.Exceptions;
+using WeR.Infrastructure.Interfaces.Account;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.JsonEntities;
+using WeR.Infrastructure.MonitoringStation;
+using WeR.Infrastructure.ServicePackages;
+using WeR.Infrastructure.Utilities.PhoneNumber;
+using WeR.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated;
+using WeR.Infrastructure.Interfaces.Vendors;
 namespace BL.Users.MonitoringStation
 {
     public class AffiliatedMonitoringStationHandler : IMonitoringStationHandler

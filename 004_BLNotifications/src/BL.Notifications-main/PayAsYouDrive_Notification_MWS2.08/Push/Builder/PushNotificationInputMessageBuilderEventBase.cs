@@ -1,7 +1,7 @@
 using System;
-using ElraRa.Infrastructure.AOP.PostSharp;
-using ElraRa.Infrastructure.Entites.Resources;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.AOP.PostSharp;
+using WeR.Infrastructure.Entites.Resources;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder
 {
@@ -19,7 +19,7 @@ namespace BL.Notifications.Push.Builder
         protected const string IrregularBodyOpactKey = "opact";
         protected const string IrregularBodyTimeStampKey = "timestamp";
 
-        protected abstract ElraRa.Infrastructure.Enums.AdlEventModel.EHCP_EVENT GetHandledEventCode();
+        protected abstract WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT GetHandledEventCode();
 
         public bool CanHandle(PushNotificationInputMessageBuilderInput input)
         {

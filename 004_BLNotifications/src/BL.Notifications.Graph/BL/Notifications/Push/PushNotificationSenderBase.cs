@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Text;
-using ElraRa.Infrastructure.AOP;
-using ElraRa.Infrastructure.Entites;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
-using ElraRa.Infrastructure.Interfaces.Notification;
-using ElraRa.Infrastructure.Interfaces.Notification.Push;
-using ElraRa.Infrastructure.Logging;
-using ElraRa.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.AOP;
+using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Notification.Push;
+using WeR.Infrastructure.Logging;
+using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Notifications.Push
 {
@@ -93,7 +93,7 @@ namespace BL.Notifications.Push
             }
         }
 
-         protected Logger Logger = new Logger(typeof (PushNotificationSenderBase), ElraRaLogicalUnit.Notification);
+         protected Logger Logger = new Logger(typeof (PushNotificationSenderBase), WeRLogicalUnit.Notification);
         
 
         public void CheckFeedback(IPushFeedbackInputParameters input)

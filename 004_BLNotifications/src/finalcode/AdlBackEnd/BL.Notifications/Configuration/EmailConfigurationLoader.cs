@@ -5,8 +5,8 @@ namespace BL.Notifications.Configuration
 
     using PostSharp.Patterns.Diagnostics;
 
-    using ElraRa.Infrastructure.Configuration.Email;
-    using ElraRa.Infrastructure.SystemParameters;
+    using WeR.Infrastructure.Configuration.Email;
+    using WeR.Infrastructure.SystemParameters;
 
     [Log]
     public class EmailConfigurationLoader : IEmailConfigurationLoader

@@ -4,9 +4,9 @@ namespace BL.Notifications.Filter
 
     using PostSharp.Patterns.Diagnostics;
 
-    using ElraRa.Infrastructure.Enums;
-    using ElraRa.Infrastructure.Interfaces.Notification.Filter;
-    using ElraRa.Infrastructure.Settings;
+    using WeR.Infrastructure.Enums;
+    using WeR.Infrastructure.Interfaces.Notification.Filter;
+    using WeR.Infrastructure.Settings;
 
     [Log]
     public class NotificationsFilter : INotificationsFilter

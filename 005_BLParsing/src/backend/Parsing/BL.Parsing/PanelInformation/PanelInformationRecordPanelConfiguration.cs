@@ -1,8 +1,8 @@
 using System;
 using LORRITOR.Zeus.Core.Model.PanelInformation.Device;
-using ElraRa.Infrastructure.Interfaces.PanelInformation;
-using ElraRa.Infrastructure.Model.PanelInformation.Device;
-using ElraRa.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Model.PanelInformation.Device;
+using WeR.Infrastructure.Infrastructure.Ioc;
 
 namespace BL.Parsing.PanelInformation
 {

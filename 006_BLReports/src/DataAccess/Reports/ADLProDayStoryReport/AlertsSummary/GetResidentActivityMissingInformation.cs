@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Attributes;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using ElraRa.Infrastructure.Responses;
+using WeR.Infrastructure.Attributes;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using WeR.Infrastructure.Responses;
 using Newtonsoft.Json;
 
 namespace BL.Reports.AdlProDayStoryReport

@@ -1,5 +1,5 @@
 using System;
-using ElraRa.Infrastructure.Interfaces.Monitoring;
+using WeR.Infrastructure.Interfaces.Monitoring;
 
 namespace BL.Users.Monitoring;
 
@@ -25,16 +25,16 @@ public partial class MonitoringHanlder : IMonitoringHanlder
 
     private partial class SystemStatus : IComparable<SystemStatus>
     {
-        public ElraRa.Infrastructure.Enums.SystemStatusEnum eSysStstus { get => this.systemStatus; set => this.systemStatus = value; }
+        public WeR.Infrastructure.Enums.SystemStatusEnum eSysStstus { get => this.systemStatus; set => this.systemStatus = value; }
 
         public int CpIdentifier { get => this.cpId; set => this.cpId = value; }
 
-        private ElraRa.Infrastructure.Enums.SystemStatusEnum systemStatus;
+        private WeR.Infrastructure.Enums.SystemStatusEnum systemStatus;
         private int cpId;
         private int activeSessions;
         private string description;
         private int sequence;
-        private ElraRa.Infrastructure.Enums.StatusSeveritiesEnum severity;
+        private WeR.Infrastructure.Enums.StatusSeveritiesEnum severity;
         private int alertCount;
         private MonitoringHanlder.Alert alert2;
     }

@@ -1,5 +1,5 @@
 using System;
-using ElraRa.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace BL.Users.User;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using ElraRa.Infrastructure.Adl;
-using ElraRa.Infrastructure.Entites.Resources;
-using ElraRa.Infrastructure.Enums;
-using ElraRa.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Adl;
+using WeR.Infrastructure.Entites.Resources;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder
 {
