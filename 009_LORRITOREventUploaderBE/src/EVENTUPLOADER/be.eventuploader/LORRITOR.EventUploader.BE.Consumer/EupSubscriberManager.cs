@@ -24,7 +24,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
         ISubscriberManager,
         IDisposable
     {
-        private static readonly WeR.Infrastructure.Logging.Logger _logger = new Logger(typeof(EupSubscriberManager<TFormattedMessageType, THeartbeatMessgeType>), WeR.Infrastructure.Logging.Entites.WeRLogicalUnit.EUP);
+        private static readonly WeR.Infrastructure.Logging.Logger _logger = new Logger(typeof(EupSubscriberManager<TFormattedMessageType, THeartbeatMessgeType>), WeR.Infrastructure.Logging.Entites.WeRLogicalUnit.Eup);
         private readonly object _thisLock = new object();
         private readonly ConcurrentDictionary<string, object> _state = new ConcurrentDictionary<string, object>();
         private const string CallerName = "EUP_Subscriber";

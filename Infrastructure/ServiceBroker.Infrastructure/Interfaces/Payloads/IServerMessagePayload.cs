@@ -1,0 +1,9 @@
+namespace ServiceBroker.Infrastructure.Interfaces.Payloads
+{
+    /// <summary>
+    /// The payload of a message sent through the service broker.
+    /// </summary>
+    public interface IServerMessagePayload
+    {
+    }
+}

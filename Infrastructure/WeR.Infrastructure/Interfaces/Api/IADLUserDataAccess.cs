@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace WeR.Infrastructure.Interfaces.Api
+{
+    public interface IADLUserDataAccess
+    {
+        List<LanguageDto> GetLanguages();
+    }
+}

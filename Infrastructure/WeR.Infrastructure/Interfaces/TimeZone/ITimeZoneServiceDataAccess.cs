@@ -1,0 +1,9 @@
+using WeR.Infrastructure.TimeZone;
+
+namespace WeR.Infrastructure.Interfaces.TimeZone
+{
+    public interface ITimeZoneServiceDataAccess
+    {
+        TimeZoneDto GetTimeZoneTranslation(int timeZoneId, string cultureName);
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Vendors
+{
+    /// <summary>
+    /// Vendors' data; its members come with the users part (007).
+    /// </summary>
+    public interface IVendorsDal
+    {
+    }
+}
