@@ -7,7 +7,6 @@ using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Helpers;
 using WeR.Infrastructure.Interfaces.Panel;
-using WeR.Infrastructure.Interfaces.Patient;
 using WeR.Infrastructure.Interfaces.Reports;
 using WeR.Infrastructure.Interfaces.TimeZone;
 

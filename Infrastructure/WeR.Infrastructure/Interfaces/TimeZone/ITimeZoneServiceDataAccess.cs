@@ -5,5 +5,6 @@ namespace WeR.Infrastructure.Interfaces.TimeZone
     public interface ITimeZoneServiceDataAccess
     {
         TimeZoneDto GetTimeZoneTranslation(int timeZoneId, string cultureName);
+        string GetOlsonIdByTimeZoneId(int timeZoneId);
     }
 }

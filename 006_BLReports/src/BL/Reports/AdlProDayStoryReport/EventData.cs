@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DbBase;
 using System.Data;
-using DateTimeExtension = LORRITOR.TimeZone.DateTimeExtension;
 using LORRITOR.TimeZone;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
@@ -10,8 +8,6 @@ using PostSharp.Patterns.Diagnostics;
 using PostSharp.Patterns.Threading;
 using MvcAdlApi.NewCode.Debug;
 using WeR.Infrastructure;
-using WeR.Infrastructure.Interfaces.Models;
-using DeviceContext;
 using MvcAdlApi.NewCode.Enum;
 
 namespace BL.Reports.AdlProDayStoryReport

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory.EventData;
 
 namespace BL.Reports.AdlProDayStoryReport
 {

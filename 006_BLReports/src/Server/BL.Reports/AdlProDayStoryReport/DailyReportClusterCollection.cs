@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BL.Model.ZeusModel;
 using WeR.Infrastructure;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
 using System;

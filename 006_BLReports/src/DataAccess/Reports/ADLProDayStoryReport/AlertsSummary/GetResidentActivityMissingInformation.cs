@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using WeR.Infrastructure.Attributes;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using WeR.Infrastructure.Responses;
 using Newtonsoft.Json;
 
 namespace BL.Reports.AdlProDayStoryReport

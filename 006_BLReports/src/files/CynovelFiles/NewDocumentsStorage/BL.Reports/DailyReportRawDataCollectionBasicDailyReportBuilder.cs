@@ -1,6 +1,4 @@
-using BL.Reports.ReportsUtils.Normalization;
 using MvcAdlApi.NewCode.Enum;
-using MvcAdlApi.NewCode.Enum.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;

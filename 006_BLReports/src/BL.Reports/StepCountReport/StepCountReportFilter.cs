@@ -1,0 +1,14 @@
+namespace BL.Reports.StepCountReport
+{
+    #region DTO
+    public class StepCountReportFilter
+    {
+        #region Ctor
+        public StepCountReportFilter()
+        {
+
+        }
+        #endregion Ctor
+    }
+    #endregion DTO
+}

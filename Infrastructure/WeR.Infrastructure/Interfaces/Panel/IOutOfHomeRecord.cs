@@ -1,0 +1,10 @@
+using System;
+
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    public interface IOutOfHomeRecord
+    {
+        DateTime Started { get; set; }
+        DateTime? Ended { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using WeR.Infrastructure.Enums.Adl;
+
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    /// <summary>
+    /// One raw activity (detection) of a device.
+    /// </summary>
+    public interface IRawActivityRecord
+    {
+        int DeviceId { get; set; }
+        ActivityType ActivityType { get; set; }
+        string DeviceLabel { get; set; }
+        DateTime? Started { get; set; }
+        int? ActivitySignalId { get; set; }
+    }
+}

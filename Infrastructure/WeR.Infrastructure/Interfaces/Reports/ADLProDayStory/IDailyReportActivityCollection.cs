@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace WeR.Infrastructure.Interfaces.Reports.ADLProDayStory
+{
+    public interface IDailyReportActivityCollection : IList<IEventData>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Reports.ADLProDayStory
+{
+    public interface IDailyReportDataCalculatedBase
+    {
+        IADLDayStoryReportOutputBase ToReportUiResult();
+    }
+}

@@ -1,0 +1,14 @@
+using MvcAdlApi.NewCode.Enum;
+using WeR.Infrastructure.Enums;
+
+namespace WeR.Infrastructure.Interfaces.Reports.ADLProDayStory
+{
+    public interface IEventDataLost : IEventDataBase
+    {
+        DataLostPeriodTypes RowType { get; set; }
+        int? PreviousDeviceId { get; set; }
+        ActvtTypes PreviousLogicalLocation { get; set; }
+        LogicalActivityTypesEnum PreviousLogicalActivity { get; set; }
+        int? PreviousRoomId { get; set; }
+    }
+}

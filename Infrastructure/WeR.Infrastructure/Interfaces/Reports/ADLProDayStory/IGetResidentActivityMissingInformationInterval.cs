@@ -1,0 +1,11 @@
+using System;
+
+namespace WeR.Infrastructure.Interfaces.Reports.ADLProDayStory
+{
+    public interface IGetResidentActivityMissingInformationInterval
+    {
+        DateTime StartTime { get; set; }
+        DateTime EndTime { get; set; }
+        string PreviousActivity { get; set; }
+    }
+}

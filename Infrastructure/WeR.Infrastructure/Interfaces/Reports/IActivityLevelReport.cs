@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Reports
+{
+    public interface IActivityLevelReport
+    {
+        float GetActivityLevelPercentage(int PatientId);
+    }
+}

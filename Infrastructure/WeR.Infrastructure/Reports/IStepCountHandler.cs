@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Reports
+{
+    public interface IStepCountHandler
+    {
+        IStepCountReportData GetStepCountReport(IStepCountReportFilter stepCountReportFilter);
+    }
+}

@@ -1,0 +1,6 @@
+namespace WeR.Infrastructure.Reports
+{
+    public interface IStepCountReportData
+    {
+    }
+}
