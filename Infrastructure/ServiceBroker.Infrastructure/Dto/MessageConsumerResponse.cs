@@ -15,6 +15,12 @@ namespace ServiceBroker.Infrastructure.Dto
         public static MessageConsumerResponse Nack() =>
             new MessageConsumerResponse { ResponseType = MessageConsumerResponseTypes.Failed };
 
+        /// <summary>
+        /// True when the consumer took the message (Ok or ConsumeSucceeded).
+        /// </summary>
+        public bool IsSuccessResponse() =>
+            ResponseType == MessageConsumerResponseTypes.Ok || ResponseType == MessageConsumerResponseTypes.ConsumeSucceeded;
+
         public override string ToString() => ResponseType.ToString();
     }
 }

@@ -31,7 +31,7 @@ namespace WeR.Infrastructure.Logging
             => Write("INFO", methodName, Join(text, message), null, logPhase);
         public void Info(string methodName, string text, bool writeToLog, MethodPhase logPhase = MethodPhase.None, string message = null)
             => Write("INFO", methodName, Join(text, message), null, logPhase);
-        public void Info(string methodName, string message, string correlationId = null, object context = null)
+        public void Info(string methodName, string message, Guid? correlationId = null, object context = null)
             => Write("INFO", methodName, message, null, MethodPhase.None, correlationId, context);
         public void Info(string methodName, object message, params object[] parameters)
             => Write("INFO", methodName, message?.ToString(), null, MethodPhase.None, parameters);
@@ -70,7 +70,7 @@ namespace WeR.Infrastructure.Logging
         #region Error
         public void Error(Exception exception) => Write("ERROR", null, null, exception);
         public void Error(string message, Exception exception) => Write("ERROR", null, message, exception);
-        public void Error(Exception exception, string methodName, string correlationId, object context)
+        public void Error(Exception exception, string methodName, Guid correlationId, object context)
             => Write("ERROR", methodName, null, exception, MethodPhase.None, correlationId, context);
         public void Error(Exception exception, string methodName = null, params object[] parameters)
             => Write("ERROR", methodName, null, exception, MethodPhase.None, parameters);

@@ -13,9 +13,10 @@ namespace Adl.Tests.EventUploader
             public string Identifier { get; set; }
             public int PanelId { get; set; }
             public string EventCode { get; set; }
-            public string AccountId { get; set; }
+            public int AccountId { get; set; }
             public string Data { get; set; }
             public bool HasSerializedData { get; set; }
+            public ServiceBroker.Infrastructure.Dto.ServerMessageHeader Header { get; set; }
         }
 
         private static AlarmEventReceivedStatusFilter CreateFilter(int subscriberId, string filterData)

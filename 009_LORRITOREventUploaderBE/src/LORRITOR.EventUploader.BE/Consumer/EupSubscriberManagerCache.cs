@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using LORRITOR.EventUploader.Infrastructure.Interfaces;
-using LORRITOR.EventUploader.Infrastructure.Utils;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Logging;
 using WeR.Infrastructure.Logging.Entites;

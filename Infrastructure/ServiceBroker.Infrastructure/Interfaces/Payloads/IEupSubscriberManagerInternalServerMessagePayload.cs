@@ -8,7 +8,7 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
         string Identifier { get; set; }
         int PanelId { get; set; }
         string EventCode { get; set; }
-        string AccountId { get; set; }
+        int AccountId { get; set; }
         string Data { get; set; }
         bool HasSerializedData { get; set; }
     }

@@ -1,3 +1,5 @@
+using ServiceBroker.Infrastructure.Dto;
+
 namespace ServiceBroker.Infrastructure.Interfaces.Payloads
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
     /// </summary>
     public interface IServerMessagePayload
     {
+        ServerMessageHeader Header { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using LORRITOR.EventUploader.Infrastructure.Communication;
-using LORRITOR.EventUploader.Infrastructure.Communication.Interfaces;
 using LORRITOR.EventUploader.Infrastructure.Interfaces;
 using System.Collections.Concurrent;
 

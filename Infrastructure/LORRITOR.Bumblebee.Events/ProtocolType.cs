@@ -1,0 +1,10 @@
+namespace LORRITOR.Bumblebee.Events
+{
+    /// <summary>
+    /// The protocol a panel speaks.
+    /// </summary>
+    public enum ProtocolType
+    {
+        Siren3000
+    }
+}

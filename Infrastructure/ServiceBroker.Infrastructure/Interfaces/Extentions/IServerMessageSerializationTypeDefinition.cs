@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using ServiceBroker.Infrastructure.Enums;
+
+namespace ServiceBroker.Infrastructure.Interfaces.Extentions
+{
+    /// <summary>
+    /// The message types whose payloads travel serialized with their own type.
+    /// </summary>
+    public interface IServerMessageSerializationTypeDefinition
+    {
+        IEnumerable<ServerMessageTypes> GetMessageTypes();
+    }
+}

@@ -1,0 +1,11 @@
+namespace WeR.Infrastructure.Communication.EventUploader
+{
+    /// <summary>
+    /// What a formatter formats.
+    /// </summary>
+    public enum EupFormatterTypesEnum
+    {
+        Event,
+        Heartbeat
+    }
+}
