@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.SystemParameters;
+
+namespace Adl.Tests.EventUploader
+{
+    /// <summary>
+    /// The event uploader's classes resolve ISystemParametersManager from the container; here it reads the
+    /// environment only (an empty system-parameters table).
+    /// </summary>
+    public static class EupSettings
+    {
+        public class EmptyParametersTable : ISystemParametersDataManager
+        {
+            public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) => new List<SystemParameterData>();
+        }
+
+        static EupSettings()
+        {
+            IocManager.Instance.RegisterType<ISystemParametersDataManager, EmptyParametersTable>();
+            IocManager.Instance.RegisterType<ISystemParametersManager, SystemParametersManager>();
+        }
+
+        public static void Set(string callerName, int subscriberId, string key, string value) =>
+            Environment.SetEnvironmentVariable($"{callerName}__{subscriberId}__{key}", value);
+    }
+}

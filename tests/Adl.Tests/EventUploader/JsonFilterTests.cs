@@ -1,0 +1,53 @@
+using System.Collections.Concurrent;
+using LORRITOR.EventUploader.BE.Filters;
+using ServiceBroker.Infrastructure.Dto;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using Xunit;
+
+namespace Adl.Tests.EventUploader
+{
+    public class JsonFilterTests
+    {
+        private class Payload : IEupSubscriberManagerInternalServerMessagePayload
+        {
+            public string Identifier { get; set; }
+            public int PanelId { get; set; }
+            public string EventCode { get; set; }
+            public int AccountId { get; set; }
+            public string Data { get; set; }
+            public bool HasSerializedData { get; set; }
+            public ServerMessageHeader Header { get; set; }
+        }
+
+        private static JsonFilter CreateFilter(int subscriberId, string filterMode, string filterData)
+        {
+            EupSettings.Set("EUP_JsonFilter", subscriberId, "FilterMode", filterMode);
+            EupSettings.Set("EUP_JsonFilter", subscriberId, "FilterData", filterData);
+            return new JsonFilter { SubscriberId = subscriberId };
+        }
+
+        private static bool Allow(JsonFilter filter, string eventCode) =>
+            filter.AllowSend(new Payload { EventCode = eventCode }, new ConcurrentDictionary<string, object>());
+
+        [Fact]
+        public void Whitelist_sends_only_the_listed_events()
+        {
+            var filter = CreateFilter(9201, "Whitelist", "[{\"EventCode\":\"PANIC\"},{\"EventCode\":\"FALL_DETECTED\"}]");
+
+            Assert.True(Allow(filter, "PANIC"));
+            Assert.True(Allow(filter, "FALL_DETECTED"));
+            Assert.False(Allow(filter, "KEEP_ALIVE"));
+        }
+
+        [Theory]
+        [InlineData(9202, "Blacklist")]
+        [InlineData(9203, null)]
+        public void Blacklist_and_no_mode_send_all_but_the_listed_events(int subscriberId, string filterMode)
+        {
+            var filter = CreateFilter(subscriberId, filterMode, "[{\"EventCode\":\"KEEP_ALIVE\"}]");
+
+            Assert.False(Allow(filter, "KEEP_ALIVE"));
+            Assert.True(Allow(filter, "PANIC"));
+        }
+    }
+}
