@@ -14,7 +14,8 @@ namespace ServiceBroker.Infrastructure.Cache
     /// </summary>
     public class ServiceBrokerCache : IServiceBrokerCache
     {
-        private readonly ConcurrentDictionary<(string LogicUnitId, ServiceBrokerConfigurationBrokerTypeEnum BrokerType), IDisposable> _items =
+        // Static: the container's singleton and Instance are one cache.
+        private static readonly ConcurrentDictionary<(string LogicUnitId, ServiceBrokerConfigurationBrokerTypeEnum BrokerType), IDisposable> _items =
             new ConcurrentDictionary<(string, ServiceBrokerConfigurationBrokerTypeEnum), IDisposable>();
 
         public static ServiceBrokerCache Instance { get; } = new ServiceBrokerCache();
