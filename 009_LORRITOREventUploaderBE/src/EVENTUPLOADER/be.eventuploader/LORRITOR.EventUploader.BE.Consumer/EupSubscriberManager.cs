@@ -477,6 +477,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
             {
                 OnTransmissionErrorStateChanged(this, new SubscriberManagerTransmissionErrorEventArgs
                 {
+                    Id = Id,
                     InErrorMode = inErrorMode
                 });
             }
