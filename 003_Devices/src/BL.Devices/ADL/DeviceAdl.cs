@@ -4,7 +4,7 @@ using LORRITOR.Zeus.Core.Model.Api;
 using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using System;
-using ElraRa.Core.Aspects;
+using BL;
 using WeR.Infrastructure.Dto.Api;
 using WeR.Infrastructure.Dto.ApiZeus;
 using WeR.Infrastructure.Enums;

@@ -6,5 +6,10 @@ namespace WeR.Infrastructure.Interfaces.Resources
     public interface IResourceLocalizedDataAccess
     {
         ResourceLocalizedValueDtoCollection GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum entityType);
+
+        /// <summary>
+        /// The texts of the key for the panel's users' language and vendor.
+        /// </summary>
+        ResourceLocalizedValueDtoCollection GetLocalizedResourcesByPanelId(int panelId, ResourceLocalizedEntityTypesEnum entityType, string key);
     }
 }

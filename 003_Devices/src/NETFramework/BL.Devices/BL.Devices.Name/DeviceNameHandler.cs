@@ -85,7 +85,7 @@ namespace BL.Devices.Name
             try
             {
                 var nameKey = deviceAdlActivityType.ToString();
-                var localized = resources.GetResource(nameKey, vendorId: vendorId, systemLanguageId: languageId);
+                var localized = resources.GetResource(nameKey, vendorId: vendorId, languageId: languageId);
                 if (localized is null)
                 {
                     label = nameKey;

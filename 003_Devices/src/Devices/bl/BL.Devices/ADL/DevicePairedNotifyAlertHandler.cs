@@ -1,6 +1,6 @@
 using ServiceBroker.Infrastructure.Cache;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using WeR.Infrastructure.Enums;
+using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Device.Ext;
 
 namespace BL.Devices.ADL

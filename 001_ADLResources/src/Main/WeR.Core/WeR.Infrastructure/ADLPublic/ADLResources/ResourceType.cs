@@ -5,6 +5,7 @@ namespace ADLResources
         SMS,
         Mail,
         ReportRules,
-        HistoryEvents
+        HistoryEvents,
+        Message
     }
 }

@@ -1,0 +1,3 @@
+// Namespaces of LORRITOR.Zeus.Core.Model that the first commit imports but whose types no line of it uses.
+namespace LORRITOR.Zeus.Core.Model.Api { internal static class NamespaceMarker { } }
+namespace LORRITOR.Zeus.Core.Model.Entities { internal static class NamespaceMarker { } }

@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Entites.Account
+{
+    /// <summary>
+    /// The time zone a panel is to be set to.
+    /// </summary>
+    public class PanelTimeZoneData
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,56 @@
+namespace WeR.Infrastructure.Enums
+{
+    /// <summary>
+    /// The activity type of a device (the room or use it watches) and of the users and devices of a panel.
+    /// </summary>
+    public enum ActvtTypes
+    {
+        None,
+        ACTVT_ALARM_VERIFY,
+        ACTVT_ALTERNATE,
+        ACTVT_AUX_MEDICAL,
+        ACTVT_CALLBACK,
+        ACTVT_FIRE,
+        ACTVT_GOLD,
+        ACTVT_MAIN,
+        ACTVT_MEDICAL,
+        ACTVT_PANIC,
+        ACTVT_PENDANT,
+        ACTVT_PERS_EMERG,
+        ACTVT_PREVENTION,
+        ACTVT_REMOTE_KEY,
+        ACTVT_RFID,
+        ACTVT_SILVER,
+        ACTVT_SOS,
+        ACTVT_TECH,
+        ACTVT_TECH_CALLBACK,
+        AckFrontDoor,
+        BathroomEvent,
+        BathroomEventBathroom,
+        Bedroom,
+        CAMERA,
+        CabinetEvent,
+        CameraEvent,
+        DIY_RESPONSE,
+        FridgeEventCabinet,
+        GATEWAY,
+        HARDWIRE_RESPONSE,
+        INSTALLATION_ADMIN,
+        INSTALLER,
+        MOBILE_DEVICE,
+        OWNER,
+        OWNER_ADMIN,
+        OWNER_FULL_ADMIN,
+        OWNER_WINDOWS,
+        Out_of_home,
+        PANEL,
+        POSTMAN_DEVICE,
+        REMOTE_MONITORING_LICENSEE,
+        RETAIL_ADMIN,
+        SERVICE_ADMIN,
+        ShowerEvent,
+        USER,
+        WIFI_RESPONSE,
+        ZIGBEE_RESPONSE
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using WeR.Infrastructure.JsonEntities;
+
+namespace WeR.Infrastructure.Exceptions
+{
+    /// <summary>
+    /// An error that the server answers with a response code.
+    /// </summary>
+    public class BaseServerException : Exception
+    {
+        public BaseServerException()
+        {
+        }
+
+        public BaseServerException(string message) : base(message)
+        {
+        }
+
+        public ResponseCode Response { get; set; }
+    }
+}

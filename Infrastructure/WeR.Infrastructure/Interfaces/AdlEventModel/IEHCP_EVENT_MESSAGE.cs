@@ -1,0 +1,11 @@
+namespace WeR.Infrastructure.Interfaces.AdlEventModel
+{
+    /// <summary>
+    /// The specific event of an alert message: the device it came from.
+    /// </summary>
+    public interface IEHCP_EVENT_MESSAGE
+    {
+        int deviceNumber { get; set; }
+        string DeviceIdentifier { get; set; }
+    }
+}

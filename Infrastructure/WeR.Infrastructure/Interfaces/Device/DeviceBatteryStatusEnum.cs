@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Device
+{
+    /// <summary>
+    /// The battery state of a device, as its number is stored.
+    /// </summary>
+    public enum DeviceBatteryStatusEnum
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using WeR.Infrastructure.Entites.ADL;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.Interfaces.Users;
+
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    /// <summary>
+    /// ADL devices' data: devices, associations, pairing with mobile applications, push registrations.
+    /// </summary>
+    public interface IDevicesDataManagerAdl
+    {
+        IList<IDeviceAdl> GetDevices(string accountIdentifier, int panelId, AdlDevicesFilter filter = null);
+        IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId);
+        int GetDeviceIdByDeviceIdentifier(string deviceIdentifier);
+        void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device);
+        void UnpairAndDeleteDevice(string account, IDeviceAdl device);
+        void RemoveDeviceSessionToken(int deviceInstallationId);
+        void UpdateDeviceErrorHndlerId(int panelId, int activitySessionId, int deviceRoomId);
+        void AddDeviceStatusListFromAlertMessage(IAlertMsg alert);
+        bool IsPanelSupportDeviceSync(int panelId);
+        bool IsPanelSupportEpa(int panelId);
+        int? GetCurrentPanelInformationRecordId(int panelId);
+
+        /// <summary>
+        /// The paired devices of the panel range that went offline and whose panels are not yet told.
+        /// </summary>
+        List<IPairedDeviceNotificationState> GetPairedDevicesWithOfflineState(int startPanelId, int endPanelId);
+
+        void SetPairedDeviceOnlineState(List<int> panelDeviceNotificationStateIds, DateTime utcTime);
+        IExtendedDeviceWithRegistrationData GetDeviceWithRegistrationData(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType);
+        IMobileApplicationPushData GetMobileApplicationPushData(string applicationType, string deviceIdentifier);
+        IList<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId);
+        void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber);
+        string GetUserMobileAppByDeviceId(IDeviceAdl device);
+        List<string> GetMobilePhoneNumbersInLocalFormat(int userId);
+        void UpdateMobileApplicationDetails(MobilePhoneNumberDto mobilePhoneNumber, IBaseAdlUser user);
+        string GetPairedDeviceIdentifierByMobilePhoneNumber(MobilePhoneNumberDto mobilePhoneNumber, string account);
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using LORRITOR.Zeus.Core.Model.Enums;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.ADL;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.PanelInformation;
+
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    /// <summary>
+    /// ADL panels' data.
+    /// </summary>
+    public interface IPanelsDataManagerAdl
+    {
+        string GetPanelAccountByCpId(int panelId);
+        int? GetPanelIdByAccountIdentifier(string accountIdentifier);
+        int? GetPanelIdByResidentCode(string residentCode);
+        string GetAccountNumberByResident(int userId);
+        bool IsPanelExists(string account);
+        IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId);
+        IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId);
+        void UpdatePanelActivityProcessJobFinished(int processId, int taskId);
+        PanelServicePackages GetPanelServicePackage(int panelId);
+        int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime);
+        IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily);
+        string GetDeviceLabelDefault(int deviceNumber);
+        List<IPanelDefaultInstallationData> GetPanelDefaultInstalltionData(int panelId);
+        void SetPanelDefaultInstallationData(int panelId, List<IPanelDefaultInstallationData> panelDefaultInstallationData);
+        void SetPanelDefaultAlertThresholds(int panelId);
+        void ResetPanelAlertThresholds(int panelId);
+
+        /// <summary>
+        /// The panels of the range that are offline but not yet marked so.
+        /// </summary>
+        List<IPanelBaseDataAdl> GetPanelLogicalOnlineState(int startPanelId, int endPanelId);
+
+        void SetPanelOnlineState(int panelId, bool isOnline);
+        void SetPanelOnlineState(string account, bool isOnline);
+        bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval);
+        void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus);
+        void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType);
+        void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration);
+    }
+}

@@ -1,0 +1,55 @@
+namespace WeR.Infrastructure.Interfaces.PanelInformation
+{
+    /// <summary>
+    /// An attribute of a device in a panel information record.
+    /// </summary>
+    public enum PanelInformationRecordAttributeTypeEnum
+    {
+        ActivitySensorLEDOff,
+        ActivitySensorSupervisionState,
+        ActivitySensorText,
+        ActivitySensorUserCode,
+        BluetoothDelete,
+        ButtonType,
+        DeviceId,
+        DeviceSerial,
+        DeviceType,
+        FallDetectionExtended,
+        FallDetectionExtendedResponseTime,
+        FallDetectionExtendedSensitivity,
+        FirmwareBootLoaderVersion,
+        FirmwareUpgradeStatus,
+        FirmwareVersion,
+        InformSMSOnAlarmExtended,
+        KeypadAddress,
+        Local,
+        Name,
+        PanelGeneralDetails,
+        PanelPairingRegistrationWindowOpen,
+        PlusOneAdd,
+        PlusOneAddMessage,
+        PlusOneDelete,
+        PlusOneDeleteMessage,
+        PlusOneDeleteReason,
+        ScaipDeviceAssociation,
+        SecondaryProcessorSoftwareVersion,
+        SecurityLowBattery,
+        SecurityUserCode,
+        SensorGroupAndActivityType,
+        ServicePackageChangeTo1,
+        ServicePackageChangeTo2,
+        ServicePackageChangeTo3,
+        ServicePackageChangeTo4,
+        ShortName,
+        SosResponseTimeLevelOnVoiceCallButtonOnly,
+        SosSensitivityLevelOnVoiceCallButtonOnly,
+        Status06StatusType,
+        StatusFlags00,
+        StatusFlags01,
+        StatusFlags02,
+        StatusFlags03,
+        StatusFlags08,
+        StatusFlags30,
+        ZWaveDelete
+    }
+}

@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// The user of a session.
+    /// </summary>
+    public interface IAdlSessionUser
+    {
+        int UserId { get; set; }
+    }
+}

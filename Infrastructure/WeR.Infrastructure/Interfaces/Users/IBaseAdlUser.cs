@@ -1,0 +1,18 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// A user of an ADL account.
+    /// </summary>
+    public interface IBaseAdlUser
+    {
+        int UserId { get; set; }
+        string UserName { get; set; }
+        string FirstName { get; set; }
+        string Email { get; set; }
+        string Password { get; set; }
+        AdlUserRolesEnum Role { get; set; }
+        int LanguageId { get; set; }
+        int VendorId { get; set; }
+        bool IsReadOnly { get; set; }
+    }
+}

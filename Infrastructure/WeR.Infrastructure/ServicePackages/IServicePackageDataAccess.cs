@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.ServicePackages
+{
+    /// <summary>
+    /// Service packages' data.
+    /// </summary>
+    public interface IServicePackageDataAccess
+    {
+        ServicePackageData GetPackageForAccount(string account);
+    }
+}

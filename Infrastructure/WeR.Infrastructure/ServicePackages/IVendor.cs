@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.ServicePackages
+{
+    /// <summary>
+    /// A vendor (the company that sells the service to an account).
+    /// </summary>
+    public interface IVendor
+    {
+    }
+}
