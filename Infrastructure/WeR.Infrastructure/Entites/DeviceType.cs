@@ -5,7 +5,7 @@ namespace WeR.Infrastructure.Entites
     /// </summary>
     public enum DeviceType
     {
-        Panel = 1,
+        Panel,
         PanelInternal,
         IPCamera,
         IPD500,
