@@ -1,4 +1,5 @@
 using System;
+using WeR.Infrastructure.Interfaces.Users;
 
 namespace WeR.Infrastructure.Entites
 {
@@ -11,6 +12,6 @@ namespace WeR.Infrastructure.Entites
         public bool IsDefault { get; set; }
         public DateTime? DeletedDate { get; set; }
         public DateTime? RegisterationDate { get; set; }
-        public string Roles { get; set; }
+        public AdlUserRolesEnum Roles { get; set; }
     }
 }

@@ -1,15 +1,18 @@
+using System;
+
 namespace WeR.Infrastructure.Enums
 {
     /// <summary>
-    /// A communication module of a panel.
+    /// The communication modules of a panel; a set of them is their flags combined.
     /// </summary>
+    [Flags]
     public enum PanelCommunicationModuleTypes
     {
-        NoCommunications,
-        GSM,
-        LTE,
-        ESLCommunication,
-        FireNetCommunication,
-        TandAMCommunication
+        NoCommunications = 0,
+        GSM = 1,
+        LTE = 2,
+        ESLCommunication = 4,
+        FireNetCommunication = 8,
+        TandAMCommunication = 16
     }
 }

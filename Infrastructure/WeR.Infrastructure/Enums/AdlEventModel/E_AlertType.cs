@@ -1,11 +1,14 @@
 namespace WeR.Infrastructure.Enums.AdlEventModel
 {
     /// <summary>
-    /// The alert sub-type of an alert message.
+    /// The alert sub-type of an alert message. The numbers of the panel-offline alert and its restore are
+    /// those the offline check and the connection-restored notifier send.
     /// </summary>
     public enum E_AlertType
     {
-        None,
+        None = 0,
+        E_ALERT_TYPE_COMMUNICATION_FAULT = 17,
+        E_ALERT_TYPE_COMMUNICATION_FAULT_RST = 18,
         AlertUnknown,
         ApplicationUpgrade,
         BIOFEEDBACK,
@@ -98,8 +101,6 @@ namespace WeR.Infrastructure.Enums.AdlEventModel
         E_ALERT_TYPE_CHECK_OUT,
         E_ALERT_TYPE_COMMUNICATION_CHANNEL_FAULT,
         E_ALERT_TYPE_COMMUNICATION_CHANNEL_FAULT_RESTORE,
-        E_ALERT_TYPE_COMMUNICATION_FAULT,
-        E_ALERT_TYPE_COMMUNICATION_FAULT_RST,
         E_ALERT_TYPE_CP_ACTIVITY_MONITOR_NORESPONSE,
         E_ALERT_TYPE_CUMULATIVE_ENERGY_FOR_PERIOD,
         E_ALERT_TYPE_DOOR_LIMITED_DURATION_OPENED_FRIDGE,

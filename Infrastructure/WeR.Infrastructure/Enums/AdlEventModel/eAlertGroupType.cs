@@ -1,16 +1,16 @@
 namespace WeR.Infrastructure.Enums.AdlEventModel
 {
     /// <summary>
-    /// The group an alert belongs to.
+    /// The group an alert belongs to; 4, the device section, is the one the panel-offline alerts are sent in.
     /// </summary>
     public enum eAlertGroupType
     {
+        Device = 4,
         ACTIVITY_ALARM_GROUP,
         ACUTE_ALARM_GROUP,
         AlertCommErrors,
         Button,
         CtlPanel,
-        Device,
         Other,
         SOS_GROUP,
         SYSTEM_INFORMATION_GROUP,

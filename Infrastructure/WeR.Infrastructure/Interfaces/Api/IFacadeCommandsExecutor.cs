@@ -21,5 +21,11 @@ namespace WeR.Infrastructure.Interfaces.Api
         StatusResultWithCommandDetails ActivitySensorTestStart(int panelAccount, uint mainIdentifier, int deviceId, int timeoutSeconds, string operationIdentifier, string sendingChannel);
         StatusResultWithCommandDetails PanelTimeZoneSet(PanelTimeZoneData timeZone, string panelAccount, int panelTimeZoneChangeInterval, string operationIdentifier, string sendingChannel);
         StatusResultWithCommandDetails DataSynchronisationCommand(string panelAccount, string operationIdentifier, string sendingChannel);
+        StatusResultWithCommandDetails SendOutOfHomeConfiguration(string panelAccount, int outOfHomeSeconds);
+
+        /// <summary>
+        /// Records a panel's answer to a command; false when it could not be recorded.
+        /// </summary>
+        bool SetCommandResult(int panelId, string commandId, string originalMessage);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Entites.ADL;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
@@ -16,6 +17,10 @@ namespace WeR.Infrastructure.Interfaces.Panel
     {
         IList<IDeviceAdl> GetDevices(string accountIdentifier, int panelId, AdlDevicesFilter filter = null);
         IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId);
+        IDeviceAdl GetDeviceByPanelDeviceNumberFamily(int panelId, int deviceFamily, int deviceRoomId);
+        string GetDeviceTypeFromActvtDevTbl(int deviceRoomId);
+        int GetMinDurationForActivityDevType(int panelId, string devicesXml);
+        bool PanelHasCombinedBathRoom(int panelId);
         int GetDeviceIdByDeviceIdentifier(string deviceIdentifier);
         void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device);
         void UnpairAndDeleteDevice(string account, IDeviceAdl device);
@@ -34,7 +39,11 @@ namespace WeR.Infrastructure.Interfaces.Panel
         void SetPairedDeviceOnlineState(List<int> panelDeviceNotificationStateIds, DateTime utcTime);
         IExtendedDeviceWithRegistrationData GetDeviceWithRegistrationData(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType);
         IMobileApplicationPushData GetMobileApplicationPushData(string applicationType, string deviceIdentifier);
+        IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId);
         IList<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId);
+        string GetMobileApplicationPhoneNumberByMobileId(int mobileApplicationId);
+        string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId);
+        bool IsMobilePhoneRegistered(string mobilePhoneNumber);
         void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber);
         string GetUserMobileAppByDeviceId(IDeviceAdl device);
         List<string> GetMobilePhoneNumbersInLocalFormat(int userId);

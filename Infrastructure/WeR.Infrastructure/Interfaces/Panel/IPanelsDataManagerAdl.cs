@@ -17,6 +17,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         int? GetPanelIdByAccountIdentifier(string accountIdentifier);
         int? GetPanelIdByResidentCode(string residentCode);
         string GetAccountNumberByResident(int userId);
+        string GetTimeZoneId(string timeZone);
         bool IsPanelExists(string account);
         IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId);
         IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId);
