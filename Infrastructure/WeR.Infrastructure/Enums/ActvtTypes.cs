@@ -34,6 +34,7 @@ namespace WeR.Infrastructure.Enums
         ACTVT_TECH_CALLBACK,
         ACTVT_REMOTE_KEY,
         ACTVT_SOS,
+        ACTVT_PENDANT,
 
         OWNER = 300,
         OWNER_ADMIN,

@@ -22,6 +22,7 @@ namespace Adl.Tests.EventUploader
             public bool IsAccountExist(string account) => false;
             public bool AccountCreate(AffiliatedAccountCreateRequestParameters parameters) => false;
             public bool ActivateAccount(string account) => false;
+            public bool UpdateMobilePhoneNumber(AffiliatedMobilePhoneNumberHandlerRequestParameters parameters) => false;
         }
 
         private static (string Configuration, string CsNumber, string Message, bool IsStBroadcast) Transmit(int subscriberId, string message)

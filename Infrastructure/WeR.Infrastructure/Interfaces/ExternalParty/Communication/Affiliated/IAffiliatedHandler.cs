@@ -18,5 +18,10 @@ namespace WeR.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated
         bool AccountCreate(AffiliatedAccountCreateRequestParameters parameters);
 
         bool ActivateAccount(string account);
+
+        /// <summary>
+        /// Tells the alarm centre a paired device's new mobile phone number; false when it refused or failed.
+        /// </summary>
+        bool UpdateMobilePhoneNumber(AffiliatedMobilePhoneNumberHandlerRequestParameters parameters);
     }
 }

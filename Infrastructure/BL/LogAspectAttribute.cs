@@ -1,12 +1,11 @@
 using System;
 
-namespace PostSharp.Aspects
+namespace BL
 {
     /// <summary>
-    /// The project's logging aspect: marks what the product logged on entry and exit. Nothing weaves it
-    /// (see stubs/PostSharp).
+    /// The product's logging aspect; nothing weaves it here, it marks what was logged and at which priority.
     /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class LogAspectAttribute : Attribute
     {
         public LogAspectAttribute()
