@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BL.ServiceBroker.ServerMessage;
 using Broker;
 using ServiceBroker.Infrastructure.Dto;
+using ServiceBroker.Infrastructure.Enums;
 using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Consumer;
 using WeR.Infrastructure.Logging;
@@ -87,7 +89,18 @@ namespace BL.ServiceBroker.Consumer
             message.Payload.Header ??= new ServerMessageHeader { MessageType = message.Header.MessageType };
             message.Payload.Header.RetryCount = message.Header.RetryCount;
 
-            var responses = _wrapperManager.GetWrapper(_queue).HandleMessage(message.Payload);
+            IList<KeyValuePair<string, MessageConsumerResponse>> responses;
+            try
+            {
+                responses = _wrapperManager.GetWrapper(_queue).HandleMessage(message.Payload);
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(ex, nameof(Handle), _queue.Queue);
+                responses = new[] { new KeyValuePair<string, MessageConsumerResponse>(_queue.Queue,
+                    new MessageConsumerResponse { ResponseType = MessageConsumerResponseTypes.InternalError }) };
+            }
+
             foreach (var response in responses)
                 MessageHandled?.Invoke(this, new MessageHandledEventArgs(_queue.Queue, response.Key, response.Value));
 
