@@ -182,7 +182,7 @@ namespace BL.Analysis.ProcessTypes
                 if (dbRd != null) { dbRd.Close(); }
                 if(UpdateNeeded)
                 {
-                    iMaxActvtId = oDb.GetMaxId("ActvtId", "ActvtTbl") -1;
+                    iMaxActvtId = oDb.GetMaxId("ActvtId", "ActvtTbl", "") -1;
                     //if Max > last logged id => Need to update, activities in between
                     if(iMaxActvtId>iMaxLogId)
                     {

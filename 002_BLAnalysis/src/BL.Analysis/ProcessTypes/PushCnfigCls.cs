@@ -48,7 +48,7 @@ namespace BL.Analysis.ProcessTypes
 
                             nScenId = cDbRd.GetInt32(1);
                             nCPID = cDbRd.GetInt32(0);
-                            cCnfigOveride.OverrideConfigset(nCPID.ToString(), nScenId, updateWithGroupValues: false);
+                            cCnfigOveride.OverrideConfigset(nCPID.ToString(), nScenId, bImmidiate: false);
 
                             if (mbCnfig)
                             {

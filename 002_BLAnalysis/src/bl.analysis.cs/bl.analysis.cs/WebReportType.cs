@@ -9,35 +9,6 @@ using WeR.Infrastructure.Algorithm.Calndr;
 
 namespace BL.Analysis.ProcessTypes
 {
-	public enum E_ActvtHistMode
-	{
-		E_ACTVT_HIST_MODE_ACTVT = 1,
-		E_ACTVT_HIST_MODE_ACTION = 2,
-		E_ACTVT_HIST_MODE_CLUSTER = 3
-	}
-	public enum E_ActvtHistOutput
-	{
-		E_ACTVT_HIST_OUTPUT_STD_PATRN = 0,
-		E_ACTVT_HIST_OUTPUT_HISTOGRAM = 1,
-	}
-
-	public enum E_ActvtAnalysisType
-	{
-		ANALYSIS_TYPE_ACTVT_HISTOGRAM = 1,
-		ANALYSIS_TYPE_ACTION_HISTOGRAM = 2,
-		ANALYSIS_TYPE_CLUSTER_HISTOGRAM = 3,
-		ANALYSIS_TYPE_GRP_START_TIME = 4,
-		ANALYSIS_TYPE_GRP_END_TIME = 5,
-		ANALYSIS_TYPE_GRP_DURATION = 6
-	}
-
-	public enum E_ActvtAnalysisMode
-	{
-		E_ANALYSIS_MODE_ALL_WEEK = 0,
-		E_ANALYSIS_MODE_GRP_BY_DY_IN_WK = 1,
-		E_ANALYSIS_MODE_UPATE_ALL = 2
-	}
-
 	#region   StaticWebReportCls 
 
 	class StaticWebReportCls

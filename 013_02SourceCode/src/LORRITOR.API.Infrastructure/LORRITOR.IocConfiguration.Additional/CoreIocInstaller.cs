@@ -1,4 +1,4 @@
-using BL.Analysis;
+using Business.Analysis;
 using BL.Communications.CommandMessageConsumer;
 using BL.Communications.Sms;
 using BL.Communications.Timer;

@@ -3,7 +3,7 @@ using WeR.Infrastructure.Logging.Entites;
 
 namespace BL.Analysis.ProcessTypes
 {
-    public class UpdateAnalysisConstants
+    public partial class UpdateAnalysisConstants
     {
         public static readonly WeR.Infrastructure.Logging.Logger logger = new WeR.Infrastructure.Logging.Logger(typeof(UpdateAnalysisConstants), WeRLogicalUnit.Analysis);
     }

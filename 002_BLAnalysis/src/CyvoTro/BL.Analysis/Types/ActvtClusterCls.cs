@@ -520,7 +520,7 @@ namespace BL.Analysis.ProcessTypes
         /// Gets the distinct devices of the panel's actions
         /// since the first activity in the given activity id range.
         /// </summary>
-        private List<string> GetCpDvTypeInRange(string sCpId, int iFromId, int iToId)
+        internal List<string> GetCpDvTypeInRange(string sCpId, int iFromId, int iToId)
         {
             SqlDataReader DbRder = null;
             SqlDatabase cDbConnett = null;

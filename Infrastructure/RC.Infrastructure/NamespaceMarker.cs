@@ -1,0 +1,2 @@
+// A namespace that first-commit files import and take nothing from.
+namespace RC.Infrastructure { internal static class NamespaceMarker { } }

@@ -1,0 +1,51 @@
+// Stand-in for SQL Server's System.Data.SqlClient.SqlCommand: runs the statement, translated from T-SQL, on PostgreSQL.
+using Npgsql;
+
+namespace System.Data.SqlClient
+{
+    public sealed class SqlCommand : IDisposable
+    {
+        private NpgsqlCommand _command;
+
+        public SqlCommand(string cmdText, SqlConnection connection)
+        {
+            CommandText = cmdText;
+            Connection = connection;
+        }
+
+        public string CommandText { get; set; }
+
+        public CommandType CommandType { get; set; } = CommandType.Text;
+
+        /// <summary>Seconds to wait for the statement; 0 waits without limit.</summary>
+        public int CommandTimeout { get; set; } = 30;
+
+        public SqlConnection Connection { get; set; }
+
+        public SqlParameterCollection Parameters { get; } = new SqlParameterCollection();
+
+        public int ExecuteNonQuery() => SqlException.Run(() => Prepare(false).ExecuteNonQuery());
+
+        public SqlDataReader ExecuteReader() => SqlException.Run(() => new SqlDataReader(Prepare(true).ExecuteReader()));
+
+        private NpgsqlCommand Prepare(bool readsRows)
+        {
+            _command?.Dispose();
+            var text = CommandType == CommandType.StoredProcedure
+                ? TSqlTranslator.Procedure(CommandText, Parameters.Select(p => p.ParameterName), readsRows)
+                : TSqlTranslator.Translate(CommandText);
+            _command = new NpgsqlCommand(text, Connection.Inner) { CommandTimeout = CommandTimeout };
+            foreach (var parameter in Parameters)
+            {
+                _command.Parameters.Add(parameter.ToNpgsql());
+            }
+            return _command;
+        }
+
+        public void Dispose()
+        {
+            _command?.Dispose();
+            _command = null;
+        }
+    }
+}
