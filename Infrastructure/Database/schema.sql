@@ -388,49 +388,39 @@ $$;
 
 -- The T-SQL functions that the stand-in turns into calls (see stubs/SqlServer/TSqlTranslator.cs).
 -- CONVERT(varchar, x, style): 102 yyyy.mm.dd, 103 dd/mm/yyyy, 108 hh:mi:ss, 121 yyyy-mm-dd hh:mi:ss.mmm
-CREATE FUNCTION tsql_varchar(t timestamp, style int DEFAULT 121) RETURNS varchar
+CREATE FUNCTION tsql_varchar(t timestamp, style int) RETURNS varchar
 LANGUAGE sql IMMUTABLE AS $$
     SELECT to_char(t, CASE style WHEN 102 THEN 'YYYY.MM.DD' WHEN 103 THEN 'DD/MM/YYYY' WHEN 108 THEN 'HH24:MI:SS'
                                  ELSE 'YYYY-MM-DD HH24:MI:SS.MS' END)
 $$;
 
-CREATE FUNCTION tsql_varchar(t time, style int DEFAULT 108) RETURNS varchar
+CREATE FUNCTION tsql_varchar(t time, style int) RETURNS varchar
 LANGUAGE sql IMMUTABLE AS $$ SELECT tsql_varchar(date '1900-01-01' + t, style) $$;
 
-CREATE FUNCTION tsql_varchar(v numeric) RETURNS varchar
-LANGUAGE sql IMMUTABLE AS $$ SELECT v::varchar $$;
-
+-- CONVERT(float, x)
 CREATE FUNCTION tsql_float(v double precision) RETURNS double precision
 LANGUAGE sql IMMUTABLE AS $$ SELECT v $$;
 
--- DATEPART / DATENAME / DATEADD / DATEDIFF with SQL Server's part names (weekday counts Sunday as 1).
-CREATE FUNCTION tsql_part(part text) RETURNS text
-LANGUAGE sql IMMUTABLE AS $$
-    SELECT CASE lower(part) WHEN 'hh' THEN 'hour' WHEN 'mi' THEN 'minute' WHEN 'n' THEN 'minute' WHEN 'ss' THEN 'second'
-                            WHEN 'dd' THEN 'day' WHEN 'd' THEN 'day' WHEN 'mm' THEN 'month' WHEN 'm' THEN 'month'
-                            WHEN 'yy' THEN 'year' WHEN 'yyyy' THEN 'year' WHEN 'dw' THEN 'weekday' ELSE lower(part) END
-$$;
-
+-- DATEPART / DATENAME / DATEADD / DATEDIFF with SQL Server's part names (hh, mi, hour, minute, day, weekday);
+-- weekday counts Sunday as 1, as SQL Server does by default.
 CREATE FUNCTION datepart(part text, t timestamp) RETURNS int
 LANGUAGE sql IMMUTABLE AS $$
-    SELECT CASE tsql_part(part) WHEN 'weekday' THEN extract(dow FROM t)::int + 1
-                                ELSE date_part(tsql_part(part), t)::int END
+    SELECT CASE lower(part) WHEN 'weekday' THEN extract(dow FROM t)::int + 1
+                            WHEN 'hh' THEN extract(hour FROM t)::int
+                            WHEN 'mi' THEN extract(minute FROM t)::int
+                            ELSE date_part(lower(part), t)::int END
 $$;
 
 CREATE FUNCTION datename(part text, t timestamp) RETURNS varchar
 LANGUAGE sql IMMUTABLE AS $$
-    SELECT CASE tsql_part(part) WHEN 'weekday' THEN to_char(t, 'FMDay') WHEN 'month' THEN to_char(t, 'FMMonth')
-                                ELSE datepart(part, t)::varchar END
+    SELECT CASE lower(part) WHEN 'weekday' THEN to_char(t, 'FMDay') ELSE datepart(part, t)::varchar END
 $$;
 
 CREATE FUNCTION dateadd(part text, n int, t timestamp) RETURNS timestamp
-LANGUAGE sql IMMUTABLE AS $$ SELECT t + n * ('1 ' || tsql_part(part))::interval $$;
+LANGUAGE sql IMMUTABLE AS $$ SELECT t + n * ('1 ' || lower(part))::interval $$;
 
+-- DATEDIFF(mi, a, b): the minute boundaries crossed from a to b.
 CREATE FUNCTION datediff(part text, a timestamp, b timestamp) RETURNS int
 LANGUAGE sql IMMUTABLE AS $$
-    SELECT CASE tsql_part(part)
-        WHEN 'day' THEN (b::date - a::date)
-        WHEN 'hour' THEN (extract(epoch FROM date_trunc('hour', b) - date_trunc('hour', a)) / 3600)::int
-        WHEN 'minute' THEN (extract(epoch FROM date_trunc('minute', b) - date_trunc('minute', a)) / 60)::int
-        ELSE extract(epoch FROM date_trunc('second', b) - date_trunc('second', a))::int END
+    SELECT (extract(epoch FROM date_trunc('minute', b) - date_trunc('minute', a)) / 60)::int
 $$;
