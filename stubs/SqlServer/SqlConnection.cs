@@ -1,6 +1,5 @@
 // Stand-in for SQL Server's System.Data.SqlClient.SqlConnection: a connection to PostgreSQL through Npgsql
 // (the connection string is Npgsql's: Host/Server, Database, Username/User Id, Password).
-using System.Data.Common;
 using Npgsql;
 
 namespace System.Data.SqlClient
