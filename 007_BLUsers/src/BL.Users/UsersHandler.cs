@@ -128,10 +128,10 @@ namespace BL.Users
             return this._adlUserDataAccess.GetDeleteUsers(userFilter);
         }
 
-        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes = null, IEnumerable<CareGiverType> careGiverTypes = null)
+        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> rolesToReturn = null, IEnumerable<CareGiverType> careGiverTypes = null)
 
         {
-            return this._adlUserDataAccess.GetUsersForAccount(accountIdentifier, panelId, userTypes, careGiverTypes);
+            return this._adlUserDataAccess.GetUsersForAccount(accountIdentifier, panelId, rolesToReturn, careGiverTypes);
         }
 
         public IList<UserSettings> GetUsersSettingsForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes)

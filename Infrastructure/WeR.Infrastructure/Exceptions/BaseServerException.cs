@@ -16,6 +16,10 @@ namespace WeR.Infrastructure.Exceptions
         {
         }
 
+        public BaseServerException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
         public ResponseCode Response { get; set; }
     }
 }

@@ -6,9 +6,6 @@ namespace WeR.Infrastructure.JsonEntities
     public enum ResponseCode
     {
         Success = 0,
-        SUCCESS = Success,
-        OK = Success,
-        Ok = Success,
         GenericError,
         AlreadyRunning,
         DevAssociationInvalidTypes,

@@ -68,6 +68,7 @@ namespace WeR.Infrastructure.Logging
         #endregion
 
         #region Error
+        public void Error(string message) => Write("ERROR", null, message);
         public void Error(Exception exception) => Write("ERROR", null, null, exception);
         public void Error(string message, Exception exception) => Write("ERROR", null, message, exception);
         public void Error(Exception exception, string methodName, Guid correlationId, object context)

@@ -5,5 +5,9 @@ namespace WeR.Infrastructure.ServicePackages
     /// </summary>
     public interface IVendor
     {
+        string VendorName { get; }
+        string VendorExternalId { get; }
+        VendorNames VendorNames { get; }
+        AccountStatuses AccountStatuses { get; }
     }
 }

@@ -42,7 +42,7 @@ namespace BL.Devices
 
             var users = _usersHandler.GetUsersForAccount(account, 0, new List<AdlUserRolesEnum>()
             {
-                AdlUserRolesEnum.Caregiver
+                AdlUserRolesEnum.CareGiver
             });
 
             if (users.Any())

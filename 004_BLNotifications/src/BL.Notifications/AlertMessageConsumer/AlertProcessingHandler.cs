@@ -858,7 +858,7 @@ namespace BL.Notifications.AlertMessageConsumer
                 Logger.Info($"Time to config panel Out of home alert = {oohime}; for Time: {alertTime}",true);
                 var panelAccount = _panelsDataManagerAdl.GetPanelAccountByCpId(iCpId);
                 var response = _facadeCommandsExecutor.SendOutOfHomeConfiguration(panelAccount, oohime * 60);
-                bool bRes = (response.Response == ResponseCode.SUCCESS);
+                bool bRes = (response.Response == ResponseCode.Success);
                 if (bRes == true)
                 {
                     Logger.Info($"Panel number = {panelAccount} succeed config Out Of Home with time = {oohime}", true);

@@ -9,7 +9,7 @@ namespace BL.Users.MonitoringStation
 
     public ResponseCode ActivateMonitoringStation(ActivateMonitoringStationData request)
     {
-      return ResponseCode.Ok;
+      return ResponseCode.Success;
     }
 
     public void ActivateMonitoringStation(string accountIdentifier)

@@ -33,7 +33,7 @@ namespace BL.Users.MonitoringStation
     public ResponseCode ActivateMonitoringStation(ActivateMonitoringStationData request)
     {
       SendNotificationByEmail(request.newAccountNumber, request.savedDevice, request.vendorSettings);
-      return ResponseCode.Ok;
+      return ResponseCode.Success;
     }
 
     private void SendNotificationByEmail(string newAccountNumber, IDeviceAdl savedDevice, IVendorSettings vendorSettings)

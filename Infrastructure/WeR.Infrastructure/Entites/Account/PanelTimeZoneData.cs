@@ -6,5 +6,6 @@ namespace WeR.Infrastructure.Entites.Account
     public class PanelTimeZoneData
     {
         public int Id { get; set; }
+        public int TimeZoneOffSet { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using WeR.Infrastructure.Enums.AdlEventModel;
+
 namespace WeR.Infrastructure.Interfaces.AdlEventModel
 {
     /// <summary>
@@ -5,6 +7,7 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
     /// </summary>
     public interface IEHCP_EVENT_MESSAGE
     {
+        EHCP_EVENT ehcpEvent { get; set; }
         int deviceNumber { get; set; }
         string DeviceIdentifier { get; set; }
     }

@@ -47,6 +47,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
         void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber);
         string GetUserMobileAppByDeviceId(IDeviceAdl device);
         List<string> GetMobilePhoneNumbersInLocalFormat(int userId);
+        List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier);
+        bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = null);
         void UpdateMobileApplicationDetails(MobilePhoneNumberDto mobilePhoneNumber, IBaseAdlUser user);
         string GetPairedDeviceIdentifierByMobilePhoneNumber(MobilePhoneNumberDto mobilePhoneNumber, string account);
     }

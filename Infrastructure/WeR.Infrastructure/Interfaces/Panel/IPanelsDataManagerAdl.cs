@@ -21,6 +21,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         int? GetPanelIdByResidentCode(string residentCode);
         string GetAccountNumberByResident(int userId);
         string GetTimeZoneId(string timeZone);
+        void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, LORRITOR.Zeus.Core.Model.Enums.PanelServicePackages panelServicePackage);
         bool IsPanelExists(string account);
         IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId);
         IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId);

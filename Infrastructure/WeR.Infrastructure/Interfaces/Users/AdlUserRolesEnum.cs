@@ -10,7 +10,6 @@ namespace WeR.Infrastructure.Interfaces.Users
         CARETAKER,
         CareGiver,
         CareSeeker,
-        Caregiver,
         MiProGuarantor,
         OWNER,
         PanelManager,

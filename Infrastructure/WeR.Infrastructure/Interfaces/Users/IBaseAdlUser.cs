@@ -9,8 +9,7 @@ namespace WeR.Infrastructure.Interfaces.Users
         string UserName { get; set; }
         string FirstName { get; set; }
         string Email { get; set; }
-        string Password { get; set; }
-        AdlUserRolesEnum Role { get; set; }
+        AdlUserRolesEnum Role { get; }
         int LanguageId { get; set; }
         int VendorId { get; set; }
         bool IsReadOnly { get; set; }

@@ -1,9 +1,15 @@
+using WeR.Infrastructure.ServicePackages;
+
 namespace WeR.Infrastructure.Interfaces.Vendors
 {
     /// <summary>
-    /// Vendors' data; its members come with the users part (007).
+    /// Vendors' data.
     /// </summary>
     public interface IVendorsDal
     {
+        IVendor GetVendor(int vendorId, bool loadVendorNames);
+        IVendor GetVendor(string accountNumber);
+        IVendorSettings GetVendorSettings(int vendorId);
+        IVendorSettings GetVendorSettingsByAccountNumber(string accountNumber);
     }
 }

@@ -29,6 +29,15 @@ namespace WeR.Infrastructure.Utilities.PhoneNumber
         }
 
         /// <summary>
+        /// The number's digits as read by CreateMobilePhoneNumberDtoFromString: a national number as it is, an international one without its "+".
+        /// </summary>
+        public static string GetPhoneNumberInNationalFormat(string phone)
+        {
+            var mobilePhoneNumber = CreateMobilePhoneNumberDtoFromString(phone);
+            return string.IsNullOrEmpty(mobilePhoneNumber.NationalNumber) ? mobilePhoneNumber.PhoneNumber.TrimStart('+') : mobilePhoneNumber.NationalNumber;
+        }
+
+        /// <summary>
         /// Whether the number has a valid E.164 form: "+", a country code not starting with 0, 7 to 15 digits in all.
         /// </summary>
         public static bool IsValidNumber(MobilePhoneNumberDto mobilePhoneNumber)

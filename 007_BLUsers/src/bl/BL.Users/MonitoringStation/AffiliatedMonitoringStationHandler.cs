@@ -40,7 +40,7 @@ namespace BL.Users.MonitoringStation
                 return ResponseCode.MonitoringStationFailedProvision;
             }
 
-            return ResponseCode.OK;
+            return ResponseCode.Success;
         }
 
         private bool AffiliatedCreateAndActivateAccount(string newAccountNumber, IDeviceAdl savedDevice, IVendorSettings vendorSettings)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BL.Users.Interfaces.Monitoring;
+using WeR.Infrastructure.Interfaces.Monitoring;
 using LORRITOR.Zeus.Core.Model.Users;
 using static LORRITOR.Zeus.Core.Model.Enums.AdlEventModelEnums;
 using LORRITOR.Zeus.Core.Model.LocationMap;
@@ -17,10 +17,10 @@ using WeR.Infrastructure.Constants;
 using WeR.Infrastructure.Dals;
 using WeR.Infrastructure.Entites.Context;
 using WeR.Infrastructure.Entites.Monitoring;
-using ADLResources.Resources;
+using ADLResources;
 using LORRITOR.Zeus.Core.Model.Code;
 using LORRITOR.Zeus.Core.Model.Card;
-using BL.Users.Utils;
+using BL.Users.User;
 using WeR.Infrastructure.Enums.User;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Helpers;
@@ -34,7 +34,7 @@ using LORRITOR.Zeus.Core.Model.Enums;
 using WeR.Infrastructure.Enums.Sort;
 using WeR.Infrastructure.CustomExceptions;
 using LORRITOR.Zeus.Core.Model.Cards;
-using BL.Users.Utils.Sorting;
+using WeR.Infrastructure.Enums.Sort;
 using System.Collections.Concurrent;
 
 namespace BL.Users.Monitoring

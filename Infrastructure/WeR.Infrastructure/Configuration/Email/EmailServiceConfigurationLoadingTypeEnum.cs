@@ -1,0 +1,8 @@
+namespace WeR.Infrastructure.Configuration.Email
+{
+    public enum EmailServiceConfigurationLoadingTypeEnum
+    {
+        AlertTemplate,
+        EmailTransmitter
+    }
+}

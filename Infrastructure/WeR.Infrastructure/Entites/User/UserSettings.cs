@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Entites.User
+{
+    /// <summary>
+    /// The settings of a user of an account.
+    /// </summary>
+    public class UserSettings
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace WeR.Infrastructure.Enums.Sort
+{
+    public enum SortDirectionTypes
+    {
+        Ascending,
+        Descending
+    }
+}

@@ -1,0 +1,8 @@
+namespace WeR.Infrastructure.Enums.User
+{
+    public enum EmergencyPhoneNumberTypes
+    {
+        Vendor,
+        Custom
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Enums.User
+{
+    /// <summary>
+    /// The order of a list of users.
+    /// </summary>
+    public enum GetUserOrderByEnum
+    {
+    }
+}

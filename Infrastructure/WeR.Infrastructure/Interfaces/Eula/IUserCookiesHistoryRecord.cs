@@ -1,0 +1,6 @@
+namespace WeR.Infrastructure.Interfaces.Eula
+{
+    public interface IUserCookiesHistoryRecord : IUserPolicyAcceptanceHistoryRecord
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace WeR.Infrastructure.Interfaces.Eula
+{
+    public class PolicyAcceptanceDataAdditionalDataParameterDtoCollection : List<PolicyAcceptanceDataAdditionalDataParameterDto>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Eula
+{
+    public enum PolicyAcceptanceDataAdditionalDataParameterTypesEnum
+    {
+        MobileApplicationIdentifier
+    }
+}

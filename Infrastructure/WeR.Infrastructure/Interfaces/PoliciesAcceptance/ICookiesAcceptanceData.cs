@@ -1,0 +1,6 @@
+namespace WeR.Infrastructure.Interfaces.PoliciesAcceptance
+{
+    public interface ICookiesAcceptanceData : IPolicyAcceptanceDataBase
+    {
+    }
+}

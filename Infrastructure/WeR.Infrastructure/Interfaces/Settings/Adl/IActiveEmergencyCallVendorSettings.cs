@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Settings.Adl
+{
+    public interface IActiveEmergencyCallVendorSettings
+    {
+        string PhoneNumber { get; set; }
+    }
+}

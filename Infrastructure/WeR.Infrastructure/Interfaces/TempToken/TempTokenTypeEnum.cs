@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.TempToken
+{
+    public enum TempTokenTypeEnum
+    {
+        ResetPassword
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    public interface IActiveEmergencyCallAccountSettings
+    {
+        bool AllowModifications { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// Which deleted users to list.
+    /// </summary>
+    public interface IDeleteUserFilter
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// An attempt to register a phone number.
+    /// </summary>
+    public interface IPhoneNumberRegistrationAttemptData
+    {
+    }
+}

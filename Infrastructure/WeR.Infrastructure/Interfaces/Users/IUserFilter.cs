@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// Which users to list.
+    /// </summary>
+    public interface IUserFilter
+    {
+    }
+}

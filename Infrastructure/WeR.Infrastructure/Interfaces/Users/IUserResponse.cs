@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Users
+{
+    /// <summary>
+    /// A user as a request answers it.
+    /// </summary>
+    public interface IUserResponse
+    {
+    }
+}

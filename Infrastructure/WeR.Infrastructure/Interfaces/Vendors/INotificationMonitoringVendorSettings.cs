@@ -1,0 +1,13 @@
+namespace WeR.Infrastructure.Interfaces.Vendors
+{
+    /// <summary>
+    /// The mail a vendor gets when a new account is to be monitored.
+    /// </summary>
+    public interface INotificationMonitoringVendorSettings
+    {
+        string NotificationMonitoringMailBodyTemplate { get; }
+        string NotificationMonitoringMailSubject { get; }
+        string NotificationMonitoringMailSender { get; }
+        string NotificationMonitoringSendMailTo { get; }
+    }
+}

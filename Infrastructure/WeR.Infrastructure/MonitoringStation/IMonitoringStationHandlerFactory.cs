@@ -1,0 +1,9 @@
+using WeR.Infrastructure.ServicePackages;
+
+namespace WeR.Infrastructure.MonitoringStation
+{
+    public interface IMonitoringStationHandlerFactory
+    {
+        IMonitoringStationHandler Get(IServicePackageDefaultSettings servicePackageDefaultSettings);
+    }
+}
