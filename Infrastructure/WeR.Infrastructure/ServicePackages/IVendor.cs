@@ -1,3 +1,5 @@
+using WeR.Infrastructure.Interfaces.Account;
+
 namespace WeR.Infrastructure.ServicePackages
 {
     /// <summary>
@@ -7,7 +9,7 @@ namespace WeR.Infrastructure.ServicePackages
     {
         string VendorName { get; }
         string VendorExternalId { get; }
-        VendorNames VendorNames { get; }
-        AccountStatuses AccountStatuses { get; }
+        IVendorNames VendorNames { get; }
+        IAccountStatuses AccountStatuses { get; }
     }
 }

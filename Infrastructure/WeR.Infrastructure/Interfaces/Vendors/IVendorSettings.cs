@@ -7,7 +7,7 @@ namespace WeR.Infrastructure.Interfaces.Vendors
     {
         string MonitoringStationPendingStatus { get; }
         string ResetPasswordFullLink { get; }
-        IAffiliatedVendorSettings AffiliatedSettings { get; }
-        INotificationMonitoringVendorSettings NotificationMonitoringSettings { get; }
+        IAffiliatedSettings AffiliatedSettings { get; }
+        INotificationMonitoringSettings NotificationMonitoringSettings { get; }
     }
 }

@@ -3,7 +3,7 @@ namespace WeR.Infrastructure.Interfaces.Vendors
     /// <summary>
     /// What a vendor's accounts get at the affiliated alarm centre.
     /// </summary>
-    public interface IAffiliatedVendorSettings
+    public interface IAffiliatedSettings
     {
         string AffiliatedDefaultAccountAddress { get; }
         string AffiliatedDefaultAccountCity { get; }
