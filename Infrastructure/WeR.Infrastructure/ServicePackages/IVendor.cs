@@ -1,3 +1,5 @@
+using WeR.Infrastructure.Interfaces.Account;
+
 namespace WeR.Infrastructure.ServicePackages
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace WeR.Infrastructure.ServicePackages
     /// </summary>
     public interface IVendor
     {
+        string VendorName { get; }
+        string VendorExternalId { get; }
+        IVendorNames VendorNames { get; }
+        IAccountStatuses AccountStatuses { get; }
     }
 }
