@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace LORRITOR.Bumblebee.Events
 {
     /// <summary>
@@ -7,6 +9,7 @@ namespace LORRITOR.Bumblebee.Events
     {
         public EventsMessageHeader Header { get; set; }
         public TransportInfo TransportInfo { get; set; }
+        public List<object> Events { get; set; } = new List<object>();
 
         public int GetPanelId() => Header.PanelId;
     }

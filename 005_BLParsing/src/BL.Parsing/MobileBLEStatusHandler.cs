@@ -27,7 +27,7 @@ public class MobileBLEStatusHandler : IServerEventHandleExtension
     [Log(AttributePriority = -1)]
     public bool ShouldRun(ServerEventTypesEnum eventType)
     {
-        return eventType == ServerEventTypesEnum.MobileApplicationStatusEvent;
+        return eventType == ServerEventTypesEnum.ApplicationStatus;
     }
 
     [Log(AttributePriority = -1)]
@@ -48,7 +48,7 @@ public class MobileBLEStatusHandler : IServerEventHandleExtension
     private IServerEvent CreateMobileApplicationStatusEvent(IMobileApplicationStatusServerEvent serverEvent)
     {
         var mobileBLEStatusServerEvent =
-            (IMobileBLEStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.MobileBLEStatusEvent, serverEvent);
+            (IMobileBLEStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.MobileBLEStatus, serverEvent);
 
         mobileBLEStatusServerEvent.BleServicesStatus = serverEvent.ApplicationStatus.BleService;
         mobileBLEStatusServerEvent.DeviceId = serverEvent.ApplicationStatus.ApplicationId;

@@ -14,7 +14,7 @@ namespace BL.Parsing
         [Log(AttributePriority = -1)]
         public override bool ShouldRun(ServerEventTypesEnum eventType)
         {
-            return eventType == ServerEventTypesEnum.MobileBLEStatusEvent;
+            return eventType == ServerEventTypesEnum.MobileBLEStatus;
         }
 
         [Log(AttributePriority = -1)]

@@ -35,7 +35,7 @@ namespace BL.Parsing
         public Guid AlertRawId { get; set; }
         public long SequenceCalculated => _sequenceProvider.GetSequence(UtcTime);
 
-        public IAlertMsg GetAlertMessage()
+        public virtual IAlertMsg GetAlertMessage()
         {
             var originalAlertMessage = IocManager.Instance.Resolve<IAlertMsg>();
             originalAlertMessage.OriginalMessage = string.Empty;

@@ -17,5 +17,10 @@ namespace WeR.Infrastructure.Exceptions
         }
 
         public ResponseCode Response { get; set; }
+
+        /// <summary>
+        /// What went wrong, in more detail than the message.
+        /// </summary>
+        public string AdditionalDetails { get; set; }
     }
 }

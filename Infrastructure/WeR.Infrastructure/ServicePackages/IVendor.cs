@@ -5,5 +5,6 @@ namespace WeR.Infrastructure.ServicePackages
     /// </summary>
     public interface IVendor
     {
+        string VendorExternalId { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace WeR.Infrastructure.States
 {
     /// <summary>
@@ -6,5 +8,6 @@ namespace WeR.Infrastructure.States
     public interface IStatesDataManager
     {
         State GetSystemState(string account, int panelId, int stateVersion, int fromSequence, string deviceIdentifier);
+        DateTime GetDbTime();
     }
 }

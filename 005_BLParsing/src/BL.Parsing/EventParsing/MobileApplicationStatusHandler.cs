@@ -16,7 +16,7 @@ namespace BL.Parsing
         public bool ShouldRun(ServerEventTypesEnum eventType)
         {
             // בדיקה אם האירוע הוא אירוע סטטוס אפליקציית מובייל
-            return eventType == ServerEventTypesEnum.MobileApplicationStatus;
+            return eventType == ServerEventTypesEnum.ApplicationStatus;
         }
         [Log(AttributePriority = 25)]
         public bool HandleServerMessage(IServerEvent serverEvent, string serializedEvent)

@@ -74,7 +74,7 @@ internal class FileHeaderAttributeCollection : Dictionary<PanelInformationRecord
     }
 
     public FileHeaderAttributeCollection FilterAttributesSubsetWithValues(List<PanelInformationRecordsFileHeaderAttributeTypeEnum>? attributesFilter = null) {
-        var headerAttributesCollectionWithValues = Where(o => o.Value.HasValue)
+        var headerAttributesCollectionWithValues = this.Where(o => o.Value.HasValue)
             .Select(o => o.Value);
         var headerAttributes = new FileHeaderAttributeCollection();
         headerAttributes.Clear();

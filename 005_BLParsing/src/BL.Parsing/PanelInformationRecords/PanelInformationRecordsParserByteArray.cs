@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using LORRITOR.Zeus.Core.Model.Enums;
-using WeR.Infrastructure.Attribute;
+// using WeR.Infrastructure.Attribute; -- no type of it is used, and a WeR.Infrastructure.Attribute namespace would hide System.Attribute in every WeR.Infrastructure.* file
 using WeR.Infrastructure.Collections.Panel.Adl;
 using WeR.Infrastructure.Devices;
 using WeR.Infrastructure.Entites.ADL;
@@ -958,11 +958,11 @@ namespace BL.Parsing.PanelInformation
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (itemType)
             {
-                case PanelInformationRecordRecordTypeEnum.Sensor:
+                case PanelInformationRecordRecordTypeEnum.ActivitySensor:
                     activityTypeAttributeName = attributes.Single(o => o.Key == PanelInformationRecordAttributeTypeEnum.SensorGroupAndActivityType).Value;
                     deviceFamily = (int)TableTypesEnum.PERIPHERAL_DEVICE;
                     break;
-                case PanelInformationRecordRecordTypeEnum.Button:
+                case PanelInformationRecordRecordTypeEnum.SosAndSafety:
                     activityTypeAttributeName = attributes.Single(o => o.Key == PanelInformationRecordAttributeTypeEnum.ButtonType).Value;
                     deviceFamily = (int)TableTypesEnum.BTN;
                     break;
@@ -1016,7 +1016,7 @@ namespace BL.Parsing.PanelInformation
             device.HardwareType = deviceHardwareType;
             device.BaseDeviceType = deviceType;
             device.Serial = serial;
-            device.IsCamera = itemType == PanelInformationRecordRecordTypeEnum.Sensor
+            device.IsCamera = itemType == PanelInformationRecordRecordTypeEnum.ActivitySensor
                            && deviceHardwareType == AdlHardwareDeviceTypeEnum.SmarTerminalToken;
 
             return device;
@@ -1036,11 +1036,11 @@ namespace BL.Parsing.PanelInformation
             // ReSharper disable once SwitchStatementMissingSomeCases
             switch (itemType)
             {
-                case PanelInformationRecordRecordTypeEnum.Sensor:
+                case PanelInformationRecordRecordTypeEnum.ActivitySensor:
                     typesCollection = this._activityTypesActivitySensor;
                     break;
 
-                case PanelInformationRecordRecordTypeEnum.Button:
+                case PanelInformationRecordRecordTypeEnum.SosAndSafety:
                     typesCollection = this._activityTypesSosAndSafety;
                     break;
             }
@@ -1052,7 +1052,7 @@ namespace BL.Parsing.PanelInformation
 
             var activityType = typesCollection[tryParseInt];
 
-            if (itemType == PanelInformationRecordRecordTypeEnum.Button)
+            if (itemType == PanelInformationRecordRecordTypeEnum.SosAndSafety)
             {
                 if (activityType == ActvtTypes.ACTVT_PANIC
                      && hardwareDeviceType == AdlHardwareDeviceTypeEnum.LargeClipper)

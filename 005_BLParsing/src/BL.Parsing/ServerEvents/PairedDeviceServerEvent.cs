@@ -16,7 +16,7 @@ namespace BL.Parsing
     {
         public override ServerEventTypesEnum EventType
         {
-            get { return ServerEventTypesEnum.KeepAlive; }
+            get { return ServerEventTypesEnum.PairedDeviceKeepAliveStatus; }
         }
 
         public override IAlertMsg GetAlertMessage()

@@ -29,7 +29,7 @@ namespace BL.Parsing
         {
             try
             {
-                return eventType == ServerEventTypesEnum.WatchStatusServerEventType;
+                return eventType == ServerEventTypesEnum.ApplicationStatus;
             }
             catch (Exception exc)
             {
@@ -70,7 +70,7 @@ namespace BL.Parsing
         {
             try
             {
-                var mobileApplicationLocationStatusServerEvent = (IMobileApplicationLocationStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.MobileLocationServicesStatusServerEventType, serverEvent);
+                var mobileApplicationLocationStatusServerEvent = (IMobileApplicationLocationStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.MobileApplicationLocationStatus, serverEvent);
                 mobileApplicationLocationStatusServerEvent.LocationsServicesStatus = serverEvent.ApplicationStatus.LocationServices;
                 mobileApplicationLocationStatusServerEvent.DeviceId = serverEvent.ApplicationStatus.ApplicationId;
 

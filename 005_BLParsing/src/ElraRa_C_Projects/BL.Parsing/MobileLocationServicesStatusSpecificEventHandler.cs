@@ -20,7 +20,7 @@ namespace BL.Parsing
         {
             try
             {
-                return eventType == ServerEventTypesEnum.MobileLocationServicesStatusServerEventType;
+                return eventType == ServerEventTypesEnum.MobileApplicationLocationStatus;
             }
             catch (Exception exc)
             {

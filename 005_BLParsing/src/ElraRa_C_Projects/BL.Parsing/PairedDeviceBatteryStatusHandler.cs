@@ -29,7 +29,7 @@ namespace BL.Parsing
         {
             try
             {
-                return eventType == ServerEventTypesEnum.WatchStatusServerEventType;
+                return eventType == ServerEventTypesEnum.ApplicationStatus;
             }
             catch (Exception exc)
             {
@@ -78,7 +78,7 @@ namespace BL.Parsing
         {
             try
             {
-                var mobileApplicationLocationStatusServerEvent = (IPairedDeviceBatteryStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceBatteryStatusServerEventType, serverEvent);
+                var mobileApplicationLocationStatusServerEvent = (IPairedDeviceBatteryStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceBatteryStatus, serverEvent);
                 mobileApplicationLocationStatusServerEvent.BatteryStatus = device.BatteryStatus;
                 mobileApplicationLocationStatusServerEvent.DeviceId = device.DeviceId;
 

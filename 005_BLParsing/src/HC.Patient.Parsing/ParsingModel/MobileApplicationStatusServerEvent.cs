@@ -13,7 +13,7 @@ namespace BL.Parsing
     [Serializable]
     public class MobileApplicationStatusServerEvent : ServerEventBase, IMobileApplicationStatusServerEvent
     {
-        public override ServerEventTypesEnum EventType { get => ServerEventTypesEnum.MobileApplicationStatus; }
+        public override ServerEventTypesEnum EventType { get => ServerEventTypesEnum.ApplicationStatus; }
 
         IMobileApplicationStatus applicationStatus;
         public IMobileApplicationStatus ApplicationStatus

@@ -17,7 +17,7 @@ namespace BL.Parsing
 	{
 		#region Public properties
 
-		public override ServerEventTypesEnum EventType => ServerEventTypesEnum.eLowBatteryServerEvent;
+		public override ServerEventTypesEnum EventType => ServerEventTypesEnum.LowBattery;
 
 		#endregion
 

@@ -25,7 +25,7 @@ namespace BL.Parsing
 
 		#region Public properties
 
-		public override ServerEventTypesEnum EventType => ServerEventTypesEnum.ePanicServerEvent;
+		public override ServerEventTypesEnum EventType => ServerEventTypesEnum.Panic;
 
 		public IServerEventLocationDetails Location {
 		    get => _location;

@@ -1,7 +1,7 @@
 namespace WeR.Infrastructure.Enums.Adl
 {
     /// <summary>
-    /// The kind of a server event.
+    /// The kind of a server event; the event classes are registered, created and handled by its name.
     /// </summary>
     public enum ServerEventTypesEnum
     {
@@ -10,30 +10,16 @@ namespace WeR.Infrastructure.Enums.Adl
         AwakeAndWell,
         EpaNotWorn,
         Fall,
-        KeepAlive,
         LowBattery,
-        MobileApplicationBleStatusEvent,
         MobileApplicationLocationStatus,
-        MobileApplicationStatus,
-        MobileApplicationStatusEvent,
-        MobileApplicationStatusServerEvent,
         MobileBLEStatus,
-        MobileBLEStatusEvent,
-        MobileLocationServicesStatusServerEventType,
         MobilePhoneNumberProvisioningFail,
         PairedDeviceBatteryOk,
         PairedDeviceBatteryStatus,
-        PairedDeviceBatteryStatusServerEvent,
-        PairedDeviceBatteryStatusServerEventType,
         PairedDeviceCommunicationLost,
         PairedDeviceCommunicationOk,
-        PairedDeviceKeepAliveReceived,
-        PairedDeviceKeepAliveServerEvent,
         PairedDeviceKeepAliveStatus,
         PairedDeviceLowBattery,
-        Panic,
-        WatchStatusServerEventType,
-        eLowBatteryServerEvent,
-        ePanicServerEvent
+        Panic
     }
 }

@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
+
 namespace WeR.Infrastructure.Interfaces.AdlEventModel
 {
     /// <summary>
@@ -7,5 +12,12 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
     {
         int deviceNumber { get; set; }
         string DeviceIdentifier { get; set; }
+        EHCP_EVENT ehcpEvent { get; set; }
+        List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
+
+        /// <summary>
+        /// Reads the event's data from the parsed panel event.
+        /// </summary>
+        void FromMessage(EventMessageParserInputDto input);
     }
 }

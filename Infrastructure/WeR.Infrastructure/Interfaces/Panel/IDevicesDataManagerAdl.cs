@@ -30,6 +30,12 @@ namespace WeR.Infrastructure.Interfaces.Panel
         bool IsPanelSupportDeviceSync(int panelId);
         bool IsPanelSupportEpa(int panelId);
         int? GetCurrentPanelInformationRecordId(int panelId);
+        void SavePanelInformationRecords(WeR.Infrastructure.Interfaces.PanelInformation.IPanelInformationRecords panelInformationRecords);
+        void SaveDevicesStatusInformation(IEHCP_DEVICES_STATUS_INFO_IT3 devicesStatus, string originalMessage, DateTime panelUtcTime, string account);
+        IPanelDeviceNotifiedRow GetLastPanelDeviceNotifiedRow(string deviceIdentifier, int ehcpEvent);
+        void SetPanelDeviceNotificationSent(string deviceIdentifier, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? alertSentUtc);
+        IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent);
+        void SetMobileApplicationNotificationSent(string deviceIdentifier, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT ehcpEvent, long sequence, string alertText, string status);
 
         /// <summary>
         /// The paired devices of the panel range that went offline and whose panels are not yet told.

@@ -22,6 +22,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
         string GetAccountNumberByResident(int userId);
         string GetTimeZoneId(string timeZone);
         bool IsPanelExists(string account);
+        void CreatePanel(WeR.Infrastructure.Interfaces.AdlEventModel.ICorePanelInformation panelInfo);
+        IPanelNotifiedState GetPanelNotifiedState(string account);
         IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId);
         IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId);
         void UpdatePanelActivityProcessJobFinished(int processId, int taskId);

@@ -1,3 +1,5 @@
+using WeR.Infrastructure.Enums;
+
 namespace WeR.Infrastructure.Interfaces.PanelInformation
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace WeR.Infrastructure.Interfaces.PanelInformation
     /// </summary>
     public interface IPanelConfigurationCommunicationModule
     {
+        PanelCommunicationModuleTypes OnboardCommunicationModules { get; set; }
+        PanelCommunicationModuleTypes EnabledCommunicationModules { get; set; }
+        PanelCommunicationModuleTypes ActiveCommunicationsForPanel { get; set; }
+        PanelCommunicationModuleTypes GetCurrentlyWorkingCommunicationModules();
+        void SetActiveCommunicationsForPanel(PanelCommunicationModuleTypes communicationType, bool activeValueToSet);
     }
 }

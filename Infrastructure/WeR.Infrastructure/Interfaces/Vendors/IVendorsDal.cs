@@ -5,5 +5,6 @@ namespace WeR.Infrastructure.Interfaces.Vendors
     /// </summary>
     public interface IVendorsDal
     {
+        WeR.Infrastructure.ServicePackages.IVendor GetVendor(int vendorId, bool useCache);
     }
 }

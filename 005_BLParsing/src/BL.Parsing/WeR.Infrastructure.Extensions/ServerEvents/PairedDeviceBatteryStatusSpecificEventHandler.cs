@@ -17,7 +17,7 @@ namespace BL.Parsing
 
         public bool ShouldRun(ServerEventTypesEnum eventType)
         {
-            return eventType == ServerEventTypesEnum.PairedDeviceBatteryStatusServerEvent;
+            return eventType == ServerEventTypesEnum.PairedDeviceBatteryStatus;
         }
 
         public bool HandleServerMessage(IServerEvent serverEvent, string serializedEvent)

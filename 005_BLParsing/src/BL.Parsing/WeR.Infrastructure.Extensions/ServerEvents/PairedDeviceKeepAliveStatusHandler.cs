@@ -25,7 +25,7 @@ namespace BL.Parsing
 
         public bool ShouldRun(ServerEventTypesEnum eventType)
         {
-            return eventType == ServerEventTypesEnum.MobileApplicationStatusServerEvent;
+            return eventType == ServerEventTypesEnum.ApplicationStatus;
         }
 
         public bool HandleServerMessage(IServerEvent serverEvent, string serializedEvent)
@@ -59,7 +59,7 @@ namespace BL.Parsing
 
         private IServerEvent CreateMobileApplicationStatusEvent(IServerEvent serverEvent, IDevicePairedStatus device)
         {
-            var pairedDeviceKeepAliveServerEvent = (IPairedDeviceKeepAliveServerEvent) _serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceKeepAliveServerEvent, serverEvent);
+            var pairedDeviceKeepAliveServerEvent = (IPairedDeviceKeepAliveServerEvent) _serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceKeepAliveStatus, serverEvent);
             pairedDeviceKeepAliveServerEvent.LastKeepAliveUtc = device.LastKeepAliveUtc;
             pairedDeviceKeepAliveServerEvent.DeviceId = device.DeviceId;
 

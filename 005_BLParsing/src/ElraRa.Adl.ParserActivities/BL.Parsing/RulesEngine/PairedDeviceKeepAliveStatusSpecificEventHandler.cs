@@ -58,7 +58,7 @@ namespace BL.Parsing
         /// <returns></returns>
         public bool ShouldRun(ServerEventTypesEnum eventType)
         {
-            return eventType == ServerEventTypesEnum.PairedDeviceKeepAliveReceived;
+            return eventType == ServerEventTypesEnum.PairedDeviceKeepAliveStatus;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace BL.Parsing.PanelInformation
     public class PanelInformationRecordItemSosAndSafety 
         : PanelInformationRecordItemBase, IPanelInformationRecordItemSosAndSafety
     {
-        public override PanelInformationRecordRecordTypeEnum ItemType => PanelInformationRecordRecordTypeEnum.SosAndSafetyChanges;
+        public override PanelInformationRecordRecordTypeEnum ItemType => PanelInformationRecordRecordTypeEnum.SosAndSafety;
 
         protected override void FillAllowedAttributesList(List<PanelInformationRecordAttributeTypeEnum> list)
         {

@@ -203,7 +203,7 @@ namespace BL.Parsing.Kafka
                 return;
             }
 
-            if (sysEvent.EventType == ExternalSystemEventTypesEnum.Arming)
+            if (sysEvent.EventType == ExternalSystemEventTypesEnum.Arm)
             {
                 _kafkaEventDataAccess.SaveAccountArmState(sysEvent as KafkaEventArm);
                 return;
@@ -269,31 +269,31 @@ namespace BL.Parsing.Kafka
                     kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.CarbonMonoxide);
                     break;
                 case "zone/door":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Door);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.DoorSensor);
                     break;
                 case "zone/window":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Window);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.WindowSensor);
                     break;
                 case "zone/doorWindow":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Window);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.WindowSensor);
                     break;
                 case "zone/fire":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Fire);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.SmokeDetector);
                     break;
                 case "zone/flood":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Flood);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.FloodSensor);
                     break;
                 case "zone/glass":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Glass);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.GlassBreakDetector);
                     break;
                 case "zone/motion":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Motion);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.MotionDetector);
                     break;
                 case "sensor/motion":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.SensorMotion);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.CameraMD);
                     break;
                 case "panel/armState":
-                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Arming);
+                    kafkaEvent = _kafkaEventFactory.CreateEvent(ExternalSystemEventTypesEnum.Arm);
                     var armEvent = kafkaEvent as IExternalSystemEventArm;
 
                     switch (mediaValue)

@@ -30,7 +30,7 @@ public class MobileBleStatusServerEvent : ServerEventBase, IMobileBLEStatusServe
         }
     }
 
-    public override ServerEventTypesEnum EventType => ServerEventTypesEnum.MobileApplicationBleStatusEvent;
+    public override ServerEventTypesEnum EventType => ServerEventTypesEnum.MobileBLEStatus;
 
     public string MobileDeviceIdentifier
     {

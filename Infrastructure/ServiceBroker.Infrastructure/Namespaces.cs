@@ -1,0 +1,4 @@
+// Namespaces of ServiceBroker.Infrastructure that the first commit imports but whose types no line of it uses.
+namespace ServiceBroker.Infrastructure.Implementation { internal static class NamespaceMarker { } }
+namespace ServiceBroker.Infrastructure.Implementation.ServerMessages { internal static class NamespaceMarker { } }
+namespace ServiceBroker.Infrastructure.Implementation.ServerMessages.Payloads { internal static class NamespaceMarker { } }

@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Interfaces.KafkaEvents
+{
+    /// <summary>
+    /// A flood sensor alarm.
+    /// </summary>
+    public interface IExternalSystemEventFloodSensor : IExternalSystemEvent
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    /// <summary>
+    /// Where a batch job stands.
+    /// </summary>
+    public enum BatchFileStateDataConditionMatchResultTypesEnum
+    {
+        InProgress,
+        Complete,
+        CompleteWithErrors
+    }
+}

@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Interfaces.Panel
+{
+    /// <summary>
+    /// The batch job results handed to the panel command manager.
+    /// </summary>
+    public interface IPanelCommandManagerStateHandleResult
+    {
+        void Add(IPanelCommandManagerStateHandleResultItem item);
+    }
+}

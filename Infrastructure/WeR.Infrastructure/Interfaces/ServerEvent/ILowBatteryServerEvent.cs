@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Interfaces.ServerEvent
+{
+    /// <summary>
+    /// A device's battery is low.
+    /// </summary>
+    public interface ILowBatteryServerEvent : IServerEvent
+    {
+
+    }
+}

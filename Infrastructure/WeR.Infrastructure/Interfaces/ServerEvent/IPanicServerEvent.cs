@@ -1,0 +1,10 @@
+namespace WeR.Infrastructure.Interfaces.ServerEvent
+{
+    /// <summary>
+    /// A panic.
+    /// </summary>
+    public interface IPanicServerEvent : IServerEvent
+    {
+
+    }
+}
