@@ -94,5 +94,7 @@ namespace Adl.Tests.Devices
         public static State SystemState;
 
         public State GetSystemState(string account, int panelId, int stateVersion, int fromSequence, string deviceIdentifier) => SystemState;
+
+        public DateTime GetDbTime() => throw new NotSupportedException();
     }
 }

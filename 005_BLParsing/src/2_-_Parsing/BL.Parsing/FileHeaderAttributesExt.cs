@@ -24,12 +24,12 @@ public static class FileHeaderAttributesExt
         }
         
         var typeString = fileValue.Substring(0,3).ToUpper();
-        if(!Enum.GetNames(typeof(PanelInformationRecordsFileHeaderAttributeTypeEnum)).Select(o => o.ToUpper())
+        if(!Enum.GetValues<PanelInformationRecordsFileHeaderAttributeTypeEnum>().Select(o => o.GetAttributeCode())
             .Contains(typeString))
         {
             return null;
         }
 
-        return (PanelInformationRecordsFileHeaderAttributeTypeEnum) Enum.Parse(typeof(PanelInformationRecordsFileHeaderAttributeTypeEnum), typeString,true);
+        return Enum.GetValues<PanelInformationRecordsFileHeaderAttributeTypeEnum>().First(o => o.GetAttributeCode() == typeString);
     }
 }

@@ -23,7 +23,7 @@ internal class FileHeaderAttributeCollection : Dictionary<PanelInformationRecord
 
     public void ParseFromHeaderString(string? headerRawValue) {
         headerRawValue = headerRawValue.ToUpper();
-        foreach (var headerPart in Keys.Select(o => o.ToString().ToUpper()).ToArray()) {
+        foreach (var headerPart in Keys.Select(o => o.GetAttributeCode()).ToArray()) {
             headerRawValue = headerRawValue.Replace(headerPart, string.Format(";{0}", headerPart));
         }
 
@@ -69,7 +69,7 @@ internal class FileHeaderAttributeCollection : Dictionary<PanelInformationRecord
                 return new List<int> { 2, 2, 2, 3 };
 
             default:
-                return new List<int>();
+                return attributeType.GetValuesLengths(this[attributeType].Length);
         }
     }
 
