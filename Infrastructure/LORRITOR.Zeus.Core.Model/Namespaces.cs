@@ -11,3 +11,6 @@ namespace LORRITOR.Zeus.Core.Model.Users { internal static class NamespaceMarker
 
 // Types that the first commit imports with `using static` but whose members no line of it uses.
 namespace LORRITOR.Zeus.Core.Model.Enums { public static class AdlEventModelEnums { } }
+namespace LORRITOR.Zeus.Core.Model.Common { internal static class NamespaceMarker { } }
+namespace LORRITOR.Zeus.Core.Model.PanelInformation.Device { internal static class NamespaceMarker { } }
+namespace LORRITOR.Zeus.Core.Models { internal static class NamespaceMarker { } }

@@ -46,3 +46,21 @@ namespace WeR.Infrastructure.Utils.Logger { internal static class NamespaceMarke
 // Types that the first commit imports with `using static` but whose members no line of it uses.
 namespace WeR.Infrastructure.Constants { public static class MonitoringApi { } }
 namespace WeR.Infrastructure.Helpers { public static class MainAlertModel { } }
+namespace WeR.Infrastructure.Interfaces { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Constants { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Constants.EventBase { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Models.ServerEvent { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Model.PanelInformation.Device { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Infrastructure.DataContract { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Infrastructure.Device.Attribute { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Infrastructure.LoggerExtensions { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Collections.Panel.Adl { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Panel { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Panel.Adl { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Rules { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Dto { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Enums.Panel { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Transformations { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Utils { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.PanelInformation { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.ExtraAspects.InterfaceImplementation { internal static class NamespaceMarker { } }

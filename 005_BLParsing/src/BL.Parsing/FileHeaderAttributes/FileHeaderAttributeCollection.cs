@@ -23,7 +23,7 @@ internal class FileHeaderAttributeCollection : Dictionary<PanelInformationRecord
 
     public void ParseFromHeaderString(string? headerRawValue) {
         headerRawValue = headerRawValue.ToUpper();
-        foreach (var headerPart in Keys.Select(o => o.ToString().ToUpper()).ToArray()) {
+        foreach (var headerPart in Keys.Select(o => o.GetAttributeCode()).ToArray()) {
             headerRawValue = headerRawValue.Replace(headerPart, string.Format(";{0}", headerPart));
         }
 
@@ -69,12 +69,12 @@ internal class FileHeaderAttributeCollection : Dictionary<PanelInformationRecord
                 return new List<int> { 2, 2, 2, 3 };
 
             default:
-                return new List<int>();
+                return attributeType.GetValuesLengths(this[attributeType].Length);
         }
     }
 
     public FileHeaderAttributeCollection FilterAttributesSubsetWithValues(List<PanelInformationRecordsFileHeaderAttributeTypeEnum>? attributesFilter = null) {
-        var headerAttributesCollectionWithValues = Where(o => o.Value.HasValue)
+        var headerAttributesCollectionWithValues = this.Where(o => o.Value.HasValue)
             .Select(o => o.Value);
         var headerAttributes = new FileHeaderAttributeCollection();
         headerAttributes.Clear();

@@ -1,3 +1,4 @@
+using System;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Interfaces.Device;
 
@@ -15,7 +16,7 @@ namespace WeR.Infrastructure.Interfaces.Account
         void SetAvailableAccountInUse(int vendorId, string accountNumber);
         void UpdateAccountStatus(string accountNumber, string status);
         string GetAccountNameByAccountNumber(string accountNumber);
-        AccountState GetAccountState(string account, string systemName, string stateType);
+        IAccountState GetAccountState(string account, string systemName, string stateType);
         void SaveAccountState(string account, string systemName, string stateType, string stateValue, string additionalData, DateTime time);
     }
 }

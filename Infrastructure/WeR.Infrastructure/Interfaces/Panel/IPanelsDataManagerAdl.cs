@@ -23,6 +23,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
         string GetTimeZoneId(string timeZone);
         void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, LORRITOR.Zeus.Core.Model.Enums.PanelServicePackages panelServicePackage);
         bool IsPanelExists(string account);
+        void CreatePanel(WeR.Infrastructure.Interfaces.AdlEventModel.ICorePanelInformation panelInfo);
+        IPanelNotifiedState GetPanelNotifiedState(string account);
         IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId);
         IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId);
         void UpdatePanelActivityProcessJobFinished(int processId, int taskId);
