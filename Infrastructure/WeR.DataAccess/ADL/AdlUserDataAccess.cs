@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using WeR.Infrastructure.Entites.User;
+using WeR.Infrastructure.Enums.ExternalParty;
+using WeR.Infrastructure.Interfaces.Api;
+using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
+using WeR.Infrastructure.Interfaces.Users;
+
+namespace WeR.DataAccess.ADL
+{
+    public class AdlUserDataAccess : IADLUserDataAccess
+    {
+        public List<LanguageDto> GetLanguages() => throw new NotImplementedException();
+        public CultureInfo GetUserLangugeInfoByPanelId(int panelId) => throw new NotImplementedException();
+        public int GetPanelUserSensitivity(int panelId) => throw new NotImplementedException();
+        public IBaseAdlUser GetUser(string userName) => throw new NotImplementedException();
+        public IBaseAdlUser GetUser(int userId) => throw new NotImplementedException();
+        public IBaseAdlUser GetUserByEmail(string eMail) => throw new NotImplementedException();
+        public IBaseAdlUser GetUserByGeneralId(string generalId) => throw new NotImplementedException();
+        public IBaseAdlUser GetUserByServiceProviderAccount(string serviceProviderAccount) => throw new NotImplementedException();
+        public IBaseAdlUser GetUserByMobilePhone(string mobilePhone) => throw new NotImplementedException();
+        public IList<IUserResponse> GetUsersForAccountByEmail(string emailPrefix, int vendorId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
+        public IGetUserResponseList GetUsers(IUserFilter userFilter) => throw new NotImplementedException();
+        public IGetUserResponseList GetDeactivateUser(IUserFilter userFilter) => throw new NotImplementedException();
+        public IGetUserResponseList GetDeleteUsers(IDeleteUserFilter userFilter) => throw new NotImplementedException();
+        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
+        public IList<UserSettings> GetUsersSettingsForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
+        public bool AddUser(IBaseAdlUser adlUser) => throw new NotImplementedException();
+        public bool UpdateUser(IBaseAdlUser adlUser) => throw new NotImplementedException();
+        public void DeactivateUser(int userId) => throw new NotImplementedException();
+        public void MoveUserToArchive(int userId) => throw new NotImplementedException();
+        public void AssociateUser(bool isAdd, string accountIdentifier, int panelId, string userName, int userId, CareGiverType careGiverType, IAlertPreferences alertPreferences, ICommunicationMethods communicationMethods) => throw new NotImplementedException();
+        public void AddAndAssociateUser(int panelId, IBaseAdlUser adlUser, CareGiverType careGiverType, IAlertPreferences alertPreferences, ICommunicationMethods communicationMethods) => throw new NotImplementedException();
+        public void DisassociateUser(string accountIdentifier, int panelId, string userName, int userId) => throw new NotImplementedException();
+        public void RemoveTokensForUser(int userId, IEnumerable<string> tokensToKeep) => throw new NotImplementedException();
+        public AuthenticationProviderTypesEnum DeleteFromUserSessionToken(string token) => throw new NotImplementedException();
+        public void SetUserResetPasswordToken(IBaseAdlUser user, IUserResetPasswordToken userResetPasswordToken) => throw new NotImplementedException();
+        public IUserResetPasswordTokenWithUser GetUserByResetPasswordToken(string resetPasswordToken, string userName) => throw new NotImplementedException();
+        public void ChangeUserPassword(IBaseAdlUser user, string encryptedNewPassword, IUserResetPasswordToken resetPasswordToken, UserPasswordExpiredStateEnum passwordExpiredState) => throw new NotImplementedException();
+        public void AcceptPolicies(IPoliciesAcceptanceData policiesAcceptanceData) => throw new NotImplementedException();
+        public IPoliciesInvalidateDataResult InvalidatePolicies(IPoliciesInvalidateData policiesInvalidateData) => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,46 @@
+using LORRITOR.Zeus.Core.Model.Enums;
+using System;
+using System.Collections.Generic;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.ADL;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Reports;
+
+namespace WeR.DataAccess.ADL
+{
+    public class PanelsDataManagerAdl : IPanelsDataManagerAdl
+    {
+        public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter) => throw new NotImplementedException();
+        public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
+        public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
+        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
+        public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
+        public string GetAccountNumberByResident(int userId) => throw new NotImplementedException();
+        public string GetTimeZoneId(string timeZone) => throw new NotImplementedException();
+        public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage) => throw new NotImplementedException();
+        public bool IsPanelExists(string account) => throw new NotImplementedException();
+        public void CreatePanel(ICorePanelInformation panelInfo) => throw new NotImplementedException();
+        public IPanelNotifiedState GetPanelNotifiedState(string account) => throw new NotImplementedException();
+        public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) => throw new NotImplementedException();
+        public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) => throw new NotImplementedException();
+        public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) => throw new NotImplementedException();
+        public PanelServicePackages GetPanelServicePackage(int panelId) => throw new NotImplementedException();
+        public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
+        public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily) => throw new NotImplementedException();
+        public string GetDeviceLabelDefault(int deviceNumber) => throw new NotImplementedException();
+        public List<IPanelDefaultInstallationData> GetPanelDefaultInstalltionData(int panelId) => throw new NotImplementedException();
+        public void SetPanelDefaultInstallationData(int panelId, List<IPanelDefaultInstallationData> panelDefaultInstallationData) => throw new NotImplementedException();
+        public void SetPanelDefaultAlertThresholds(int panelId) => throw new NotImplementedException();
+        public void ResetPanelAlertThresholds(int panelId) => throw new NotImplementedException();
+        public List<IPanelBaseDataAdl> GetPanelLogicalOnlineState(int startPanelId, int endPanelId) => throw new NotImplementedException();
+        public void SetPanelOnlineState(int panelId, bool isOnline) => throw new NotImplementedException();
+        public void SetPanelOnlineState(string account, bool isOnline) => throw new NotImplementedException();
+        public bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval) => throw new NotImplementedException();
+        public void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus) => throw new NotImplementedException();
+        public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) => throw new NotImplementedException();
+        public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) => throw new NotImplementedException();
+    }
+}

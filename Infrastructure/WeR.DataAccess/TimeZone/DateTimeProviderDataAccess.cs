@@ -1,0 +1,10 @@
+using System;
+using WeR.Infrastructure.Interfaces.Helpers;
+
+namespace WeR.DataAccess.TimeZone
+{
+    public class DateTimeProviderDataAccess : IDateTimeProviderDataAccess
+    {
+        public DateTime GetDbUtcTime() => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+// Types of WeR.Infrastructure.Interfaces.PanelInformation.Ext that nothing but a CoreIocInstaller registration names.
+namespace WeR.Infrastructure.Interfaces.PanelInformation.Ext
+{
+    public interface IAuthorizeActionExtValidator
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Types of WeR.Infrastructure.PayloadPublisher that nothing but a CoreIocInstaller registration names.
+namespace WeR.Infrastructure.PayloadPublisher
+{
+    public interface IPayloadPublisher
+    {
+    }
+}
