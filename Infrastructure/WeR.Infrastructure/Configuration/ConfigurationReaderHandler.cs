@@ -7,6 +7,7 @@ namespace WeR.Infrastructure.Configuration
 {
     /// <summary>
     /// Reads settings: the environment variable of the setting's name first, then the program's App.config appSettings, then the default.
+    /// The configuration's database connection is the setting ConnectionString.
     /// </summary>
     public class ConfigurationReaderHandler
     {
@@ -15,7 +16,7 @@ namespace WeR.Infrastructure.Configuration
         public T GetValue<T>(EnvironmentVariableTypesEnum key, T defaultValue = default,
             ConfigurationProviderTypesEnum configurationProvider = ConfigurationProviderTypesEnum.EnvironmentVariable)
         {
-            return GetValue(key.ToString(), defaultValue);
+            return GetValue(key == EnvironmentVariableTypesEnum.Configuration ? "ConnectionString" : key.ToString(), defaultValue);
         }
 
         public T GetValue<T>(string key, T defaultValue = default)

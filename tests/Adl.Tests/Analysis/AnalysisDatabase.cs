@@ -6,7 +6,7 @@ namespace Adl.Tests.Analysis
 {
     /// <summary>
     /// A database of its own for the analysis tests, made from Infrastructure/Database/schema.sql on the local PostgreSQL
-    /// (through its socket, as the user running the tests; made anew at each run); SqlDatabase reads its connection string from the setting Configuration.
+    /// (through its socket, as the user running the tests; made anew at each run); SqlDatabase reads its connection string from the setting ConnectionString.
     /// </summary>
     internal static class AnalysisDatabase
     {
@@ -32,7 +32,7 @@ namespace Adl.Tests.Analysis
                 connection.Open();
                 new NpgsqlCommand(File.ReadAllText(Path.Combine(dir.FullName, "Infrastructure", "Database", "schema.sql")), connection).ExecuteNonQuery();
             }
-            Environment.SetEnvironmentVariable("Configuration", connectionString);
+            Environment.SetEnvironmentVariable("ConnectionString", connectionString);
             return connectionString;
         });
 
