@@ -2,5 +2,4 @@
 namespace BL.Communications.CommandMessageConsumer { internal static class NamespaceMarker { } }
 namespace BL.Communications.ConnectionHandling { internal static class NamespaceMarker { } }
 namespace BL.Communications.Panel { internal static class NamespaceMarker { } }
-namespace BL.Communications.Sms { internal static class NamespaceMarker { } }
 namespace BL.Communications.Timer { internal static class NamespaceMarker { } }
