@@ -14,3 +14,5 @@ namespace LORRITOR.Zeus.Core.Model.Enums { public static class AdlEventModelEnum
 namespace LORRITOR.Zeus.Core.Model.Common { internal static class NamespaceMarker { } }
 namespace LORRITOR.Zeus.Core.Model.PanelInformation.Device { internal static class NamespaceMarker { } }
 namespace LORRITOR.Zeus.Core.Models { internal static class NamespaceMarker { } }
+namespace LORRITOR.Zeus.Core.Model.Notification { internal static class NamespaceMarker { } }
+namespace LORRITOR.Zeus.Core.Model.Extensions { internal static class NamespaceMarker { } }

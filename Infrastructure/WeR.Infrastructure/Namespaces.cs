@@ -1,6 +1,5 @@
 // Namespaces of WeR.Infrastructure that the first commit imports but whose types no line of it uses.
 namespace WeR.Infrastructure.Account { internal static class NamespaceMarker { } }
-namespace WeR.Infrastructure.Adl { internal static class NamespaceMarker { } }
 namespace WeR.Infrastructure.Api { internal static class NamespaceMarker { } }
 namespace WeR.Infrastructure.AspectOriented.Logging { internal static class NamespaceMarker { } }
 namespace WeR.Infrastructure.AspectOriented.Security { internal static class NamespaceMarker { } }
@@ -64,3 +63,18 @@ namespace WeR.Infrastructure.Transformations { internal static class NamespaceMa
 namespace WeR.Infrastructure.Utils { internal static class NamespaceMarker { } }
 namespace WeR.Infrastructure.PanelInformation { internal static class NamespaceMarker { } }
 namespace WeR.Infrastructure.ExtraAspects.InterfaceImplementation { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Logging { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.AdlEventModel.Extentions { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Graph { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Localization { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Translations { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Notification.Gateway { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Log { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Events { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.ApiCommands { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Interfaces.Analytics { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Infrastructure.Serialization { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Infrastructure.Manager { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.HighPerformance.OpenAccess { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Helpers.Mail { internal static class NamespaceMarker { } }
+namespace WeR.Infrastructure.Enums.AdlEventModel.EventData { internal static class NamespaceMarker { } }

@@ -35,6 +35,10 @@ namespace WeR.Infrastructure.Logging
             => Write("INFO", methodName, message, null, MethodPhase.None, correlationId, context);
         public void Info(string methodName, object message, params object[] parameters)
             => Write("INFO", methodName, message?.ToString(), null, MethodPhase.None, parameters);
+        public void Info(string methodName, string message, int panelId, string alertMessLine)
+            => Write("INFO", methodName, message, null, MethodPhase.None, panelId, alertMessLine);
+        public void Info(string methodName, string message, string extraDescription)
+            => Write("INFO", methodName, Join(message, extraDescription));
         public void InfoS(string message, string methodName = null) => Write("INFO", methodName, message);
         public void InfoDB(string commandText) => Write("INFO", "DB", commandText);
         public void InfoMethodEntrance(string methodName, params object[] parameters) => Write("INFO", methodName, "entrance", null, MethodPhase.Start, parameters);

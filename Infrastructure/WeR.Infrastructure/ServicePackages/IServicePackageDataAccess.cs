@@ -6,6 +6,7 @@ namespace WeR.Infrastructure.ServicePackages
     public interface IServicePackageDataAccess
     {
         ServicePackageData GetPackageForAccount(string account);
+        Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens);
         WeR.Infrastructure.ServicePackages.ReadModel.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode);
         WeR.Infrastructure.ServicePackages.ReadModel.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier);
     }

@@ -5,6 +5,7 @@ namespace WeR.Infrastructure.ServicePackages
     /// </summary>
     public class ServicePackageData
     {
+        public int Id { get; set; }
         public ServicePackageDefaultSettings DefaultSettings { get; set; }
     }
 }

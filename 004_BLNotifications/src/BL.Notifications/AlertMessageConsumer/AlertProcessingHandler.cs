@@ -893,13 +893,13 @@ namespace BL.Notifications.AlertMessageConsumer
                     var info = IocManager.Instance.Resolve<IResidentLowActivityReportGroupInfo>();
                     info.RuleId = alertInfo.iReportRuleId;
                     info.RuleType = alertInfo.sReportRuleLbl;
-                    info.RuleTypeDescription = String.Format("#{{c}}{0}", alertInfo.sReportRuleLbl).ToADLTranslatedStr();
+                    info.RuleTypeDescription = String.Format("#{{c}}{0}", alertInfo.sReportRuleLbl).ToADLTranslatedStr(ResourceType.ReportRules);
                     info.RuleGrade = alertInfo.iReportRuleGrd;
                     info.ReportDate = alertInfo.sReportRuleDt;
                     info.RuleText = alertInfo.sReportRuleInf;
-                    info.RuleDefaultTranslation = alertInfo.sReportRuleInf.Replace("#{c}#{c}", "#{c}").ToADLTranslatedStr();
+                    info.RuleDefaultTranslation = alertInfo.sReportRuleInf.Replace("#{c}#{c}", "#{c}").ToADLTranslatedStr(ResourceType.ReportRules);
                     info.Period = alertInfo.sReportPriodLbl;
-                    info.PeriodDefaultTranslation = String.Format("#{{c}}{0}", alertInfo.sReportPriodLbl).ToADLTranslatedStr();
+                    info.PeriodDefaultTranslation = String.Format("#{{c}}{0}", alertInfo.sReportPriodLbl).ToADLTranslatedStr(ResourceType.ReportRules);
                     info.PeriodHours = alertInfo.sReportPriodHrs;
                     info.ActivityDeviceType = alertInfo.sReportActvtLbl;
                     info.Severity = alertInfo.Server;

@@ -8,6 +8,7 @@ using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Consumer;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.Infrastructure.Enums;
+using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Notification;

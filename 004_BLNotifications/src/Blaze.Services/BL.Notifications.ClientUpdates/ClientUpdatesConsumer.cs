@@ -11,6 +11,7 @@ using ServiceBroker.Infrastructure.Dto;
 using ServiceBroker.Infrastructure.Dto.Exceptions;
 using ServiceBroker.Infrastructure.Enums;
 using ServiceBroker.Infrastructure.Interfaces.Consumer;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using ServiceBroker.Infrastructure.Interfaces.Payloads.ClientUpdates;
 using ServiceBroker.Infrastructure.Logger;
 using System;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using PostSharp.Patterns.Diagnostics;
 using WeR.Infrastructure.Adl;
 using WeR.Infrastructure.Enums;
+using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Entites.Resources;
 using WeR.Infrastructure.Interfaces.Notification;
 using BL.Notifications.Push.Builder.Base;

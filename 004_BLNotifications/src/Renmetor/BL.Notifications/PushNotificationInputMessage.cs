@@ -20,7 +20,7 @@ namespace BL.Notifications.Push
 
         public PushNotificationInputMessage()
         {
-            Priority = PushNotificationInputMessagePriority.NORMAL;
+            Priority = PushNotificationInputMessagePriority.Normal;
         }
 
         public string Boby

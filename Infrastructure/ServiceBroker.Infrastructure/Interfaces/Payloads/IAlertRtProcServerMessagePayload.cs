@@ -15,6 +15,11 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
         string iType { get; set; }
         int iState { get; set; }
         string originalMsg { get; set; }
+        int iParam1 { get; set; }
+        int iParam2 { get; set; }
+        int iParam3 { get; set; }
+        int iParam4 { get; set; }
+        int iParam5 { get; set; }
         IAlertMsg HealthCareEventsMessage { get; set; }
     }
 }

@@ -37,6 +37,12 @@ namespace WeR.Infrastructure.Entites.AdlEventModel
 
         public string DeviceLabel { get; set; }
 
+        public DateTime CreateDate { get; set; }
+
+        public bool AlertAdded { get; set; }
+
+        public WeR.Infrastructure.ServicePackages.ServicePackageData ServicePackage { get; set; }
+
         public IEHCP_EVENT_MESSAGE SpecificEvent { get; set; }
 
         public IAlertAttributeCollection AlertAttributes { get; set; }

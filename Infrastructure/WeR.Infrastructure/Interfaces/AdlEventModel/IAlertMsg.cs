@@ -30,5 +30,8 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
         DateTime PanelUtcTime { get; set; }
         DateTime ServerTime { get; set; }
         DateTime ServerUtcTime { get; set; }
+        DateTime CreateDate { get; set; }
+        bool AlertAdded { get; set; }
+        WeR.Infrastructure.ServicePackages.ServicePackageData ServicePackage { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
     public interface IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT : IEHCP_EVENT_MESSAGE
     {
         PanelCommunicationModuleTypes Channel { get; set; }
+        string Reason { get; set; }
+        int TimeSinceFailure { get; set; }
     }
 }

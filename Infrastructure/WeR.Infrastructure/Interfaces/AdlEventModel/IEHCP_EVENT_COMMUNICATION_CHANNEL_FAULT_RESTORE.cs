@@ -5,6 +5,8 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
     /// </summary>
     public interface IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE : IEHCP_EVENT_MESSAGE
     {
-
+        WeR.Infrastructure.Enums.PanelCommunicationModuleTypes Channel { get; set; }
+        string Reason { get; set; }
+        int TimeSinceFailure { get; set; }
     }
 }

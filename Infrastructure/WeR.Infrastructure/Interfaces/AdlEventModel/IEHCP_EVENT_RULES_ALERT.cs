@@ -9,5 +9,9 @@ namespace WeR.Infrastructure.Interfaces.AdlEventModel
         /// The activity type number of the rule's activity.
         /// </summary>
         int ActivityType { get; set; }
+        int RuleId { get; set; }
+        string ActivityPeriodStartTime { get; set; }
+        string ActivityPeriodEndTime { get; set; }
+        string ActualValue { get; set; }
     }
 }

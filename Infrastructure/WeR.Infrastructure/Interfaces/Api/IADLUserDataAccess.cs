@@ -12,6 +12,7 @@ namespace WeR.Infrastructure.Interfaces.Api
         List<LanguageDto> GetLanguages();
         CultureInfo GetUserLangugeInfoByPanelId(int panelId);
         int GetPanelUserSensitivity(int panelId);
+        AlertPreferencesSettings GetResidentAlertSettings(string accountId);
 
         IBaseAdlUser GetUser(string userName);
         IBaseAdlUser GetUser(int userId);

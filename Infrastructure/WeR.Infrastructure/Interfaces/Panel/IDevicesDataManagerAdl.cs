@@ -46,8 +46,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
         IExtendedDeviceWithRegistrationData GetDeviceWithRegistrationData(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType);
         IMobileApplicationPushData GetMobileApplicationPushData(string applicationType, string deviceIdentifier);
         IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId);
-        IList<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId);
-        string GetMobileApplicationPhoneNumberByMobileId(int mobileApplicationId);
+        List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId);
+        string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId);
         string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId);
         bool IsMobilePhoneRegistered(string mobilePhoneNumber);
         void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber);

@@ -17,6 +17,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter);
         IPanelData GetPanelDataFromDb(int panelId);
         string GetPanelAccountByCpId(int panelId);
+        void SavePanelStatusLog(int panelId, DateTime panelUtcTime, WeR.Infrastructure.Interfaces.AdlEventModel.IEHCP_CP_STATUS_INFO panelStatus);
         int? GetPanelIdByAccountIdentifier(string accountIdentifier);
         int? GetPanelIdByResidentCode(string residentCode);
         string GetAccountNumberByResident(int userId);

@@ -3,6 +3,7 @@ using PostSharp.Patterns.Diagnostics;
 using System.Collections.Generic;
 using WeR.Infrastructure.Adl;
 using WeR.Infrastructure.Enums;
+using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder

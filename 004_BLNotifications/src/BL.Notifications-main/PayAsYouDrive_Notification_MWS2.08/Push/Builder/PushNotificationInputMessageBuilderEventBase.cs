@@ -16,6 +16,7 @@ namespace BL.Notifications.Push.Builder
         protected const string IrregularBodyTypeValuePers = "PERS";
         protected const string IrregularBodyTypeValueBattery = "Battery";
         protected const string IrregularBodyTypeValueChl = "CHL";
+        protected const string IrregularBodyTypeValueLorsarix = "LORSARIX";
         protected const string IrregularBodyOpactKey = "opact";
         protected const string IrregularBodyTimeStampKey = "timestamp";
 

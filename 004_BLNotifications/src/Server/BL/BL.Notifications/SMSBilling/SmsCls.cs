@@ -347,6 +347,8 @@ namespace BL.Notifications.AlertNotificationMessages
             return isSent;
         }
 
+        public override bool RetryProcess(RetryObject retryObject) => SendSms((string)retryObject.ObjectToRetry, sBody, Encoding.ASCII);
+
         public int Send(string sCpId, E_AlertType sType, IAlertMsg alertMsg = null)
         {
             int iRes;

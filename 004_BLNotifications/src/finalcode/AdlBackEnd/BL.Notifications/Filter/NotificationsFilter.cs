@@ -5,6 +5,7 @@ namespace BL.Notifications.Filter
     using PostSharp.Patterns.Diagnostics;
 
     using WeR.Infrastructure.Enums;
+    using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
     using WeR.Infrastructure.Interfaces.Notification.Filter;
     using WeR.Infrastructure.Settings;
 

@@ -6,6 +6,8 @@ namespace ADLResources
         Mail,
         ReportRules,
         HistoryEvents,
-        Message
+        Message,
+        DEVICE,
+        TranslationRule
     }
 }

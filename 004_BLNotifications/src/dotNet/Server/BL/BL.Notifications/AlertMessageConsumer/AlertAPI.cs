@@ -384,7 +384,7 @@ namespace BL.Notifications.AlertMessageConsumer
         private void SendEmailMsg(string cpId, E_AlertType eAlrtCnfigType, E_AlertType eAlertType, DateTime dDt, string severity, string parameter,
                                   string deviceLabel, IAlertMsg alertMsg = null)
         {
-            if (eAlertType == E_AlertType.E_ALRT_TYPE_UNKNOWN)
+            if (eAlertType == E_AlertType.AlertUnknown)
             {
                 Logger.Warn("SendEmailMsg() WARNING! Ignore message " + eAlertType.ToString() + " for cpId=" + cpId + " deviceLabel=" + deviceLabel);
                 return;
@@ -473,7 +473,7 @@ namespace BL.Notifications.AlertMessageConsumer
                                string sDeviceLabel, IAlertMsg alertMsg = null)
         {
             int smsStatus = 0;
-            if (sType == E_AlertType.E_ALRT_TYPE_UNKNOWN)
+            if (sType == E_AlertType.AlertUnknown)
             {
                 Logger.Warn(string.Format("SendSmsMsg() ERROR!! sending alert with Unknown type!. cpId={0}, parameter={1}, deviceLabel={2}", sCpId, Parameter, sDeviceLabel));
                 return smsStatus;

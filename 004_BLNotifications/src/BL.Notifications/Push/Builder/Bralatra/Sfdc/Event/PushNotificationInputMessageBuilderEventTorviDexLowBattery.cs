@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using WeR.Infrastructure.Entites.Resources;
 using WeR.Infrastructure.Enums;
+using AdlEventModel = WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Notification;
 
 namespace BL.Notifications.Push.Builder

@@ -1,0 +1,8 @@
+namespace WeR.Infrastructure.Enums
+{
+    public enum GenderType
+    {
+        Male,
+        Female
+    }
+}

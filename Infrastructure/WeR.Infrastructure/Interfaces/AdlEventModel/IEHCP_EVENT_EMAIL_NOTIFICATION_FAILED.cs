@@ -1,0 +1,6 @@
+namespace WeR.Infrastructure.Interfaces.AdlEventModel
+{
+    public interface IEHCP_EVENT_EMAIL_NOTIFICATION_FAILED : IEHCP_EVENT_NOTIFICATION_FAILED
+    {
+    }
+}

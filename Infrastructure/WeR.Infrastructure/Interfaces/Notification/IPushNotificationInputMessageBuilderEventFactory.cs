@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Notification
+{
+    public interface IPushNotificationInputMessageBuilderEventFactory
+    {
+        IPushNotificationInputMessageBuilderEvent GetMessageBuilderEvent(PushNotificationInputMessageBuilderInput input);
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.Interfaces.Notification
+{
+    public interface IPushNotificationInputMessageBuilderFactory
+    {
+        IPushNotificationInputMessage Build(PushNotificationInputMessageBuilderInput input);
+    }
+}

@@ -1,0 +1,12 @@
+namespace WeR.Infrastructure.Interfaces.Notification
+{
+    /// <summary>
+    /// How urgently a push notification is delivered.
+    /// </summary>
+    public enum PushNotificationInputMessagePriority
+    {
+        Normal,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeR.Infrastructure.Interfaces.Notification
+{
+    public enum PushNotificationResultTypeEnum
+    {
+        Undefined,
+        Success,
+        Error
+    }
+}
