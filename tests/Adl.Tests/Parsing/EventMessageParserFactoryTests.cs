@@ -30,8 +30,8 @@ namespace Adl.Tests.Parsing
         private class Fall : GivenEvent, IEHCP_EVENT_FALL_DETECTED { public int RssiLevel { get; set; } }
         private class UnreachableOpen : GivenEvent, IEHCP_EVENT_DESTINATION_UNREACHABLE_OPEN { }
         private class UnreachableRestore : GivenEvent, IEHCP_EVENT_DESTINATION_UNREACHABLE_RESTORE { }
-        private class ChannelFault : GivenEvent, IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT { public PanelCommunicationModuleTypes Channel { get; set; } }
-        private class ChannelRestore : GivenEvent, IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE { }
+        private class ChannelFault : GivenEvent, IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT { public PanelCommunicationModuleTypes Channel { get; set; } public string Reason { get; set; } public int TimeSinceFailure { get; set; } }
+        private class ChannelRestore : GivenEvent, IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE { public PanelCommunicationModuleTypes Channel { get; set; } public string Reason { get; set; } public int TimeSinceFailure { get; set; } }
 
         public EventMessageParserFactoryTests()
         {
