@@ -1,4 +1,4 @@
-// Stand-in for PushSharp (not served): how to reach Firebase Cloud Messaging.
+// Stand-in for PushSharp (not served): how to reach Firebase Cloud Messaging (the URL comes from the push configuration).
 namespace PushSharp.Google
 {
     public class GcmConfiguration
@@ -6,7 +6,6 @@ namespace PushSharp.Google
         public GcmConfiguration(string senderAuthToken)
         {
             SenderAuthToken = senderAuthToken;
-            GcmUrl = "https://fcm.googleapis.com/fcm/send";
         }
 
         public string SenderAuthToken { get; }
