@@ -3,6 +3,7 @@
 // to its outbox file, where a run can read what was sent.
 using System;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 
@@ -12,6 +13,7 @@ namespace SmsGateway
     {
         private static readonly object WriteLock = new object();
         private static readonly Regex PhoneNumber = new Regex(@"^\+?[0-9]{6,15}$");
+        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         private readonly string _outboxPath;
 
         public SmsGatewayClient(string outboxPath)
@@ -29,7 +31,7 @@ namespace SmsGateway
             if (string.IsNullOrWhiteSpace(message))
                 throw new ArgumentException("Empty text", nameof(message));
 
-            var line = JsonSerializer.Serialize(new { sentUtc = DateTime.UtcNow, phoneNumber, message });
+            var line = JsonSerializer.Serialize(new { sentUtc = DateTime.UtcNow, phoneNumber, message }, JsonOptions);
             lock (WriteLock)
             {
                 File.AppendAllText(_outboxPath, line + Environment.NewLine);

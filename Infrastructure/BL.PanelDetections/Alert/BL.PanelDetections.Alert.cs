@@ -22,6 +22,10 @@ namespace BL.PanelDetections.Alert
     {
     }
 
+    public class ExistingAlertAttributes : IExistingAlertAttributes
+    {
+    }
+
     public class FreePanelInfo : IFreePanelInfo
     {
     }

@@ -14,6 +14,7 @@ namespace WeR.DataAccess.ADL
         public List<LanguageDto> GetLanguages() => throw new NotImplementedException();
         public CultureInfo GetUserLangugeInfoByPanelId(int panelId) => throw new NotImplementedException();
         public int GetPanelUserSensitivity(int panelId) => throw new NotImplementedException();
+        public AlertPreferencesSettings GetResidentAlertSettings(string accountId) => throw new NotImplementedException();
         public IBaseAdlUser GetUser(string userName) => throw new NotImplementedException();
         public IBaseAdlUser GetUser(int userId) => throw new NotImplementedException();
         public IBaseAdlUser GetUserByEmail(string eMail) => throw new NotImplementedException();

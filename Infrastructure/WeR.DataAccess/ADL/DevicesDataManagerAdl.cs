@@ -41,8 +41,8 @@ namespace WeR.DataAccess.ADL
         public IExtendedDeviceWithRegistrationData GetDeviceWithRegistrationData(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType) => throw new NotImplementedException();
         public IMobileApplicationPushData GetMobileApplicationPushData(string applicationType, string deviceIdentifier) => throw new NotImplementedException();
         public IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId) => throw new NotImplementedException();
-        public IList<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => throw new NotImplementedException();
-        public string GetMobileApplicationPhoneNumberByMobileId(int mobileApplicationId) => throw new NotImplementedException();
+        public List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => throw new NotImplementedException();
+        public string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId) => throw new NotImplementedException();
         public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId) => throw new NotImplementedException();
         public bool IsMobilePhoneRegistered(string mobilePhoneNumber) => throw new NotImplementedException();
         public void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber) => throw new NotImplementedException();

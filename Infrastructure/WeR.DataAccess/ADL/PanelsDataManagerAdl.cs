@@ -16,6 +16,7 @@ namespace WeR.DataAccess.ADL
         public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter) => throw new NotImplementedException();
         public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
         public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
+        public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
         public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
         public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
         public string GetAccountNumberByResident(int userId) => throw new NotImplementedException();

@@ -6,7 +6,8 @@ namespace WeR.Infrastructure.ServicePackages
     public interface IServicePackageDataAccess
     {
         ServicePackageData GetPackageForAccount(string account);
-        WeR.Infrastructure.ServicePackages.ReadModel.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode);
-        WeR.Infrastructure.ServicePackages.ReadModel.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier);
+        Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens);
+        WeR.Infrastructure.ServicePackages.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode);
+        WeR.Infrastructure.ServicePackages.IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier);
     }
 }

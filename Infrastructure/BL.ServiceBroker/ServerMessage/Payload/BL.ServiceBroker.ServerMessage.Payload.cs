@@ -4,7 +4,9 @@ using ServiceBroker.Infrastructure.Dto;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using System;
 using System.Collections.Generic;
+using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.ServerEvent;
 
@@ -36,6 +38,23 @@ namespace BL.ServiceBroker.ServerMessage.Payload
     {
     }
 
+    public class AlertManualMessagePayload : IAlertManualMessagePayload
+    {
+        public int iCpId { get; set; }
+        public int eAlrtGroupType { get; set; }
+        public string sAlertTxt { get; set; }
+        public int iAlertState { get; set; }
+        public DateTime dAlrtDt { get; set; }
+        public string param1 { get; set; }
+        public string param2 { get; set; }
+        public int installId { get; set; }
+        public DateTime PanelTime { get; set; }
+        public DateTime PanelUtcTime { get; set; }
+        public DateTime ServerTime { get; set; }
+        public DateTime ServerUtcTime { get; set; }
+        public ServerMessageHeader Header { get; set; }
+    }
+
     public class AlertRtProcServerMessagePayload : IAlertRtProcServerMessagePayload
     {
         public int iCpId { get; set; }
@@ -45,6 +64,11 @@ namespace BL.ServiceBroker.ServerMessage.Payload
         public string iType { get; set; }
         public int iState { get; set; }
         public string originalMsg { get; set; }
+        public int iParam1 { get; set; }
+        public int iParam2 { get; set; }
+        public int iParam3 { get; set; }
+        public int iParam4 { get; set; }
+        public int iParam5 { get; set; }
         public IAlertMsg HealthCareEventsMessage { get; set; }
         public ServerMessageHeader Header { get; set; }
     }
@@ -71,6 +95,12 @@ namespace BL.ServiceBroker.ServerMessage.Payload
         public DateTime PanelUtcTime { get; set; }
         public DateTime ServerTime { get; set; }
         public DateTime ServerUtcTime { get; set; }
+        public ServerMessageHeader Header { get; set; }
+    }
+
+    public class AlertVideoServerMessagePayload : IAlertVideoServerMessagePayload
+    {
+        public string Account { get; set; }
         public ServerMessageHeader Header { get; set; }
     }
 
@@ -117,6 +147,21 @@ namespace BL.ServiceBroker.ServerMessage.Payload
     {
     }
 
+    public class NotificationMessagePayload : INotificationMessagePayload
+    {
+        public NotificationTypes NotificationType { get; set; }
+        public int CpId { get; set; }
+        public eAlertGroupType AlrtGroupType { get; set; }
+        public E_AlertType AlrtSubType { get; set; }
+        public DateTime AlertDateTime { get; set; }
+        public string Severity { get; set; }
+        public string GenericParam { get; set; }
+        public string DeviceLabel { get; set; }
+        public int AlertIdDb { get; set; }
+        public IAlertMsg AlertMsg { get; set; }
+        public ServerMessageHeader Header { get; set; }
+    }
+
     public class PanelCommandManagerServerMessagePayload : IPanelCommandManagerServerMessagePayload
     {
     }
@@ -151,6 +196,24 @@ namespace BL.ServiceBroker.ServerMessage.Payload
 
     public class PushConfigPanelStateServerMessagePayload : IPushConfigPanelStateServerMessagePayload
     {
+    }
+
+    public class PushNotificationFeedbackServerMessagePayload : IPushNotificationFeedbackServerMessagePayload
+    {
+        public string ApplicationId { get; set; }
+        public PushTypes PushType { get; set; }
+        public int? StartPanelId { get; set; }
+        public int? EndPanelId { get; set; }
+        public ServerMessageHeader Header { get; set; }
+    }
+
+    public class PushNotificationPanelGroupsServerMessagePayload : IPushNotificationPanelGroupsServerMessagePayload
+    {
+        public string ApplicationId { get; set; }
+        public PushTypes PushType { get; set; }
+        public int StartPanelId { get; set; }
+        public int EndPanelId { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 
     public class ServerEventServerMessagePayload : IServerEventServerMessagePayload

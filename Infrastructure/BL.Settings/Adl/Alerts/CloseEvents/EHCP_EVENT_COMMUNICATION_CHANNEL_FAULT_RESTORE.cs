@@ -9,6 +9,9 @@ namespace BL.Settings.Adl.Alerts.CloseEvents
 {
     public class EHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE : IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE
     {
+        public PanelCommunicationModuleTypes Channel { get; set; }
+        public string Reason { get; set; }
+        public int TimeSinceFailure { get; set; }
         public int deviceNumber { get; set; }
         public string DeviceIdentifier { get; set; }
         public EHCP_EVENT ehcpEvent { get; set; }

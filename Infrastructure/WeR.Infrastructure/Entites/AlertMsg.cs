@@ -3,7 +3,7 @@ using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 
-namespace WeR.Infrastructure.Entites.AdlEventModel
+namespace WeR.Infrastructure.Entites
 {
     /// <summary>
     /// An alert message of a panel: where and when it came from and its specific event.
@@ -36,6 +36,12 @@ namespace WeR.Infrastructure.Entites.AdlEventModel
         public DEVICE_TYPE DeviceType { get; set; }
 
         public string DeviceLabel { get; set; }
+
+        public DateTime CreateDate { get; set; }
+
+        public bool AlertAdded { get; set; }
+
+        public WeR.Infrastructure.ServicePackages.ServicePackageData ServicePackage { get; set; }
 
         public IEHCP_EVENT_MESSAGE SpecificEvent { get; set; }
 

@@ -1,6 +1,6 @@
-using WeR.Infrastructure.ServicePackages;
+using WeR.Infrastructure.Interfaces.ServicePackages;
 
-namespace WeR.Infrastructure.Interfaces.ServicePackages
+namespace WeR.Infrastructure.ServicePackages
 {
     /// <summary>
     /// Vendors' service packages.

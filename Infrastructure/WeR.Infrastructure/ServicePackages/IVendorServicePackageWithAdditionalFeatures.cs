@@ -1,4 +1,6 @@
-namespace WeR.Infrastructure.ServicePackages.ReadModel
+using WeR.Infrastructure.ServicePackages.ReadModel;
+
+namespace WeR.Infrastructure.ServicePackages
 {
     /// <summary>
     /// An account's service package with its vendor's additional features.

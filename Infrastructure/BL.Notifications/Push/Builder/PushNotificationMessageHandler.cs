@@ -1,0 +1,12 @@
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using System;
+using WeR.Infrastructure.Interfaces.Notification;
+using WeR.Infrastructure.ServiceBroker.Dto;
+
+namespace BL.Notifications.Push.Builder
+{
+    public class PushNotificationMessageHandler : INotificationMessageHandler
+    {
+        public IServerMessagePayload BuildNotificationMessagePayload(NotificationMessageDto notification) => throw new NotImplementedException();
+    }
+}
