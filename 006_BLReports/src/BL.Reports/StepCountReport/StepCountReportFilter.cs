@@ -1,7 +1,7 @@
 namespace BL.Reports.StepCountReport
 {
     #region DTO
-    public class StepCountReportFilter
+    public class StepCountReportFilter : WeR.Infrastructure.Reports.IStepCountReportFilter
     {
         #region Ctor
         public StepCountReportFilter()

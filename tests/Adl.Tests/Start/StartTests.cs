@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Adl.Tests.Start
+{
+    public class StartTests
+    {
+        /// <summary>
+        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard input.
+        /// </summary>
+        private static (string Output, int ExitCode) Run(string input, string outbox)
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            var configuration = dir.Parent.Name;
+            while (!File.Exists(Path.Combine(dir.FullName, "Adl.csproj")))
+                dir = dir.Parent;
+            var start = new ProcessStartInfo("dotnet", Path.Combine(dir.FullName, "bin", configuration, "net10.0", "Adl.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            start.Environment["SmsGatewayOutbox"] = outbox;
+            using var process = Process.Start(start);
+            process.StandardInput.Write(input);
+            process.StandardInput.Close();
+            process.BeginErrorReadLine();
+            var output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+            return (output, process.ExitCode);
+        }
+
+        [Fact]
+        public void A_message_line_reaches_the_consumer_of_its_channel_and_its_response_is_printed()
+        {
+            var outbox = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jsonl");
+
+            var (output, exitCode) = Run(
+                "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"+15550100\",\"Message\":\"Time for your walk\"}}\n" +
+                "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"not a number\",\"Message\":\"lost\"}}\n",
+                outbox);
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("SmsMessageSenderConsumer: Ok", output);
+            Assert.Contains("SmsMessageSenderConsumer: PayloadNotSupported", output);
+            var sent = File.ReadAllLines(outbox);
+            Assert.Single(sent);
+            Assert.Contains("\"phoneNumber\":\"+15550100\",\"message\":\"Time for your walk\"", sent[0]);
+        }
+    }
+}
