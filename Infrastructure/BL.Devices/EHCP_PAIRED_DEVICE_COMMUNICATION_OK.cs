@@ -1,18 +1,9 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Devices
 {
-    public class EHCP_PAIRED_DEVICE_COMMUNICATION_OK : IEHCP_PAIRED_DEVICE_COMMUNICATION_OK
+    public class EHCP_PAIRED_DEVICE_COMMUNICATION_OK : global::BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, IEHCP_PAIRED_DEVICE_COMMUNICATION_OK
     {
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }

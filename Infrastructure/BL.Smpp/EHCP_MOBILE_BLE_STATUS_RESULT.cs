@@ -1,20 +1,11 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.Adl;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Smpp
 {
-    public class EHCP_MOBILE_BLE_STATUS_RESULT : IEHCP_MOBILE_BLE_STATUS_RESULT
+    public class EHCP_MOBILE_BLE_STATUS_RESULT : global::BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, IEHCP_MOBILE_BLE_STATUS_RESULT
     {
         public BluetoothStatusTypes BleServicesStatus { get; set; }
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }

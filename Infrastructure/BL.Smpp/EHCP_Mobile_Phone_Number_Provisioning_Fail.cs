@@ -1,19 +1,10 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Smpp
 {
-    public class EHCP_Mobile_Phone_Number_Provisioning_Fail : IEHCP_Mobile_Phone_Number_Provisioning_Fail
+    public class EHCP_Mobile_Phone_Number_Provisioning_Fail : global::BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, IEHCP_Mobile_Phone_Number_Provisioning_Fail
     {
         public string NewPhoneNumber { get; set; }
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }

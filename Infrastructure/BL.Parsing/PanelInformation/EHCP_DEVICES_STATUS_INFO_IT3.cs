@@ -1,18 +1,9 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Parsing.PanelInformation
 {
-    public class EHCP_DEVICES_STATUS_INFO_IT3 : IEHCP_DEVICES_STATUS_INFO_IT3
+    public class EHCP_DEVICES_STATUS_INFO_IT3 : global::BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, IEHCP_DEVICES_STATUS_INFO_IT3
     {
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }

@@ -1,19 +1,10 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Settings.Adl.Alerts.CloseEvents
 {
-    public class EHCP_EVENT_FALL_DETECTED : IEHCP_EVENT_FALL_DETECTED
+    public class EHCP_EVENT_FALL_DETECTED : EHCP_EVENT_MESSAGE, IEHCP_EVENT_FALL_DETECTED
     {
         public int RssiLevel { get; set; }
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }

@@ -1,20 +1,11 @@
-using System;
-using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Settings.Adl.Alerts.CloseEvents
 {
-    public class EHCP_EVENT_PANIC_ALARM : IEHCP_PANIC_ALARM
+    public class EHCP_EVENT_PANIC_ALARM : EHCP_EVENT_MESSAGE, IEHCP_PANIC_ALARM
     {
         public PanicType alertPanicType { get; set; }
         public int rssRadioPercentage { get; set; }
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }
