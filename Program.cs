@@ -42,7 +42,7 @@ while ((line = Console.In.ReadLine()) != null)
         // the message type names the payload's interface, or the server message type it carries
         if (!payloadTypes.ContainsKey(messageType) && Enum.TryParse(messageType, out ServerMessageTypes serverMessageType))
             messageType = ServerMessagePayloadFactory.MessageTypes.First(o => o.Value == serverMessageType).Key;
-        var payload = (IServerMessagePayload)IocManager.Instance.Resolve(payloadTypes[messageType]);
+        var payload = (IServerMessagePayload)new ServerMessagePayloadFactory().Build(payloadTypes[messageType]);
         JsonConvert.PopulateObject(input["payload"]?.ToString() ?? "{}", payload);
         var message = IocManager.Instance.Resolve<IServerMessageBuilder>().Build(payload);
         using var publisher = ServiceBrokerCache.Instance.GetPublisherProxy((string)input["channel"]);

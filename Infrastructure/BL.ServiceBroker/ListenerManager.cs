@@ -22,7 +22,14 @@ namespace BL.ServiceBroker
             _queueConfigurationLoader = queueConfigurationLoader;
         }
 
-        public event EventHandler<MessageHandledEventArgs> MessageHandled;
+        // The listeners are the process's, so their responses are too, whichever manager is asked.
+        private static event EventHandler<MessageHandledEventArgs> Handled;
+
+        public event EventHandler<MessageHandledEventArgs> MessageHandled
+        {
+            add => Handled += value;
+            remove => Handled -= value;
+        }
 
         public bool IsDrained => BrokerServer.Instance.IsDrained;
 
@@ -47,7 +54,7 @@ namespace BL.ServiceBroker
                 foreach (var queue in queues.Where(o => !Listeners.ContainsKey(o.Queue)))
                 {
                     var listener = IocManager.Instance.Resolve<IQueueConsumerListener>();
-                    listener.MessageHandled += (sender, args) => MessageHandled?.Invoke(this, args);
+                    listener.MessageHandled += (sender, args) => Handled?.Invoke(this, args);
                     listener.Start(queue);
                     Listeners[queue.Queue] = listener;
                 }

@@ -57,7 +57,7 @@ namespace Broker
                 {
                     var now = DateTime.UtcNow;
                     var messages = Queue(queue);
-                    var next = messages.OrderBy(o => o.DueUtc).FirstOrDefault();
+                    var next = messages.MinBy(o => o.DueUtc);
                     if (next != null && next.DueUtc <= now)
                     {
                         messages.Remove(next);

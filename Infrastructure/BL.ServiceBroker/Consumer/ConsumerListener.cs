@@ -17,7 +17,8 @@ namespace BL.ServiceBroker.Consumer
     /// <summary>
     /// Takes the messages of one queue, one at a time, and hands each to the queue's consumers. A message is
     /// acknowledged when every consumer answers Ok or ConsumeSucceeded; otherwise it is redelivered after its
-    /// header's DelayTime (ms) with RetryCount one higher, and given up (logged) after MaxRetriesCount retries.
+    /// header's DelayTime (ms) with RetryCount one higher, and given up (logged) after MaxRetriesCount retries,
+    /// or at once when a consumer answers PayloadNotSupported.
     /// </summary>
     public class ConsumerListener : IQueueConsumerListener
     {
@@ -65,8 +66,18 @@ namespace BL.ServiceBroker.Consumer
             while (!_stopping)
             {
                 var delivery = BrokerServer.Instance.Receive(_queue.Queue, ReceiveTimeout);
-                if (delivery != null)
+                if (delivery == null)
+                    continue;
+                try
+                {
                     Handle(delivery);
+                }
+                catch (Exception ex)
+                {
+                    // a message that can't be handled at all (no header, a failing response handler) is dropped
+                    _logger.Error(ex, nameof(Listen), $"Message on queue {_queue.Queue} dropped", delivery.Body);
+                    BrokerServer.Instance.Ack(delivery);
+                }
             }
         }
 
@@ -106,6 +117,12 @@ namespace BL.ServiceBroker.Consumer
 
             if (responses.All(o => o.Value.IsSuccessResponse()))
             {
+                BrokerServer.Instance.Ack(delivery);
+            }
+            else if (responses.Any(o => o.Value.ResponseType == MessageConsumerResponseTypes.PayloadNotSupported))
+            {
+                // a payload its consumer can't take won't be taken on a redelivery either
+                _logger.ErrorWithoutException(nameof(Handle), $"Message on queue {_queue.Queue} not supported, dropped");
                 BrokerServer.Instance.Ack(delivery);
             }
             else if (message.Header.RetryCount >= MaxRetriesCount)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ServiceBroker.Infrastructure.Dto;
 using ServiceBroker.Infrastructure.Enums;
@@ -33,13 +34,18 @@ namespace BL.ServiceBroker.ServerMessage
             { "IDeviceDetectionTestResultClientUpdatePayload", ServerMessageTypes.ClientUpdateTestDeviceDetection }
         };
 
-        public T Build<T>()
+        public T Build<T>() => (T)Build(typeof(T));
+
+        /// <summary>
+        /// A new payload of the payload interface given.
+        /// </summary>
+        public object Build(Type payloadInterface)
         {
-            var payload = IocManager.Instance.Resolve<T>();
+            var payload = IocManager.Instance.Resolve(payloadInterface);
             if (payload is IServerMessagePayload serverMessagePayload)
             {
                 serverMessagePayload.Header ??= new ServerMessageHeader();
-                if (MessageTypes.TryGetValue(typeof(T).Name, out var messageType))
+                if (MessageTypes.TryGetValue(payloadInterface.Name, out var messageType))
                     serverMessagePayload.Header.MessageType = messageType;
             }
 
