@@ -15,7 +15,8 @@ CREATE TABLE ActvtTbl (
     Duration integer,
     ActionId integer,
     ClusterId integer,
-    iDevRoomId integer
+    iDevRoomId integer,
+    ActvtGroupId integer
 );
 
 CREATE TABLE ActvtDevTbl (
@@ -391,7 +392,7 @@ $$;
 -- ActvtTblSPBulk: rows (ActvtId, ActvtGroupId, ActionId); each activity gets the action it was grouped into.
 CREATE PROCEDURE ActvtTblSPBulk(Details jsonb)
 LANGUAGE sql AS $$
-    UPDATE ActvtTbl a SET ActionId = (r->>'ActionId')::int
+    UPDATE ActvtTbl a SET ActionId = (r->>'ActionId')::int, ActvtGroupId = (r->>'ActvtGroupId')::int
     FROM jsonb_array_elements(Details) r
     WHERE a.ActvtId = (r->>'ActvtId')::int;
 $$;
@@ -415,9 +416,20 @@ $$;
 CREATE FUNCTION tsql_varchar(t time, style int) RETURNS varchar
 LANGUAGE sql IMMUTABLE AS $$ SELECT tsql_varchar(date '1900-01-01' + t, style) $$;
 
--- CONVERT(float, x)
-CREATE FUNCTION tsql_float(v double precision) RETURNS double precision
-LANGUAGE sql IMMUTABLE AS $$ SELECT v $$;
+-- AVG(x): SQL Server's average of integers is an integer, cut off toward zero; of other numbers, as PostgreSQL's.
+CREATE FUNCTION tsql_avg_final(state bigint[]) RETURNS int
+LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN state[1] = 0 THEN NULL ELSE trunc(state[2]::numeric / state[1])::int END $$;
+CREATE FUNCTION tsql_avg_step(state bigint[], v bigint) RETURNS bigint[]
+LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN v IS NULL THEN state ELSE ARRAY[state[1] + 1, state[2] + v] END $$;
+CREATE AGGREGATE tsql_avg(bigint) (SFUNC = tsql_avg_step, STYPE = bigint[], FINALFUNC = tsql_avg_final, INITCOND = '{0,0}');
+CREATE FUNCTION tsql_avg_step(state bigint[], v int) RETURNS bigint[]
+LANGUAGE sql IMMUTABLE AS $$ SELECT tsql_avg_step(state, v::bigint) $$;
+CREATE AGGREGATE tsql_avg(int) (SFUNC = tsql_avg_step, STYPE = bigint[], FINALFUNC = tsql_avg_final, INITCOND = '{0,0}');
+CREATE FUNCTION tsql_avg_float_step(state float8[], v float8) RETURNS float8[]
+LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN v IS NULL THEN state ELSE ARRAY[state[1] + 1, state[2] + v] END $$;
+CREATE FUNCTION tsql_avg_float_final(state float8[]) RETURNS float8
+LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN state[1] = 0 THEN NULL ELSE state[2] / state[1] END $$;
+CREATE AGGREGATE tsql_avg(float8) (SFUNC = tsql_avg_float_step, STYPE = float8[], FINALFUNC = tsql_avg_float_final, INITCOND = '{0,0}');
 
 -- DATEPART / DATENAME / DATEADD / DATEDIFF with SQL Server's part names (hh, mi, hour, minute, day, weekday);
 -- weekday counts Sunday as 1, as SQL Server does by default.
@@ -435,10 +447,23 @@ LANGUAGE sql IMMUTABLE AS $$
 $$;
 
 CREATE FUNCTION dateadd(part text, n int, t timestamp) RETURNS timestamp
-LANGUAGE sql IMMUTABLE AS $$ SELECT t + n * ('1 ' || lower(part))::interval $$;
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT t + n * ('1 ' || CASE lower(part) WHEN 'hh' THEN 'hour' WHEN 'mi' THEN 'minute' WHEN 'dd' THEN 'day'
+                                            WHEN 'ss' THEN 'second' ELSE lower(part) END)::interval
+$$;
 
--- DATEDIFF(mi, a, b): the minute boundaries crossed from a to b.
+-- DATEDIFF(part, a, b): the part's boundaries crossed from a to b (mi/minute, hh/hour, dd/day, ss/second).
 CREATE FUNCTION datediff(part text, a timestamp, b timestamp) RETURNS int
 LANGUAGE sql IMMUTABLE AS $$
-    SELECT (extract(epoch FROM date_trunc('minute', b) - date_trunc('minute', a)) / 60)::int
+    SELECT CASE lower(part)
+        WHEN 'dd' THEN b::date - a::date WHEN 'day' THEN b::date - a::date
+        WHEN 'hh' THEN (extract(epoch FROM date_trunc('hour', b) - date_trunc('hour', a)) / 3600)::int
+        WHEN 'hour' THEN (extract(epoch FROM date_trunc('hour', b) - date_trunc('hour', a)) / 3600)::int
+        WHEN 'ss' THEN extract(epoch FROM date_trunc('second', b) - date_trunc('second', a))::int
+        WHEN 'second' THEN extract(epoch FROM date_trunc('second', b) - date_trunc('second', a))::int
+        ELSE (extract(epoch FROM date_trunc('minute', b) - date_trunc('minute', a)) / 60)::int END
 $$;
+
+-- DATEDIFF of two times of day (CONVERT(varchar, x, 108) and a literal such as '08:00:00').
+CREATE FUNCTION datediff(part text, a varchar, b varchar) RETURNS int
+LANGUAGE sql IMMUTABLE AS $$ SELECT datediff(part, date '1900-01-01' + a::time, date '1900-01-01' + b::time) $$;

@@ -33,12 +33,16 @@ namespace System.Data.SqlClient
                     _connection.Open();
                 }
                 using var transaction = _connection.BeginTransaction();
+                using var command = new NpgsqlCommand(text, _connection, transaction);
+                for (int i = 0; i < mappings.Count; i++)
+                {
+                    command.Parameters.Add(new NpgsqlParameter { ParameterName = "p" + i });
+                }
                 foreach (DataRow row in table.Rows)
                 {
-                    using var command = new NpgsqlCommand(text, _connection, transaction);
                     for (int i = 0; i < mappings.Count; i++)
                     {
-                        command.Parameters.AddWithValue("p" + i, row[mappings[i].SourceColumn]);
+                        command.Parameters[i].Value = row[mappings[i].SourceColumn];
                     }
                     command.ExecuteNonQuery();
                 }

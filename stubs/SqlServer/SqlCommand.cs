@@ -24,15 +24,15 @@ namespace System.Data.SqlClient
 
         public SqlParameterCollection Parameters { get; } = new SqlParameterCollection();
 
-        public int ExecuteNonQuery() => SqlException.Run(() => Prepare(false).ExecuteNonQuery());
+        public int ExecuteNonQuery() => SqlException.Run(() => Prepare().ExecuteNonQuery());
 
-        public SqlDataReader ExecuteReader() => SqlException.Run(() => new SqlDataReader(Prepare(true).ExecuteReader()));
+        public SqlDataReader ExecuteReader() => SqlException.Run(() => new SqlDataReader(Prepare().ExecuteReader()));
 
-        private NpgsqlCommand Prepare(bool readsRows)
+        private NpgsqlCommand Prepare()
         {
             _command?.Dispose();
             var text = CommandType == CommandType.StoredProcedure
-                ? TSqlTranslator.Procedure(CommandText, Parameters.Select(p => p.ParameterName), readsRows)
+                ? TSqlTranslator.Procedure(CommandText, Parameters.Select(p => p.ParameterName))
                 : TSqlTranslator.Translate(CommandText);
             _command = new NpgsqlCommand(text, Connection.Inner) { CommandTimeout = CommandTimeout };
             foreach (var parameter in Parameters)

@@ -7,14 +7,14 @@
 //
 // Only what the product sends is translated; everything else goes through as written:
 //   SET TRANSACTION ISOLATION LEVEL READ UNCOMMITTED;  -> dropped (PostgreSQL reads committed rows at least)
-//   SELECT TOP n / TOP (n) ...                       -> SELECT ... LIMIT n
+//   SELECT TOP n / TOP (n) ...                       -> SELECT ... LIMIT n, at the end of that SELECT's own parentheses
+//   SELECT TOP n PERCENT ...                         -> SELECT ... LIMIT (n % of the rows, rounded up); 100 PERCENT: no limit
 //   SCOPE_IDENTITY()                                 -> lastval()
 //   NEXT VALUE FOR dbo.seq                           -> nextval('seq')
-//   GETDATE() / GETUTCDATE()                         -> LOCALTIMESTAMP / (now() AT TIME ZONE 'utc')
-//   ISNULL( / STDEV(                                 -> COALESCE( / STDDEV_SAMP(
+//   ISNULL( / STDEV( / AVG(                          -> COALESCE( / STDDEV_SAMP( / tsql_avg( (an integer average of integers)
 //   DATEPART(hh, x), DATENAME, DATEADD, DATEDIFF     -> datepart('hh', x), ... (functions in schema.sql)
-//   CONVERT(varchar, x, style) / CONVERT(float, x)   -> tsql_varchar(x, style) / tsql_float(x) (functions in schema.sql)
-//   a stored procedure (CommandType.StoredProcedure) -> CALL name(@p, ...), or SELECT * FROM name(@p, ...) when read
+//   CONVERT(varchar, x, style) / CONVERT(float, x)   -> tsql_varchar(x, style) (in schema.sql) / float8(x)
+//   a stored procedure (CommandType.StoredProcedure) -> CALL name(@p, ...)
 // String literals are left as they are.
 using System.Text;
 using System.Text.RegularExpressions;
@@ -30,22 +30,21 @@ namespace System.Data.SqlClient
             (new Regex(@"\bdbo\.", RegexOptions.IgnoreCase), ""),
             (new Regex(@"\bNEXT\s+VALUE\s+FOR\s+([\w.]+)", RegexOptions.IgnoreCase), "nextval('$1')"),
             (new Regex(@"\bSCOPE_IDENTITY\s*\(\s*\)", RegexOptions.IgnoreCase), "lastval()"),
-            (new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase), "LOCALTIMESTAMP"),
-            (new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase), "(now() AT TIME ZONE 'utc')"),
             (new Regex(@"\bISNULL\s*\(", RegexOptions.IgnoreCase), "COALESCE("),
             (new Regex(@"\bSTDEV\s*\(", RegexOptions.IgnoreCase), "STDDEV_SAMP("),
+            (new Regex(@"\bAVG\s*\(", RegexOptions.IgnoreCase), "tsql_avg("),
             (new Regex(@"\b(DATEPART|DATENAME|DATEADD|DATEDIFF)\s*\(\s*(\w+)\s*,", RegexOptions.IgnoreCase), "$1('$2',"),
             (new Regex(@"\bCONVERT\s*\(\s*n?varchar\s*(\(\s*\d+\s*\))?\s*,", RegexOptions.IgnoreCase), "tsql_varchar("),
-            (new Regex(@"\bCONVERT\s*\(\s*float\s*,", RegexOptions.IgnoreCase), "tsql_float("),
+            (new Regex(@"\bCONVERT\s*\(\s*float\s*,", RegexOptions.IgnoreCase), "float8("),
         };
 
-        private static readonly Regex Top = new Regex(@"\bTOP\s*\(?\s*(\d+)\s*\)?", RegexOptions.IgnoreCase);
+        private static readonly Regex Top = new Regex(@"\GTOP\s*\(?\s*(\d+)(?:\s*\))?(\s+PERCENT\b)?", RegexOptions.IgnoreCase);
+        private static readonly Regex Select = new Regex(@"\bSELECT\b", RegexOptions.IgnoreCase | RegexOptions.RightToLeft);
 
         /// <summary>The PostgreSQL form of a T-SQL statement.</summary>
         public static string Translate(string sql)
         {
             var result = new StringBuilder();
-            string limit = null;
             // Even pieces are code, odd pieces are string literals ('...' with '' inside).
             var pieces = Regex.Split(sql ?? string.Empty, @"('(?:[^']|'')*')");
             for (int i = 0; i < pieces.Length; i++)
@@ -57,24 +56,82 @@ namespace System.Data.SqlClient
                     {
                         piece = pattern.Replace(piece, replacement);
                     }
-                    piece = Top.Replace(piece, m => { limit = m.Groups[1].Value; return string.Empty; });
                 }
                 result.Append(piece);
             }
 
-            var text = result.ToString().Trim();
-            if (limit != null)
+            return TranslateTop(result.ToString().Trim());
+        }
+
+        /// <summary>
+        /// Each TOP becomes a LIMIT at the end of its own SELECT: before the parenthesis that closes the SELECT's
+        /// level, or at the end of the statement.
+        /// </summary>
+        private static string TranslateTop(string text)
+        {
+            var result = new StringBuilder();
+            // the TOP of each parenthesis level: where its SELECT starts in the result, the row count and PERCENT
+            var levels = new Stack<(int Select, string Count, bool Percent)?>();
+            levels.Push(null);
+            for (int i = 0; i < text.Length; i++)
             {
-                text = text.TrimEnd(';', ' ') + " LIMIT " + limit;
+                var c = text[i];
+                if (c == '\'')
+                {
+                    var end = i + 1;
+                    while (end < text.Length && !(text[end] == '\'' && (end + 1 == text.Length || text[end + 1] != '\'')))
+                        end += text[end] == '\'' ? 2 : 1;
+                    end = Math.Min(end, text.Length - 1);
+                    result.Append(text, i, end - i + 1);
+                    i = end;
+                    continue;
+                }
+                if (c == '(')
+                {
+                    levels.Push(null);
+                }
+                else if (c == ')' && levels.Count > 1)
+                {
+                    AppendLimit(result, levels.Pop());
+                }
+                else if ((c == 'T' || c == 't') && (i == 0 || !char.IsLetterOrDigit(text[i - 1]) && text[i - 1] != '_'))
+                {
+                    var top = Top.Match(text, i);
+                    if (top.Success)
+                    {
+                        levels.Pop();
+                        levels.Push((Select.Match(result.ToString()).Index, top.Groups[1].Value, top.Groups[2].Success));
+                        i += top.Length - 1;
+                        continue;
+                    }
+                }
+                result.Append(c);
             }
-            return text;
+
+            var statement = result.ToString().TrimEnd(';', ' ');
+            result.Clear().Append(statement);
+            AppendLimit(result, levels.Pop());
+            return result.ToString();
+        }
+
+        private static void AppendLimit(StringBuilder result, (int Select, string Count, bool Percent)? top)
+        {
+            if (top == null)
+                return;
+            var (select, count, percent) = top.Value;
+            if (!percent)
+                result.Append(" LIMIT " + count);
+            else if (int.Parse(count) < 100)
+            {
+                var rows = result.ToString(select, result.Length - select);
+                result.Append(" LIMIT (SELECT ceil(count(*) * " + count + " / 100.0) FROM (" + rows + ") AS tsql_top)");
+            }
         }
 
         /// <summary>The PostgreSQL call of a stored procedure with the command's parameters.</summary>
-        public static string Procedure(string name, IEnumerable<string> parameterNames, bool readsRows)
+        public static string Procedure(string name, IEnumerable<string> parameterNames)
         {
-            var call = Translate(name) + "(" + string.Join(", ", parameterNames.Select(p => "@" + p.TrimStart('@'))) + ")";
-            return readsRows ? "SELECT * FROM " + call : "CALL " + call;
+            return "CALL " + Translate(name) + "(" + string.Join(", ", parameterNames.Select(p => "@" + p.TrimStart('@'))) + ")";
         }
     }
 }

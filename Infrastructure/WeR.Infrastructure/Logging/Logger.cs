@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using WeR.Infrastructure.Configuration;
 using WeR.Infrastructure.Logging.Entites;
 
 namespace WeR.Infrastructure.Logging
@@ -22,8 +23,7 @@ namespace WeR.Infrastructure.Logging
         /// <summary>
         /// True when the setting LoggerDebugMode is true; debug lines are written only then.
         /// </summary>
-        public bool DefaultLoggerDebugMode =>
-            string.Equals(Environment.GetEnvironmentVariable("LoggerDebugMode"), "true", StringComparison.OrdinalIgnoreCase);
+        public bool DefaultLoggerDebugMode => Config.GetSettingByKey("LoggerDebugMode", false);
 
         #region Info
         public void Info(string message) => Write("INFO", null, message);

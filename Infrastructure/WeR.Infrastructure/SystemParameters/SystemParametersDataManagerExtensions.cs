@@ -5,17 +5,18 @@ using System.Linq;
 namespace WeR.Infrastructure.SystemParameters
 {
     /// <summary>
-    /// Typed reading of the system-parameters table.
+    /// Typed reading of system parameters: the environment variable named CallerName__CallerIdentifier__ParameterKey
+    /// first, then the system-parameters table.
     /// </summary>
     public static class SystemParametersDataManagerExtensions
     {
         /// <summary>
-        /// The key's value in the table, converted to <typeparamref name="T"/>; false when it has none or it does not convert.
+        /// The key's value, converted to <typeparamref name="T"/>; false when it has none or it does not convert.
         /// </summary>
         public static bool Load<T>(this ISystemParametersDataManager dataManager, SystemParameterKey key, out T value)
         {
             value = default;
-            var text = dataManager.GetSystemParameters(key).FirstOrDefault()?.Value;
+            var text = Environment.GetEnvironmentVariable(key.ToString()) ?? dataManager.GetSystemParameters(key).FirstOrDefault()?.Value;
             if (text == null)
             {
                 return false;
@@ -23,7 +24,8 @@ namespace WeR.Infrastructure.SystemParameters
 
             try
             {
-                value = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(text);
+                var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+                value = (T)TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
                 return true;
             }
             catch (Exception)

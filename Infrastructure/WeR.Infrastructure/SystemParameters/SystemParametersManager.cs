@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 
 namespace WeR.Infrastructure.SystemParameters
 {
     /// <summary>
     /// Reads system parameters: the environment variable named CallerName__CallerIdentifier__ParameterKey first,
-    /// then the system-parameters table.
+    /// then the system-parameters table (see <see cref="SystemParametersDataManagerExtensions.Load{T}"/>).
     /// </summary>
     public class SystemParametersManager : ISystemParametersManager
     {
@@ -22,17 +21,11 @@ namespace WeR.Infrastructure.SystemParameters
 
         public bool Get<T>(SystemParameterKey key, out T value, T defaultValue)
         {
-            var text = Environment.GetEnvironmentVariable(key.ToString())
-                       ?? _systemParametersDataManager.GetSystemParameters(key).FirstOrDefault()?.Value;
-            if (text == null)
-            {
-                value = defaultValue;
-                return false;
-            }
+            if (_systemParametersDataManager.Load(key, out value))
+                return true;
 
-            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            value = (T)TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
-            return true;
+            value = defaultValue;
+            return false;
         }
 
         public List<SystemParameterData> LoadDefenition(SystemParameterData systemParameterData)

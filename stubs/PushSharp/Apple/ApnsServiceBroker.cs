@@ -25,7 +25,7 @@ namespace PushSharp.Apple
             {
                 throw new ApnsNotificationException(ApnsNotificationErrorStatusCode.MissingDeviceToken, notification);
             }
-            if (!notification.DeviceToken.All(Uri.IsHexDigit) || PushOutbox.IsExpired(notification.DeviceToken))
+            if (!notification.DeviceToken.All(Uri.IsHexDigit) || PushOutbox.ExpiredTokens().Contains(notification.DeviceToken))
             {
                 throw new ApnsNotificationException(ApnsNotificationErrorStatusCode.InvalidToken, notification);
             }

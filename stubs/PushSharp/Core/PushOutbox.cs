@@ -31,11 +31,6 @@ namespace PushSharp.Core
             }
         }
 
-        public static bool IsExpired(string token)
-        {
-            return ExpiredTokens().Contains(token);
-        }
-
         public static string[] ExpiredTokens()
         {
             var file = Path.Combine(Folder, "expired.txt");

@@ -41,7 +41,8 @@ namespace PushSharp.Google
             {
                 throw new GcmNotificationException(notification, "InvalidRegistration");
             }
-            var expired = tokens.FirstOrDefault(PushOutbox.IsExpired);
+            var expiredTokens = PushOutbox.ExpiredTokens();
+            var expired = tokens.FirstOrDefault(expiredTokens.Contains);
             if (expired != null)
             {
                 throw new DeviceSubscriptionExpiredException(notification) { OldSubscriptionId = expired };

@@ -11,6 +11,7 @@ namespace Adl.Tests.Analysis
     /// The Phase1 threshold settings: an XML of configuration sets, read from the system parameter
     /// Phase1FixedCnfig/Default/XML or, without it, from the built-in one; the analysis reads field N of set iXmlCnfigId.
     /// </summary>
+    [Collection("IocManager.Instance")]
     public class Phase1ThresholdSettingsTests
     {
         private class SystemParametersTable : ISystemParametersDataManager

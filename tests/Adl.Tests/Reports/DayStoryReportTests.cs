@@ -13,6 +13,7 @@ using Xunit;
 
 namespace Adl.Tests.Reports
 {
+    [Collection("IocManager.Instance")]
     public class DayStoryReportTests
     {
         static readonly DateTime Day = new DateTime(2026, 3, 2);
