@@ -8,17 +8,6 @@ namespace Adl.Tests.EventUploader
 {
     public class AlarmEventReceivedStatusFilterTests
     {
-        private class Payload : IEupSubscriberManagerInternalServerMessagePayload
-        {
-            public string Identifier { get; set; }
-            public int PanelId { get; set; }
-            public string EventCode { get; set; }
-            public int AccountId { get; set; }
-            public string Data { get; set; }
-            public bool HasSerializedData { get; set; }
-            public ServiceBroker.Infrastructure.Dto.ServerMessageHeader Header { get; set; }
-        }
-
         private static AlarmEventReceivedStatusFilter CreateFilter(int subscriberId, string filterData)
         {
             // The filter's rules are the subscriber's system parameter FilterData, here given through the environment.
@@ -27,7 +16,7 @@ namespace Adl.Tests.EventUploader
         }
 
         private static bool Allow(AlarmEventReceivedStatusFilter filter, string data) =>
-            filter.AllowSend(new Payload { Data = data }, new ConcurrentDictionary<string, object>());
+            filter.AllowSend(new EupSettings.Payload { Data = data }, new ConcurrentDictionary<string, object>());
 
         [Fact]
         public void Sends_only_statuses_with_an_allowing_rule()

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using ServiceBroker.Infrastructure.Dto;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.SystemParameters;
 
@@ -11,6 +13,18 @@ namespace Adl.Tests.EventUploader
     /// </summary>
     public static class EupSettings
     {
+        /// <summary>An event as the event uploader hands it to a subscriber's filters.</summary>
+        public class Payload : IEupSubscriberManagerInternalServerMessagePayload
+        {
+            public string Identifier { get; set; }
+            public int PanelId { get; set; }
+            public string EventCode { get; set; }
+            public int AccountId { get; set; }
+            public string Data { get; set; }
+            public bool HasSerializedData { get; set; }
+            public ServerMessageHeader Header { get; set; }
+        }
+
         public class EmptyParametersTable : ISystemParametersDataManager
         {
             public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) => new List<SystemParameterData>();

@@ -8,17 +8,6 @@ namespace Adl.Tests.EventUploader
 {
     public class JsonFilterTests
     {
-        private class Payload : IEupSubscriberManagerInternalServerMessagePayload
-        {
-            public string Identifier { get; set; }
-            public int PanelId { get; set; }
-            public string EventCode { get; set; }
-            public int AccountId { get; set; }
-            public string Data { get; set; }
-            public bool HasSerializedData { get; set; }
-            public ServerMessageHeader Header { get; set; }
-        }
-
         private static JsonFilter CreateFilter(int subscriberId, string filterMode, string filterData)
         {
             EupSettings.Set("EUP_JsonFilter", subscriberId, "FilterMode", filterMode);
@@ -27,7 +16,7 @@ namespace Adl.Tests.EventUploader
         }
 
         private static bool Allow(JsonFilter filter, string eventCode) =>
-            filter.AllowSend(new Payload { EventCode = eventCode }, new ConcurrentDictionary<string, object>());
+            filter.AllowSend(new EupSettings.Payload { EventCode = eventCode }, new ConcurrentDictionary<string, object>());
 
         [Fact]
         public void Whitelist_sends_only_the_listed_events()

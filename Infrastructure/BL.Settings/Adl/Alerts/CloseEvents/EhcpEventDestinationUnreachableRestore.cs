@@ -1,18 +1,8 @@
-using System;
-using System.Collections.Generic;
-using WeR.Infrastructure.Enums;
-using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
-using WeR.Infrastructure.Interfaces.Parsing;
 
 namespace BL.Settings.Adl.Alerts.CloseEvents
 {
-    public class EhcpEventDestinationUnreachableRestore : IEHCP_EVENT_DESTINATION_UNREACHABLE_RESTORE
+    public class EhcpEventDestinationUnreachableRestore : EHCP_EVENT_MESSAGE, IEHCP_EVENT_DESTINATION_UNREACHABLE_RESTORE
     {
-        public int deviceNumber { get; set; }
-        public string DeviceIdentifier { get; set; }
-        public EHCP_EVENT ehcpEvent { get; set; }
-        public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
     }
 }
