@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using WeR.Infrastructure.SystemParameters;
 
@@ -6,6 +5,17 @@ namespace WeR.DataAccess
 {
     public class SystemParametersDataAccess : ISystemParametersDataManager
     {
-        public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) => throw new NotImplementedException();
+        public List<SystemParameterData> GetSystemParameters(SystemParameterKey key)
+        {
+            return SqlDataAccess.Query(
+                "SELECT CallerName, CallerIdentifier, ParameterKey, Value FROM SystemParameters WHERE CallerName = @CallerName AND CallerIdentifier = @CallerIdentifier"
+                + (key.ParameterKey != null ? " AND ParameterKey = @ParameterKey" : string.Empty) + " ORDER BY ParameterKey",
+                r => new SystemParameterData
+                {
+                    SystemParameterKey = new SystemParameterKey(r.Value<string>("ParameterKey"), r.Value<string>("CallerName"), r.Value<string>("CallerIdentifier")),
+                    Value = r.Value<string>("Value")
+                },
+                ("CallerName", key.CallerName), ("CallerIdentifier", key.CallerIdentifier ?? SystemParameterKey.CallerIdentifierDefault), ("ParameterKey", key.ParameterKey));
+        }
     }
 }

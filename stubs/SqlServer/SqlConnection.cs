@@ -6,6 +6,9 @@ namespace System.Data.SqlClient
 {
     public sealed class SqlConnection : IDisposable
     {
+        // SQL Server's datetime takes a DateTime whatever its Kind; Npgsql does the same in its legacy timestamp mode.
+        static SqlConnection() => AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+
         public SqlConnection(string connectionString)
         {
             Inner = new NpgsqlConnection(connectionString);

@@ -1,14 +1,9 @@
-using ServiceBroker.Infrastructure.Dto;
-using ServiceBroker.Infrastructure.Interfaces.Consumer;
-using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using System;
+using BL.ServiceBroker.Consumer;
 
 namespace BL.Maintenance.MaintenanceJobs
 {
-    public class MaintenanceJobConsumer : IServiceBrokerMessageConsumer
+    public class MaintenanceJobConsumer : PayloadNotSupportedConsumer
     {
         public const string RegistrationName = "MaintenanceJobConsumer";
-        public MessageConsumerResponse HandleMessage(IServerMessagePayload message) => throw new NotImplementedException();
-        public void Dispose() => throw new NotImplementedException();
     }
 }

@@ -1,14 +1,9 @@
-using ServiceBroker.Infrastructure.Dto;
-using ServiceBroker.Infrastructure.Interfaces.Consumer;
-using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using System;
+using BL.ServiceBroker.Consumer;
 
 namespace BL.Settings.FtpManager
 {
-    public class FtpManagerJobConsumer : IServiceBrokerMessageConsumer
+    public class FtpManagerJobConsumer : PayloadNotSupportedConsumer
     {
         public const string RegistrationName = "FtpManagerJobConsumer";
-        public MessageConsumerResponse HandleMessage(IServerMessagePayload message) => throw new NotImplementedException();
-        public void Dispose() => throw new NotImplementedException();
     }
 }

@@ -11,8 +11,21 @@ namespace WeR.DataAccess.ADL
 {
     public class AdlUserDataAccess : IADLUserDataAccess
     {
-        public List<LanguageDto> GetLanguages() => throw new NotImplementedException();
-        public CultureInfo GetUserLangugeInfoByPanelId(int panelId) => throw new NotImplementedException();
+        public List<LanguageDto> GetLanguages()
+        {
+            return SqlDataAccess.Query("SELECT LanguageId, LanguageKey FROM Languages ORDER BY LanguageId",
+                r => new LanguageDto { LanguageId = r.Value<int>("LanguageId"), LanguageKey = r.Value<string>("LanguageKey") });
+        }
+
+        /// <summary>The culture of the panel's resident's language; null when the panel has no resident.</summary>
+        public CultureInfo GetUserLangugeInfoByPanelId(int panelId)
+        {
+            var languageKey = SqlDataAccess.Scalar<string>(
+                "SELECT l.LanguageKey FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId JOIN Languages l ON l.LanguageId = u.LanguageId " +
+                "WHERE pu.PanelId = @PanelId AND u.Role = 'Resident'", ("PanelId", panelId));
+            return languageKey == null ? null : new CultureInfo(languageKey);
+        }
+
         public int GetPanelUserSensitivity(int panelId) => throw new NotImplementedException();
         public AlertPreferencesSettings GetResidentAlertSettings(string accountId) => throw new NotImplementedException();
         public IBaseAdlUser GetUser(string userName) => throw new NotImplementedException();

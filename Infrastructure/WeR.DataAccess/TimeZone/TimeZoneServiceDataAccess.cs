@@ -1,4 +1,3 @@
-using System;
 using WeR.Infrastructure.Interfaces.TimeZone;
 using WeR.Infrastructure.TimeZone;
 
@@ -6,7 +5,20 @@ namespace WeR.DataAccess.TimeZone
 {
     public class TimeZoneServiceDataAccess : ITimeZoneServiceDataAccess
     {
-        public TimeZoneDto GetTimeZoneTranslation(int timeZoneId, string cultureName) => throw new NotImplementedException();
-        public string GetOlsonIdByTimeZoneId(int timeZoneId) => throw new NotImplementedException();
+        /// <summary>The time zone with its name in the culture's language, or its own name where it has no translation; null when there is no such zone.</summary>
+        public TimeZoneDto GetTimeZoneTranslation(int timeZoneId, string cultureName)
+        {
+            return SqlDataAccess.QueryFirst(
+                "SELECT t.TimeZoneId, COALESCE(tt.Name, t.Name) AS Name FROM TimeZones t " +
+                "LEFT JOIN TimeZoneTranslations tt ON tt.TimeZoneId = t.TimeZoneId AND tt.LanguageId = (SELECT LanguageId FROM Languages WHERE LanguageKey = @CultureName) " +
+                "WHERE t.TimeZoneId = @TimeZoneId",
+                r => new TimeZoneDto { TimeZoneId = r.Value<int>("TimeZoneId"), Name = r.Value<string>("Name") },
+                ("TimeZoneId", timeZoneId), ("CultureName", cultureName));
+        }
+
+        public string GetOlsonIdByTimeZoneId(int timeZoneId)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT OlsonId FROM TimeZones WHERE TimeZoneId = @TimeZoneId", ("TimeZoneId", timeZoneId));
+        }
     }
 }

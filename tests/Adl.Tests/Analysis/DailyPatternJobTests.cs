@@ -7,6 +7,7 @@ using Business.Analysis;
 using ServiceBroker.Infrastructure.Enums;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.Infrastructure.Interfaces.Panel;
+using Adl.Tests.Infrastructure;
 using Xunit;
 
 namespace Adl.Tests.Analysis
@@ -14,6 +15,7 @@ namespace Adl.Tests.Analysis
     /// <summary>
     /// ProcessId 29: the daily pattern of each panel's devices, hour by hour, from the actions since the job's activities.
     /// </summary>
+    [Collection("IocManager.Instance")]
     public class DailyPatternJobTests
     {
         /// <summary>The panels' data that the job reads: the one panel of the range; the finished jobs are kept.</summary>
@@ -60,7 +62,7 @@ namespace Adl.Tests.Analysis
         [Fact]
         public void Marks_the_hours_of_the_actions_and_keeps_those_of_earlier_runs()
         {
-            AnalysisDatabase.Use();
+            TestDatabase.Use();
             var db = new SqlDatabase();
             int iFirst = db.Insert("[ActvtTbl]", "[CpId],[ActvtDevId],[DateTime]", "29,3,'2026-03-01 08:10:00'");
             db.Insert("[ActionTbl]", "[iCpId],[iDevId],[StartTime],[EndTime]", "29,3,'2026-03-01 08:10:00','2026-03-01 10:20:00'");

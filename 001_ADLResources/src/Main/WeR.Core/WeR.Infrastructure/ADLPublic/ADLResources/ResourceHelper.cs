@@ -99,6 +99,7 @@ namespace ADLResources
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.SMS));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.ReportRules));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.HistoryEvents));
+                resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.adl_system_texts));
 
                 foreach (var collection in resources)
                 {
