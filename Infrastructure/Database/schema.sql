@@ -110,6 +110,27 @@ CREATE TABLE ResourcesLocalized (
     ServicePackageId integer
 );
 
+-- Parsing (005_BLParsing)
+
+
+-- Alerts (004_BLNotifications: alert intake, processing, saving)
+
+
+-- Notifications (004_BLNotifications: e-mail, SMS, push, client updates)
+
+
+-- Devices (003_Devices)
+
+
+-- Users and accounts (007_BLUsers)
+
+
+-- Reports (006_BLReports)
+
+
+-- Event uploader (008-012)
+
+
 -- Analysis (002_BLAnalysis)
 
 CREATE TABLE ActvtTbl (

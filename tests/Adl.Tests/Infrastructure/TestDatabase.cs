@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 namespace Adl.Tests.Infrastructure
@@ -12,19 +13,17 @@ namespace Adl.Tests.Infrastructure
     /// </summary>
     internal static class TestDatabase
     {
-        private const string Name = "adl_tests";
         private static readonly string Server = "Host=/var/run/postgresql;Username=" + Environment.UserName;
+        private static readonly DirectoryInfo Checkout = FindCheckout();
+
+        /// <summary>adl_tests_ and the checkout's folder name, so that two checkouts' tests don't share a database.</summary>
+        private static readonly string Name = "adl_tests_" + Regex.Replace(Checkout.Name.ToLowerInvariant(), "[^a-z0-9]", "_");
 
         private static readonly Lazy<string> Template = new Lazy<string>(() =>
         {
-            const string template = Name + "_template";
+            var template = Name + "_template";
             Run("postgres", $"DROP DATABASE IF EXISTS {template} WITH (FORCE)", $"CREATE DATABASE {template}");
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Infrastructure", "Database", "schema.sql")))
-            {
-                dir = dir.Parent;
-            }
-            Run(template, File.ReadAllText(Path.Combine(dir.FullName, "Infrastructure", "Database", "schema.sql")));
+            Run(template, File.ReadAllText(Path.Combine(Checkout.FullName, "Infrastructure", "Database", "schema.sql")));
             Environment.SetEnvironmentVariable("ConnectionString", Server + ";Database=" + Name);
             return template;
         });
@@ -33,6 +32,16 @@ namespace Adl.Tests.Infrastructure
         {
             Run("postgres", $"DROP DATABASE IF EXISTS {Name} WITH (FORCE)", $"CREATE DATABASE {Name} TEMPLATE {Template.Value}");
             NpgsqlConnection.ClearAllPools();
+        }
+
+        private static DirectoryInfo FindCheckout()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Infrastructure", "Database", "schema.sql")))
+            {
+                dir = dir.Parent;
+            }
+            return dir;
         }
 
         /// <summary>Runs statements on the tests' database, e.g. to insert the rows a test needs.</summary>
