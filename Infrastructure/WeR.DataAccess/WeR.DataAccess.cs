@@ -43,10 +43,6 @@ namespace WeR.DataAccess
     {
     }
 
-    public class ServerCommandsDataAccess : IServerCommandsDataAccess
-    {
-    }
-
     public class ServiceBrokerDataAccess : IServiceBrokerDataAccess
     {
     }

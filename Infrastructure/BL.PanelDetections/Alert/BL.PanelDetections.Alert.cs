@@ -58,6 +58,7 @@ namespace BL.PanelDetections.Alert
 
     public class PanelDefaultInstallationData : IPanelDefaultInstallationData
     {
+        public WeR.Infrastructure.Enums.ActvtTypes ActivityType { get; set; }
         public string Label { get; set; }
     }
 

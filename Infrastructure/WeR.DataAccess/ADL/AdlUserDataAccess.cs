@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Globalization;
+using System.Linq;
 using WeR.Infrastructure.Entites.User;
 using WeR.Infrastructure.Enums.ExternalParty;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Api;
 using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
 using WeR.Infrastructure.Interfaces.Users;
@@ -38,7 +41,36 @@ namespace WeR.DataAccess.ADL
         public IGetUserResponseList GetUsers(IUserFilter userFilter) => throw new NotImplementedException();
         public IGetUserResponseList GetDeactivateUser(IUserFilter userFilter) => throw new NotImplementedException();
         public IGetUserResponseList GetDeleteUsers(IDeleteUserFilter userFilter) => throw new NotImplementedException();
-        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
+        /// <summary>The users of the account's panel (or of the panel, when no account is given), of the roles and care-giver types
+        /// given (all when none is).</summary>
+        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes)
+        {
+            return SqlDataAccess.Query($"SELECT {UserColumns} FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
+                "WHERE (p.AccountNumber = @Account OR (COALESCE(@Account, '') = '' AND p.PanelId = @PanelId)) " +
+                "AND (cardinality(@Roles) = 0 OR u.Role = ANY(@Roles)) AND (cardinality(@CareGiverTypes) = 0 OR pu.CareGiverType = ANY(@CareGiverTypes)) ORDER BY u.UserId",
+                ReadUser, ("Account", accountIdentifier ?? string.Empty), ("PanelId", panelId),
+                ("Roles", (userTypes ?? Enumerable.Empty<AdlUserRolesEnum>()).Select(o => o.ToString()).ToArray()),
+                ("CareGiverTypes", (careGiverTypes ?? Enumerable.Empty<CareGiverType>()).Select(o => o.ToString()).ToArray()));
+        }
+
+        internal const string UserColumns = "u.UserId, u.UserName, u.FirstName, u.Email, u.Role, u.LanguageId, u.VendorId, u.IsReadOnly";
+
+        /// <summary>The user of the row, of the kind its role names.</summary>
+        internal static IBaseAdlUser ReadUser(SqlDataReader r)
+        {
+            var role = r.Value<AdlUserRolesEnum>("Role");
+            IBaseAdlUser user = role == AdlUserRolesEnum.Resident ? IocManager.Instance.Resolve<IResidentAdlUser>()
+                : role == AdlUserRolesEnum.CareGiver || role == AdlUserRolesEnum.CAREGIVER ? IocManager.Instance.Resolve<ICareGiverAdlUser>()
+                : IocManager.Instance.Resolve<IAdministratorAdlUser>();
+            user.UserId = r.Value<int>("UserId");
+            user.UserName = r.Value<string>("UserName");
+            user.FirstName = r.Value<string>("FirstName");
+            user.Email = r.Value<string>("Email");
+            user.LanguageId = r.Value<int>("LanguageId");
+            user.VendorId = r.Value<int>("VendorId");
+            user.IsReadOnly = r.Value<bool>("IsReadOnly");
+            return user;
+        }
         public IList<UserSettings> GetUsersSettingsForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
         public bool AddUser(IBaseAdlUser adlUser) => throw new NotImplementedException();
         public bool UpdateUser(IBaseAdlUser adlUser) => throw new NotImplementedException();

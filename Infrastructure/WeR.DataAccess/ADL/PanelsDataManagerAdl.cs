@@ -1,25 +1,43 @@
 using LORRITOR.Zeus.Core.Model.Enums;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.ADL;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Device;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.PanelInformation;
 using WeR.Infrastructure.Reports;
+using WeR.Infrastructure.SystemParameters;
 
 namespace WeR.DataAccess.ADL
 {
     public class PanelsDataManagerAdl : IPanelsDataManagerAdl
     {
         public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter) => throw new NotImplementedException();
-        public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
-        public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
+        public IPanelData GetPanelDataFromDb(int panelId)
+        {
+            return SqlDataAccess.QueryFirst("SELECT TimeZoneId, NoActivityReportInterval, LastActivityFileReceivedUtc FROM Panels WHERE PanelId = @PanelId", r =>
+            {
+                var panel = IocManager.Instance.Resolve<IPanelData>();
+                panel.TimeZoneId = r.Value<int?>("TimeZoneId");
+                panel.NoActivityReportInterval = r.Value<int?>("NoActivityReportInterval");
+                panel.LastActivityFileReceivedUtc = r.Value<DateTime?>("LastActivityFileReceivedUtc");
+                return panel;
+            }, ("PanelId", panelId));
+        }
+        public string GetPanelAccountByCpId(int panelId) =>
+            SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
-        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
+        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) =>
+            SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @AccountNumber", ("AccountNumber", accountIdentifier));
         public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
-        public string GetAccountNumberByResident(int userId) => throw new NotImplementedException();
+        /// <summary>The account of the panel the user is the resident of.</summary>
+        public string GetAccountNumberByResident(int userId) => SqlDataAccess.Scalar<string>(
+            "SELECT p.AccountNumber FROM Panels p JOIN PanelUsers pu ON pu.PanelId = p.PanelId JOIN Users u ON u.UserId = pu.UserId " +
+            "WHERE u.UserId = @UserId AND u.Role = 'Resident'", ("UserId", userId));
         public string GetTimeZoneId(string timeZone) => throw new NotImplementedException();
         public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage) => throw new NotImplementedException();
         public bool IsPanelExists(string account) => throw new NotImplementedException();
@@ -30,17 +48,70 @@ namespace WeR.DataAccess.ADL
         public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) => throw new NotImplementedException();
         public PanelServicePackages GetPanelServicePackage(int panelId) => throw new NotImplementedException();
         public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
-        public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily) => throw new NotImplementedException();
-        public string GetDeviceLabelDefault(int deviceNumber) => throw new NotImplementedException();
-        public List<IPanelDefaultInstallationData> GetPanelDefaultInstalltionData(int panelId) => throw new NotImplementedException();
-        public void SetPanelDefaultInstallationData(int panelId, List<IPanelDefaultInstallationData> panelDefaultInstallationData) => throw new NotImplementedException();
-        public void SetPanelDefaultAlertThresholds(int panelId) => throw new NotImplementedException();
-        public void ResetPanelAlertThresholds(int panelId) => throw new NotImplementedException();
-        public List<IPanelBaseDataAdl> GetPanelLogicalOnlineState(int startPanelId, int endPanelId) => throw new NotImplementedException();
-        public void SetPanelOnlineState(int panelId, bool isOnline) => throw new NotImplementedException();
+        public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily)
+        {
+            return SqlDataAccess.QueryFirst("SELECT Label FROM Devices WHERE PanelId = @PanelId AND DeviceId = @DeviceId AND DeviceFamily = @DeviceFamily", r =>
+            {
+                var details = IocManager.Instance.Resolve<IDeviceDetails>();
+                details.DeviceLabel = r.Value<string>("Label");
+                return details;
+            }, ("PanelId", panelId), ("DeviceId", deviceNumber), ("DeviceFamily", deviceFamily));
+        }
+        public string GetDeviceLabelDefault(int deviceNumber) =>
+            SqlDataAccess.Scalar<string>("SELECT Label FROM DefaultDeviceLabels WHERE DeviceNumber = @DeviceNumber", ("DeviceNumber", deviceNumber));
+        /// <summary>The default devices of the panel's type.</summary>
+        public List<IPanelDefaultInstallationData> GetPanelDefaultInstalltionData(int panelId)
+        {
+            return SqlDataAccess.Query(
+                "SELECT d.ActivityType, d.Label FROM PanelDefaultInstallationData d JOIN Panels p ON p.PanelType = d.PanelType WHERE p.PanelId = @PanelId ORDER BY d.ActivityType",
+                r =>
+                {
+                    var device = IocManager.Instance.Resolve<IPanelDefaultInstallationData>();
+                    device.ActivityType = r.Value<ActvtTypes>("ActivityType");
+                    device.Label = r.Value<string>("Label");
+                    return device;
+                }, ("PanelId", panelId));
+        }
+        /// <summary>Gives the panel the devices, those of an activity type it has no device of yet.</summary>
+        public void SetPanelDefaultInstallationData(int panelId, List<IPanelDefaultInstallationData> panelDefaultInstallationData)
+        {
+            SqlDataAccess.Execute(
+                "INSERT INTO Devices (PanelId, ActivityType, Label, CreatedUtc, UpdatedUtc) " +
+                "SELECT @PanelId, d.ActivityType, d.Label, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM unnest(@ActivityTypes, @Labels) AS d(ActivityType, Label) " +
+                "WHERE NOT EXISTS (SELECT 1 FROM Devices e WHERE e.PanelId = @PanelId AND e.ActivityType = d.ActivityType)",
+                ("PanelId", panelId), ("ActivityTypes", panelDefaultInstallationData.Select(o => (int)o.ActivityType).ToArray()),
+                ("Labels", panelDefaultInstallationData.Select(o => o.Label).ToArray()));
+        }
+        /// <summary>Gives the panel the default alert thresholds (DefultActvtSceDataTable) of the devices it has none for.</summary>
+        public void SetPanelDefaultAlertThresholds(int panelId) => SqlDataAccess.Execute(
+            "INSERT INTO ActvtSceDataTbl (iCpId, iDevId, iAlertType, iParm1) SELECT @PanelId, d.iDevId, d.iAlertType, d.iParm1 FROM DefultActvtSceDataTable d " +
+            "WHERE NOT EXISTS (SELECT 1 FROM ActvtSceDataTbl s WHERE s.iCpId = @PanelId AND s.iDevId = d.iDevId AND s.iAlertType = d.iAlertType)", ("PanelId", panelId));
+        public void ResetPanelAlertThresholds(int panelId) => SqlDataAccess.Execute("DELETE FROM ActvtSceDataTbl WHERE iCpId = @PanelId", ("PanelId", panelId));
+        /// <summary>The panels of the range still marked online whose last communication is older than the system parameter
+        /// PanelOfflineAdl/Default/PanelOfflineAfterMinutes.</summary>
+        public List<IPanelBaseDataAdl> GetPanelLogicalOnlineState(int startPanelId, int endPanelId)
+        {
+            new SystemParametersDataAccess().Load(new SystemParameterKey("PanelOfflineAfterMinutes", "PanelOfflineAdl"), out int minutes);
+            return SqlDataAccess.Query(
+                "SELECT PanelId, PanelSerial FROM Panels WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND IsOnline " +
+                "AND LastCommunicationUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) ORDER BY PanelId",
+                r =>
+                {
+                    var panel = IocManager.Instance.Resolve<IPanelBaseDataAdl>();
+                    panel.PanelId = r.Value<int>("PanelId");
+                    panel.PanelSerial = r.Value<string>("PanelSerial");
+                    return panel;
+                }, ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("Minutes", minutes));
+        }
+        public void SetPanelOnlineState(int panelId, bool isOnline) =>
+            SqlDataAccess.Execute("UPDATE Panels SET IsOnline = @IsOnline WHERE PanelId = @PanelId", ("IsOnline", isOnline), ("PanelId", panelId));
         public void SetPanelOnlineState(string account, bool isOnline) => throw new NotImplementedException();
-        public bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval) => throw new NotImplementedException();
-        public void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus) => throw new NotImplementedException();
+        /// <summary>False while a time-zone command was sent to the panel less than the interval (minutes) ago.</summary>
+        public bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval) => SqlDataAccess.Scalar<bool>(
+            "SELECT NOT EXISTS (SELECT 1 FROM ServerCommands WHERE PanelId = @PanelId AND CommandCode = 'ModifyPanelTimeZoneData' " +
+            "AND SentUtc > now() AT TIME ZONE 'utc' - make_interval(mins => @Interval))", ("PanelId", panelId), ("Interval", panelTimeZoneChangeInterval));
+        public void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus) =>
+            SqlDataAccess.Execute("UPDATE Panels SET InstallStatus = @InstallStatus WHERE PanelId = @PanelId", ("InstallStatus", installStatus.ToString()), ("PanelId", panelId));
         public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) => throw new NotImplementedException();
         public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) => throw new NotImplementedException();
     }

@@ -9,7 +9,9 @@ namespace BL.Devices
         private static readonly IDictionary<DeviceType, int> AvailableMaxDevices = new Dictionary<DeviceType, int>
         {
             {DeviceType.Panel, 1},
-            {DeviceType.PanelInternal, 0}
+            {DeviceType.PanelInternal, 0},
+            {DeviceType.IPD500, 1},
+            {DeviceType.IPCamera, 0}
         };
 
         private const int AvailableMaxUsers = 1;

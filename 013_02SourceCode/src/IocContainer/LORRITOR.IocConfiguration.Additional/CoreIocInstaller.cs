@@ -576,6 +576,7 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IPanelCommandManagerStateHandleResultItemConfigurationFile, PanelCommandManagerStateHandleResultItemConfigurationFile>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IAlertProcessingHandler, AlertProcessingHandler>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IServicePackagesHandler, ServicePackagesHandler>(IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServicePackagesValidator, ServicePackagesValidator>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IUserNotification, UserNotification>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<INotificationLocation, NotificationLocation>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<INotificationSenderInformation, NotificationSenderInformation>(IocRegistrationLifetime.InstancePerDependency);

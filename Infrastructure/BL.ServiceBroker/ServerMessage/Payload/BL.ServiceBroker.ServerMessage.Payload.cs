@@ -20,7 +20,7 @@ namespace BL.ServiceBroker.ServerMessage.Payload
     {
         public int PanelId { get; set; }
         public string PanelSerial { get; set; }
-        public List<IActivitiesServerMessagePayloadSingleActivity> Activities { get; set; }
+        public List<IActivitiesServerMessagePayloadSingleActivity> Activities { get; set; } = new List<IActivitiesServerMessagePayloadSingleActivity>();
         public ServerMessageHeader Header { get; set; }
     }
 

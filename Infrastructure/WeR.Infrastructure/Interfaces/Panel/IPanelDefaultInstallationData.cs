@@ -1,3 +1,5 @@
+using WeR.Infrastructure.Enums;
+
 namespace WeR.Infrastructure.Interfaces.Panel
 {
     /// <summary>
@@ -5,6 +7,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
     /// </summary>
     public interface IPanelDefaultInstallationData
     {
+        ActvtTypes ActivityType { get; set; }
         string Label { get; set; }
     }
 }

@@ -4,8 +4,4 @@ namespace WeR.Infrastructure.Interfaces.ServerCommands
     public interface INonimmediateCommandsDataAccess
     {
     }
-
-    public interface IServerCommandsDataAccess
-    {
-    }
 }

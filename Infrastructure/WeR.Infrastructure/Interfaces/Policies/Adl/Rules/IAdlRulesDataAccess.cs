@@ -6,5 +6,11 @@ namespace WeR.Infrastructure.Interfaces.Policies.Adl.Rules
     public interface IAdlRulesDataAccess
     {
         IAdlRules GetRules(string account, int panelId);
+
+        /// <summary>The account's rules as kept (JSON); null when it has none.</summary>
+        string GetRulesDefinition(string account);
+
+        /// <summary>Gives the account the default rules of its panel's service package.</summary>
+        void SetDefaultRules(string account, int panelId);
     }
 }
