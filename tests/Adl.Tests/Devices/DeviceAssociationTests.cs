@@ -47,23 +47,6 @@ namespace Adl.Tests.Devices
         }
 
         [Fact]
-        public void Adding_an_association_runs_the_validators_of_its_type_and_adds_each_device_and_type_once()
-        {
-            var associations = new DeviceAssociationCollection { ParentDevice = Bedroom };
-
-            Assert.Throws<BaseServerException>(() => associations.AddAssociation(Zigbee, DeviceAssociationTypes.AuthorizateBedToPir));
-            Assert.Empty(associations);
-
-            associations.AddAssociation(Zigbee, DeviceAssociationTypes.ReadOnly);
-            associations.AddAssociation(Zigbee, DeviceAssociationTypes.ReadOnly);
-            associations.AddAssociation(Pir, DeviceAssociationTypes.AuthorizateBedToPir);
-
-            Assert.Equal(2, associations.Count);
-            Assert.Same(Zigbee, associations[0].RelatedDevice);
-            Assert.Equal(DeviceAssociationTypes.AuthorizateBedToPir, associations[1].AssociationType);
-        }
-
-        [Fact]
         public void Removing_an_association_finds_the_device_by_its_identifier()
         {
             var associations = new DeviceAssociationCollection { ParentDevice = Bedroom };

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Adl.Tests.Infrastructure;
+using BL.Devices.ADL;
+using BL.Settings.Adl.Alerts.CloseEvents;
+using LORRITOR.Zeus.Core.Model.Enums;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using WeR.DataAccess;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Enums.Resources;
+using WeR.Infrastructure.Exceptions;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.ServicePackages;
+using WeR.Infrastructure.ServicePackages;
+using Xunit;
+
+namespace Adl.Tests.Devices
+{
+    /// <summary>
+    /// 003_Devices: unpairing, default thresholds and rules, labels, associations and account plans, through the handlers
+    /// of the container the start builds, on panel 1 (account 1001, vendor 7; its resident, caregiver and admin speak
+    /// German) and panel 2 (account 1002).
+    /// </summary>
+    [Collection("IocManager.Instance")]
+    public class DeviceHandlersTests : IDisposable
+    {
+        private readonly string _outbox = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jsonl");
+
+        public DeviceHandlersTests()
+        {
+            Container.Build();
+            TestDatabase.Execute(
+                "INSERT INTO Languages VALUES (2, 'de-DE')",
+                "INSERT INTO Accounts (AccountNumber, VendorId) VALUES ('1001', 7), ('1002', 7)",
+                "INSERT INTO Panels (PanelId, AccountNumber, PanelType, ServicePackage) VALUES (1, '1001', 'ExpressPro', 2), (2, '1002', 'ExpressPro', 2)",
+                "INSERT INTO Users (UserId, UserName, Role, LanguageId, VendorId) VALUES (10, 'anna', 'Resident', 2, 7), (12, 'carla', 'CareGiver', 2, 7), (13, 'dora', 'Admin', 2, 7)",
+                "INSERT INTO PanelUsers (PanelId, UserId) VALUES (1, 10), (1, 12), (1, 13)",
+                "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, ActivityType, Label) VALUES " +
+                "(1, 7, 1, 'dev-cabinet', 5, 'Schrank 1'), (1, 8, 1, 'dev-bed', 1, 'Bett'), (1, 9, 1, 'dev-tag', 0, 'Tag')",
+                $"INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId, VendorId) VALUES " +
+                $"('UnpairedDeviceUmbrellaSMS', 'Das Gerät wurde entfernt', {(int)ResourceLocalizedEntityTypesEnum.LocalizedNotifications}, 2, 7), " +
+                $"('CabinetEvent', 'Schrank', {(int)ResourceLocalizedEntityTypesEnum.ActivityType}, 2, NULL), ('Bedroom', 'Schlafzimmer', {(int)ResourceLocalizedEntityTypesEnum.ActivityType}, 2, NULL), " +
+                $"('ControlPanelLabel', 'Zentrale', {(int)ResourceLocalizedEntityTypesEnum.LocalizedParamItems}, 2, NULL)",
+                "INSERT INTO AdlDefaultRules VALUES (2, '{\"Rules\":[{\"Type\":\"Inactivity\"}]}')");
+            Environment.SetEnvironmentVariable("PanelCommandOutbox", _outbox);
+        }
+
+        public void Dispose() => Environment.SetEnvironmentVariable("PanelCommandOutbox", null);
+
+        [Fact]
+        public void Unpairing_a_device_deletes_it_and_texts_its_phone_in_the_caregivers_language()
+        {
+            TestDatabase.Execute("INSERT INTO DeviceMobilePairings (MobileApplicationId, InstallationDeviceId, MobilePhoneNumber) SELECT 1, Id, '+491512345678' FROM Devices WHERE DeviceIdentifier = 'dev-tag'");
+            BrokerQueue.Take<ISmsMessagePayload>("SmsMessageSenderConsumer", 0);
+            var pairing = IocManager.Instance.Resolve<IDevicePairingHandler>();
+
+            pairing.UnpairDeviceFromAccount("1001", new DeviceAdl { DeviceIdentifier = "dev-tag" }, 7, sendSMS: true);
+            pairing.UnpairDeviceFromAccount("1001", new DeviceAdl { DeviceIdentifier = "dev-bed" }, 7, sendSMS: true);
+
+            var sms = Assert.Single(BrokerQueue.Take<ISmsMessagePayload>("SmsMessageSenderConsumer", 2000));
+            Assert.Equal(("+491512345678", "Das Gerät wurde entfernt"), (sms.PhoneNumber, sms.Message));
+            Assert.Equal(new[] { "dev-cabinet" }, SqlDataAccess.Query("SELECT DeviceIdentifier FROM Devices", r => r.Value<string>("DeviceIdentifier")));
+            Assert.Equal(0, SqlDataAccess.Scalar<int>("SELECT count(*) FROM DeviceMobilePairings"));
+        }
+
+        [Fact]
+        public void Analytics_defaults_give_a_panel_without_device_sync_its_type_devices_thresholds_and_rules_and_reset_restores_them()
+        {
+            TestDatabase.Execute(
+                "INSERT INTO PanelDefaultInstallationData VALUES ('ExpressPro', 1, 'BEDROOM'), ('ExpressPro', 7, 'SHOWER')",
+                "INSERT INTO DefultActvtSceDataTable VALUES (1, 3, 120), (7, 3, 60)");
+            var executer = IocManager.Instance.Resolve<IPanelDefaultAlertThresholdExecuter>();
+
+            executer.GenerateDefaults(1, PanelServicePackages.Analytics);
+            TestDatabase.Execute("UPDATE ActvtSceDataTbl SET iParm1 = 5");
+            executer.ResetRules(1, PanelServicePackages.Analytics);
+
+            Assert.Equal(new[] { 0, 1, 5, 7 }, SqlDataAccess.Query("SELECT ActivityType FROM Devices WHERE PanelId = 1 ORDER BY ActivityType", r => r.Value<int>("ActivityType")));
+            Assert.Equal(new[] { 120, 60 }, SqlDataAccess.Query("SELECT iParm1 FROM ActvtSceDataTbl WHERE iCpId = 1 ORDER BY iDevId", r => r.Value<int>("iParm1")));
+            var sent = File.ReadAllLines(_outbox);
+            Assert.Equal(2, sent.Length);
+            Assert.Contains("\"panelAccount\":\"1001\",\"commandIdentifier\":2,\"commandCode\":\"Rules\",\"parameters\":{\"commandText\":\"{\\\"Rules\\\":[{\\\"Type\\\":\\\"Inactivity\\\"}]}\"}", sent[1]);
+        }
+
+        [Fact]
+        public void A_device_label_is_the_localized_control_panel_the_devices_own_or_its_numbers_default_and_new_devices_are_named_and_numbered()
+        {
+            TestDatabase.Execute("INSERT INTO DefaultDeviceLabels VALUES (4, 'Door contact')");
+            var labels = IocManager.Instance.Resolve<IDeviceLabelManager>();
+            string Label(int number, string identifier)
+            {
+                var alert = IocManager.Instance.Resolve<IAlertMsg>();
+                alert.SpecificEvent = new EHCP_EVENT_MESSAGE { deviceNumber = number, DeviceIdentifier = identifier };
+                return labels.GetDeviceLabel(alert, 1);
+            }
+            var newDevices = new List<IDeviceAdl> { new DeviceAdl { ActivityType = ActvtTypes.CabinetEvent }, new DeviceAdl { ActivityType = ActvtTypes.Bedroom }, new DeviceAdl { ActivityType = ActvtTypes.ShowerEvent } };
+
+            IocManager.Instance.Resolve<IDeviceNameHandler>().SetDeviceLabels("1001", new List<IDeviceAdl> { new DeviceAdl { ActivityType = ActvtTypes.CabinetEvent, Label = "Schrank 1" } }, newDevices);
+
+            Assert.Equal(new[] { "Zentrale", "Bett", "Door contact" }, new[] { Label(0, null), Label(8, "dev-bed"), Label(4, "dev-gone") });
+            Assert.Equal(new[] { "Schrank 2", "Schlafzimmer", "ShowerEvent" }, newDevices.Select(o => o.Label));
+        }
+
+        [Fact]
+        public void An_association_passes_the_validators_of_its_type_and_the_account_rules_are_sent_to_the_panel()
+        {
+            TestDatabase.Execute("INSERT INTO AdlRules VALUES ('1001', '{\"Rules\":[]}', now())");
+            var devices = IocManager.Instance.Resolve<IDevicesDataManagerAdl>();
+            var bed = devices.GetDeviceByRowId("dev-bed", 1);
+            var cabinet = devices.GetDeviceByRowId("dev-cabinet", 1);
+
+            bed.DeviceAssociations.AddAssociation(cabinet, DeviceAssociationTypes.ReadOnly);
+            var refused = Assert.Throws<BaseServerException>(() => bed.DeviceAssociations.AddAssociation(cabinet, DeviceAssociationTypes.AuthorizateBedToPir));
+            foreach (var ext in IocManager.Instance.ResolveAll<IDeviceAssociationNotifyExt>())
+            {
+                ext.OnDeviceAssociationUpdated(bed, "1001");
+                ext.OnDeviceAssociationUpdated(bed, "1002");
+            }
+
+            Assert.Equal(DeviceAssociationTypes.ReadOnly, Assert.Single(bed.DeviceAssociations).AssociationType);
+            Assert.Contains("must be of type PIR", refused.Message);
+            Assert.Contains("\"panelAccount\":\"1001\",\"commandIdentifier\":1,\"commandCode\":\"Rules\",\"parameters\":{\"commandText\":\"{\\\"Rules\\\":[]}\"}", Assert.Single(File.ReadAllLines(_outbox)));
+        }
+
+        [Fact]
+        public void Account_plans_are_offered_by_vendor_changed_with_their_history_and_a_downgrade_past_the_lesser_plans_users_is_refused()
+        {
+            TestDatabase.Execute(
+                "INSERT INTO ServicePackages (ServicePackageId, PackageOrder, VendorId) VALUES (1, 1, NULL), (2, 2, NULL), (3, 3, 7), (4, 4, 8)",
+                "UPDATE Accounts SET ServicePackageId = 3",
+                "INSERT INTO PanelStateItems VALUES (1, 'User', NULL, NULL), (1, 'Device', 3, NULL), (2, 'User', NULL, NULL), (2, 'User', NULL, NULL)",
+                "INSERT INTO ServicePackageHistory VALUES (1, 1, now() AT TIME ZONE 'utc' - interval '10 days', now() AT TIME ZONE 'utc' - interval '4 days'), " +
+                "(1, 3, now() AT TIME ZONE 'utc' - interval '4 days', NULL)");
+            var packages = IocManager.Instance.Resolve<IServicePackagesHandler>();
+            var period = new ServicePackageHistoryFilterParameters { FromDate = DateTime.UtcNow.AddDays(-7), ToDate = DateTime.UtcNow.AddDays(-1) };
+            var days = packages.GetServicePackageHistoryDays(7, period).Rows.Cast<DataRow>().Select(r => (Convert.ToInt32(r["ServicePackageId"]), Convert.ToInt32(r["Days"])));
+
+            Assert.Equal(new[] { 1, 2, 3 }, packages.GetAvailableServicePackages(1).Select(o => o.Id));
+            Assert.Equal(new[] { (1, 3), (3, 3) }, days);
+            Assert.True(packages.SetServicePackage(1, 1));
+            var refused = Assert.Throws<ServicePackageValidationException>(() => packages.SetServicePackage(2, 2));
+
+            Assert.Equal((1, 1), (packages.GetServicePackage(1).Id, packages.GetServicePackage(1).Order));
+            Assert.Equal(3, packages.GetServicePackage(2).Id);
+            Assert.Contains("more than one user is connected", refused.Message);
+            Assert.Equal(new[] { "1 open: False", "3 open: False", "1 open: True" }, SqlDataAccess.Query(
+                "SELECT ServicePackageId, ToUtc IS NULL AS Open FROM ServicePackageHistory WHERE PanelId = 1 ORDER BY FromUtc", r => $"{r.Value<int>("ServicePackageId")} open: {r.Value<bool>("Open")}"));
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System.Linq;
+using Adl.Tests.Infrastructure;
+using ServiceBroker.Infrastructure.Interfaces;
+using ServiceBroker.Infrastructure.Enums;
+using ServiceBroker.Infrastructure.Interfaces.Consumer;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using WeR.DataAccess;
+using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using Xunit;
+
+namespace Adl.Tests.Devices
+{
+    /// <summary>
+    /// 003_Devices: the panel offline sweep (consumer "PanelOfflineAdl") as the start registers it.
+    /// </summary>
+    [Collection("IocManager.Instance")]
+    public class PanelOfflineTests
+    {
+        [Fact]
+        public void Panels_of_the_range_silent_too_long_get_a_communication_fault_alert_and_an_activity_and_are_marked_offline()
+        {
+            Container.Build();
+            TestDatabase.Execute(
+                "INSERT INTO TimeZones VALUES (5, 'Asia/Tokyo', 'Japan')",
+                "INSERT INTO Panels (PanelId, AccountNumber, PanelSerial, TimeZoneId, LastCommunicationUtc) VALUES " +
+                "(1, '1001', 'SER-1', 5, now() AT TIME ZONE 'utc' - interval '1 hour'), (2, '1002', 'SER-2', 5, now() AT TIME ZONE 'utc'), " +
+                "(30, '1030', 'SER-30', 5, now() AT TIME ZONE 'utc' - interval '1 day')");
+            BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0);
+            BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0);
+            var consumer = IocManager.Instance.Resolve<IServiceBrokerMessageConsumer>("PanelOfflineAdl");
+            var message = IocManager.Instance.Resolve<IServerMessagePayloadFactory>().Build<IPanelGroupsServerMessagePayload>();
+            message.GroupType = PanelGroupsPayloadTypesEnum.PanelOfline;
+            message.StartPanelId = 1;
+            message.EndPanelId = 10;
+
+            Assert.Equal(MessageConsumerResponseTypes.Ok, consumer.HandleMessage(message).ResponseType);
+
+            var alert = Assert.Single(BrokerQueue.Take<IAlertServerMessagePayload>("ADLAlertHandler"));
+            Assert.Equal((1, "E_ALERT_TYPE_COMMUNICATION_FAULT", "ControlPanel"), (alert.iCpId, alert.sAlertTxt, alert.sDeviceLabel));
+            Assert.Equal(9, (alert.PanelTime - alert.PanelUtcTime).TotalHours, 1);
+            var activities = Assert.Single(BrokerQueue.Take<IActivitiesServerMessagePayload>("ParserMessageConsumer"));
+            Assert.Equal(("SER-1", 99), (activities.PanelSerial, activities.Activities.Single().DeviceTypeId));
+            Assert.Equal(new[] { false, true, true }, SqlDataAccess.Query("SELECT IsOnline FROM Panels ORDER BY PanelId", r => r.Value<bool>("IsOnline")));
+        }
+    }
+}
