@@ -129,6 +129,54 @@ CREATE TABLE ResourcesLocalized (
 
 
 -- Event uploader (008-012)
+-- The formatter, transmitter and filter classes (full type names, found among the loaded assemblies and the DLLs of
+-- the setting EupDlls); the subscribers: their event formatter and transmitter, optional heartbeat ones, the message
+-- types those take (e.g. System.String), and the broker logic unit (channel) their events are queued on, whose
+-- consumer is the one registered under ServiceIdentifier (the subscriber's id); each subscriber's filters in order;
+-- and each panel's subscribers.
+CREATE TABLE EupFormatters (
+    FormatterId integer PRIMARY KEY,
+    ClassName varchar(300),
+    FormatterType varchar(20) -- (name) EupFormatterTypesEnum
+);
+
+CREATE TABLE EupTransmitters (
+    TransmitterId integer PRIMARY KEY,
+    ClassName varchar(300)
+);
+
+CREATE TABLE EupFilters (
+    FilterId integer PRIMARY KEY,
+    ClassName varchar(300)
+);
+
+CREATE TABLE EupSubscribers (
+    SubscriberId integer PRIMARY KEY,
+    FormatterId integer,
+    TransmitterId integer,
+    HeartbeatFormatterId integer,
+    HeartbeatTransmitterId integer,
+    MessageType varchar(200),
+    HeartBeatMessageType varchar(200),
+    LogicUnitId varchar(100),
+    ServiceBrokerType varchar(50),
+    ModuleIdentifier varchar(100),
+    ServiceName varchar(100),
+    ServiceIdentifier varchar(100)
+);
+
+CREATE TABLE EupSubscriberFilters (
+    SubscriberId integer,
+    FilterId integer,
+    FilterOrder integer,
+    PRIMARY KEY (SubscriberId, FilterId)
+);
+
+CREATE TABLE EupPanelSubscribers (
+    PanelId integer,
+    SubscriberId integer,
+    PRIMARY KEY (PanelId, SubscriberId)
+);
 
 
 -- Analysis (002_BLAnalysis)

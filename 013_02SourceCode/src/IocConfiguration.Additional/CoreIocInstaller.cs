@@ -56,6 +56,7 @@ public partial class CoreIocInstaller: IContainerFactory
             iocManager.RegisterType<IEupDataAccess, EupDataAccess>();
             iocManager.RegisterType<IServerMessageSerializationTypeDefinition, EupServerMessageSerializationTypeDefinition>(typeof(IServerMessageSerializationTypeDefinition).Name);
             iocManager.RegisterType<IServiceBrokerMessageConsumer, EventUploaderSubscriberMessageConsumer>("EventUploaderSubscriberMessageConsumer");      
+            iocManager.RegisterType<IServiceBrokerMessageConsumer, EventUploaderMessageConsumer>(EventUploaderMessageConsumer.RegistrationName);
             iocManager.RegisterType(typeof(IFormatter<>), typeof(AhRawDataFormatter), nameof(AhRawDataFormatter));
             iocManager.RegisterType(typeof(IFormatter<>), typeof(EventsApiFormatter), nameof(EventsApiFormatter));
             iocManager.RegisterType(typeof(IFormatter<>), typeof(HBEventsApiFormatter), nameof(HBEventsApiFormatter));

@@ -1,13 +1,16 @@
 using LORRITOR.EventUploader.Common.Interfaces;
-using ServiceBroker.Infrastructure.Interfaces.Payloads;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
 
 namespace LORRITOR.EventUploader.Formatters.EupHcEventsApi
 {
-    public class HBEventsApiFormatter : IFormatter<string>
+    /// <summary>
+    /// The events API's heartbeat (JSON): the subscriber and the time; its events as <see cref="EventsApiFormatter"/>.
+    /// </summary>
+    public class HBEventsApiFormatter : EventsApiFormatter, IHeartbeatFormatter<string>
     {
-        public int SubscriberId { get; set; }
-        public string Serialize(IEupSubscriberManagerInternalServerMessagePayload message, ConcurrentDictionary<string, object> state) => throw new NotImplementedException();
+        public string GetMessage(ConcurrentDictionary<string, object> state) =>
+            JsonConvert.SerializeObject(new { SubscriberId, Heartbeat = DateTime.UtcNow });
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 
 namespace LORRITOR.EventUploader.Transmitters.Affiliated.Common.Entities
@@ -8,6 +9,9 @@ namespace LORRITOR.EventUploader.Transmitters.Affiliated.Common.Entities
     public class AffiliatedEventMessage
     {
         public string Account { get; set; }
+        public int PanelId { get; set; }
+        public string EventCode { get; set; }
+        public DateTime? EventTime { get; set; }
 
         /// <summary>
         /// The event of a message the affiliated formatter made (JSON).

@@ -6,5 +6,6 @@ namespace LORRITOR.EventUploader.Transmitters.Affiliated.Common.Entities
     public class AffiliatedStaticAlarm
     {
         public string CsNo { get; set; }
+        public string EventCode { get; set; } = "HRT";
     }
 }

@@ -9,5 +9,6 @@ namespace WeR.Infrastructure.Configuration.Email
     {
         void Init(EmailServiceConfigurationLoadingParametersBase loadingParameters);
         void Send(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName = null, IEnumerable<Attachment> attachments = null);
+        EmailSenderResponseDto SendWithResponse(string subject, string body, EmailRecipientsDto recipients, string emailDisplayName = null, IEnumerable<Attachment> attachments = null);
     }
 }
