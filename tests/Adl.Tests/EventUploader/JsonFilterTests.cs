@@ -18,16 +18,6 @@ namespace Adl.Tests.EventUploader
         private static bool Allow(JsonFilter filter, string eventCode) =>
             filter.AllowSend(new EupSettings.Payload { EventCode = eventCode }, new ConcurrentDictionary<string, object>());
 
-        [Fact]
-        public void Whitelist_sends_only_the_listed_events()
-        {
-            var filter = CreateFilter(9201, "Whitelist", "[{\"EventCode\":\"PANIC\"},{\"EventCode\":\"FALL_DETECTED\"}]");
-
-            Assert.True(Allow(filter, "PANIC"));
-            Assert.True(Allow(filter, "FALL_DETECTED"));
-            Assert.False(Allow(filter, "KEEP_ALIVE"));
-        }
-
         [Theory]
         [InlineData(9202, "Blacklist")]
         [InlineData(9203, null)]

@@ -8,9 +8,10 @@ namespace Adl.Tests.Start
     public class StartTests
     {
         /// <summary>
-        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard input.
+        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard input;
+        /// settings given as environment variables.
         /// </summary>
-        private static (string Output, int ExitCode) Run(string input, string outbox)
+        internal static (string Output, int ExitCode) Run(string input, params (string Name, string Value)[] settings)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             var configuration = dir.Parent.Name;
@@ -22,14 +23,18 @@ namespace Adl.Tests.Start
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            start.Environment["SmsGatewayOutbox"] = outbox;
+            foreach (var (name, value) in settings)
+                start.Environment[name] = value;
             using var process = Process.Start(start);
             process.StandardInput.Write(input);
             process.StandardInput.Close();
             process.BeginErrorReadLine();
-            var output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(60000));
-            return (output, process.ExitCode);
+            var output = process.StandardOutput.ReadToEndAsync();
+            var exited = process.WaitForExit(60000);
+            if (!exited)
+                process.Kill(true);
+            Assert.True(exited);
+            return (output.Result, process.ExitCode);
         }
 
         [Fact]
@@ -40,7 +45,7 @@ namespace Adl.Tests.Start
             var (output, exitCode) = Run(
                 "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"+15550100\",\"Message\":\"Time for your walk\"}}\n" +
                 "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"not a number\",\"Message\":\"lost\"}}\n",
-                outbox);
+                ("SmsGatewayOutbox", outbox));
 
             Assert.Equal(0, exitCode);
             Assert.Contains("SmsMessageSenderConsumer: Ok", output);
