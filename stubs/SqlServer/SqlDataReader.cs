@@ -46,6 +46,7 @@ namespace System.Data.SqlClient
         public override string GetDataTypeName(int ordinal) => _reader.GetDataTypeName(ordinal);
         public override Type GetFieldType(int ordinal) => _reader.GetFieldType(ordinal);
         public override IEnumerator GetEnumerator() => new DbEnumerator(this);
+        public override DataTable GetSchemaTable() => _reader.GetSchemaTable();
 
         public override bool GetBoolean(int ordinal) => Convert.ToBoolean(GetValue(ordinal), CultureInfo.InvariantCulture);
         public override byte GetByte(int ordinal) => Convert.ToByte(GetValue(ordinal), CultureInfo.InvariantCulture);

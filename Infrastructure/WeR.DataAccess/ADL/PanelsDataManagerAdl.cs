@@ -13,8 +13,33 @@ namespace WeR.DataAccess.ADL
 {
     public class PanelsDataManagerAdl : IPanelsDataManagerAdl
     {
-        public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter) => throw new NotImplementedException();
-        public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
+        /// <summary>The resident's steps of each day of the filter's period (its hourly counts added up).</summary>
+        public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter)
+        {
+            var result = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IStepCountReportData>();
+            result.StepsPerDays = SqlDataAccess.Query(
+                "SELECT date_trunc('day', HourTime) AS Day, SUM(Steps) AS Steps FROM ResidentHourlySteps " +
+                "WHERE UserId = @PatientId AND HourTime >= @FromDate AND HourTime <= @TillDate GROUP BY date_trunc('day', HourTime) ORDER BY Day",
+                r => (Day: r.Value<DateTime>("Day"), Steps: r.Value<int>("Steps")),
+                ("PatientId", stepCountReportFilter.PatientId), ("FromDate", stepCountReportFilter.FromDate), ("TillDate", stepCountReportFilter.TillDate))
+                .ToDictionary(o => o.Day, o => o.Steps);
+            return result;
+        }
+
+        public IPanelData GetPanelDataFromDb(int panelId)
+        {
+            return SqlDataAccess.QueryFirst(
+                "SELECT NoActivityReportInterval, LastActivityFileReceivedUtc, TimeZoneId FROM Panels WHERE PanelId = @PanelId",
+                r =>
+                {
+                    var panel = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelData>();
+                    panel.NoActivityReportInterval = r.Value<int?>("NoActivityReportInterval");
+                    panel.LastActivityFileReceivedUtc = r.Value<DateTime?>("LastActivityFileReceivedUtc");
+                    panel.TimeZoneId = r.Value<int?>("TimeZoneId");
+                    return panel;
+                },
+                ("PanelId", panelId));
+        }
         public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
         public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();

@@ -14,6 +14,7 @@ namespace WeR.DataAccess.StepCountReport
 
     public class StepCountReportData : IStepCountReportData
     {
+        public System.Collections.Generic.Dictionary<System.DateTime, int> StepsPerDays { get; set; }
     }
 
     public class StepCountReportOption : IStepCountReportOption

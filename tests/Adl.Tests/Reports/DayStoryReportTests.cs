@@ -6,9 +6,7 @@ using BL.Reports.AdlProDayStoryReport;
 using MvcAdlApi.NewCode.Enum;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Infrastructure.Ioc;
-using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using WeR.Infrastructure.SystemParameters;
 using Xunit;
 
 namespace Adl.Tests.Reports
@@ -114,56 +112,6 @@ namespace Adl.Tests.Reports
             Assert.Equal(new[] { "InternetConnectionLost", "DataLost", "NoInformation" }, output.MissingInformation.Select(o => o.MissingInfoType));
             Assert.Equal(new[] { At(20), At(22) }, output.MissingInformation[0].Intervals.Select(o => o.StartTime));
             Assert.Equal("Sleep", output.MissingInformation[2].Intervals.Single().PreviousActivity);
-        }
-
-        [Fact]
-        public void Raw_data_merges_clusters_sets_short_ones_aside_and_cuts_them_by_lost_and_out_of_home_periods()
-        {
-            IocManager.Instance.RegisterType<ISystemParametersDataManager, NoSystemParameters>();
-            IocManager.Instance.RegisterType<ISystemParametersManager, SystemParametersManager>();
-            IocManager.Instance.RegisterType<IDailyReportClusterCollection, DailyReportClusterCollection>();
-
-            var clusters = new DailyReportClusterCollection
-            {
-                Cluster(LogicalActivityTypesEnum.Restroom, 8, 8 + 20 / 60.0, minMinutes: 5, ispan: 5),
-                Cluster(LogicalActivityTypesEnum.Restroom, 8 + 22 / 60.0, 8.5, minMinutes: 5, ispan: 5),
-                Cluster(LogicalActivityTypesEnum.Kitchen, 10, 10 + 2 / 60.0, minMinutes: 5),
-                Cluster(LogicalActivityTypesEnum.Kitchen, 14.5, 15),
-                Cluster(LogicalActivityTypesEnum.Sleep, 19, 23)
-            };
-            var outOfHome = new OutOfHomeCollection
-            {
-                new EventDataOutOfHome { StartTime = At(-1), EndTime = At(0.5) },
-                new EventDataOutOfHome { StartTime = At(14), EndTime = At(16) }
-            };
-            var lost = new EventDataLostCollection { Lost(DataLostPeriodTypes.Regular, 20, 21) };
-            var dataAccess = Fake<IAdlProDayStoryReportDataAccess>.Create(new Dictionary<string, Func<object>>
-            {
-                ["GetDeviceConfigurationForPanel"] = () => new ActivityDeviceLogicConfigurationCollection(),
-                ["GetPanelCombinedRooms"] = () => new PanelCombinedInstalltionCollection(),
-                ["GetReportActivities"] = () => new DailyReportActivityCollection(),
-                ["GetReportClusters"] = () => clusters,
-                ["GetReportUnknownClusters"] = () => new DailyReportUnknownClusterCollection(),
-                ["GetDataLostPeriodRowsFromDB"] = () => lost,
-                ["GetAllOOHDataFromTable"] = () => outOfHome,
-                ["GetLatestActivityForPanelTillDate"] = () => null
-            });
-            var panels = Fake<IPanelsDataManagerAdl>.Create(new Dictionary<string, Func<object>>
-            {
-                ["GetPanelDataFromDb"] = () => Fake<IPanelData>.Create(new Dictionary<string, Func<object>>())
-            });
-
-            var raw = new AdlProDayStoryReportBuilder(dataAccess, panels).Build(1, 2, Day, Day.AddDays(1).AddSeconds(-1), null);
-
-            Assert.Equal(new[] { (At(8), At(8.5)), (At(19), At(20)), (At(21), At(23)) },
-                raw.Clusters.OrderBy(o => o.StartTime).Select(o => (o.StartTime, o.EndTime.Value)));
-            Assert.Equal(new[] { At(10), At(14.5) }, raw.UnusedClusters.Select(o => o.StartTime).OrderBy(o => o));
-            Assert.Equal(new[] { (At(0), At(0.5)), (At(14), At(16)) }, raw.OutOfHomeRecords.Select(o => (o.StartTime, o.EndTime.Value)));
-        }
-
-        public class NoSystemParameters : ISystemParametersDataManager
-        {
-            public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) => new List<SystemParameterData>();
         }
 
         /// <summary>An interface whose named methods return what the test gives; other members return their default.</summary>

@@ -9,6 +9,10 @@ namespace BL.Reports.StepCountReport
 
         }
         #endregion Ctor
+
+        public int PatientId { get; set; }
+        public System.DateTime FromDate { get; set; }
+        public System.DateTime TillDate { get; set; }
     }
     #endregion DTO
 }
