@@ -1,10 +1,10 @@
 using System;
 using LORRITOR.TimeZone;
+using WeR.Infrastructure.Entites.Account;
+using WeR.Infrastructure.Entites.TimeZone;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
-using WeR.Infrastructure.Entites.Account;
-using WeR.Infrastructure.Entites.TimeZone;
 using WeR.Infrastructure.Interfaces.TimeZone;
 
 namespace BL.Settings.TimeZone

@@ -17,11 +17,11 @@ namespace Adl.Tests.Reports
         static readonly DateTime Day = new DateTime(2026, 3, 2);
         static DateTime At(double hours) => Day.AddMinutes(Math.Round(hours * 60));
 
-        static ClusterData Cluster(LogicalActivityTypesEnum activity, double from, double till, string label = "", int minMinutes = 0, double ispan = 0) =>
+        static ClusterData Cluster(LogicalActivityTypesEnum activity, double from, double till, string label = "") =>
             new ClusterData
             {
                 LogicalActivity = activity, LogicalLocation = activity.ToLocation(), DeviceLabel = label,
-                StartTime = At(from), EndTime = At(till), MinmumDurationMinute = minMinutes, ISpan = ispan,
+                StartTime = At(from), EndTime = At(till),
                 OriginalStartTime = At(from), OriginalEndTime = At(till)
             };
 
