@@ -1,4 +1,8 @@
 using System;
+using System.Data.SqlClient;
+using System.Linq;
+using Newtonsoft.Json;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Interfaces.Account;
 using WeR.Infrastructure.Interfaces.Device;
@@ -7,13 +11,81 @@ namespace WeR.DataAccess
 {
     public class AccountsDataAccess : IAccountsDataAccess
     {
-        public bool CheckDeviceSerialNumberInRange(int vendorId, ApplianceTypes applianceType, long decimalSerialNumber) => throw new NotImplementedException();
-        public IDeviceAdl RegisterAccountAndChildren(IAddAccountAndChildren accountData) => throw new NotImplementedException();
-        public IDeviceAdl UpdateAccountAndPairDevice(IAddAccountAndChildren accountData) => throw new NotImplementedException();
-        public string GetVendorAvailableAccountNumber(int vendorId) => throw new NotImplementedException();
-        public void SetAvailableAccountInUse(int vendorId, string accountNumber) => throw new NotImplementedException();
-        public void UpdateAccountStatus(string accountNumber, string status) => throw new NotImplementedException();
-        public string GetAccountNameByAccountNumber(string accountNumber) => throw new NotImplementedException();
+        private static IDeviceAdl ReadDevice(SqlDataReader r)
+        {
+            var device = IocManager.Instance.Resolve<IDeviceAdl>();
+            device.Id = r.Value<int>("Id");
+            device.Serial = r.Value<string>("Serial");
+            device.HardwareType = r.Value<AdlHardwareDeviceTypeEnum?>("HardwareType");
+            device.CreatedUtc = r.Value<DateTime>("CreatedUtc");
+            return device;
+        }
+
+        public bool CheckDeviceSerialNumberInRange(int vendorId, ApplianceTypes applianceType, long decimalSerialNumber)
+        {
+            return SqlDataAccess.Scalar<bool>(
+                "SELECT EXISTS (SELECT 1 FROM VendorSerialRanges WHERE VendorId = @VendorId AND ApplianceType = @ApplianceType AND @Serial BETWEEN FromSerial AND ToSerial)",
+                ("VendorId", vendorId), ("ApplianceType", applianceType.ToString()), ("Serial", decimalSerialNumber));
+        }
+        /// <summary>
+        /// Opens the account (named after its first user, its available number taken) with its panel, its users (residents,
+        /// each linked to the panel with its alert preferences) and its first device, paired with the first user's phone;
+        /// the device saved.
+        /// </summary>
+        public IDeviceAdl RegisterAccountAndChildren(IAddAccountAndChildren accountData)
+        {
+            var details = accountData.AccountDetails;
+            var mainUser = accountData.Users.First();
+            var users = accountData.Users.Select(o => new
+            {
+                o.UserName, o.FirstName, o.LastName, o.CellPhone, o.Password, o.ResidentCode, o.TimeZoneId,
+                AlertPreferences = o.AlertPreferences == null ? null : JsonConvert.SerializeObject(o.AlertPreferences)
+            });
+            return SqlDataAccess.QueryFirst(
+                "WITH account AS (INSERT INTO Accounts (AccountNumber, AccountName, VendorId, ServicePackageId, CreatedUtc) VALUES (@Account, @AccountName, @VendorId, @ServicePackageId, now() AT TIME ZONE 'utc')), " +
+                "taken AS (UPDATE VendorAvailableAccounts SET InUse = true WHERE VendorId = @VendorId AND AccountNumber = @Account), " +
+                "panel AS (INSERT INTO Panels (AccountNumber, TimeZoneId) VALUES (@Account, @TimeZoneId) RETURNING PanelId), " +
+                "added AS (INSERT INTO Users (UserName, FirstName, LastName, MobilePhone, Role, LanguageId, VendorId, Password, ResidentCode, TimeZoneId) " +
+                "SELECT r->>'UserName', r->>'FirstName', r->>'LastName', r->>'CellPhone', 'Resident', 1, @VendorId, r->>'Password', r->>'ResidentCode', (r->>'TimeZoneId')::int " +
+                "FROM jsonb_array_elements(@Users::jsonb) r RETURNING UserId, UserName), " +
+                "linked AS (INSERT INTO PanelUsers (PanelId, UserId, AlertPreferences) SELECT panel.PanelId, added.UserId, r->>'AlertPreferences' " +
+                "FROM panel, added JOIN jsonb_array_elements(@Users::jsonb) r ON r->>'UserName' = added.UserName) " +
+                "INSERT INTO Devices (PanelId, Serial, HardwareType, MobilePhone, CreatedUtc, UpdatedUtc) " +
+                "SELECT PanelId, @Serial, @HardwareType, @Phone, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM panel RETURNING Id, Serial, HardwareType, CreatedUtc",
+                ReadDevice,
+                ("Account", details.AccountNumber), ("AccountName", $"{mainUser.FirstName} {mainUser.LastName}".Trim()), ("VendorId", details.VendorId),
+                ("ServicePackageId", details.ServicePackageId), ("TimeZoneId", mainUser.TimeZoneId), ("Users", JsonConvert.SerializeObject(users)),
+                ("Serial", accountData.Devices.First().SerialNumber), ("HardwareType", accountData.Devices.First().HardwareDeviceType), ("Phone", mainUser.CellPhone));
+        }
+        /// <summary>Pairs the first device, with the first user's phone, to that (existing) resident's panel, whose time zone and phone the user takes; the device saved.</summary>
+        public IDeviceAdl UpdateAccountAndPairDevice(IAddAccountAndChildren accountData)
+        {
+            var mainUser = accountData.Users.First();
+            var device = accountData.Devices.First();
+            return SqlDataAccess.QueryFirst(
+                "WITH resident AS (UPDATE Users SET TimeZoneId = @TimeZoneId, MobilePhone = @Phone WHERE UserId = @UserId) " +
+                "INSERT INTO Devices (PanelId, Serial, HardwareType, MobilePhone, CreatedUtc, UpdatedUtc) " +
+                "SELECT PanelId, @Serial, @HardwareType, @Phone, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM PanelUsers WHERE UserId = @UserId " +
+                "ORDER BY PanelId LIMIT 1 RETURNING Id, Serial, HardwareType, CreatedUtc",
+                ReadDevice, ("TimeZoneId", mainUser.TimeZoneId), ("Phone", mainUser.CellPhone), ("UserId", mainUser.Id),
+                ("Serial", device.SerialNumber), ("HardwareType", device.HardwareDeviceType));
+        }
+        public string GetVendorAvailableAccountNumber(int vendorId)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM VendorAvailableAccounts WHERE VendorId = @VendorId AND NOT InUse ORDER BY AccountNumber LIMIT 1", ("VendorId", vendorId));
+        }
+        public void SetAvailableAccountInUse(int vendorId, string accountNumber)
+        {
+            SqlDataAccess.Execute("UPDATE VendorAvailableAccounts SET InUse = true WHERE VendorId = @VendorId AND AccountNumber = @Account", ("VendorId", vendorId), ("Account", accountNumber));
+        }
+        public void UpdateAccountStatus(string accountNumber, string status)
+        {
+            SqlDataAccess.Execute("UPDATE Accounts SET Status = @Status WHERE AccountNumber = @Account", ("Status", status), ("Account", accountNumber));
+        }
+        public string GetAccountNameByAccountNumber(string accountNumber)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT AccountName FROM Accounts WHERE AccountNumber = @Account", ("Account", accountNumber));
+        }
         public IAccountState GetAccountState(string account, string systemName, string stateType) => throw new NotImplementedException();
         public void SaveAccountState(string account, string systemName, string stateType, string stateValue, string additionalData, DateTime time) => throw new NotImplementedException();
     }

@@ -7,7 +7,18 @@ namespace WeR.DataAccess
 {
     public class ServicePackageDataAccess : IServicePackageDataAccess
     {
-        public ServicePackageData GetPackageForAccount(string account) => throw new NotImplementedException();
+        /// <summary>The account's service package; null when it has none.</summary>
+        public ServicePackageData GetPackageForAccount(string account)
+        {
+            return SqlDataAccess.QueryFirst(
+                "SELECT sp.ServicePackageId, sp.MonitoringStation, sp.Affiliated FROM Accounts a JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId WHERE a.AccountNumber = @Account",
+                r => new ServicePackageData
+                {
+                    Id = r.Value<int>("ServicePackageId"),
+                    DefaultSettings = new ServicePackageDefaultSettings { MonitoringStation = r.Value<string>("MonitoringStation"), Affiliated = r.Value<string>("Affiliated") }
+                },
+                ("Account", account));
+        }
         public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => throw new NotImplementedException();
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) => throw new NotImplementedException();
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();

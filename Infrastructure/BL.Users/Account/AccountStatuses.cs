@@ -1,10 +1,15 @@
-using System;
+using System.Collections.Generic;
+using System.Linq;
 using WeR.Infrastructure.Interfaces.Account;
 
 namespace BL.Users.Account
 {
-    public class AccountStatuses : IAccountStatuses
+    /// <summary>
+    /// A vendor's account statuses.
+    /// </summary>
+    public class AccountStatuses : List<AccountStatus>, IAccountStatuses
     {
-        public IAccountStatus GetDefault() => throw new NotImplementedException();
+        /// <summary>The status marked default; null when none is.</summary>
+        public IAccountStatus GetDefault() => this.FirstOrDefault(o => o.IsDefault);
     }
 }

@@ -11,6 +11,7 @@ namespace BL.Users.Account
     public class AccountStatus : IAccountStatus
     {
         public string DisplayName { get; set; }
+        public bool IsDefault { get; set; }
     }
 
     public class InstallationAccount : IInstallationAccount

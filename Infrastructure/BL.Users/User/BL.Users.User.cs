@@ -26,10 +26,12 @@ namespace BL.Users.User
 
     public class DeleteUserFilter : IDeleteUserFilter
     {
+        public int VendorId { get; set; }
     }
 
     public class UserFilter : IUserFilter
     {
+        public int VendorId { get; set; }
     }
 
     public class UserItemsFilter : IUserItemsFilter

@@ -10,6 +10,7 @@ using WeR.Infrastructure.Interfaces.Notification;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.PanelInformation;
 using WeR.Infrastructure.Interfaces.Users;
+using WeR.Infrastructure.Utilities.PhoneNumber;
 
 namespace WeR.DataAccess.ADL
 {
@@ -43,13 +44,31 @@ namespace WeR.DataAccess.ADL
         public IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId) => throw new NotImplementedException();
         public List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => throw new NotImplementedException();
         public string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId) => throw new NotImplementedException();
-        public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId) => throw new NotImplementedException();
-        public bool IsMobilePhoneRegistered(string mobilePhoneNumber) => throw new NotImplementedException();
+        public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT MobilePhone FROM Devices WHERE Id = @Id", ("Id", deviceId));
+        }
+        public bool IsMobilePhoneRegistered(string mobilePhoneNumber)
+        {
+            return SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM Devices WHERE MobilePhone = @Phone)", ("Phone", mobilePhoneNumber));
+        }
         public void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber) => throw new NotImplementedException();
         public string GetUserMobileAppByDeviceId(IDeviceAdl device) => throw new NotImplementedException();
         public List<string> GetMobilePhoneNumbersInLocalFormat(int userId) => throw new NotImplementedException();
-        public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier) => throw new NotImplementedException();
-        public bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = default) => throw new NotImplementedException();
+        /// <summary>The phone numbers of the account's paired mobile devices, in national format.</summary>
+        public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier)
+        {
+            return SqlDataAccess.Query("SELECT d.MobilePhone FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.MobilePhone IS NOT NULL ORDER BY d.Id",
+                r => PhoneValidation.GetPhoneNumberInNationalFormat(r.Value<string>("MobilePhone")), ("Account", accountIdentifier));
+        }
+        /// <summary>Whether a device of the serial and hardware type is saved (with a user: on one of that user's panels).</summary>
+        public bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = default)
+        {
+            return SqlDataAccess.Scalar<bool>(
+                "SELECT EXISTS (SELECT 1 FROM Devices d WHERE d.Serial = @Serial AND d.HardwareType = @HardwareType " +
+                "AND (@UserId::int IS NULL OR d.PanelId IN (SELECT PanelId FROM PanelUsers WHERE UserId = @UserId::int)))",
+                ("Serial", serialNumber), ("HardwareType", hardwareDeviceType), ("UserId", userId));
+        }
         public void UpdateMobileApplicationDetails(MobilePhoneNumberDto mobilePhoneNumber, IBaseAdlUser user) => throw new NotImplementedException();
         public string GetPairedDeviceIdentifierByMobilePhoneNumber(MobilePhoneNumberDto mobilePhoneNumber, string account) => throw new NotImplementedException();
     }

@@ -17,11 +17,29 @@ namespace WeR.DataAccess.ADL
         public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
         public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
-        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
+        public int? GetPanelIdByAccountIdentifier(string accountIdentifier)
+        {
+            return SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @Account", ("Account", accountIdentifier));
+        }
         public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
-        public string GetAccountNumberByResident(int userId) => throw new NotImplementedException();
-        public string GetTimeZoneId(string timeZone) => throw new NotImplementedException();
-        public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage) => throw new NotImplementedException();
+        /// <summary>The account of the user's (first) panel.</summary>
+        public string GetAccountNumberByResident(int userId)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT p.AccountNumber FROM PanelUsers pu JOIN Panels p ON p.PanelId = pu.PanelId WHERE pu.UserId = @UserId ORDER BY p.PanelId LIMIT 1", ("UserId", userId));
+        }
+        /// <summary>The Olson id of the time zone named (by Olson id or name); null when unknown.</summary>
+        public string GetTimeZoneId(string timeZone)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT OlsonId FROM TimeZones WHERE OlsonId = @TimeZone OR Name = @TimeZone ORDER BY TimeZoneId LIMIT 1", ("TimeZone", timeZone));
+        }
+        /// <summary>The account's panel, made when missing; the serial and type given replace the panel's, and so does the package.</summary>
+        public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage)
+        {
+            SqlDataAccess.Execute(
+                "INSERT INTO Panels (AccountNumber, PanelSerial, PanelType, ServicePackage) VALUES (@Account, @Serial, @Type, @Package) ON CONFLICT (AccountNumber) DO UPDATE " +
+                "SET PanelSerial = COALESCE(EXCLUDED.PanelSerial, Panels.PanelSerial), PanelType = COALESCE(EXCLUDED.PanelType, Panels.PanelType), ServicePackage = EXCLUDED.ServicePackage",
+                ("Account", accountNumber), ("Serial", panelSerial), ("Type", panelType), ("Package", panelServicePackage));
+        }
         public bool IsPanelExists(string account) => throw new NotImplementedException();
         public void CreatePanel(ICorePanelInformation panelInfo) => throw new NotImplementedException();
         public IPanelNotifiedState GetPanelNotifiedState(string account) => throw new NotImplementedException();

@@ -1,4 +1,7 @@
 using System;
+using LORRITOR.Zeus.Core.Model.Enums;
+using Newtonsoft.Json;
+using WeR.Infrastructure.Entites.User;
 using System.Collections.Generic;
 using WeR.Infrastructure.Entites.Monitoring;
 using WeR.Infrastructure.Enums;
@@ -8,6 +11,61 @@ namespace WeR.DataAccess.QueueMonitoring
 {
     public class MonitoringDataAccess : IMonitoringDataAccess
     {
-        public IEnumerable<MonitoringResidentDTO> GetMonitoring(int userId, int vendorId, bool? enableActiveService, string servicePackagesFilter, List<PanelDeviceTypes> panelTypeFilter) => throw new NotImplementedException();
+        /// <summary>
+        /// The residents of the vendor's accounts, those of the accounts with active service or not (null: all), of the
+        /// packages (codes, comma-separated; null: all) and panel types asked, each with its panel's open alerts (state
+        /// below 3) as rows of XML and the alerts the resident wants (the resident's alert preferences).
+        /// </summary>
+        public IEnumerable<MonitoringResidentDTO> GetMonitoring(int userId, int vendorId, bool? enableActiveService, string servicePackagesFilter, List<PanelDeviceTypes> panelTypeFilter)
+        {
+            return SqlDataAccess.Query(
+                "SELECT u.UserId, p.PanelId, u.GeneralId, u.FirstName, u.ResidentCode, p.ServicePackage, sp.PackageCode, a.EnableActiveService, p.PanelType, " +
+                "(SELECT COUNT(*) FROM Devices d WHERE d.PanelId = p.PanelId) AS DevicesCount, " +
+                "(SELECT string_agg(xmlelement(name row, xmlforest(s.sAlrt AS \"sAlrt\", s.iAlertStstus AS \"iAlertStstus\", s.iAlrtHndlrId AS \"iAlrtHndlrId\", " +
+                "s.sPrm2 AS \"sPrm2\", s.iAlertTypeId AS \"iAlertTypeId\", s.iAlertStatusId AS \"iAlertStatusId\", s.dStatusDateTime AS \"dStatusDateTime\"))::text, '' ORDER BY s.iAlertStatusId) " +
+                "FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertStstus < 3) AS OpenAlerts, pu.AlertPreferences " +
+                "FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN PanelUsers pu ON pu.PanelId = p.PanelId " +
+                "JOIN Users u ON u.UserId = pu.UserId AND u.Role = 'Resident' AND NOT u.Archived LEFT JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId " +
+                "WHERE a.VendorId = @VendorId AND (@Active::boolean IS NULL OR a.EnableActiveService = @Active::boolean) " +
+                "AND (@Packages::text IS NULL OR sp.PackageCode = ANY(string_to_array(@Packages::text, ','))) " +
+                "AND (@PanelTypes::text IS NULL OR p.PanelType = ANY(string_to_array(@PanelTypes::text, ','))) ORDER BY p.PanelId",
+                r =>
+                {
+                    var wanted = JsonConvert.DeserializeObject<AlertPreferencesSettings>(r.Value<string>("AlertPreferences") ?? "{}");
+                    var package = r.Value<PanelServicePackages>("ServicePackage");
+                    return new MonitoringResidentDTO
+                    {
+                        UserId = r.Value<int>("UserId"),
+                        PanelId = r.Value<int>("PanelId"),
+                        GeneralId = r.Value<string>("GeneralId"),
+                        FirstName = r.Value<string>("FirstName"),
+                        ResidentCode = r.Value<string>("ResidentCode"),
+                        PanelServicePackage = package,
+                        ServicePackageCode = r.Value<string>("PackageCode"),
+                        EnableActiveService = r.Value<bool>("EnableActiveService"),
+                        DeviceType = r.Value<PanelDeviceTypes>("PanelType"),
+                        PanelDevicesCount = r.Value<int>("DevicesCount"),
+                        OpenAlertsData = r.Value<string>("OpenAlerts"),
+                        AnalyticSupported = package == PanelServicePackages.Analytics,
+                        ExpressSupported = package == PanelServicePackages.Express,
+                        bGetPanic = wanted.sos == true,
+                        bGetDoor = wanted.doorOpen == true,
+                        bGetNtAtHm = wanted.notAtHome == true,
+                        bGetTech = wanted.technical == true,
+                        GetExtremeTemperature = wanted.extremeTemperature == true,
+                        GetLowActivityAlert = wanted.lowActivity == true,
+                        bGetFall = wanted.possibleFall == true,
+                        GetPresenceAlert = wanted.presence == true,
+                        GetUnexpectedEntryExit = wanted.unexpectedEntryExit == true,
+                        bGetSmoke = wanted.smoke == true,
+                        GetGasAlert = wanted.gas == true,
+                        bGetWtLkge = wanted.waterLeakage == true,
+                        bGetActvt = wanted.abnormalActivity == true,
+                        GetExcessiveActivityAlert = wanted.excessiveActivity == true
+                    };
+                },
+                ("VendorId", vendorId), ("Active", enableActiveService), ("Packages", servicePackagesFilter),
+                ("PanelTypes", panelTypeFilter == null ? null : string.Join(",", panelTypeFilter)));
+        }
     }
 }

@@ -5,6 +5,6 @@ namespace WeR.DataAccess.TimeZone
 {
     public class DateTimeProviderDataAccess : IDateTimeProviderDataAccess
     {
-        public DateTime GetDbUtcTime() => throw new NotImplementedException();
+        public DateTime GetDbUtcTime() => SqlDataAccess.Scalar<DateTime>("SELECT now() AT TIME ZONE 'utc'");
     }
 }

@@ -20,5 +20,16 @@ namespace WeR.DataAccess.TimeZone
         {
             return SqlDataAccess.Scalar<string>("SELECT OlsonId FROM TimeZones WHERE TimeZoneId = @TimeZoneId", ("TimeZoneId", timeZoneId));
         }
+
+        public int? GetTimeZoneIdByOlsonId(string olsonId)
+        {
+            return SqlDataAccess.Scalar<int?>("SELECT TimeZoneId FROM TimeZones WHERE OlsonId = @OlsonId ORDER BY TimeZoneId LIMIT 1", ("OlsonId", olsonId));
+        }
+
+        /// <summary>Whether the vendor's accounts may have the time zone.</summary>
+        public bool IsVendorTimeZone(int vendorId, int timeZoneId)
+        {
+            return SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM VendorTimeZones WHERE VendorId = @VendorId AND TimeZoneId = @TimeZoneId)", ("VendorId", vendorId), ("TimeZoneId", timeZoneId));
+        }
     }
 }

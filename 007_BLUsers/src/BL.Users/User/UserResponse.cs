@@ -7,5 +7,10 @@ namespace BL.Users.User
     /// </summary>
     public class UserResponse : IUserResponse
     {
+        public int UserId { get; set; }
+        public string UserName { get; set; }
+        public string FirstName { get; set; }
+        public string Email { get; set; }
+        public AdlUserRolesEnum Role { get; set; }
     }
 }

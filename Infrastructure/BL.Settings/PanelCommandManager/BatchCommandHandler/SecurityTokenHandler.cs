@@ -6,6 +6,7 @@ namespace BL.Settings.PanelCommandManager.BatchCommandHandler
     public class SecurityTokenHandler : ISecurityTokenHandler
     {
         public int GenerateRandomInteger(int minValue, int maxValue) => throw new NotImplementedException();
-        public string EncryptPassword(string password) => throw new NotImplementedException();
+        /// <summary>The password's SHA-256 hash, in hexadecimal: what is kept and compared of a password.</summary>
+        public string EncryptPassword(string password) => Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(password)));
     }
 }

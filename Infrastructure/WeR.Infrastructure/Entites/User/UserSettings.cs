@@ -5,5 +5,7 @@ namespace WeR.Infrastructure.Entites.User
     /// </summary>
     public class UserSettings
     {
+        public int UserId { get; set; }
+        public AlertPreferencesSettings AlertPreferences { get; set; }
     }
 }

@@ -40,6 +40,7 @@ namespace WeR.Infrastructure.Interfaces.Api
         void SetUserResetPasswordToken(IBaseAdlUser user, IUserResetPasswordToken userResetPasswordToken);
         IUserResetPasswordTokenWithUser GetUserByResetPasswordToken(string resetPasswordToken, string userName);
         void ChangeUserPassword(IBaseAdlUser user, string encryptedNewPassword, IUserResetPasswordToken resetPasswordToken, UserPasswordExpiredStateEnum passwordExpiredState);
+        IList<string> GetPasswordHistory(int userId, int generations);
 
         void AcceptPolicies(IPoliciesAcceptanceData policiesAcceptanceData);
         IPoliciesInvalidateDataResult InvalidatePolicies(IPoliciesInvalidateData policiesInvalidateData);

@@ -5,5 +5,8 @@ namespace WeR.Infrastructure.Interfaces.PoliciesAcceptance
     /// </summary>
     public class PolicyInvalidateDataResultDto
     {
+        public int UserId { get; set; }
+        public PoliciesAcceptanceTypesEnum PolicyType { get; set; }
+        public string Version { get; set; }
     }
 }

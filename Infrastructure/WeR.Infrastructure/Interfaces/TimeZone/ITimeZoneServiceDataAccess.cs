@@ -6,5 +6,7 @@ namespace WeR.Infrastructure.Interfaces.TimeZone
     {
         TimeZoneDto GetTimeZoneTranslation(int timeZoneId, string cultureName);
         string GetOlsonIdByTimeZoneId(int timeZoneId);
+        int? GetTimeZoneIdByOlsonId(string olsonId);
+        bool IsVendorTimeZone(int vendorId, int timeZoneId);
     }
 }

@@ -5,5 +5,6 @@ namespace WeR.Infrastructure.Interfaces.Users
     /// </summary>
     public interface IUserFilter
     {
+        int VendorId { get; set; }
     }
 }

@@ -5,5 +5,10 @@ namespace WeR.Infrastructure.Interfaces.Users
     /// </summary>
     public interface IUserResponse
     {
+        int UserId { get; set; }
+        string UserName { get; set; }
+        string FirstName { get; set; }
+        string Email { get; set; }
+        AdlUserRolesEnum Role { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using WeR.Infrastructure.Interfaces.ServicePackages;
 using WeR.Infrastructure.ServicePackages;
 
 namespace WeR.Infrastructure.Interfaces.Vendors
@@ -11,5 +12,6 @@ namespace WeR.Infrastructure.Interfaces.Vendors
         IVendor GetVendor(string accountNumber);
         IVendorSettings GetVendorSettings(int vendorId);
         IVendorSettings GetVendorSettingsByAccountNumber(string accountNumber);
+        IVendorServicePackage GetVendorServicePackage(int vendorId, string packageCode);
     }
 }
