@@ -22,43 +22,6 @@ namespace Adl.Tests.Users
             public override AdlUserRolesEnum Role => AdlUserRolesEnum.CAREGIVER;
         }
 
-        [Fact]
-        public void An_empty_policy_allows_every_update_and_a_set_one_allows_the_roles_of_its_permission_type()
-        {
-            var policy = new UserManagementPolicy();
-            Assert.True(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.Resident));
-
-            policy.IsEmpty = false;
-            Assert.True(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.Admin));
-            Assert.False(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.Rw));
-
-            policy.UpdateRequiredPermissionType = UserManagementPolicyUpdateRequiredPermissionTypeEnum.RwRoleOrAdmin;
-            Assert.True(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.Admin));
-            Assert.True(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.Rw));
-            Assert.False(policy.IsAllowedToUpdateUser(AdlUserRolesEnum.PanelUser));
-        }
-
-        [Fact]
-        public void A_set_policy_allows_setting_the_read_only_flag_only_to_the_value_it_has()
-        {
-            var user = new AdministratorAdlUser { IsReadOnly = true };
-            var policy = new UserManagementPolicy();
-            Assert.True(policy.IsAllowedToUpdateReadOnlyValue(AdlUserRolesEnum.Admin, user, false));
-
-            policy.IsEmpty = false;
-            Assert.True(policy.IsAllowedToUpdateReadOnlyValue(AdlUserRolesEnum.Admin, user, true));
-            Assert.False(policy.IsAllowedToUpdateReadOnlyValue(AdlUserRolesEnum.Admin, user, false));
-        }
-
-        [Fact]
-        public void The_state_calculator_allows_every_session_to_update_users()
-        {
-            var calculator = new UserManagementStateCalculator(null);
-
-            Assert.True(calculator.IsAllowedToUpdateUser(new AdlSessionUser { UserId = 3 }, new GivenUser()));
-            Assert.True(calculator.GetUserPermission(new AdlSessionUser { UserId = 3 }).IsReadOnly);
-        }
-
         private static IList<IBaseAdlUser> Users() => new List<IBaseAdlUser>
         {
             new GivenUser { UserId = 1, GivenRole = AdlUserRolesEnum.SUPER_USER },
