@@ -29,7 +29,14 @@ namespace BL.Settings.TimeZone
             };
         }
 
-        public PanelTimeZoneData GetPanelTimeZoneServiceByOlsonId(string olsonId) => throw new NotImplementedException();
-        public bool CheckTimeZoneForVendor(int vendorId, int timeZoneId) => throw new NotImplementedException();
+        /// <summary>The time zone of the Olson id and its offset from UTC now, in minutes; id 0 and offset 0 for a zone not known.</summary>
+        public PanelTimeZoneData GetPanelTimeZoneServiceByOlsonId(string olsonId)
+        {
+            var timeZoneId = IocManager.Instance.Resolve<ITimeZoneServiceDataAccess>().GetTimeZoneIdByOlsonId(olsonId);
+            if (timeZoneId == null || !TimeZoneInfo.TryFindSystemTimeZoneById(olsonId, out var timeZone))
+                return new PanelTimeZoneData();
+            return new PanelTimeZoneData { Id = timeZoneId.Value, TimeZoneOffSet = (int)timeZone.GetUtcOffset(DateTime.UtcNow).TotalMinutes };
+        }
+        public bool CheckTimeZoneForVendor(int vendorId, int timeZoneId) => IocManager.Instance.Resolve<ITimeZoneServiceDataAccess>().IsVendorTimeZone(vendorId, timeZoneId);
     }
 }
