@@ -43,7 +43,8 @@ while ((line = Console.In.ReadLine()) != null)
         if (!payloadTypes.ContainsKey(messageType) && Enum.TryParse(messageType, out ServerMessageTypes serverMessageType))
             messageType = ServerMessagePayloadFactory.MessageTypes.First(o => o.Value == serverMessageType).Key;
         var payload = (IServerMessagePayload)new ServerMessagePayloadFactory().Build(payloadTypes[messageType]);
-        JsonConvert.PopulateObject(input["payload"]?.ToString() ?? "{}", payload);
+        // a member typed by an interface names its class with "$type", as on the broker's queues
+        JsonConvert.PopulateObject(input["payload"]?.ToString() ?? "{}", payload, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
         var message = IocManager.Instance.Resolve<IServerMessageBuilder>().Build(payload);
         using var publisher = ServiceBrokerCache.Instance.GetPublisherProxy((string)input["channel"]);
         publisher.Publish(message).Wait();

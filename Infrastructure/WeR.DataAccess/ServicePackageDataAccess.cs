@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.ServicePackages;
 using WeR.Infrastructure.ServicePackages.ReadModel;
 
@@ -9,7 +10,17 @@ namespace WeR.DataAccess
     {
         public ServicePackageData GetPackageForAccount(string account) => throw new NotImplementedException();
         public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => throw new NotImplementedException();
-        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) => throw new NotImplementedException();
-        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
+        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) =>
+            GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.ResidentCode = @Key", residentCode);
+        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) =>
+            GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.AccountNumber = @Key", accountIdentifier);
+
+        /// <summary>The features of the account's vendor (none when there is no such account).</summary>
+        private static IVendorServicePackageWithAdditionalFeatures GetAdditionalFeatures(string sql, string key)
+        {
+            var features = IocManager.Instance.Resolve<IVendorServicePackageWithAdditionalFeatures>();
+            features.AdditionalFeatures = SqlDataAccess.QueryFirst(sql, r => new VendorServicePackageAdditionalFeaturesBralatra { SupportIControl = r.Value<bool>("SupportIControl") }, ("Key", key));
+            return features;
+        }
     }
 }

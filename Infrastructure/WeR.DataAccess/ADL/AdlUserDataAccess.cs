@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Entites.User;
 using WeR.Infrastructure.Enums.ExternalParty;
 using WeR.Infrastructure.Interfaces.Api;
@@ -38,7 +40,24 @@ namespace WeR.DataAccess.ADL
         public IGetUserResponseList GetUsers(IUserFilter userFilter) => throw new NotImplementedException();
         public IGetUserResponseList GetDeactivateUser(IUserFilter userFilter) => throw new NotImplementedException();
         public IGetUserResponseList GetDeleteUsers(IDeleteUserFilter userFilter) => throw new NotImplementedException();
-        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
+        /// <summary>The users of the account's panel (or of the panel given) in the roles given: residents, administrators, caregivers.</summary>
+        public IList<IBaseAdlUser> GetUsersForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) =>
+            SqlDataAccess.Query("SELECT u.* FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
+                "WHERE (p.AccountNumber = @AccountNumber OR p.PanelId = @PanelId) AND u.Role = ANY(@Roles)", r =>
+            {
+                var role = r.Value<AdlUserRolesEnum>("Role");
+                IBaseAdlUser user = role == AdlUserRolesEnum.Resident ? IocManager.Instance.Resolve<IResidentAdlUser>()
+                    : role is AdlUserRolesEnum.Admin or AdlUserRolesEnum.MiProGuarantor ? IocManager.Instance.Resolve<IAdministratorAdlUser>()
+                    : IocManager.Instance.Resolve<ICareGiverAdlUser>();
+                user.UserId = r.Value<int>("UserId");
+                user.UserName = r.Value<string>("UserName");
+                user.FirstName = r.Value<string>("FirstName");
+                user.Email = r.Value<string>("Email");
+                user.LanguageId = r.Value<int>("LanguageId");
+                user.VendorId = r.Value<int>("VendorId");
+                user.IsReadOnly = r.Value<bool>("IsReadOnly");
+                return user;
+            }, ("AccountNumber", accountIdentifier), ("PanelId", panelId), ("Roles", (userTypes ?? Enum.GetValues<AdlUserRolesEnum>()).Select(o => o.ToString()).ToArray()));
         public IList<UserSettings> GetUsersSettingsForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes) => throw new NotImplementedException();
         public bool AddUser(IBaseAdlUser adlUser) => throw new NotImplementedException();
         public bool UpdateUser(IBaseAdlUser adlUser) => throw new NotImplementedException();

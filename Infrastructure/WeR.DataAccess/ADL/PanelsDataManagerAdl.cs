@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.ADL;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Device;
 using WeR.Infrastructure.Interfaces.Panel;
@@ -14,21 +15,41 @@ namespace WeR.DataAccess.ADL
     public class PanelsDataManagerAdl : IPanelsDataManagerAdl
     {
         public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter) => throw new NotImplementedException();
-        public IPanelData GetPanelDataFromDb(int panelId) => throw new NotImplementedException();
-        public string GetPanelAccountByCpId(int panelId) => throw new NotImplementedException();
+        public IPanelData GetPanelDataFromDb(int panelId) =>
+            SqlDataAccess.QueryFirst("SELECT TimeZoneId FROM Panels WHERE PanelId = @PanelId", r =>
+            {
+                var panel = IocManager.Instance.Resolve<IPanelData>();
+                panel.TimeZoneId = r.Value<int?>("TimeZoneId");
+                return panel;
+            }, ("PanelId", panelId));
+        public string GetPanelAccountByCpId(int panelId) =>
+            SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
-        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
-        public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
+        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) =>
+            SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @AccountNumber", ("AccountNumber", accountIdentifier));
+        public int? GetPanelIdByResidentCode(string residentCode) =>
+            SqlDataAccess.Scalar<int?>("SELECT p.PanelId FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber WHERE a.ResidentCode = @ResidentCode", ("ResidentCode", residentCode));
         public string GetAccountNumberByResident(int userId) => throw new NotImplementedException();
         public string GetTimeZoneId(string timeZone) => throw new NotImplementedException();
         public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage) => throw new NotImplementedException();
-        public bool IsPanelExists(string account) => throw new NotImplementedException();
-        public void CreatePanel(ICorePanelInformation panelInfo) => throw new NotImplementedException();
-        public IPanelNotifiedState GetPanelNotifiedState(string account) => throw new NotImplementedException();
+        public bool IsPanelExists(string account) =>
+            SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM Panels WHERE AccountNumber = @AccountNumber)", ("AccountNumber", account));
+        public void CreatePanel(ICorePanelInformation panelInfo) =>
+            SqlDataAccess.Execute("INSERT INTO Panels (AccountNumber, PanelType, ServicePackage) VALUES (@AccountNumber, @PanelType, @ServicePackage)",
+                ("AccountNumber", panelInfo.Account), ("PanelType", panelInfo.DeviceType.ToString()), ("ServicePackage", panelInfo.PanelServicePackage));
+        public IPanelNotifiedState GetPanelNotifiedState(string account) =>
+            SqlDataAccess.QueryFirst("SELECT PanelId, OfflineStateUtcTime FROM Panels WHERE AccountNumber = @AccountNumber", r =>
+            {
+                var state = IocManager.Instance.Resolve<IPanelNotifiedState>();
+                state.PanelId = r.Value<int>("PanelId");
+                state.OfflineStateUtcTime = r.Value<DateTime?>("OfflineStateUtcTime");
+                return state;
+            }, ("AccountNumber", account));
         public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) => throw new NotImplementedException();
         public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) => throw new NotImplementedException();
         public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) => throw new NotImplementedException();
-        public PanelServicePackages GetPanelServicePackage(int panelId) => throw new NotImplementedException();
+        public PanelServicePackages GetPanelServicePackage(int panelId) =>
+            SqlDataAccess.Scalar<PanelServicePackages>("SELECT ServicePackage FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
         public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily) => throw new NotImplementedException();
         public string GetDeviceLabelDefault(int deviceNumber) => throw new NotImplementedException();
@@ -38,10 +59,19 @@ namespace WeR.DataAccess.ADL
         public void ResetPanelAlertThresholds(int panelId) => throw new NotImplementedException();
         public List<IPanelBaseDataAdl> GetPanelLogicalOnlineState(int startPanelId, int endPanelId) => throw new NotImplementedException();
         public void SetPanelOnlineState(int panelId, bool isOnline) => throw new NotImplementedException();
-        public void SetPanelOnlineState(string account, bool isOnline) => throw new NotImplementedException();
+        /// <summary>Marks the panel online (its last communication now) or offline (since now, unless it already was).</summary>
+        public void SetPanelOnlineState(string account, bool isOnline) =>
+            SqlDataAccess.Execute("UPDATE Panels SET IsOnline = @IsOnline, " +
+                "LastCommunicationUtc = CASE WHEN @IsOnline THEN now() AT TIME ZONE 'utc' ELSE LastCommunicationUtc END, " +
+                "OfflineStateUtcTime = CASE WHEN @IsOnline THEN NULL ELSE COALESCE(OfflineStateUtcTime, now() AT TIME ZONE 'utc') END " +
+                "WHERE AccountNumber = @AccountNumber", ("IsOnline", isOnline), ("AccountNumber", account));
         public bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval) => throw new NotImplementedException();
         public void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus) => throw new NotImplementedException();
-        public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) => throw new NotImplementedException();
-        public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) => throw new NotImplementedException();
+        public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) =>
+            SqlDataAccess.Execute("UPDATE Panels SET CommunicationEndPoints = CommunicationEndPoints & ~@Module WHERE AccountNumber = @AccountNumber",
+                ("Module", communicationModuleType), ("AccountNumber", account));
+        public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) =>
+            SqlDataAccess.Execute("UPDATE Panels SET CommunicationEndPoints = @Modules WHERE AccountNumber = @AccountNumber",
+                ("Modules", communicationModuleConfiguration.GetCurrentlyWorkingCommunicationModules()), ("AccountNumber", account));
     }
 }

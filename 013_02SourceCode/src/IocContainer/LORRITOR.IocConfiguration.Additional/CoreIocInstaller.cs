@@ -514,6 +514,15 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IParsedMessageHandlerExtension, DevicesStatusInformationMessageHandler>(typeof(DevicesStatusInformationMessageHandler).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IParsedMessageHandlerExtension, CommunicationChannelFaultHandler>(typeof(CommunicationChannelFaultHandler).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IParsedMessageHandlerExtension, ParsedMessageWithBatchIdentifierHandler>(typeof(ParsedMessageWithBatchIdentifierHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, MobileApplicationStatusHandler>(typeof(MobileApplicationStatusHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, MobileBLEStatusHandler>(typeof(MobileBLEStatusHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, MobileLocationServicesStatusHandler>(typeof(MobileLocationServicesStatusHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, PairedDeviceBatteryStatusHandler>(typeof(PairedDeviceBatteryStatusHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, PairedDeviceKeepAliveStatusHandler>(typeof(PairedDeviceKeepAliveStatusHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, MobileBLEStatusSpecificEventHandler>(typeof(MobileBLEStatusSpecificEventHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, MobileLocationServicesStatusSpecificEventHandler>(typeof(MobileLocationServicesStatusSpecificEventHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, PairedDeviceBatteryStatusSpecificEventHandler>(typeof(PairedDeviceBatteryStatusSpecificEventHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IServerEventHandleExtension, PairedDeviceKeepAliveStatusSpecificEventHandler>(typeof(PairedDeviceKeepAliveStatusSpecificEventHandler).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IEulaAcceptanceData, EulaAcceptanceData>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<ICookiesAcceptanceData, CookiesAcceptanceData>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IPoliciesAcceptanceData, PoliciesAcceptanceData>(IocRegistrationLifetime.InstancePerDependency);

@@ -8,6 +8,7 @@ using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Interfaces.Parsing;
 using WeR.Infrastructure.Interfaces.ServerEvent;
 
 namespace BL.ServiceBroker.ServerMessage.Payload
@@ -36,6 +37,11 @@ namespace BL.ServiceBroker.ServerMessage.Payload
 
     public class AlertByteServerMessagePayload : IAlertByteServerMessagePayload
     {
+        public string Account { get; set; }
+        public DateTime PanelUtcTime { get; set; }
+        public string OriginalMessage { get; set; }
+        public EventMessageParserInputDto Event { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 
     public class AlertManualMessagePayload : IAlertManualMessagePayload
@@ -145,6 +151,8 @@ namespace BL.ServiceBroker.ServerMessage.Payload
 
     public class KafkaMessageServerMessagePayload : IKafkaMessageServerMessagePayload
     {
+        public string Message { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 
     public class NotificationMessagePayload : INotificationMessagePayload
@@ -176,10 +184,14 @@ namespace BL.ServiceBroker.ServerMessage.Payload
 
     public class PanelInformationRecordsByteServerMessagePayload : IPanelInformationRecordsByteServerMessagePayload
     {
+        public byte[] Data { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 
     public class PersMessageServerMessagePayload : IPersMessageServerMessagePayload
     {
+        public string Message { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 
     public class PostponedServerMessagePayload : IPostponedServerMessagePayload
@@ -232,5 +244,7 @@ namespace BL.ServiceBroker.ServerMessage.Payload
 
     public class UsmProtocolByteServerMessagePayload : IUsmProtocolByteServerMessagePayload
     {
+        public byte[] Data { get; set; }
+        public ServerMessageHeader Header { get; set; }
     }
 }

@@ -5,10 +5,6 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
     {
     }
 
-    public interface IAlertByteServerMessagePayload
-    {
-    }
-
     public interface ICaregiverGroupsServerMessagePayload
     {
     }
@@ -21,23 +17,11 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
     {
     }
 
-    public interface IKafkaMessageServerMessagePayload
-    {
-    }
-
     public interface IModifyPanelTimeZoneDataCommandPayload
     {
     }
 
     public interface IPanelCommandManagerServerMessagePayload
-    {
-    }
-
-    public interface IPanelInformationRecordsByteServerMessagePayload
-    {
-    }
-
-    public interface IPersMessageServerMessagePayload
     {
     }
 
@@ -54,10 +38,6 @@ namespace ServiceBroker.Infrastructure.Interfaces.Payloads
     }
 
     public interface IPushConfigPanelStateServerMessagePayload
-    {
-    }
-
-    public interface IUsmProtocolByteServerMessagePayload
     {
     }
 }

@@ -5,6 +5,7 @@ namespace WeR.Infrastructure.Interfaces.Helpers
 {
     public class ServerEventSequenceProvider : IServerEventSequenceProvider
     {
-        public long GetSequence(DateTime utcTime) => throw new NotImplementedException();
+        /// <summary>The sequence of an event at the UTC time: later events have greater sequences.</summary>
+        public long GetSequence(DateTime utcTime) => utcTime.Ticks;
     }
 }

@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using WeR.Infrastructure.Enums.AdlEventModel;
 
 namespace WeR.Infrastructure.Interfaces.Parsing
@@ -18,5 +19,10 @@ namespace WeR.Infrastructure.Interfaces.Parsing
         public string EventTypeAdditionalData { get; set; }
 
         public DEVICE_TYPE DeviceType { get; set; }
+
+        /// <summary>
+        /// The event's own data by member name (its device, the fields of its kind), read by the event's FromMessage.
+        /// </summary>
+        public JObject Data { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.AdlEventModel;
@@ -13,6 +14,12 @@ namespace BL.Settings.Adl.Alerts.CloseEvents
         public string DeviceIdentifier { get; set; }
         public EHCP_EVENT ehcpEvent { get; set; }
         public List<KeyValuePair<AlertAttributeTypeEnum, string>> AdditionalAttributes { get; set; }
-        public void FromMessage(EventMessageParserInputDto input) => throw new NotImplementedException();
+
+        /// <summary>Reads the event's own data (its device, the fields of its kind) from the parsed panel event.</summary>
+        public void FromMessage(EventMessageParserInputDto input)
+        {
+            if (input.Data != null)
+                JsonConvert.PopulateObject(input.Data.ToString(), this);
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace WeR.Infrastructure.ServicePackages.ReadModel
+{
+    public class VendorServicePackageAdditionalFeaturesBralatra : IVendorServicePackageAdditionalFeaturesBralatra
+    {
+        public bool SupportIControl { get; set; }
+    }
+}
