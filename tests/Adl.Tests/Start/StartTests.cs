@@ -8,9 +8,10 @@ namespace Adl.Tests.Start
     public class StartTests
     {
         /// <summary>
-        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard input.
+        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard
+        /// input, with the environment given besides the test process's own.
         /// </summary>
-        private static (string Output, int ExitCode) Run(string input, string outbox)
+        internal static (string Output, int ExitCode) Run(string input, params (string Name, string Value)[] environment)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             var configuration = dir.Parent.Name;
@@ -22,7 +23,8 @@ namespace Adl.Tests.Start
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            start.Environment["SmsGatewayOutbox"] = outbox;
+            foreach (var (name, value) in environment)
+                start.Environment[name] = value;
             using var process = Process.Start(start);
             process.StandardInput.Write(input);
             process.StandardInput.Close();
@@ -40,7 +42,7 @@ namespace Adl.Tests.Start
             var (output, exitCode) = Run(
                 "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"+15550100\",\"Message\":\"Time for your walk\"}}\n" +
                 "{\"channel\":\"SMS\",\"messageType\":\"ISmsMessagePayload\",\"payload\":{\"PhoneNumber\":\"not a number\",\"Message\":\"lost\"}}\n",
-                outbox);
+                ("SmsGatewayOutbox", outbox));
 
             Assert.Equal(0, exitCode);
             Assert.Contains("SmsMessageSenderConsumer: Ok", output);
