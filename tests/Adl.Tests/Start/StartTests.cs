@@ -8,10 +8,10 @@ namespace Adl.Tests.Start
     public class StartTests
     {
         /// <summary>
-        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard
-        /// input, with the environment given besides the test process's own.
+        /// The program as a user runs it: the container from CoreIocInstaller, the listeners, one message a line on standard input;
+        /// settings given as environment variables.
         /// </summary>
-        internal static (string Output, int ExitCode) Run(string input, params (string Name, string Value)[] environment)
+        internal static (string Output, int ExitCode) Run(string input, params (string Name, string Value)[] settings)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             var configuration = dir.Parent.Name;
@@ -23,15 +23,18 @@ namespace Adl.Tests.Start
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            foreach (var (name, value) in environment)
+            foreach (var (name, value) in settings)
                 start.Environment[name] = value;
             using var process = Process.Start(start);
             process.StandardInput.Write(input);
             process.StandardInput.Close();
             process.BeginErrorReadLine();
-            var output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(60000));
-            return (output, process.ExitCode);
+            var output = process.StandardOutput.ReadToEndAsync();
+            var exited = process.WaitForExit(60000);
+            if (!exited)
+                process.Kill(true);
+            Assert.True(exited);
+            return (output.Result, process.ExitCode);
         }
 
         [Fact]
