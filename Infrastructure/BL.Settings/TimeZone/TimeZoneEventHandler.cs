@@ -11,8 +11,20 @@ namespace BL.Settings.TimeZone
 {
     public class TimeZoneEventHandler : ITimeZoneEventHandler
     {
-        public TimeInfo HandleEventTimeZone(int panelId) => throw new NotImplementedException();
-        public TimeInfo HandleEventTimeZoneWithDate(int panelId, DateTime utcTime) => throw new NotImplementedException();
+        public TimeInfo HandleEventTimeZone(int panelId) => HandleEventTimeZoneWithDate(panelId, DateTime.UtcNow);
+
+        /// <summary>The UTC time at the panel, in the panel's time zone (UTC when it has none), and the server's times now.</summary>
+        public TimeInfo HandleEventTimeZoneWithDate(int panelId, DateTime utcTime)
+        {
+            var timeZoneId = IocManager.Instance.Resolve<IPanelsDataManagerAdl>().GetPanelDataFromDb(panelId)?.TimeZoneId;
+            return new TimeInfo
+            {
+                PanelUtcTime = utcTime,
+                PanelTime = timeZoneId.HasValue ? TimeZoneService.UTCtoLocal(utcTime, timeZoneId.Value) : utcTime,
+                ServerUtcTime = DateTime.UtcNow,
+                ServerTime = DateTime.Now
+            };
+        }
 
         /// <summary>The times now at the resident's panel (the server's local time where the panel has no time zone) and at the server.</summary>
         public TimeInfo HandleEventTimeZoneByPatientId(int patientId)
