@@ -6,6 +6,9 @@ namespace WeR.DataAccess
 {
     public class PanelConfigSetDataAccess : IPanelConfigSetDataAccess
     {
-        public void SetPanelConfigSet(int panelId, int configSetId, AdlRuleDefinitionTypeEnum ruleDefinitionType) => throw new NotImplementedException();
+        // the panel's activity-scenario configuration set (ActvtScenarioTbl.iScenCnfigSetId) and what set it
+        public void SetPanelConfigSet(int panelId, int configSetId, AdlRuleDefinitionTypeEnum ruleDefinitionType) =>
+            SqlDataAccess.Execute("UPDATE Panels SET ConfigSetId = @ConfigSetId, RuleDefinitionType = @RuleDefinitionType WHERE PanelId = @PanelId",
+                ("PanelId", panelId), ("ConfigSetId", configSetId), ("RuleDefinitionType", ruleDefinitionType.ToString()));
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server's System.Data.SqlClient: turns the T-SQL that the product sends into PostgreSQL.
 //
-// Names: brackets are dropped ([ActvtTbl] -> ActvtTbl) and the schema prefix dbo. with them; no name is ever quoted,
+// Names: brackets are dropped ([ActvtTbl] -> ActvtTbl, [x]as -> x as) and the schema prefix dbo. with them; no name is ever quoted,
 // so PostgreSQL folds every table, column, sequence and procedure name to lower case. Infrastructure/Database/schema.sql
 // writes its names unquoted as well (in the product's spelling, which PostgreSQL folds the same way), and readers find
 // columns by name without regard to case.
@@ -26,6 +26,7 @@ namespace System.Data.SqlClient
         private static readonly (Regex Pattern, string Replacement)[] Rules =
         {
             (new Regex(@"\bSET\s+TRANSACTION\s+ISOLATION\s+LEVEL\s+(READ\s+\w+|REPEATABLE\s+READ|SERIALIZABLE|SNAPSHOT)\s*;?", RegexOptions.IgnoreCase), ""),
+            (new Regex(@"\[([^\]]*)\](?=\w)"), "$1 "),
             (new Regex(@"\[([^\]]*)\]"), "$1"),
             (new Regex(@"\bdbo\.", RegexOptions.IgnoreCase), ""),
             (new Regex(@"\bNEXT\s+VALUE\s+FOR\s+([\w.]+)", RegexOptions.IgnoreCase), "nextval('$1')"),

@@ -25,9 +25,20 @@ namespace WeR.DataAccess.ADL
         public bool IsPanelExists(string account) => throw new NotImplementedException();
         public void CreatePanel(ICorePanelInformation panelInfo) => throw new NotImplementedException();
         public IPanelNotifiedState GetPanelNotifiedState(string account) => throw new NotImplementedException();
-        public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) => throw new NotImplementedException();
-        public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) => throw new NotImplementedException();
-        public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) => throw new NotImplementedException();
+        public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) =>
+            SqlDataAccess.Query("SELECT PanelId FROM Panels WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId ORDER BY PanelId",
+                r => r.Value<int>(0), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId));
+
+        // the panels of the range with activities after startActivityId up to endActivityId, as the analysis reads them
+        public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) =>
+            SqlDataAccess.Query("SELECT PanelId FROM Panels p WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND EXISTS "
+                + "(SELECT 1 FROM ActvtTbl a WHERE a.CpId = p.PanelId AND a.ActvtId > @StartActivityId AND a.ActvtId <= @EndActivityId) ORDER BY PanelId",
+                r => r.Value<int>(0), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("StartActivityId", startActivityId), ("EndActivityId", endActivityId));
+
+        public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) =>
+            SqlDataAccess.Execute("INSERT INTO ActivityProcessJobs (ProcessId, TaskId, FinishedUtc) VALUES (@ProcessId, @TaskId, @FinishedUtc) "
+                + "ON CONFLICT (ProcessId, TaskId) DO UPDATE SET FinishedUtc = EXCLUDED.FinishedUtc",
+                ("ProcessId", processId), ("TaskId", taskId), ("FinishedUtc", DateTime.UtcNow));
         public PanelServicePackages GetPanelServicePackage(int panelId) => throw new NotImplementedException();
         public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
         public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily) => throw new NotImplementedException();

@@ -303,7 +303,7 @@ namespace BL.Analysis.ProcessTypes
                                 dtEndDt = Convert.ToDateTime(sTo);
 
                                 spantime1 = dtEndDt.Subtract(dtFrtomDt);
-                                if (spantime1.Minutes > 0)
+                                if (spantime1.TotalMinutes > 0)
                                 {
                                     cDailyPattern = new DailyPatternCls();
                                     while (dtFrtomDt.Month != dtEndDt.Month || dtFrtomDt.Day != dtEndDt.Day)
