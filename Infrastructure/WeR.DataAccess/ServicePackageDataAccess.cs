@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.ServicePackages;
 using WeR.Infrastructure.ServicePackages.ReadModel;
 
@@ -8,16 +8,30 @@ namespace WeR.DataAccess
 {
     public class ServicePackageDataAccess : IServicePackageDataAccess
     {
-        /// <summary>The account's plan and the settings it gives the account; null when the account has none.</summary>
-        public ServicePackageData GetPackageForAccount(string account) => SqlDataAccess.QueryFirst(
-            "SELECT sp.ServicePackageId, sp.DefaultSettings FROM Accounts a JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId WHERE a.AccountNumber = @Account",
-            r => new ServicePackageData
-            {
-                Id = r.Value<int>("ServicePackageId"),
-                DefaultSettings = JsonConvert.DeserializeObject<ServicePackageDefaultSettings>(r.Value<string>("DefaultSettings") ?? "{}")
-            }, ("Account", account));
+        /// <summary>The account's service package; null when it has none.</summary>
+        public ServicePackageData GetPackageForAccount(string account)
+        {
+            return SqlDataAccess.QueryFirst(
+                "SELECT sp.ServicePackageId, sp.MonitoringStation, sp.Affiliated FROM Accounts a JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId WHERE a.AccountNumber = @Account",
+                r => new ServicePackageData
+                {
+                    Id = r.Value<int>("ServicePackageId"),
+                    DefaultSettings = new ServicePackageDefaultSettings { MonitoringStation = r.Value<string>("MonitoringStation"), Affiliated = r.Value<string>("Affiliated") }
+                },
+                ("Account", account));
+        }
         public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => throw new NotImplementedException();
-        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) => throw new NotImplementedException();
-        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) => throw new NotImplementedException();
+        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) =>
+            GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.ResidentCode = @Key", residentCode);
+        public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) =>
+            GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.AccountNumber = @Key", accountIdentifier);
+
+        /// <summary>The features of the account's vendor (none when there is no such account).</summary>
+        private static IVendorServicePackageWithAdditionalFeatures GetAdditionalFeatures(string sql, string key)
+        {
+            var features = IocManager.Instance.Resolve<IVendorServicePackageWithAdditionalFeatures>();
+            features.AdditionalFeatures = SqlDataAccess.QueryFirst(sql, r => new VendorServicePackageAdditionalFeaturesBralatra { SupportIControl = r.Value<bool>("SupportIControl") }, ("Key", key));
+            return features;
+        }
     }
 }

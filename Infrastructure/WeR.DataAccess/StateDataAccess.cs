@@ -22,6 +22,6 @@ namespace WeR.DataAccess
             }
             return state;
         }
-        public DateTime GetDbTime() => throw new NotImplementedException();
+        public DateTime GetDbTime() => SqlDataAccess.Scalar<DateTime>("SELECT now() AT TIME ZONE 'utc'");
     }
 }

@@ -11,20 +11,20 @@ namespace BL.Settings.TimeZone
 {
     public class TimeZoneEventHandler : ITimeZoneEventHandler
     {
-        /// <summary>Now in the panel's time zone (UTC for a panel without one) and on the server.</summary>
-        public TimeInfo HandleEventTimeZone(int panelId)
+        public TimeInfo HandleEventTimeZone(int panelId) => HandleEventTimeZoneWithDate(panelId, DateTime.UtcNow);
+
+        /// <summary>The UTC time at the panel, in the panel's time zone (UTC when it has none), and the server's times now.</summary>
+        public TimeInfo HandleEventTimeZoneWithDate(int panelId, DateTime utcTime)
         {
-            var utcNow = DateTime.UtcNow;
             var timeZoneId = IocManager.Instance.Resolve<IPanelsDataManagerAdl>().GetPanelDataFromDb(panelId)?.TimeZoneId;
             return new TimeInfo
             {
-                PanelTime = timeZoneId == null ? utcNow : TimeZoneService.UTCtoLocal(utcNow, timeZoneId.Value),
-                PanelUtcTime = utcNow,
-                ServerTime = utcNow.ToLocalTime(),
-                ServerUtcTime = utcNow
+                PanelUtcTime = utcTime,
+                PanelTime = timeZoneId.HasValue ? TimeZoneService.UTCtoLocal(utcTime, timeZoneId.Value) : utcTime,
+                ServerUtcTime = DateTime.UtcNow,
+                ServerTime = DateTime.Now
             };
         }
-        public TimeInfo HandleEventTimeZoneWithDate(int panelId, DateTime utcTime) => throw new NotImplementedException();
 
         /// <summary>The times now at the resident's panel (the server's local time where the panel has no time zone) and at the server.</summary>
         public TimeInfo HandleEventTimeZoneByPatientId(int patientId)
@@ -41,7 +41,14 @@ namespace BL.Settings.TimeZone
             };
         }
 
-        public PanelTimeZoneData GetPanelTimeZoneServiceByOlsonId(string olsonId) => throw new NotImplementedException();
-        public bool CheckTimeZoneForVendor(int vendorId, int timeZoneId) => throw new NotImplementedException();
+        /// <summary>The time zone of the Olson id and its offset from UTC now, in minutes; id 0 and offset 0 for a zone not known.</summary>
+        public PanelTimeZoneData GetPanelTimeZoneServiceByOlsonId(string olsonId)
+        {
+            var timeZoneId = IocManager.Instance.Resolve<ITimeZoneServiceDataAccess>().GetTimeZoneIdByOlsonId(olsonId);
+            if (timeZoneId == null || !TimeZoneInfo.TryFindSystemTimeZoneById(olsonId, out var timeZone))
+                return new PanelTimeZoneData();
+            return new PanelTimeZoneData { Id = timeZoneId.Value, TimeZoneOffSet = (int)timeZone.GetUtcOffset(DateTime.UtcNow).TotalMinutes };
+        }
+        public bool CheckTimeZoneForVendor(int vendorId, int timeZoneId) => IocManager.Instance.Resolve<ITimeZoneServiceDataAccess>().IsVendorTimeZone(vendorId, timeZoneId);
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
+using Newtonsoft.Json;
+using System.Data.SqlClient;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Entites.ADL;
-using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
@@ -12,7 +14,6 @@ using WeR.Infrastructure.Interfaces.Device;
 using WeR.Infrastructure.Interfaces.Notification;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.PanelInformation;
-using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.SystemParameters;
 using WeR.Infrastructure.Utilities.PhoneNumber;
@@ -21,10 +22,13 @@ namespace WeR.DataAccess.ADL
 {
     public class DevicesDataManagerAdl : IDevicesDataManagerAdl
     {
-        public IList<IDeviceAdl> GetDevices(string accountIdentifier, int panelId, AdlDevicesFilter filter = default) => throw new NotImplementedException();
-        public IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId) => SqlDataAccess.QueryFirst(
-            $"SELECT {DeviceColumns} FROM Devices d WHERE d.DeviceIdentifier = @DeviceIdentifier AND d.PanelId = @PanelId", ReadDevice,
-            ("DeviceIdentifier", deviceIdentifier), ("PanelId", panelId));
+        /// <summary>The panel's devices, of the filter's device families when it names any.</summary>
+        public IList<IDeviceAdl> GetDevices(string accountIdentifier, int panelId, AdlDevicesFilter filter = default) =>
+            SqlDataAccess.Query("SELECT * FROM Devices WHERE PanelId = @PanelId AND (cardinality(@Families) = 0 OR DeviceFamily = ANY(@Families)) ORDER BY DeviceId",
+                ReadDevice, ("PanelId", panelId), ("Families", filter?.DeviceFamilyTypes?.ToArray() ?? new int[0]));
+        public IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId) =>
+            SqlDataAccess.QueryFirst("SELECT * FROM Devices WHERE DeviceIdentifier = @DeviceIdentifier AND PanelId = @PanelId", ReadDevice,
+                ("DeviceIdentifier", deviceIdentifier), ("PanelId", panelId));
         public IDeviceAdl GetDeviceByPanelDeviceNumberFamily(int panelId, int deviceFamily, int deviceRoomId) => throw new NotImplementedException();
         public string GetDeviceTypeFromActvtDevTbl(int deviceRoomId) => throw new NotImplementedException();
         public int GetMinDurationForActivityDevType(int panelId, string devicesXml) => throw new NotImplementedException();
@@ -45,42 +49,79 @@ namespace WeR.DataAccess.ADL
         public bool IsPanelSupportEpa(int panelId) => SqlDataAccess.Scalar<bool>(
             "SELECT sp.SupportsEpa FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId " +
             "WHERE p.PanelId = @PanelId", ("PanelId", panelId));
-        public int? GetCurrentPanelInformationRecordId(int panelId) => throw new NotImplementedException();
-        public void SavePanelInformationRecords(IPanelInformationRecords panelInformationRecords) => throw new NotImplementedException();
-        public void SaveDevicesStatusInformation(IEHCP_DEVICES_STATUS_INFO_IT3 devicesStatus, string originalMessage, DateTime panelUtcTime, string account) => throw new NotImplementedException();
-        public IPanelDeviceNotifiedRow GetLastPanelDeviceNotifiedRow(string deviceIdentifier, int ehcpEvent) => throw new NotImplementedException();
-        public void SetPanelDeviceNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? alertSentUtc) => throw new NotImplementedException();
-        public IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent) => throw new NotImplementedException();
-        public void SetMobileApplicationNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status) => throw new NotImplementedException();
-        /// <summary>The paired devices of the range still marked online whose last keep-alive is older than the system parameter
-        /// PanelOfflineAdl/Default/PairedDeviceOfflineAfterMinutes.</summary>
+        public int? GetCurrentPanelInformationRecordId(int panelId) =>
+            SqlDataAccess.Scalar<int?>("SELECT MAX(FileId) FROM PanelInformationRecords WHERE PanelId = @PanelId", ("PanelId", panelId));
+        /// <summary>
+        /// Keeps the file (its configuration, dialing destinations and plans, mobile operators, version) and brings the
+        /// panel's devices in line with it: its devices to delete go, its new and changed ones are written.
+        /// </summary>
+        public void SavePanelInformationRecords(IPanelInformationRecords panelInformationRecords)
+        {
+            var records = panelInformationRecords;
+            SqlDataAccess.Execute(
+                "WITH saved AS (INSERT INTO PanelInformationRecords (PanelId, FileId, FileName, Records) VALUES (@PanelId, @FileId, @FileName, CAST(@Records AS jsonb))), " +
+                "removed AS (DELETE FROM Devices WHERE PanelId = @PanelId AND DeviceIdentifier = ANY(@Deleted)) " +
+                "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, Serial, ActivityType, Label, IsCamera, HardwareType, BaseDeviceType, CreatedUtc, UpdatedUtc) " +
+                "SELECT @PanelId, (d->>'DeviceId')::int, (d->>'DeviceFamily')::int, d->>'DeviceIdentifier', d->>'Serial', (d->>'ActivityType')::int, d->>'Label', (d->>'IsCamera')::boolean, " +
+                "(d->>'HardwareType')::int, (d->>'BaseDeviceType')::int, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM jsonb_array_elements(CAST(@Devices AS jsonb)) d " +
+                "ON CONFLICT (DeviceIdentifier) DO UPDATE SET PanelId = EXCLUDED.PanelId, DeviceId = EXCLUDED.DeviceId, DeviceFamily = EXCLUDED.DeviceFamily, Serial = EXCLUDED.Serial, " +
+                "ActivityType = EXCLUDED.ActivityType, Label = EXCLUDED.Label, IsCamera = EXCLUDED.IsCamera, HardwareType = EXCLUDED.HardwareType, BaseDeviceType = EXCLUDED.BaseDeviceType, UpdatedUtc = EXCLUDED.UpdatedUtc",
+                ("PanelId", records.PanelId), ("FileId", (long)records.FileId), ("FileName", records.FileName),
+                ("Records", JsonConvert.SerializeObject(new { records.PanelConfiguration, records.PanelVersion, records.PanelProductionInformation, records.DialingDestinations, records.DialingPlans, records.MobileOperators })),
+                ("Deleted", records.Items.ToDelete.Select(o => o.DeviceIdentifier).ToArray()),
+                ("Devices", JsonConvert.SerializeObject(records.Items.ToUpdate.Select(o => new { o.DeviceId, o.DeviceFamily, o.DeviceIdentifier, o.Serial, ActivityType = (int)o.ActivityType, o.Label, o.IsCamera, HardwareType = (int?)o.HardwareType, BaseDeviceType = (int?)o.BaseDeviceType }))));
+        }
+        public void SaveDevicesStatusInformation(IEHCP_DEVICES_STATUS_INFO_IT3 devicesStatus, string originalMessage, DateTime panelUtcTime, string account) =>
+            SqlDataAccess.Execute("INSERT INTO DevicesStatusInformation (AccountNumber, DeviceNumber, PanelUtcTime, OriginalMessage) VALUES (@AccountNumber, @DeviceNumber, @PanelUtcTime, @OriginalMessage)",
+                ("AccountNumber", account), ("DeviceNumber", devicesStatus.deviceNumber), ("PanelUtcTime", panelUtcTime), ("OriginalMessage", originalMessage));
+        public IPanelDeviceNotifiedRow GetLastPanelDeviceNotifiedRow(string deviceIdentifier, int ehcpEvent) =>
+            SqlDataAccess.QueryFirst("SELECT Sequence, Status, AlertSentUtc FROM PanelDeviceNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
+                PanelDeviceNotifiedRow.Read, ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent));
+        public void SetPanelDeviceNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? alertSentUtc) =>
+            SqlDataAccess.Execute("INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status, AlertSentUtc) " +
+                "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status, @AlertSentUtc) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
+                "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status, AlertSentUtc = EXCLUDED.AlertSentUtc",
+                ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status), ("AlertSentUtc", alertSentUtc));
+        public IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent) =>
+            SqlDataAccess.QueryFirst("SELECT Sequence, Status, NULL AS AlertSentUtc FROM MobileApplicationNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
+                PanelDeviceNotifiedRow.Read, ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent));
+        public void SetMobileApplicationNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status) =>
+            SqlDataAccess.Execute("INSERT INTO MobileApplicationNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status) " +
+                "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
+                "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status",
+                ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status));
+        /// <summary>The paired devices of the range whose last keep-alive (the AlertSentUtc of their EPA_KEEP_ALIVE notification
+        /// state) is older than the system parameter PanelOfflineAdl/Default/PairedDeviceOfflineAfterMinutes, and whose panel
+        /// was not told of it since.</summary>
         public List<IPairedDeviceNotificationState> GetPairedDevicesWithOfflineState(int startPanelId, int endPanelId)
         {
             new SystemParametersDataAccess().Load(new SystemParameterKey("PairedDeviceOfflineAfterMinutes", "PanelOfflineAdl"), out int minutes);
             return SqlDataAccess.Query<IPairedDeviceNotificationState>(
-                "SELECT s.PanelDeviceNotificationStateId, s.PanelId, p.AccountNumber, s.DeviceIdentifier FROM PanelDeviceNotificationStates s JOIN Panels p ON p.PanelId = s.PanelId " +
-                "WHERE s.PanelId BETWEEN @StartPanelId AND @EndPanelId AND s.IsOnline AND s.LastKeepAliveUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) " +
-                "ORDER BY s.PanelDeviceNotificationStateId",
+                "SELECT s.PanelDeviceNotificationStateId, d.PanelId, p.AccountNumber, s.DeviceIdentifier FROM PanelDeviceNotificationState s " +
+                "JOIN Devices d ON d.DeviceIdentifier = s.DeviceIdentifier JOIN Panels p ON p.PanelId = d.PanelId " +
+                "WHERE s.EhcpEvent = @KeepAlive AND d.PanelId BETWEEN @StartPanelId AND @EndPanelId AND s.AlertSentUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) " +
+                "AND (s.OfflineNotifiedUtc IS NULL OR s.OfflineNotifiedUtc < s.AlertSentUtc) ORDER BY s.PanelDeviceNotificationStateId",
                 r => new PairedDeviceNotificationState
                 {
                     PanelDeviceNotificationStateId = r.Value<int>("PanelDeviceNotificationStateId"),
                     PanelId = r.Value<int>("PanelId"),
                     Account = r.Value<string>("AccountNumber"),
                     DeviceIdentifier = r.Value<string>("DeviceIdentifier")
-                }, ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("Minutes", minutes));
+                }, ("KeepAlive", EHCP_EVENT.EPA_KEEP_ALIVE), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("Minutes", minutes));
         }
-        /// <summary>Marks the paired devices offline, their panels told at the time.</summary>
+        /// <summary>Records that the paired devices' panels were told at the time that they went offline (until a later keep-alive).</summary>
         public void SetPairedDeviceOnlineState(List<int> panelDeviceNotificationStateIds, DateTime utcTime) => SqlDataAccess.Execute(
-            "UPDATE PanelDeviceNotificationStates SET IsOnline = false, StateUpdatedUtc = @UtcTime WHERE PanelDeviceNotificationStateId = ANY(@Ids)",
+            "UPDATE PanelDeviceNotificationState SET OfflineNotifiedUtc = @UtcTime WHERE PanelDeviceNotificationStateId = ANY(@Ids)",
             ("UtcTime", utcTime), ("Ids", panelDeviceNotificationStateIds.ToArray()));
         /// <summary>The device of the serial, its panel and account, the panel's resident, the device's pairing with a mobile
         /// application if any, and the database's time; null when there is no such device.</summary>
         public IExtendedDeviceWithRegistrationData GetDeviceWithRegistrationData(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType)
         {
             return SqlDataAccess.QueryFirst(
-                $"SELECT {DeviceColumns}, p.AccountNumber, {AdlUserDataAccess.UserColumns}, m.Id AS PairingId, m.MobileApplicationId, m.MobilePhoneNumber, " +
+                $"SELECT {DeviceColumns}, p.AccountNumber, p.ServicePackage, sp.PackageCode, {AdlUserDataAccess.UserColumns}, m.Id AS PairingId, m.MobileApplicationId, m.MobilePhoneNumber, " +
                 "a.ApplicationType, a.DeviceIdentifier AS ClientDeviceIdentifier, now() AT TIME ZONE 'utc' AS CurrentDbServerUtcTime " +
                 "FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId " +
+                "LEFT JOIN Accounts ac ON ac.AccountNumber = p.AccountNumber LEFT JOIN ServicePackages sp ON sp.ServicePackageId = ac.ServicePackageId " +
                 "LEFT JOIN (PanelUsers pu JOIN Users u ON u.UserId = pu.UserId AND u.Role = 'Resident') ON pu.PanelId = p.PanelId " +
                 "LEFT JOIN DeviceMobilePairings m ON m.InstallationDeviceId = d.Id LEFT JOIN MobileApplications a ON a.Id = m.MobileApplicationId " +
                 "WHERE d.Serial = @Serial AND d.HardwareType = @HardwareType",
@@ -132,8 +173,12 @@ namespace WeR.DataAccess.ADL
         public IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId) => throw new NotImplementedException();
         public List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => throw new NotImplementedException();
         public string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId) => throw new NotImplementedException();
-        public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId) => throw new NotImplementedException();
-        public bool IsMobilePhoneRegistered(string mobilePhoneNumber) => throw new NotImplementedException();
+        /// <summary>The phone number of the mobile application paired with the device (Devices.Id).</summary>
+        public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId) =>
+            SqlDataAccess.Scalar<string>("SELECT MobilePhoneNumber FROM DeviceMobilePairings WHERE InstallationDeviceId = @Id", ("Id", deviceId));
+        /// <summary>Whether a device is paired with a mobile application of the phone number.</summary>
+        public bool IsMobilePhoneRegistered(string mobilePhoneNumber) =>
+            SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM DeviceMobilePairings WHERE MobilePhoneNumber = @Phone)", ("Phone", mobilePhoneNumber));
         /// <summary>Saves the mobile application and pairs it with the device (Devices.Id) instead of the device's old pairing.</summary>
         public void SaveMobileApplicationData(IMobileApplicationPushData applicationPushData, int deviceId, IDeviceMobilePairing oldMobilePairingDevice, MobilePhoneNumberDto mobilePhoneNumber)
         {
@@ -151,12 +196,20 @@ namespace WeR.DataAccess.ADL
         public string GetUserMobileAppByDeviceId(IDeviceAdl device) => SqlDataAccess.Scalar<string>(
             "SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m JOIN Devices d ON d.Id = m.InstallationDeviceId WHERE d.DeviceIdentifier = @DeviceIdentifier",
             ("DeviceIdentifier", device.DeviceIdentifier));
-        /// <summary>The phone numbers of the devices paired with the user's mobile applications.</summary>
-        public List<string> GetMobilePhoneNumbersInLocalFormat(int userId) => SqlDataAccess.Query(
-            "SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m JOIN MobileApplications a ON a.Id = m.MobileApplicationId " +
-            "WHERE a.UserId = @UserId AND m.MobilePhoneNumber IS NOT NULL ORDER BY m.Id", r => r.Value<string>("MobilePhoneNumber"), ("UserId", userId));
-        public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier) => throw new NotImplementedException();
-        public bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = default) => throw new NotImplementedException();
+        /// <summary>The phone numbers of the devices paired with the user's mobile applications, in national format.</summary>
+        public List<string> GetMobilePhoneNumbersInLocalFormat(int userId) =>
+            PairedPhoneNumbersInLocalFormat("JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.UserId = @Key", userId);
+        /// <summary>The phone numbers of the account's paired mobile devices, in national format.</summary>
+        public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier) =>
+            PairedPhoneNumbersInLocalFormat("JOIN Devices d ON d.Id = m.InstallationDeviceId JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Key", accountIdentifier);
+        /// <summary>Whether a device of the serial and hardware type is saved (with a user: on one of that user's panels).</summary>
+        public bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = default)
+        {
+            return SqlDataAccess.Scalar<bool>(
+                "SELECT EXISTS (SELECT 1 FROM Devices d WHERE d.Serial = @Serial AND d.HardwareType = @HardwareType " +
+                "AND (@UserId::int IS NULL OR d.PanelId IN (SELECT PanelId FROM PanelUsers WHERE UserId = @UserId::int)))",
+                ("Serial", serialNumber), ("HardwareType", hardwareDeviceType), ("UserId", userId));
+        }
         /// <summary>Gives the devices paired with the user's mobile applications the phone number.</summary>
         public void UpdateMobileApplicationDetails(MobilePhoneNumberDto mobilePhoneNumber, IBaseAdlUser user) => SqlDataAccess.Execute(
             "UPDATE DeviceMobilePairings SET MobilePhoneNumber = @MobilePhoneNumber WHERE MobileApplicationId IN (SELECT Id FROM MobileApplications WHERE UserId = @UserId)",
@@ -166,23 +219,30 @@ namespace WeR.DataAccess.ADL
             "WHERE m.MobilePhoneNumber = @MobilePhoneNumber AND p.AccountNumber = @Account", ("MobilePhoneNumber", mobilePhoneNumber.E164FormatNumber), ("Account", account));
 
         private const string DeviceColumns = "d.Id, d.PanelId, d.DeviceId, d.DeviceFamily, d.DeviceIdentifier, d.Serial, d.ActivityType, d.Label, d.IsCamera, d.HardwareType, " +
-                                             "d.CreatedUtc, d.UpdatedUtc, d.RegistrationProcessStartUtc";
+                                             "d.BaseDeviceType, d.CreatedUtc, d.UpdatedUtc, d.RegistrationProcessStartUtc";
 
-        private static IDeviceAdl ReadDevice(SqlDataReader r)
+        /// <summary>The phone numbers of the pairings (m) the join and condition on @Key pick, in national format.</summary>
+        private static List<string> PairedPhoneNumbersInLocalFormat(string joinAndCondition, object key) => SqlDataAccess.Query(
+            $"SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m {joinAndCondition} AND m.MobilePhoneNumber IS NOT NULL ORDER BY m.Id",
+            r => PhoneValidation.GetPhoneNumberInNationalFormat(r.Value<string>("MobilePhoneNumber")), ("Key", key));
+
+        /// <summary>A device of a Devices row.</summary>
+        private static IDeviceAdl ReadDevice(SqlDataReader reader)
         {
             var device = IocManager.Instance.Resolve<IDeviceAdl>();
-            device.Id = r.Value<int>("Id");
-            device.DeviceId = r.Value<int>("DeviceId");
-            device.DeviceFamily = r.Value<int>("DeviceFamily");
-            device.DeviceIdentifier = r.Value<string>("DeviceIdentifier");
-            device.Serial = r.Value<string>("Serial");
-            device.ActivityType = r.Value<ActvtTypes>("ActivityType");
-            device.Label = r.Value<string>("Label");
-            device.IsCamera = r.Value<bool>("IsCamera");
-            device.HardwareType = r.Value<AdlHardwareDeviceTypeEnum?>("HardwareType");
-            device.CreatedUtc = r.Value<DateTime>("CreatedUtc");
-            device.UpdatedUtc = r.Value<DateTime>("UpdatedUtc");
-            device.RegistrationProcessStartUtc = r.Value<DateTime?>("RegistrationProcessStartUtc") ?? DateTime.MinValue;
+            device.Id = reader.Value<int>("Id");
+            device.DeviceId = reader.Value<int>("DeviceId");
+            device.DeviceFamily = reader.Value<int>("DeviceFamily");
+            device.DeviceIdentifier = reader.Value<string>("DeviceIdentifier");
+            device.Serial = reader.Value<string>("Serial");
+            device.ActivityType = reader.Value<ActvtTypes>("ActivityType");
+            device.Label = reader.Value<string>("Label");
+            device.IsCamera = reader.Value<bool>("IsCamera");
+            device.HardwareType = reader.Value<AdlHardwareDeviceTypeEnum?>("HardwareType");
+            device.BaseDeviceType = reader.Value<DEVICE_TYPE?>("BaseDeviceType");
+            device.CreatedUtc = reader.Value<DateTime>("CreatedUtc");
+            device.UpdatedUtc = reader.Value<DateTime>("UpdatedUtc");
+            device.RegistrationProcessStartUtc = reader.Value<DateTime?>("RegistrationProcessStartUtc") ?? DateTime.MinValue;
             return device;
         }
     }

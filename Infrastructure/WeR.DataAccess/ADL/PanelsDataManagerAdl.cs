@@ -46,22 +46,60 @@ namespace WeR.DataAccess.ADL
         public string GetPanelAccountByCpId(int panelId) =>
             SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
-        public int? GetPanelIdByAccountIdentifier(string accountIdentifier) =>
-            SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @AccountNumber", ("AccountNumber", accountIdentifier));
-        public int? GetPanelIdByResidentCode(string residentCode) => throw new NotImplementedException();
-        /// <summary>The account of the panel the user is the resident of.</summary>
-        public string GetAccountNumberByResident(int userId) => SqlDataAccess.Scalar<string>(
-            "SELECT p.AccountNumber FROM Panels p JOIN PanelUsers pu ON pu.PanelId = p.PanelId JOIN Users u ON u.UserId = pu.UserId " +
-            "WHERE u.UserId = @UserId AND u.Role = 'Resident'", ("UserId", userId));
-        public string GetTimeZoneId(string timeZone) => throw new NotImplementedException();
-        public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage) => throw new NotImplementedException();
-        public bool IsPanelExists(string account) => throw new NotImplementedException();
-        public void CreatePanel(ICorePanelInformation panelInfo) => throw new NotImplementedException();
-        public IPanelNotifiedState GetPanelNotifiedState(string account) => throw new NotImplementedException();
-        public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) => throw new NotImplementedException();
-        public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) => throw new NotImplementedException();
-        public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) => throw new NotImplementedException();
-        public PanelServicePackages GetPanelServicePackage(int panelId) => throw new NotImplementedException();
+        public int? GetPanelIdByAccountIdentifier(string accountIdentifier)
+        {
+            return SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @Account", ("Account", accountIdentifier));
+        }
+        public int? GetPanelIdByResidentCode(string residentCode) =>
+            SqlDataAccess.Scalar<int?>("SELECT p.PanelId FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber WHERE a.ResidentCode = @ResidentCode", ("ResidentCode", residentCode));
+        /// <summary>The account of the user's (first) panel.</summary>
+        public string GetAccountNumberByResident(int userId)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT p.AccountNumber FROM PanelUsers pu JOIN Panels p ON p.PanelId = pu.PanelId WHERE pu.UserId = @UserId ORDER BY p.PanelId LIMIT 1", ("UserId", userId));
+        }
+        /// <summary>The Olson id of the time zone named (by Olson id or name); null when unknown.</summary>
+        public string GetTimeZoneId(string timeZone)
+        {
+            return SqlDataAccess.Scalar<string>("SELECT OlsonId FROM TimeZones WHERE OlsonId = @TimeZone OR Name = @TimeZone ORDER BY TimeZoneId LIMIT 1", ("TimeZone", timeZone));
+        }
+        /// <summary>The account's panel, made when missing; the serial and type given replace the panel's, and so does the package.</summary>
+        public void AddPanelToEverguard(string accountNumber, string panelSerial, string panelType, PanelServicePackages panelServicePackage)
+        {
+            SqlDataAccess.Execute(
+                "INSERT INTO Panels (AccountNumber, PanelSerial, PanelType, ServicePackage) VALUES (@Account, @Serial, @Type, @Package) ON CONFLICT (AccountNumber) DO UPDATE " +
+                "SET PanelSerial = COALESCE(EXCLUDED.PanelSerial, Panels.PanelSerial), PanelType = COALESCE(EXCLUDED.PanelType, Panels.PanelType), ServicePackage = EXCLUDED.ServicePackage",
+                ("Account", accountNumber), ("Serial", panelSerial), ("Type", panelType), ("Package", panelServicePackage));
+        }
+        public bool IsPanelExists(string account) =>
+            SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM Panels WHERE AccountNumber = @AccountNumber)", ("AccountNumber", account));
+        public void CreatePanel(ICorePanelInformation panelInfo) =>
+            SqlDataAccess.Execute("INSERT INTO Panels (AccountNumber, PanelType, ServicePackage) VALUES (@AccountNumber, @PanelType, @ServicePackage)",
+                ("AccountNumber", panelInfo.Account), ("PanelType", panelInfo.DeviceType.ToString()), ("ServicePackage", panelInfo.PanelServicePackage));
+        public IPanelNotifiedState GetPanelNotifiedState(string account) =>
+            SqlDataAccess.QueryFirst("SELECT PanelId, OfflineStateUtcTime FROM Panels WHERE AccountNumber = @AccountNumber", r =>
+            {
+                var state = IocManager.Instance.Resolve<IPanelNotifiedState>();
+                state.PanelId = r.Value<int>("PanelId");
+                state.OfflineStateUtcTime = r.Value<DateTime?>("OfflineStateUtcTime");
+                return state;
+            }, ("AccountNumber", account));
+
+        public IEnumerable<int> GetPanelIdsList(int startPanelId, int endPanelId) =>
+            SqlDataAccess.Query("SELECT PanelId FROM Panels WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId ORDER BY PanelId",
+                r => r.Value<int>(0), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId));
+
+        // the panels of the range with activities after startActivityId up to endActivityId, as the analysis reads them
+        public IEnumerable<int> GetPanelIdsListByActivitiesRange(int startPanelId, int endPanelId, int startActivityId, int endActivityId) =>
+            SqlDataAccess.Query("SELECT PanelId FROM Panels p WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND EXISTS "
+                + "(SELECT 1 FROM ActvtTbl a WHERE a.CpId = p.PanelId AND a.ActvtId > @StartActivityId AND a.ActvtId <= @EndActivityId) ORDER BY PanelId",
+                r => r.Value<int>(0), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("StartActivityId", startActivityId), ("EndActivityId", endActivityId));
+
+        public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) =>
+            SqlDataAccess.Execute("INSERT INTO ActivityProcessJobs (ProcessId, TaskId, FinishedUtc) VALUES (@ProcessId, @TaskId, @FinishedUtc) "
+                + "ON CONFLICT (ProcessId, TaskId) DO UPDATE SET FinishedUtc = EXCLUDED.FinishedUtc",
+                ("ProcessId", processId), ("TaskId", taskId), ("FinishedUtc", DateTime.UtcNow));
+        public PanelServicePackages GetPanelServicePackage(int panelId) =>
+            SqlDataAccess.Scalar<PanelServicePackages>("SELECT ServicePackage FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
         public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily)
         {
@@ -118,16 +156,26 @@ namespace WeR.DataAccess.ADL
                     return panel;
                 }, ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("Minutes", minutes));
         }
-        public void SetPanelOnlineState(int panelId, bool isOnline) =>
-            SqlDataAccess.Execute("UPDATE Panels SET IsOnline = @IsOnline WHERE PanelId = @PanelId", ("IsOnline", isOnline), ("PanelId", panelId));
-        public void SetPanelOnlineState(string account, bool isOnline) => throw new NotImplementedException();
+        public void SetPanelOnlineState(int panelId, bool isOnline) => SetOnlineState("PanelId = @Key", panelId, isOnline);
+        public void SetPanelOnlineState(string account, bool isOnline) => SetOnlineState("AccountNumber = @Key", account, isOnline);
         /// <summary>False while a time-zone command was sent to the panel less than the interval (minutes) ago.</summary>
         public bool CanSendTzCommandToPanel(int panelId, int panelTimeZoneChangeInterval) => SqlDataAccess.Scalar<bool>(
             "SELECT NOT EXISTS (SELECT 1 FROM ServerCommands WHERE PanelId = @PanelId AND CommandCode = 'ModifyPanelTimeZoneData' " +
             "AND SentUtc > now() AT TIME ZONE 'utc' - make_interval(mins => @Interval))", ("PanelId", panelId), ("Interval", panelTimeZoneChangeInterval));
         public void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus) =>
             SqlDataAccess.Execute("UPDATE Panels SET InstallStatus = @InstallStatus WHERE PanelId = @PanelId", ("InstallStatus", installStatus.ToString()), ("PanelId", panelId));
-        public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) => throw new NotImplementedException();
-        public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) => throw new NotImplementedException();
+        public void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType) =>
+            SqlDataAccess.Execute("UPDATE Panels SET CommunicationEndPoints = CommunicationEndPoints & ~@Module WHERE AccountNumber = @AccountNumber",
+                ("Module", communicationModuleType), ("AccountNumber", account));
+        public void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration) =>
+            SqlDataAccess.Execute("UPDATE Panels SET CommunicationEndPoints = @Modules WHERE AccountNumber = @AccountNumber",
+                ("Modules", communicationModuleConfiguration.GetCurrentlyWorkingCommunicationModules()), ("AccountNumber", account));
+
+        /// <summary>Marks the panel (of the condition on @Key) online (its last communication now) or offline (since now, unless it already was).</summary>
+        private static void SetOnlineState(string condition, object key, bool isOnline) =>
+            SqlDataAccess.Execute("UPDATE Panels SET IsOnline = @IsOnline, " +
+                "LastCommunicationUtc = CASE WHEN @IsOnline THEN now() AT TIME ZONE 'utc' ELSE LastCommunicationUtc END, " +
+                "OfflineStateUtcTime = CASE WHEN @IsOnline THEN NULL ELSE COALESCE(OfflineStateUtcTime, now() AT TIME ZONE 'utc') END " +
+                $"WHERE {condition}", ("IsOnline", isOnline), ("Key", key));
     }
 }

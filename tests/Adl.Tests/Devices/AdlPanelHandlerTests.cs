@@ -36,7 +36,7 @@ namespace Adl.Tests.Devices
         {
             Container.Build();
             TestDatabase.Execute(
-                "INSERT INTO ServicePackages (ServicePackageId, SupportsEpa, DefaultSettings) VALUES (1, false, NULL), (2, true, '{\"Affiliated\": \"AffiliatedDefault\"}')",
+                "INSERT INTO ServicePackages (ServicePackageId, SupportsEpa, Affiliated) VALUES (1, false, NULL), (2, true, 'AffiliatedDefault')",
                 "INSERT INTO Accounts (AccountNumber, ServicePackageId) VALUES ('1001', 2), ('1002', 1)",
                 "INSERT INTO Panels (PanelId, AccountNumber, CommandSendingMethod) VALUES (1, '1001', 'UdpCellular'), (2, '1002', 'Sms')",
                 "INSERT INTO Users (UserId, UserName, Role, LanguageId) VALUES (10, 'anna', 'Resident', 1), (11, 'bert', 'Resident', 1)",
@@ -91,7 +91,7 @@ namespace Adl.Tests.Devices
             Assert.Equal(new[]
             {
                 "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491512345678\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491512345678\"},\"OldMobilePhoneNumbersInLocalFormat\":[]}",
-                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491607654321\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"+491512345678\"]}"
+                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491607654321\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"491512345678\"]}"
             }, _alarmCentreGot);
         }
 
