@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -57,6 +58,7 @@ namespace Adl.Tests.Devices
                     var context = await _alarmCentre.GetContextAsync();
                     using (var reader = new StreamReader(context.Request.InputStream))
                         _alarmCentreGot.Enqueue($"{context.Request.HttpMethod} {context.Request.Url.AbsolutePath} {reader.ReadToEnd()}");
+                    context.Response.StatusCode = _alarmCentreGot.Count > 2 ? 503 : 200; // the third request finds the alarm centre down
                     context.Response.Close();
                 }
             });
@@ -83,16 +85,18 @@ namespace Adl.Tests.Devices
             resident.UserId = 10;
             var updated = _handler.UpdateMobileApplicationDetails(PhoneValidation.CreateMobilePhoneNumberDtoFromString("+49 160 7654321"), resident);
             var malformed = _handler.UpdateMobileApplicationDetails(PhoneValidation.CreateMobilePhoneNumberDtoFromString("0160-12"), resident);
+            var refused = _handler.UpdateMobileApplicationDetails(PhoneValidation.CreateMobilePhoneNumberDtoFromString("+49 170 1111111"), resident);
 
             Assert.Equal(("tag-1", "1001", "anna", ExternalPartyResult.Success), (registered.Device.DeviceIdentifier, registered.Account, registered.User.UserName, registered.ExternalResult));
-            Assert.Equal((ExternalPartyResult.Success, ExternalPartyResult.Invalid), (updated.ExternalResult, malformed.ExternalResult));
-            Assert.Equal("+491607654321", SqlDataAccess.Scalar<string>(
+            Assert.Equal((ExternalPartyResult.Success, ExternalPartyResult.Invalid, ExternalPartyResult.Failed), (updated.ExternalResult, malformed.ExternalResult, refused.ExternalResult));
+            Assert.Equal("1 tag-1 Server", SqlDataAccess.Scalar<string>("SELECT PanelId || ' ' || DeviceId || ' ' || SenderId FROM ServerEvents WHERE EventType = 'MobilePhoneNumberProvisioningFail'"));
+            Assert.Equal("+491701111111", SqlDataAccess.Scalar<string>(
                 "SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.DeviceIdentifier = 'phone-A'"));
             Assert.Equal(new[]
             {
                 "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491512345678\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491512345678\"},\"OldMobilePhoneNumbersInLocalFormat\":[]}",
                 "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491607654321\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"491512345678\"]}"
-            }, _alarmCentreGot);
+            }, _alarmCentreGot.Take(2));
         }
 
         [Theory]

@@ -89,6 +89,23 @@ namespace Adl.Tests.Devices
         }
 
         [Fact]
+        public void A_device_sync_panel_gets_no_type_devices_and_its_thresholds_only_once_it_sent_its_devices()
+        {
+            TestDatabase.Execute("UPDATE Panels SET SupportsDeviceSync = true WHERE PanelId = 2",
+                "INSERT INTO PanelDefaultInstallationData VALUES ('ExpressPro', 1, 'BEDROOM')", "INSERT INTO DefultActvtSceDataTable VALUES (1, 3, 120)");
+            var executer = IocManager.Instance.Resolve<IPanelDefaultAlertThresholdExecuter>();
+            int[] Thresholds() => SqlDataAccess.Query("SELECT iParm1 FROM ActvtSceDataTbl WHERE iCpId = 2", r => r.Value<int>("iParm1")).ToArray();
+
+            executer.GenerateDefaults(2, PanelServicePackages.Analytics);
+            Assert.Empty(Thresholds());
+            TestDatabase.Execute("INSERT INTO PanelInformationRecords (PanelId, FileId) VALUES (2, 1)");
+            executer.GenerateDefaults(2, PanelServicePackages.Analytics);
+
+            Assert.Equal(new[] { 120 }, Thresholds());
+            Assert.Equal(0, SqlDataAccess.Scalar<int>("SELECT count(*) FROM Devices WHERE PanelId = 2"));
+        }
+
+        [Fact]
         public void A_device_label_is_the_localized_control_panel_the_devices_own_or_its_numbers_default_and_new_devices_are_named_and_numbered()
         {
             TestDatabase.Execute("INSERT INTO DefaultDeviceLabels VALUES (4, 'Door contact')");

@@ -43,5 +43,26 @@ namespace Adl.Tests.Devices
             Assert.Equal(("SER-1", 99), (activities.PanelSerial, activities.Activities.Single().DeviceTypeId));
             Assert.Equal(new[] { false, true, true }, SqlDataAccess.Query("SELECT IsOnline FROM Panels ORDER BY PanelId", r => r.Value<bool>("IsOnline")));
         }
+
+        [Fact]
+        public void Paired_devices_of_the_range_past_their_keep_alive_get_one_communication_lost_event()
+        {
+            Container.Build();
+            TestDatabase.Execute(
+                "INSERT INTO Panels (PanelId, AccountNumber) VALUES (1, '1001'), (30, '1030')",
+                "INSERT INTO Devices (PanelId, DeviceIdentifier) VALUES (1, 'epa-1'), (1, 'epa-2'), (30, 'epa-9')",
+                "INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, AlertSentUtc) VALUES ('epa-1', 154, now() AT TIME ZONE 'utc' - interval '1 hour'), " +
+                "('epa-1', 153, NULL), ('epa-2', 154, now() AT TIME ZONE 'utc'), ('epa-9', 154, now() AT TIME ZONE 'utc' - interval '1 hour')");
+            BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0);
+            var consumer = IocManager.Instance.Resolve<IServiceBrokerMessageConsumer>("PanelOfflineAdl");
+            var message = IocManager.Instance.Resolve<IServerMessagePayloadFactory>().Build<IPanelGroupsServerMessagePayload>();
+            (message.GroupType, message.StartPanelId, message.EndPanelId) = (PanelGroupsPayloadTypesEnum.PairedDeviceOffline, 1, 10);
+
+            consumer.HandleMessage(message);
+            consumer.HandleMessage(message);
+
+            var lost = Assert.Single(BrokerQueue.Take<IServerEventServerMessagePayload>("ParserMessageConsumer")).ServerEvent;
+            Assert.Equal((ServerEventTypesEnum.PairedDeviceCommunicationLost, 1, "1001", "epa-1"), (lost.EventType, lost.PanelId, lost.Account, lost.DeviceId));
+        }
     }
 }
