@@ -49,9 +49,10 @@ namespace WeR.DataAccess
                 "SELECT r->>'UserName', r->>'FirstName', r->>'LastName', r->>'CellPhone', 'Resident', 1, @VendorId, r->>'Password', r->>'ResidentCode', (r->>'TimeZoneId')::int " +
                 "FROM jsonb_array_elements(@Users::jsonb) r RETURNING UserId, UserName), " +
                 "linked AS (INSERT INTO PanelUsers (PanelId, UserId, AlertPreferences) SELECT panel.PanelId, added.UserId, r->>'AlertPreferences' " +
-                "FROM panel, added JOIN jsonb_array_elements(@Users::jsonb) r ON r->>'UserName' = added.UserName) " +
-                "INSERT INTO Devices (PanelId, Serial, HardwareType, MobilePhone, CreatedUtc, UpdatedUtc) " +
-                "SELECT PanelId, @Serial, @HardwareType, @Phone, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM panel RETURNING Id, Serial, HardwareType, CreatedUtc",
+                "FROM panel, added JOIN jsonb_array_elements(@Users::jsonb) r ON r->>'UserName' = added.UserName), " +
+                "device AS (INSERT INTO Devices (PanelId, Serial, HardwareType, CreatedUtc, UpdatedUtc) " +
+                "SELECT PanelId, @Serial, @HardwareType, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM panel RETURNING Id, Serial, HardwareType, CreatedUtc), " +
+                $"{PairDeviceWithPhone}",
                 ReadDevice,
                 ("Account", details.AccountNumber), ("AccountName", $"{mainUser.FirstName} {mainUser.LastName}".Trim()), ("VendorId", details.VendorId),
                 ("ServicePackageId", details.ServicePackageId), ("TimeZoneId", mainUser.TimeZoneId), ("Users", JsonConvert.SerializeObject(users)),
@@ -63,13 +64,16 @@ namespace WeR.DataAccess
             var mainUser = accountData.Users.First();
             var device = accountData.Devices.First();
             return SqlDataAccess.QueryFirst(
-                "WITH resident AS (UPDATE Users SET TimeZoneId = @TimeZoneId, MobilePhone = @Phone WHERE UserId = @UserId) " +
-                "INSERT INTO Devices (PanelId, Serial, HardwareType, MobilePhone, CreatedUtc, UpdatedUtc) " +
-                "SELECT PanelId, @Serial, @HardwareType, @Phone, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM PanelUsers WHERE UserId = @UserId " +
-                "ORDER BY PanelId LIMIT 1 RETURNING Id, Serial, HardwareType, CreatedUtc",
+                "WITH resident AS (UPDATE Users SET TimeZoneId = @TimeZoneId, MobilePhone = @Phone WHERE UserId = @UserId), " +
+                "device AS (INSERT INTO Devices (PanelId, Serial, HardwareType, CreatedUtc, UpdatedUtc) " +
+                "SELECT PanelId, @Serial, @HardwareType, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM PanelUsers WHERE UserId = @UserId " +
+                $"ORDER BY PanelId LIMIT 1 RETURNING Id, Serial, HardwareType, CreatedUtc), {PairDeviceWithPhone}",
                 ReadDevice, ("TimeZoneId", mainUser.TimeZoneId), ("Phone", mainUser.CellPhone), ("UserId", mainUser.Id),
                 ("Serial", device.SerialNumber), ("HardwareType", device.HardwareDeviceType));
         }
+        /// <summary>The end of a statement whose CTE "device" added a device: pairs it with the phone @Phone, and returns it.</summary>
+        private const string PairDeviceWithPhone =
+            "paired AS (INSERT INTO DeviceMobilePairings (InstallationDeviceId, MobilePhoneNumber) SELECT Id, @Phone FROM device) SELECT * FROM device";
         public string GetVendorAvailableAccountNumber(int vendorId)
         {
             return SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM VendorAvailableAccounts WHERE VendorId = @VendorId AND NOT InUse ORDER BY AccountNumber LIMIT 1", ("VendorId", vendorId));

@@ -219,7 +219,7 @@ namespace WeR.DataAccess.ADL
             return result;
         }
 
-        private const string UserColumns = "u.UserId, u.UserName, u.FirstName, u.Email, u.Role, u.LanguageId, u.VendorId, u.IsReadOnly, u.Password, u.PasswordExpiredState, u.HomePhone";
+        internal const string UserColumns = "u.UserId, u.UserName, u.FirstName, u.Email, u.Role, u.LanguageId, u.VendorId, u.IsReadOnly, u.Password, u.PasswordExpiredState, u.HomePhone";
 
         /// <summary>The one user of the condition (on @Value), with its first panel's account, package and care-giver type; null when none.</summary>
         private static IBaseAdlUser GetUserWhere(string condition, object value)
@@ -233,7 +233,7 @@ namespace WeR.DataAccess.ADL
         }
 
         /// <summary>A resident, an administrator (MiProGuarantor) or, any other role, a caregiver.</summary>
-        private static IBaseAdlUser ReadUser(SqlDataReader r)
+        internal static IBaseAdlUser ReadUser(SqlDataReader r)
         {
             var role = r.Value<AdlUserRolesEnum>("Role");
             IBaseAdlUser user;
