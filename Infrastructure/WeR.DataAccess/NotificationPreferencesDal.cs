@@ -8,6 +8,9 @@ namespace WeR.DataAccess
 {
     public class NotificationPreferencesDal : INotificationPreferencesDal
     {
-        public List<NotificationMethodTypesEnum> GetNotificationMethodsFor(int userId, int panelId, EHCP_EVENT eventType) => throw new NotImplementedException();
+        /// <summary>How the user wants to be told of the panel's events of the type (none: not at all).</summary>
+        public List<NotificationMethodTypesEnum> GetNotificationMethodsFor(int userId, int panelId, EHCP_EVENT eventType) => SqlDataAccess.Query(
+            "SELECT Method FROM NotificationPreferences WHERE UserId = @UserId AND PanelId = @PanelId AND EhcpEvent = @EventType",
+            r => r.Value<NotificationMethodTypesEnum>("Method"), ("UserId", userId), ("PanelId", panelId), ("EventType", eventType));
     }
 }

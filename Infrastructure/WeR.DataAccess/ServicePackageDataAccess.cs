@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.ServicePackages;
 using WeR.Infrastructure.ServicePackages.ReadModel;
@@ -20,7 +21,17 @@ namespace WeR.DataAccess
                 },
                 ("Account", account));
         }
-        public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => throw new NotImplementedException();
+        /// <summary>The periodic-push settings of the service package of each token's panel's account (no settings: no delay).</summary>
+        public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => SqlDataAccess.Query(
+            "SELECT t.PushToken, COALESCE(s.PushDelayMinutes, 0) AS PushDelayMinutes FROM MobilePushTokens t JOIN MobileApplications m ON m.Id = t.MobileApplicationId " +
+            "JOIN Panels p ON p.PanelId = m.PanelId LEFT JOIN Accounts a ON a.AccountNumber = p.AccountNumber " +
+            "LEFT JOIN ServicePackagePushSettings s ON s.ServicePackageId = a.ServicePackageId WHERE t.PushToken = ANY(string_to_array(@Tokens::text, E'\\n'))",
+            r =>
+            {
+                var settings = IocManager.Instance.Resolve<IServicePackagePeriodicNotificationsSettings>();
+                settings.PushDelayMinutes = r.Value<int>("PushDelayMinutes");
+                return (Token: r.Value<string>("PushToken"), Settings: settings);
+            }, ("Tokens", string.Join("\n", pushTokens))).ToDictionary(o => o.Token, o => o.Settings);
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) =>
             GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.ResidentCode = @Key", residentCode);
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) =>

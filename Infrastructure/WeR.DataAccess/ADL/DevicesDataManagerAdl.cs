@@ -17,6 +17,7 @@ using WeR.Infrastructure.Interfaces.PanelInformation;
 using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.SystemParameters;
 using WeR.Infrastructure.Utilities.PhoneNumber;
+using BL.Settings.Vendor;
 
 namespace WeR.DataAccess.ADL
 {
@@ -154,25 +155,54 @@ namespace WeR.DataAccess.ADL
         public IMobileApplicationPushData GetMobileApplicationPushData(string applicationType, string deviceIdentifier)
         {
             return SqlDataAccess.QueryFirst(
-                "SELECT Id, UserId, PanelId, ApplicationType, DeviceIdentifier, DeviceLabel, CreatedUtc, UpdatedUtc FROM MobileApplications " +
-                "WHERE ApplicationType = @ApplicationType AND DeviceIdentifier = @DeviceIdentifier",
-                r =>
-                {
-                    var application = IocManager.Instance.Resolve<IMobileApplicationPushData>();
-                    application.Id = r.Value<int>("Id");
-                    application.UserId = r.Value<int>("UserId");
-                    application.PanelId = r.Value<int>("PanelId");
-                    application.ApplicationType = r.Value<string>("ApplicationType");
-                    application.DeviceIdentifier = r.Value<string>("DeviceIdentifier");
-                    application.DeviceLabel = r.Value<string>("DeviceLabel");
-                    application.CreatedUtc = r.Value<DateTime>("CreatedUtc");
-                    application.UpdatedUtc = r.Value<DateTime>("UpdatedUtc");
-                    return application;
-                }, ("ApplicationType", applicationType), ("DeviceIdentifier", deviceIdentifier));
+                $"{PushDataSelect} {PushDataFrom} WHERE m.ApplicationType = @ApplicationType AND m.DeviceIdentifier = @DeviceIdentifier",
+                r => ReadPushData(r, IocManager.Instance.Resolve<IMobileApplicationPushData>()), ("ApplicationType", applicationType), ("DeviceIdentifier", deviceIdentifier));
         }
-        public IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId) => throw new NotImplementedException();
-        public List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => throw new NotImplementedException();
-        public string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId) => throw new NotImplementedException();
+        /// <summary>The mobile applications of the type with push tokens of the push type on the panels of the range, with when each may be pushed again.</summary>
+        public IList<IMobileApplicationPushData> GetMobileApplicationsPushData(string applicationId, PushTypes pushType, int startPanelId, int endPanelId) => SqlDataAccess.Query(
+            $"{PushDataSelect}, t.DelayMinutes, t.DelaySetUtc, timezone('utc', now()) AS NowUtc {PushDataFrom} " +
+            "WHERE m.ApplicationType = @ApplicationId AND t.PushType = @PushType AND m.PanelId BETWEEN @StartPanelId AND @EndPanelId ORDER BY m.Id",
+            r =>
+            {
+                var application = ReadPushData(r, IocManager.Instance.Resolve<IMobileApplicationPushData>());
+                application.PushTimingInfo.DelayToNextRunMinutes = r.Value<int>("DelayMinutes");
+                application.PushTimingInfo.LastRunUtc = r.Value<DateTime>("DelaySetUtc");
+                application.PushTimingInfo.NowUtc = r.Value<DateTime>("NowUtc");
+                return application;
+            }, ("ApplicationId", applicationId), ("PushType", pushType.ToString()), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId));
+        /// <summary>The panel's mobile applications with push tokens, each with its user (and the user's link to the panel) and the user's vendor.</summary>
+        public List<IMobileApplicationPushDataWithUserData> GetMobileApplicationsPushDataWithUsersForPanel(int panelId) => SqlDataAccess.Query(
+            $"{PushDataSelect}, {AdlUserDataAccess.UserColumns}, p.AccountNumber, p.ServicePackage, pu.CareGiverType, NULL AS PackageCode, v.VendorName, v.VendorExternalId " +
+            $"{PushDataFrom} JOIN Users u ON u.UserId = m.UserId JOIN Panels p ON p.PanelId = m.PanelId " +
+            "LEFT JOIN PanelUsers pu ON pu.PanelId = m.PanelId AND pu.UserId = m.UserId LEFT JOIN Vendors v ON v.VendorId = u.VendorId WHERE m.PanelId = @PanelId AND t.PushToken IS NOT NULL ORDER BY m.Id",
+            r =>
+            {
+                var application = ReadPushData(r, IocManager.Instance.Resolve<IMobileApplicationPushDataWithUserData>());
+                application.User = AdlUserDataAccess.ReadUser(r);
+                application.Vendor = new Vendor { VendorName = r.Value<string>("VendorName"), VendorExternalId = r.Value<string>("VendorExternalId") };
+                return application;
+            }, ("PanelId", panelId));
+        /// <summary>The phone number the mobile application (its device identifier) gave when paired with a device.</summary>
+        public string GetMobileApplicationPhoneNumberByMobileId(string mobileApplicationId) => SqlDataAccess.Scalar<string>(
+            "SELECT p.MobilePhoneNumber FROM DeviceMobilePairings p JOIN MobileApplications m ON m.Id = p.MobileApplicationId WHERE m.DeviceIdentifier = @Id ORDER BY p.Id DESC LIMIT 1",
+            ("Id", mobileApplicationId));
+        private const string PushDataSelect = "SELECT m.Id, m.UserId, m.PanelId, m.ApplicationType, m.DeviceIdentifier, m.DeviceLabel, m.CreatedUtc, m.UpdatedUtc, t.PushType, t.PushToken";
+        private const string PushDataFrom = "FROM MobileApplications m LEFT JOIN MobilePushTokens t ON t.MobileApplicationId = m.Id";
+        /// <summary>A mobile application and its push token (none: no token, push type Default).</summary>
+        private static T ReadPushData<T>(SqlDataReader r, T application) where T : IMobileApplicationPushData
+        {
+            application.Id = r.Value<int>("Id");
+            application.UserId = r.Value<int>("UserId");
+            application.PanelId = r.Value<int>("PanelId");
+            application.ApplicationType = r.Value<string>("ApplicationType");
+            application.DeviceIdentifier = r.Value<string>("DeviceIdentifier");
+            application.DeviceLabel = r.Value<string>("DeviceLabel");
+            application.CreatedUtc = r.Value<DateTime>("CreatedUtc");
+            application.UpdatedUtc = r.Value<DateTime>("UpdatedUtc");
+            application.PushType = r.Value<PushTypes>("PushType");
+            application.PushToken = r.Value<string>("PushToken");
+            return application;
+        }
         /// <summary>The phone number of the mobile application paired with the device (Devices.Id).</summary>
         public string GetMobileApplicationPhoneNumberForPairedDevice(int deviceId) =>
             SqlDataAccess.Scalar<string>("SELECT MobilePhoneNumber FROM DeviceMobilePairings WHERE InstallationDeviceId = @Id", ("Id", deviceId));

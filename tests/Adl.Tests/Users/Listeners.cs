@@ -22,12 +22,13 @@ namespace Adl.Tests.Users
         private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
         public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
         public Func<string, HttpStatusCode> Answer { get; set; } = request => HttpStatusCode.OK;
+        public string Url { get; }
 
         public AlarmCentre()
         {
             _listener.Start();
-            var url = $"http://127.0.0.1:{((IPEndPoint)_listener.LocalEndpoint).Port}/";
-            TestDatabase.Execute($"INSERT INTO SystemParameters VALUES ('Affiliated', 'AffiliatedDefault', 'Url', '{url}')");
+            Url = $"http://127.0.0.1:{((IPEndPoint)_listener.LocalEndpoint).Port}/";
+            TestDatabase.Execute($"INSERT INTO SystemParameters VALUES ('Affiliated', 'AffiliatedDefault', 'Url', '{Url}')");
             Task.Run(Serve);
         }
 

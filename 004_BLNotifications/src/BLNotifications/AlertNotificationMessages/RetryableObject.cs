@@ -154,7 +154,8 @@ namespace BL.Notifications.AlertNotificationMessages
         /// </summary>
         public void StartRetryProcess()
         {
-            _main.Start();
+            if (_main.Status == TaskStatus.Created)
+                _main.Start();
         }
         /// <summary>
         /// Detiene el proceso de retries: Estado final

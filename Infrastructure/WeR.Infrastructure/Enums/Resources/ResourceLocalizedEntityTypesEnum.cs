@@ -10,8 +10,9 @@ namespace WeR.Infrastructure.Enums.Resources
         ReportRules,
         HistoryEvents,
         ActivityType,
-        EMAIL_TEMPLATES,
-        LocalizedNotifications,
+        /// <summary>The e-mail texts under the name the alert e-mails read them by (ResourceHelper loads them as <see cref="Emails"/>).</summary>
+        EMAIL_TEMPLATES = Emails,
+        LocalizedNotifications = ActivityType + 2,
         LocalizedParamItems,
         MailTemplate,
         Push,
