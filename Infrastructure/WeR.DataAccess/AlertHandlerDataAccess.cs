@@ -6,9 +6,18 @@ namespace WeR.DataAccess
 {
     public class AlertHandlerDataAccess : IAlertHadlerDataManagerAdl
     {
-        public int AddToAlrtHndlrTbl(DateTime alertDateTime, string alertText) => throw new NotImplementedException();
-        public void SetBypassForCpUsrTbl(int panelId, bool bypass) => throw new NotImplementedException();
-        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, int deviceCode) => throw new NotImplementedException();
-        public DataTable GetDataTableForSelect(string sql) => throw new NotImplementedException();
+        /// <summary>Opens a handling session for an alert; its id.</summary>
+        public int AddToAlrtHndlrTbl(DateTime alertDateTime, string alertText) => SqlDataAccess.Scalar<int>(
+            "INSERT INTO AlrtHndlrTbl (dAlrtDateTime, sAlrtTxt) VALUES (@Time, @Text) RETURNING iAlrtHndlrId", ("Time", alertDateTime), ("Text", alertText));
+
+        public void SetBypassForCpUsrTbl(int panelId, bool bypass) =>
+            SqlDataAccess.Execute("UPDATE CpUsrTbl SET bBypass = @Bypass WHERE iCpId = @PanelId", ("PanelId", panelId), ("Bypass", bypass));
+
+        /// <summary>The next sub-status number of the panel's alerts of the handling session.</summary>
+        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, int deviceCode) => SqlDataAccess.Scalar<int>(
+            "SELECT COALESCE(MAX(iSubStsId), 0) + 1 FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId = @Session", ("PanelId", panelId), ("Session", deviceCode));
+
+        /// <summary>The rows of the caller's SELECT statement.</summary>
+        public DataTable GetDataTableForSelect(string sql) => SqlDataAccess.Table(sql);
     }
 }

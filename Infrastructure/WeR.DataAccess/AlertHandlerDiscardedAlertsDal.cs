@@ -5,6 +5,11 @@ namespace WeR.DataAccess
 {
     public class AlertHandlerDiscardedAlertsDal : IAlertHandlerDiscardedAlertsDal
     {
-        public void SaveDiscardedAlert(int panelId, DateTime serverTime, DateTime serverUtcTime, DateTime panelTime, DateTime panelUtcTime, string ehcpEvent, string alertJson) => throw new NotImplementedException();
+        public void SaveDiscardedAlert(int panelId, DateTime serverTime, DateTime serverUtcTime, DateTime panelTime, DateTime panelUtcTime, string ehcpEvent, string alertJson) =>
+            SqlDataAccess.Execute(
+                "INSERT INTO AlertHandlerDiscardedAlerts (PanelId, ServerTime, ServerUtcTime, PanelTime, PanelUtcTime, EhcpEvent, AlertJson) " +
+                "VALUES (@PanelId, @ServerTime, @ServerUtcTime, @PanelTime, @PanelUtcTime, @EhcpEvent, @AlertJson)",
+                ("PanelId", panelId), ("ServerTime", serverTime), ("ServerUtcTime", serverUtcTime), ("PanelTime", panelTime), ("PanelUtcTime", panelUtcTime),
+                ("EhcpEvent", ehcpEvent), ("AlertJson", alertJson));
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
@@ -8,8 +9,29 @@ namespace WeR.DataAccess
 {
     public class AlertsDal : IAlertsDal
     {
-        public int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, int filter) => throw new NotImplementedException();
-        public int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo, string alertMessage, int alertId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime, DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId, IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType) => throw new NotImplementedException();
-        public void SaveManualAlert(int panelId, ManualAlertType alertType, string alertText, AlertStates alertState, string param1, string param2, int installId, IAlertMsg alertMsg) => throw new NotImplementedException();
+        /// <summary>The handling session of the panel's latest open alert (of the group <paramref name="filter"/>, 0: any); 0 when none.</summary>
+        public int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, int filter) => SqlDataAccess.Scalar<int>(
+            "SELECT iAlrtHndlrId FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId IS NOT NULL AND iAlertStstus < 3 AND (@Filter = 0 OR iAlertTypeId = @Filter) " +
+            "ORDER BY iAlertStatusId DESC LIMIT 1", ("PanelId", panelId), ("Filter", filter));
+
+        /// <summary>Saves the alert; its id.</summary>
+        public int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo, string alertMessage, int alertId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime, DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId, IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType) =>
+            SqlDataAccess.Scalar<int>(
+                "INSERT INTO ActvtAlrtStsTbl (iCpId, iAlertTypeId, iAlertStstus, dStatusDateTime, sAlrtInfo, sAlrt, iAlrtHndlrId, iSubStsId, sPrm1, sPrm2, sPrm3, EhcpEvent, " +
+                "PanelUtcTime, PanelTime, ServerTime, ServerUtcTime, AlertRawId, iAlertSubType, iRuleId, AlertAttributes, BaseDeviceType) VALUES (@PanelId, @Group, @State, @Time, " +
+                "@Info, @Message, @AlertId, @SubStsId, @Prm1, @Prm2, @Prm3, @EhcpEvent, @PanelUtcTime, @PanelTime, @ServerTime, @ServerUtcTime, @AlertRawId, @SubType, @RuleId, " +
+                "@Attributes, @DeviceType) RETURNING iAlertStatusId",
+                ("PanelId", iCpId), ("Group", eAlrtGroupType), ("State", alertState), ("Time", alerttDateTime), ("Info", sAlrtInfo), ("Message", alertMessage),
+                ("AlertId", alertId), ("SubStsId", subStsId), ("Prm1", sPrm1), ("Prm2", sPrm2), ("Prm3", sPrm3), ("EhcpEvent", ehcpEvent?.ToString()),
+                ("PanelUtcTime", panelUtcTime), ("PanelTime", panelTime), ("ServerTime", serverTime), ("ServerUtcTime", serverUtcTime), ("AlertRawId", alertRawId),
+                ("SubType", eAlrtSubType.ToString()), ("RuleId", ruleId), ("Attributes", alertAttributeCollection == null ? null : JsonConvert.SerializeObject(alertAttributeCollection)),
+                ("DeviceType", baseDeviceType?.ToString()));
+
+        public void SaveManualAlert(int panelId, ManualAlertType alertType, string alertText, AlertStates alertState, string param1, string param2, int installId, IAlertMsg alertMsg) =>
+            SqlDataAccess.Execute(
+                "INSERT INTO ManualAlerts (PanelId, AlertType, AlertText, AlertState, Param1, Param2, InstallId, AlertRawId, PanelTime, PanelUtcTime) " +
+                "VALUES (@PanelId, @AlertType, @AlertText, @AlertState, @Param1, @Param2, @InstallId, @AlertRawId, @PanelTime, @PanelUtcTime)",
+                ("PanelId", panelId), ("AlertType", alertType.ToString()), ("AlertText", alertText), ("AlertState", alertState), ("Param1", param1), ("Param2", param2),
+                ("InstallId", installId), ("AlertRawId", alertMsg.AlertRawId), ("PanelTime", alertMsg.PanelTime), ("PanelUtcTime", alertMsg.PanelUtcTime));
     }
 }

@@ -1,12 +1,13 @@
 // Stand-in for SQL Server's System.Data.SqlClient: turns the T-SQL that the product sends into PostgreSQL.
 //
-// Names: brackets are dropped ([ActvtTbl] -> ActvtTbl, [x]as -> x as) and the schema prefix dbo. with them; no name is ever quoted,
+// Names: brackets are dropped ([ActvtTbl] -> ActvtTbl, [x]as -> x as, AND[x] -> AND x) and the schema prefix dbo. with them; no name is ever quoted,
 // so PostgreSQL folds every table, column, sequence and procedure name to lower case. Infrastructure/Database/schema.sql
 // writes its names unquoted as well (in the product's spelling, which PostgreSQL folds the same way), and readers find
 // columns by name without regard to case.
 //
 // Only what the product sends is translated; everything else goes through as written:
 //   SET TRANSACTION ISOLATION LEVEL READ UNCOMMITTED;  -> dropped (PostgreSQL reads committed rows at least)
+//   a table hint WITH (NOLOCK)                       -> dropped, likewise
 //   SELECT TOP n / TOP (n) ...                       -> SELECT ... LIMIT n, at the end of that SELECT's own parentheses
 //   SELECT TOP n PERCENT ...                         -> SELECT ... LIMIT (n % of the rows, rounded up); 100 PERCENT: no limit
 //   SCOPE_IDENTITY()                                 -> lastval()
@@ -26,6 +27,8 @@ namespace System.Data.SqlClient
         private static readonly (Regex Pattern, string Replacement)[] Rules =
         {
             (new Regex(@"\bSET\s+TRANSACTION\s+ISOLATION\s+LEVEL\s+(READ\s+\w+|REPEATABLE\s+READ|SERIALIZABLE|SNAPSHOT)\s*;?", RegexOptions.IgnoreCase), ""),
+            (new Regex(@"\bWITH\s*\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase), ""),
+            (new Regex(@"(?<=\w)\[([^\]]*)\]"), " $1"),
             (new Regex(@"\[([^\]]*)\](?=\w)"), "$1 "),
             (new Regex(@"\[([^\]]*)\]"), "$1"),
             (new Regex(@"\bdbo\.", RegexOptions.IgnoreCase), ""),

@@ -1,4 +1,6 @@
-using System;
+using Newtonsoft.Json;
+using WeR.DataAccess;
+using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Alerts;
 
@@ -6,6 +8,17 @@ namespace BL.Communications.EventHub
 {
     public class EventLocationUpdater : IExistingEventUpdater
     {
-        public bool Update(IAlertMsg newAlertMsg, IExistingAlertAttributes existingAlertAttributes) => throw new NotImplementedException();
+        /// <summary>
+        /// A panel alert sent again with a location (latitude and longitude) gives the recorded alert its attributes;
+        /// whether it did (the update is then passed on).
+        /// </summary>
+        public bool Update(IAlertMsg newAlertMsg, IExistingAlertAttributes existingAlertAttributes)
+        {
+            var attributes = newAlertMsg.AlertAttributes;
+            if (attributes?.TryGetAttributeByType(AlertAttributeTypeEnum.Latitude) == null || attributes.TryGetAttributeByType(AlertAttributeTypeEnum.Longitude) == null)
+                return false;
+            return SqlDataAccess.Execute("UPDATE ActvtAlrtStsTbl SET AlertAttributes = @Attributes WHERE iAlertStatusId = @AlertId",
+                ("Attributes", JsonConvert.SerializeObject(attributes)), ("AlertId", existingAlertAttributes.AlertId)) > 0;
+        }
     }
 }

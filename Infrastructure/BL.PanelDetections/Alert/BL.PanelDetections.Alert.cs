@@ -22,10 +22,6 @@ namespace BL.PanelDetections.Alert
     {
     }
 
-    public class ExistingAlertAttributes : IExistingAlertAttributes
-    {
-    }
-
     public class FreePanelInfo : IFreePanelInfo
     {
     }

@@ -1,12 +1,14 @@
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
-using System;
+using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Notification;
 using WeR.Infrastructure.ServiceBroker.Dto;
 
 namespace BL.Settings.NotificationPreferences
 {
+    /// <summary>The notification handler's message sending the alert by an SMS, when the alert goes by it.</summary>
     public class SMSNotificationMessageHandler : INotificationMessageHandler
     {
-        public IServerMessagePayload BuildNotificationMessagePayload(NotificationMessageDto notification) => throw new NotImplementedException();
+        public IServerMessagePayload BuildNotificationMessagePayload(NotificationMessageDto notification) =>
+            notification.SmsNotification ? notification.ToPayload(NotificationTypes.SMS) : null;
     }
 }

@@ -34,8 +34,13 @@ namespace WeR.DataAccess.ADL
             return languageKey == null ? null : new CultureInfo(languageKey);
         }
 
-        public int GetPanelUserSensitivity(int panelId) => throw new NotImplementedException();
-        public AlertPreferencesSettings GetResidentAlertSettings(string accountId) => throw new NotImplementedException();
+        public int GetPanelUserSensitivity(int panelId) =>
+            SqlDataAccess.Scalar<int>("SELECT iSnstvt FROM CpUsrTbl WHERE iCpId = @PanelId", ("PanelId", panelId));
+        /// <summary>The alert preferences of the resident of the account's panel; null when it has no resident.</summary>
+        public AlertPreferencesSettings GetResidentAlertSettings(string accountId) => SqlDataAccess.QueryFirst(
+            "SELECT pu.AlertPreferences FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
+            "WHERE p.AccountNumber = @Account AND u.Role = 'Resident'",
+            r => JsonConvert.DeserializeObject<AlertPreferencesSettings>(r.Value<string>("AlertPreferences") ?? "{}"), ("Account", accountId));
         public IBaseAdlUser GetUser(string userName) => GetUserWhere("lower(u.UserName) = lower(@Value)", userName);
         public IBaseAdlUser GetUser(int userId) => GetUserWhere("u.UserId = @Value", userId);
         public IBaseAdlUser GetUserByEmail(string eMail) => GetUserWhere("lower(u.Email) = lower(@Value)", eMail);

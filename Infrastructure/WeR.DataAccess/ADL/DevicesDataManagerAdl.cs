@@ -29,10 +29,18 @@ namespace WeR.DataAccess.ADL
         public IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId) =>
             SqlDataAccess.QueryFirst("SELECT * FROM Devices WHERE DeviceIdentifier = @DeviceIdentifier AND PanelId = @PanelId", ReadDevice,
                 ("DeviceIdentifier", deviceIdentifier), ("PanelId", panelId));
-        public IDeviceAdl GetDeviceByPanelDeviceNumberFamily(int panelId, int deviceFamily, int deviceRoomId) => throw new NotImplementedException();
-        public string GetDeviceTypeFromActvtDevTbl(int deviceRoomId) => throw new NotImplementedException();
-        public int GetMinDurationForActivityDevType(int panelId, string devicesXml) => throw new NotImplementedException();
-        public bool PanelHasCombinedBathRoom(int panelId) => throw new NotImplementedException();
+        public IDeviceAdl GetDeviceByPanelDeviceNumberFamily(int panelId, int deviceFamily, int deviceRoomId) =>
+            SqlDataAccess.QueryFirst("SELECT * FROM Devices WHERE PanelId = @PanelId AND DeviceFamily = @DeviceFamily AND DeviceId = @DeviceId", ReadDevice,
+                ("PanelId", panelId), ("DeviceFamily", deviceFamily), ("DeviceId", deviceRoomId));
+        public string GetDeviceTypeFromActvtDevTbl(int deviceRoomId) =>
+            SqlDataAccess.Scalar<string>("SELECT ActivityDevType FROM ActvtDevTbl WHERE ActivityDevId = @Id", ("Id", deviceRoomId));
+        /// <summary>The minimal duration of the panel's activities of the device type (e.g. TOILET_ROOM_SENSOR) in its logic set.</summary>
+        public int GetMinDurationForActivityDevType(int panelId, string devicesXml) => SqlDataAccess.Scalar<int>(
+            "SELECT l.iMinDuration FROM CpUsrTbl c JOIN ActvtLogicTbl l ON l.iSetId = c.ActvtLogicTbl_iSetId JOIN ActvtDevTbl d ON d.ActivityDevId = l.iDevId " +
+            "WHERE c.iCpId = @PanelId AND d.ActivityDevType = @Type", ("PanelId", panelId), ("Type", devicesXml));
+        /// <summary>Whether the panel's rooms are grouped into a combined bathroom (device 20).</summary>
+        public bool PanelHasCombinedBathRoom(int panelId) =>
+            SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM InstallationTbl WHERE iCpId = @PanelId AND iAssociatedDevGroup = 20)", ("PanelId", panelId));
         public int GetDeviceIdByDeviceIdentifier(string deviceIdentifier) => throw new NotImplementedException();
         public void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device) => throw new NotImplementedException();
         /// <summary>Removes the account's device and its pairing with a mobile application.</summary>
@@ -41,8 +49,12 @@ namespace WeR.DataAccess.ADL
             "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
             "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device)", ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
         public void RemoveDeviceSessionToken(int deviceInstallationId) => throw new NotImplementedException();
-        public void UpdateDeviceErrorHndlerId(int panelId, int activitySessionId, int deviceRoomId) => throw new NotImplementedException();
-        public void AddDeviceStatusListFromAlertMessage(IAlertMsg alert) => throw new NotImplementedException();
+        public void UpdateDeviceErrorHndlerId(int panelId, int activitySessionId, int deviceRoomId) =>
+            SqlDataAccess.Execute("UPDATE Devices SET ErrorHandlerId = @Session WHERE PanelId = @PanelId AND DeviceId = @DeviceId",
+                ("PanelId", panelId), ("Session", activitySessionId), ("DeviceId", deviceRoomId));
+        public void AddDeviceStatusListFromAlertMessage(IAlertMsg alert) =>
+            SqlDataAccess.Execute("INSERT INTO DeviceStatusLog (PanelId, PanelUtcTime, Status) VALUES (@PanelId, @PanelUtcTime, @Status)",
+                ("PanelId", alert.PanelId), ("PanelUtcTime", alert.PanelUtcTime), ("Status", JsonConvert.SerializeObject(alert.SpecificEvent)));
         public bool IsPanelSupportDeviceSync(int panelId) =>
             SqlDataAccess.Scalar<bool>("SELECT SupportsDeviceSync FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         /// <summary>Whether the account plan of the panel's account lets it register mobile devices.</summary>

@@ -45,7 +45,9 @@ namespace WeR.DataAccess.ADL
         }
         public string GetPanelAccountByCpId(int panelId) =>
             SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
-        public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) => throw new NotImplementedException();
+        public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) =>
+            SqlDataAccess.Execute("INSERT INTO PanelStatusLog (PanelId, PanelUtcTime, Status) VALUES (@PanelId, @PanelUtcTime, @Status)",
+                ("PanelId", panelId), ("PanelUtcTime", panelUtcTime), ("Status", Newtonsoft.Json.JsonConvert.SerializeObject(panelStatus)));
         public int? GetPanelIdByAccountIdentifier(string accountIdentifier)
         {
             return SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @Account", ("Account", accountIdentifier));
@@ -100,7 +102,9 @@ namespace WeR.DataAccess.ADL
                 ("ProcessId", processId), ("TaskId", taskId), ("FinishedUtc", DateTime.UtcNow));
         public PanelServicePackages GetPanelServicePackage(int panelId) =>
             SqlDataAccess.Scalar<PanelServicePackages>("SELECT ServicePackage FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
-        public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => throw new NotImplementedException();
+        /// <summary>The minutes out of home after which a panel alerts, at the time of day of <paramref name="alertTime"/>; 0 when none is set.</summary>
+        public int GetOutOfHomeDurationFromConfigForTime(DateTime alertTime) => SqlDataAccess.Scalar<int>(
+            "SELECT Minutes FROM OutOfHomeDurations WHERE CAST(@Time AS time) >= FromTime AND CAST(@Time AS time) < ToTime", ("Time", alertTime));
         public IDeviceDetails GetDeviceDetails(int panelId, int deviceNumber, int deviceFamily)
         {
             return SqlDataAccess.QueryFirst("SELECT Label FROM Devices WHERE PanelId = @PanelId AND DeviceId = @DeviceId AND DeviceFamily = @DeviceFamily", r =>

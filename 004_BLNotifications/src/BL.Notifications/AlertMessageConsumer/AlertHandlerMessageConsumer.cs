@@ -213,6 +213,7 @@ namespace BL.Notifications.AlertMessageConsumer
                         var message = _serverMessagePayloadFactory.Build<IEupHealthCareServerMessagePayload>();
                         int.TryParse(healthCareEventsMessage.panelAccount, out var accountId);
                         message.AccountId = accountId;
+                        message.PanelId = healthCareEventsMessage.PanelId;
                         message.HealthCareEventsMessage = healthCareEventsMessage;
                         message.EventCode = healthCareEventsMessage.SpecificEvent.ehcpEvent.ToString();
                         var serverMessage = _serverMessageBuilder.Build(message);

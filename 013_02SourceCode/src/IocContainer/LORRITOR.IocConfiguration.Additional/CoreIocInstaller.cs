@@ -584,6 +584,9 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IPanelCommandManagerStateHandleResultItemRsu, PanelCommandManagerStateHandleResultItemRsu>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IPanelCommandManagerStateHandleResultItemConfigurationFile, PanelCommandManagerStateHandleResultItemConfigurationFile>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IAlertProcessingHandler, AlertProcessingHandler>(IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IResidentLowActivityReport, ResidentLowActivityReport>(IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IResidentLowActivityReportGroup, ResidentLowActivityReportGroup>(IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IResidentLowActivityReportGroupInfo, ResidentLowActivityReportGroupInfo>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IServicePackagesHandler, ServicePackagesHandler>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IServicePackagesValidator, ServicePackagesValidator>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IUserNotification, UserNotification>(IocRegistrationLifetime.InstancePerDependency);

@@ -14,5 +14,9 @@ namespace WeR.Infrastructure.Interfaces.Alerts
         {
             return new AlertStateHandlerExtResult { EventState = eventState };
         }
+
+        /// <summary>A report (of a return to normal: no severity), else an open alert (state 0).</summary>
+        public static AlertStateHandlerExtResult OpenOrReport(bool report) =>
+            report ? new AlertStateHandlerExtResult { EventState = EventState.Report, ResetSeverityString = true } : GetNewInstace(0);
     }
 }

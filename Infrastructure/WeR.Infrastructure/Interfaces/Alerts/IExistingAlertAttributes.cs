@@ -5,5 +5,6 @@ namespace WeR.Infrastructure.Interfaces.Alerts
     /// </summary>
     public interface IExistingAlertAttributes
     {
+        int AlertId { get; }
     }
 }

@@ -663,7 +663,7 @@ namespace BL.Notifications.AlertMessageConsumer
             StringBuilder sqlBld = new StringBuilder();
 
             sqlBld.Append("SELECT ReportRulesTbl.iReportSetId, ActvtLogicTbl.iDevId, ActvtLogicTbl.iMinDuration, ActvtLogicTbl.iAnalysisTypeId, RuleTbl.iRuleName,convert(varchar, RulePeriodTbl.tPriodStartTime, 108),convert(varchar, RulePeriodTbl.tPriodEndTime, 108),ReportRulesTbl.iRuleTxt,RulePeriodTbl.sPriodLbl,ReportRulesTbl.iRuleGroupId,ReportRulesTbl.iGrade,ActvtDevTbl.ActivityDevType,[sRuleTxtLow],[sRuleTxtHigh],[sRuleTxtNoActvt],[sRuleTxtVryLow],[sRuleTxtVryHigh],[sRuleTxtNormal],[iRuleThType],[Units]");
-            sqlBld.Append(" FROM CpUsrTbl INNER JOIN ActvtLogicTbl ON CpUsrTbl.ActvtLogicTbl_iSetId = ActvtLogicTbl.iSetId INNER JOIN ReportRulesTbl INNER JOIN RulePeriodTbl ON ReportRulesTbl.iRulePeriodId = RulePeriodTbl.iRulePeriodId INNER JOIN RuleTbl ON ReportRulesTbl.iRuleId = RuleTbl.iRuleId ON ActvtLogicTbl.iSubSetId = ReportRulesTbl.iActvtSubSetId ");
+            sqlBld.Append(" FROM CpUsrTbl INNER JOIN ActvtLogicTbl ON CpUsrTbl.ActvtLogicTbl_iSetId = ActvtLogicTbl.iSetId INNER JOIN ActvtDevTbl ON ActvtLogicTbl.iDevId = ActvtDevTbl.ActivityDevId INNER JOIN ReportRulesTbl INNER JOIN RulePeriodTbl ON ReportRulesTbl.iRulePeriodId = RulePeriodTbl.iRulePeriodId INNER JOIN RuleTbl ON ReportRulesTbl.iRuleId = RuleTbl.iRuleId ON ActvtLogicTbl.iSubSetId = ReportRulesTbl.iActvtSubSetId ");
             string sTailer = string.Format("CpUsrTbl.iCpId={0} AND ActvtLogicTbl.iReportRulesetId!=0 AND convert(varchar, RulePeriodTbl.tPriodEndTime, 108) <='{1:HH:mm:ss}'", iCpId, dDate);
             sqlBld.Append(string.Format(" WHERE {0} ", sTailer));
             sqlBld.Append(" ORDER BY ReportRulesTbl.iRuleGroupId,ReportRulesTbl.iSequenceId");
