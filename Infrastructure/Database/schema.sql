@@ -180,7 +180,32 @@ CREATE TABLE PanelInformationRecords (
 -- the batch files sent to panels: the number a panel's answers name them by
 CREATE TABLE PanelBatchFiles (
     BatchDbIdentifier integer PRIMARY KEY,
-    BatchId uuid
+    BatchId uuid,
+    BatchType varchar(30) -- (name) PanelBatchFileCommandTypeEnum
+);
+
+-- what the panels answered to batch files, for the panel command manager: the job's status (name)
+-- BatchFileStateDataConditionMatchResultTypesEnum and the answering events (JSON)
+CREATE TABLE PanelBatchFileResults (
+    BatchId uuid,
+    PanelId integer,
+    AccountNumber varchar(50),
+    BatchType varchar(30),
+    Status varchar(30),
+    Answers text,
+    PRIMARY KEY (BatchId, PanelId)
+);
+
+-- the states the parser keeps for an account, by system and state type ('Parser'/'AwakeWell': the presence seen
+-- for its awake-and-well rules; 'BatchState'/<batch id>: the panel's answers to a batch file), with their data
+CREATE TABLE AccountStates (
+    AccountNumber varchar(50),
+    SystemName varchar(50),
+    StateType varchar(100),
+    StateValue varchar(100),
+    AdditionalData text,
+    StateTime timestamp,
+    PRIMARY KEY (AccountNumber, SystemName, StateType)
 );
 
 -- the devices-status information (IT3) events of panels

@@ -90,7 +90,15 @@ namespace WeR.DataAccess
         {
             return SqlDataAccess.Scalar<string>("SELECT AccountName FROM Accounts WHERE AccountNumber = @Account", ("Account", accountNumber));
         }
-        public IAccountState GetAccountState(string account, string systemName, string stateType) => throw new NotImplementedException();
-        public void SaveAccountState(string account, string systemName, string stateType, string stateValue, string additionalData, DateTime time) => throw new NotImplementedException();
+        /// <summary>The state the account keeps for the system and state type; null when it keeps none.</summary>
+        public IAccountState GetAccountState(string account, string systemName, string stateType) => SqlDataAccess.QueryFirst(
+            "SELECT StateValue, AdditionalData FROM AccountStates WHERE AccountNumber = @Account AND SystemName = @SystemName AND StateType = @StateType",
+            r => new AccountState { StateValue = r.Value<string>("StateValue"), AdditionalData = r.Value<string>("AdditionalData") },
+            ("Account", account), ("SystemName", systemName), ("StateType", stateType));
+        /// <summary>Keeps the state (in place of the one kept before) with the time it stands for.</summary>
+        public void SaveAccountState(string account, string systemName, string stateType, string stateValue, string additionalData, DateTime time) => SqlDataAccess.Execute(
+            "INSERT INTO AccountStates (AccountNumber, SystemName, StateType, StateValue, AdditionalData, StateTime) VALUES (@Account, @SystemName, @StateType, @StateValue, @AdditionalData, @Time) " +
+            "ON CONFLICT (AccountNumber, SystemName, StateType) DO UPDATE SET StateValue = excluded.StateValue, AdditionalData = excluded.AdditionalData, StateTime = excluded.StateTime",
+            ("Account", account), ("SystemName", systemName), ("StateType", stateType), ("StateValue", stateValue), ("AdditionalData", additionalData), ("Time", time));
     }
 }

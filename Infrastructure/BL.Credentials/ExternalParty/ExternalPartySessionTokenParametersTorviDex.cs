@@ -1,4 +1,3 @@
-using System;
 using WeR.Infrastructure.Enums.ExternalParty;
 using WeR.Infrastructure.Interfaces.Credentials.ExternalParty;
 using WeR.Infrastructure.Interfaces.Users;
@@ -7,7 +6,8 @@ namespace BL.Credentials.ExternalParty
 {
     public class ExternalPartySessionTokenParametersTorviDex : IExternalPartySessionTokenParameters, IExternalPartySessionTokenParametersTorviDex
     {
-        public AuthenticationProviderTypesEnum AuthenticationProvider { get; set; }
-        public void ValidateToken(IAdlSessionUser sessionUser) => throw new NotImplementedException();
+        public AuthenticationProviderTypesEnum AuthenticationProvider => AuthenticationProviderTypesEnum.ExternalPartyTorviDex;
+        /// <summary>The session holds while its token is one of the user's sessions that TorviDex authenticated.</summary>
+        public void ValidateToken(IAdlSessionUser sessionUser) => this.ValidateSessionTokenHeld(sessionUser);
     }
 }

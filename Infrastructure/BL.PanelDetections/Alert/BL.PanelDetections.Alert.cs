@@ -37,19 +37,19 @@ namespace BL.PanelDetections.Alert
     public class PanelBatchFileDataCommand : IBasePanelBatchFileData, IPanelBatchFileDataCommand
     {
         public Guid BatchId { get; set; }
-        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType { get; set; }
+        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType => PanelBatchFileCommandTypeEnum.Command;
     }
 
     public class PanelBatchFileDataConfigurationFile : IBasePanelBatchFileData, IPanelBatchFileDataConfigurationFile
     {
         public Guid BatchId { get; set; }
-        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType { get; set; }
+        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType => PanelBatchFileCommandTypeEnum.ConfigurationFile;
     }
 
     public class PanelBatchFileDataRsu : IBasePanelBatchFileData, IPanelBatchFileDataRsu
     {
         public Guid BatchId { get; set; }
-        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType { get; set; }
+        public PanelBatchFileCommandTypeEnum PanelBatchFileCommandType => PanelBatchFileCommandTypeEnum.Rsu;
     }
 
     public class PanelCommandCalculatedArgumentHandlerTimeZoneCode : IPanelCommandCalculatedArgumentHandler

@@ -1,11 +1,17 @@
-using System;
+using BL.Settings.Adl.Rules;
+using Newtonsoft.Json;
 using WeR.Infrastructure.Interfaces.Policies.Adl.Rules;
 
 namespace WeR.DataAccess.ADL
 {
     public class AdlRulesDataAccess : IAdlRulesDataAccess
     {
-        public IAdlRules GetRules(string account, int panelId) => throw new NotImplementedException();
+        /// <summary>
+        /// The account's rules and periods as kept (JSON of AdlAccountRules, each rule and period naming its class with
+        /// "$type"); none when the account has no rules.
+        /// </summary>
+        public IAdlRules GetRules(string account, int panelId) =>
+            JsonConvert.DeserializeObject<AdlAccountRules>(GetRulesDefinition(account) ?? "{}", new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
 
         public string GetRulesDefinition(string account) =>
             SqlDataAccess.Scalar<string>("SELECT Rules FROM AdlRules WHERE AccountNumber = @Account", ("Account", account));

@@ -149,6 +149,12 @@ namespace WeR.DataAccess.ADL
         {
             return SqlDataAccess.Scalar<AuthenticationProviderTypesEnum>("DELETE FROM UserSessionTokens WHERE Token = @Token RETURNING AuthenticationProvider", ("Token", token));
         }
+        /// <summary>Whether the token is still one of the user's sessions, authenticated by the provider.</summary>
+        public bool IsUserSessionToken(int userId, string token, AuthenticationProviderTypesEnum authenticationProvider)
+        {
+            return SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM UserSessionTokens WHERE Token = @Token AND UserId = @UserId AND AuthenticationProvider = @Provider)",
+                ("Token", token ?? string.Empty), ("UserId", userId), ("Provider", authenticationProvider.ToString()));
+        }
         /// <summary>Keeps the token as the user's only reset-password token.</summary>
         public void SetUserResetPasswordToken(IBaseAdlUser user, IUserResetPasswordToken userResetPasswordToken)
         {

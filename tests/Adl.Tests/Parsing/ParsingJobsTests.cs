@@ -5,6 +5,7 @@ using System.Text;
 using Adl.Tests.Infrastructure;
 using Adl.Tests.Start;
 using BL.Parsing;
+using BL.Parsing.Logic;
 using BL.ServiceBroker.ServerMessage;
 using Broker;
 using Newtonsoft.Json;
@@ -15,8 +16,11 @@ using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Exceptions;
 using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Account;
 using WeR.Infrastructure.Interfaces.KafkaEvents;
+using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.PanelInformation;
+using WeR.Infrastructure.Interfaces.Policies.Adl.Rules;
 using WeR.Infrastructure.Interfaces.ServerEvent;
 using Xunit;
 
@@ -152,6 +156,53 @@ namespace Adl.Tests.Parsing
             Assert.Equal((1, "E_ALERT_TYPE_COMMUNICATION_FAULT", "Hall"), (alert.iCpId, alert.sAlertTxt, alert.sDeviceLabel));
             var paris = TimeZoneInfo.FindSystemTimeZoneById("Europe/Paris").GetUtcOffset(alert.PanelUtcTime);
             Assert.Equal(paris, alert.PanelTime - alert.PanelUtcTime);
+        }
+
+        [Fact]
+        public void The_presence_extension_reads_the_accounts_rules_and_keeps_its_awake_and_well_state_between_events()
+        {
+            const string rules = "{\"Rules\":[{\"$type\":\"BL.Settings.Adl.Rules.AdlRulePresence, Adl\",\"SystemId\":\"6f1c0000-0000-0000-0000-000000000001\"," +
+                "\"PeriodId\":{\"$type\":\"BL.Settings.Adl.Rules.AdlRuleSystemId, Adl\",\"SystemId\":\"6f1c0000-0000-0000-0000-0000000000aa\"},\"GroupDeviceList\":[1,2]}]," +
+                "\"Periods\":[{\"$type\":\"BL.Settings.Adl.Rules.AdlRulePeriod, Adl\",\"SystemId\":\"6f1c0000-0000-0000-0000-0000000000aa\",\"StartTime\":\"2024-05-01T07:00:00\",\"EndTime\":\"2024-05-01T10:00:00\"}]}";
+            TestDatabase.Execute($"INSERT INTO AdlRules VALUES ('A100', '{rules}', now())");
+            var adlRules = IocManager.Instance.Resolve<IAdlRulesDataAccess>().GetRules("A100", 0);
+            var accounts = IocManager.Instance.Resolve<IAccountsDataAccess>();
+            var rule = Assert.Single(adlRules.GetRulesOfType<IAdlRulePresence>());
+            var period = adlRules.Periods.Single(o => o.SystemId == rule.PeriodId.SystemId);
+            Assert.Empty(IocManager.Instance.Resolve<IAdlRulesDataAccess>().GetRules("B200", 0).Rules);
+            Assert.Null(accounts.GetAccountState("A100", "Parser", "AwakeWell"));
+
+            var seen = new AwakeWellState();
+            Assert.False(seen.IsAwakeAndWellConditionMet(rule, period, 1, new DateTime(2024, 5, 1, 8, 0, 0), new DateTime(2024, 5, 1, 6, 0, 0)));
+            accounts.SaveAccountState("A100", "Parser", "AwakeWell", "PresenceData", "{}", new DateTime(2024, 5, 1, 5, 0, 0));
+            accounts.SaveAccountState("A100", "Parser", "AwakeWell", "PresenceData", seen.GetState(), new DateTime(2024, 5, 1, 6, 0, 0));
+
+            var kept = JsonConvert.DeserializeObject<AwakeWellState>(accounts.GetAccountState("A100", "Parser", "AwakeWell").AdditionalData);
+            Assert.True(kept.IsAwakeAndWellConditionMet(rule, period, 2, new DateTime(2024, 5, 1, 9, 0, 0), new DateTime(2024, 5, 1, 7, 0, 0)));
+        }
+
+        [Fact]
+        public void A_batch_file_is_found_by_the_number_the_panel_answers_with_and_the_panels_result_is_kept_for_the_command_manager()
+        {
+            var batchId = Guid.NewGuid();
+            TestDatabase.Execute($"INSERT INTO PanelBatchFiles VALUES (7, '{batchId}', 'Rsu'), (8, '{Guid.NewGuid()}', 'ConfigurationFile')");
+            var manager = IocManager.Instance.Resolve<IBatchFileManager>();
+            var batch = manager.GetBatchFileDataByBatchDbIdentifier(7);
+            Assert.Equal((batchId, PanelBatchFileCommandTypeEnum.RSU), (batch.BatchId, batch.PanelBatchFileCommandType));
+            Assert.Equal(PanelBatchFileCommandTypeEnum.ConfigurationFile, manager.GetBatchFileDataByBatchDbIdentifier(8).PanelBatchFileCommandType);
+            Assert.Null(manager.GetBatchFileDataByBatchDbIdentifier(9));
+
+            var state = new BatchFileStateData { BatchType = batch.PanelBatchFileCommandType };
+            state.AddItem(new BatchFileStateDataItem { EhcpEvent = EHCP_EVENT.EPA_BATTERY, AlertRawId = Guid.NewGuid(), PanelUtcTime = new DateTime(2024, 5, 1, 8, 12, 0) });
+            var rsu = IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResultItemRsu>();
+            (rsu.PanelId, rsu.AccountNumber) = (1, "A100");
+            rsu.ResultFromStateConditionMatchResult(state.IsBatchStateChangeConditionMet(batch, 1, "A100"));
+            var results = IocManager.Instance.Resolve<IPanelCommandManagerStateHandleResult>();
+            results.Add(rsu);
+            manager.SetCommandManagerJobResults(batch, results);
+
+            Assert.Equal("A100 Complete 2024-05-01T08:12:00", SqlDataAccess.Scalar<string>(
+                $"SELECT concat_ws(' ', AccountNumber, Status, Answers::jsonb->0->>'PanelUtcTime') FROM PanelBatchFileResults WHERE BatchId = '{batchId}' AND PanelId = 1"));
         }
     }
 }

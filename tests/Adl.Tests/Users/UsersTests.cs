@@ -2,12 +2,14 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Adl.Tests.Infrastructure;
 using BL.Users.User;
+using WeR.Infrastructure.Enums.ExternalParty;
 using WeR.Infrastructure.Entites.User;
 using WeR.Infrastructure.Enums.Resources;
 using WeR.Infrastructure.Enums.User;
 using WeR.Infrastructure.Exceptions;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Account;
+using WeR.Infrastructure.Interfaces.Credentials.ExternalParty;
 using WeR.Infrastructure.Interfaces.Security;
 using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.JsonEntities;
@@ -130,6 +132,33 @@ namespace Adl.Tests.Users
             // a stored caregiver's role is CareGiver, not the CAREGIVER whose view the validator narrows: he sees every user
             Assert.Equal(3, IocManager.Instance.Resolve<IUserManagementValidator>().FilterUsersForLoginUser(users.GetUser("bob"), accountUsers, "A100").Count);
             Assert.True(IocManager.Instance.Resolve<IUserManagementStateCalculator>().IsAllowedToUpdateUser(new AdlSessionUser { UserId = bob.UserId }, bob));
+        }
+
+        [Fact]
+        public void A_session_an_external_party_opened_holds_while_its_token_device_phone_or_registration_window_does()
+        {
+            var (users, bob, eve) = Account();
+            TestDatabase.Execute($"INSERT INTO MobileApplications (UserId, ApplicationType, DeviceIdentifier) VALUES ({bob.UserId}, 'Android', 'app-1'), ({eve.UserId}, 'Android', 'app-2')");
+            var phone = Scalar("SELECT MobilePhoneNumber FROM DeviceMobilePairings");
+            ResponseCode? Check(AuthenticationProviderTypesEnum provider, string token = "phone", int minutesAgo = 0, object with = null)
+            {
+                var session = (AdlSessionUser)IocManager.Instance.Resolve<IAdlSessionUser>();
+                (session.UserId, session.UserToken, session.IssueTime) = (bob.UserId, token, System.DateTime.UtcNow.AddMinutes(-minutesAgo));
+                session.ExternalPartySessionTokenParameters = IocManager.Instance.Resolve<IExternalPartySessionTokenParameters>(provider.ToString());
+                Newtonsoft.Json.JsonConvert.PopulateObject(Newtonsoft.Json.JsonConvert.SerializeObject(with ?? new { }), session.ExternalPartySessionTokenParameters);
+                try { session.ValidateToken(); return null; } catch (AuthorizationException e) { return e.Response; }
+            }
+
+            Assert.Null(Check(AuthenticationProviderTypesEnum.ExternalParty));
+            Assert.Equal(ResponseCode.InvalidToken, Check(AuthenticationProviderTypesEnum.ExternalPartyTorviDex, "desk"));
+            users.DeleteFromUserSessionToken("phone");
+            Assert.Equal(ResponseCode.InvalidToken, Check(AuthenticationProviderTypesEnum.ExternalParty));
+            Assert.Null(Check(AuthenticationProviderTypesEnum.ExternalPartyWithDevice, with: new { ApplicationType = "Android", DeviceIdentifier = "app-1" }));
+            Assert.Equal(ResponseCode.InvalidToken, Check(AuthenticationProviderTypesEnum.ExternalPartyWithDevice, with: new { ApplicationType = "Android", DeviceIdentifier = "app-2" }));
+            Assert.Null(Check(AuthenticationProviderTypesEnum.ExternalPartyPhoneRegistration, with: new { MobilePhoneNumber = phone }));
+            Assert.Equal(ResponseCode.InvalidToken, Check(AuthenticationProviderTypesEnum.ExternalPartyPhoneRegistration, with: new { MobilePhoneNumber = "07700 900999" }));
+            Assert.Null(Check(AuthenticationProviderTypesEnum.ExternalPartyPhoneRegistrationTemp, minutesAgo: 1));
+            Assert.Equal(ResponseCode.RegistrationTimeWindowExpired, Check(AuthenticationProviderTypesEnum.ExternalPartyPhoneRegistrationTemp, minutesAgo: 3));
         }
     }
 }

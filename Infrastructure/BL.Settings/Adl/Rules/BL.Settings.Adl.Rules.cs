@@ -4,10 +4,6 @@ using WeR.Infrastructure.Interfaces.Policies.Adl.Rules;
 
 namespace BL.Settings.Adl.Rules
 {
-    public class AdlAccountRules : IAdlAccountRules
-    {
-    }
-
     public class AdlAccountRulesPanelInfo : IAdlAccountRulesPanelInfo
     {
     }

@@ -1,10 +1,11 @@
-using System;
+using System.Collections.Generic;
 using WeR.Infrastructure.Interfaces.Panel;
 
 namespace BL.Settings.PanelCommandManager.BatchCommandHandler
 {
     public class PanelCommandManagerStateHandleResult : IPanelCommandManagerStateHandleResult
     {
-        public void Add(IPanelCommandManagerStateHandleResultItem item) => throw new NotImplementedException();
+        public List<IPanelCommandManagerStateHandleResultItem> Items { get; } = new List<IPanelCommandManagerStateHandleResultItem>();
+        public void Add(IPanelCommandManagerStateHandleResultItem item) => Items.Add(item);
     }
 }

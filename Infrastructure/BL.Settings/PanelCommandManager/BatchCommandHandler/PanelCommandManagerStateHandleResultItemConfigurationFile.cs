@@ -1,4 +1,3 @@
-using System;
 using WeR.Infrastructure.Interfaces.Panel;
 
 namespace BL.Settings.PanelCommandManager.BatchCommandHandler
@@ -7,6 +6,7 @@ namespace BL.Settings.PanelCommandManager.BatchCommandHandler
     {
         public int PanelId { get; set; }
         public string AccountNumber { get; set; }
-        public void ResultFromStateConditionMatchResult(BatchFileStateDataConditionMatchResult result) => throw new NotImplementedException();
+        public BatchFileStateDataConditionMatchResult Result { get; private set; }
+        public void ResultFromStateConditionMatchResult(BatchFileStateDataConditionMatchResult result) => Result = result;
     }
 }

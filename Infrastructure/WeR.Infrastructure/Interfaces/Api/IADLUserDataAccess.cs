@@ -37,6 +37,7 @@ namespace WeR.Infrastructure.Interfaces.Api
 
         void RemoveTokensForUser(int userId, IEnumerable<string> tokensToKeep);
         AuthenticationProviderTypesEnum DeleteFromUserSessionToken(string token);
+        bool IsUserSessionToken(int userId, string token, AuthenticationProviderTypesEnum authenticationProvider);
         void SetUserResetPasswordToken(IBaseAdlUser user, IUserResetPasswordToken userResetPasswordToken);
         IUserResetPasswordTokenWithUser GetUserByResetPasswordToken(string resetPasswordToken, string userName);
         void ChangeUserPassword(IBaseAdlUser user, string encryptedNewPassword, IUserResetPasswordToken resetPasswordToken, UserPasswordExpiredStateEnum passwordExpiredState);

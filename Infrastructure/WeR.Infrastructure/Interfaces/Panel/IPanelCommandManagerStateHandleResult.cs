@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace WeR.Infrastructure.Interfaces.Panel
 {
     /// <summary>
@@ -6,5 +8,6 @@ namespace WeR.Infrastructure.Interfaces.Panel
     public interface IPanelCommandManagerStateHandleResult
     {
         void Add(IPanelCommandManagerStateHandleResultItem item);
+        List<IPanelCommandManagerStateHandleResultItem> Items { get; }
     }
 }

@@ -7,6 +7,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
     {
         int PanelId { get; set; }
         string AccountNumber { get; set; }
+        /// <summary>Where the job stands and the answers it rests on.</summary>
+        BatchFileStateDataConditionMatchResult Result { get; }
         void ResultFromStateConditionMatchResult(BatchFileStateDataConditionMatchResult result);
     }
 }

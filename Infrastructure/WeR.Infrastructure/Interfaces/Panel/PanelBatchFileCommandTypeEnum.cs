@@ -7,7 +7,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
     {
         Command,
         ConfigurationFile,
+        /// <summary>A remote software update; Rsu is the same kind under the name the registrations use.</summary>
         RSU,
-        Rsu
+        Rsu = RSU
     }
 }

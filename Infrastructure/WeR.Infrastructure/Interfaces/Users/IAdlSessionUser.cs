@@ -1,3 +1,5 @@
+using System;
+
 namespace WeR.Infrastructure.Interfaces.Users
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace WeR.Infrastructure.Interfaces.Users
     public interface IAdlSessionUser
     {
         int UserId { get; set; }
+        DateTime IssueTime { get; set; }
+        string UserToken { get; set; }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using WeR.Infrastructure.Enums.ExternalParty;
 using WeR.Infrastructure.Interfaces.Credentials.ExternalParty;
 using WeR.Infrastructure.Interfaces.Credentials.ExternalParty.IxbeNex;
@@ -8,7 +7,8 @@ namespace WeR.Infrastructure.Interfaces.Credentials.ExternalParty.IxbeNex
 {
     public class ExternalPartySessionTokenParametersIxbeNex : IExternalPartySessionTokenParameters, IExternalPartySessionTokenParametersIxbeNex
     {
-        public AuthenticationProviderTypesEnum AuthenticationProvider { get; set; }
-        public void ValidateToken(IAdlSessionUser sessionUser) => throw new NotImplementedException();
+        public AuthenticationProviderTypesEnum AuthenticationProvider => AuthenticationProviderTypesEnum.ExternalPartyIxbeNex;
+        /// <summary>The session holds while its token is one of the user's sessions that IxbeNex authenticated.</summary>
+        public void ValidateToken(IAdlSessionUser sessionUser) => this.ValidateSessionTokenHeld(sessionUser);
     }
 }
