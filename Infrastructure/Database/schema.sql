@@ -64,7 +64,10 @@ CREATE TABLE Panels (
     CommunicationEndPoints integer NOT NULL DEFAULT 0, -- the communication modules (PanelCommunicationModuleTypes flags) the panel is reached by
     OfflineStateUtcTime timestamp, -- since when the panel is known offline
     ConfigSetId integer, -- the activity-scenario configuration set pushed to the panel (ActvtScenarioTbl.iScenCnfigSetId)
-    RuleDefinitionType varchar(30) -- (name) AdlRuleDefinitionTypeEnum: what set it
+    RuleDefinitionType varchar(30), -- (name) AdlRuleDefinitionTypeEnum: what set it
+    RegistrationDate timestamp, -- when the panel was registered to its account (NULL: not yet)
+    IsSuspended boolean NOT NULL DEFAULT false,
+    DeletedDate timestamp -- when the panel was taken out of service
 );
 
 CREATE TABLE Users (
@@ -97,6 +100,7 @@ CREATE TABLE PanelUsers (
     UserId integer,
     CareGiverType varchar(30), -- (name)
     AlertPreferences text, -- JSON of AlertPreferencesSettings
+    IsDefault boolean NOT NULL DEFAULT false, -- the user's default panel
     PRIMARY KEY (PanelId, UserId)
 );
 
@@ -394,6 +398,28 @@ CREATE TABLE ServicePackagePushSettings (
 
 -- Devices (003_Devices)
 
+-- a panel's capabilities (PanelCapabilities by number) and whether each is on; its configuration items (name) and values
+CREATE TABLE PanelCapabilities (
+    PanelId integer,
+    CapabilityType integer,
+    Enabled boolean NOT NULL,
+    PRIMARY KEY (PanelId, CapabilityType)
+);
+
+CREATE TABLE PanelConfigurations (
+    PanelId integer,
+    ConfigurationType varchar(50), -- (name) PanelConfigurationTypes
+    Value text,
+    PRIMARY KEY (PanelId, ConfigurationType)
+);
+
+-- a device's associations with other devices of its panel (Devices.Id) and their kind (name: DeviceAssociationTypes)
+CREATE TABLE DeviceAssociations (
+    DeviceId integer,
+    RelatedDeviceId integer,
+    AssociationType varchar(30)
+);
+
 -- the account plans a panel had, from when until when (none: its current one)
 CREATE TABLE ServicePackageHistory (
     PanelId integer,
@@ -560,7 +586,8 @@ CREATE TABLE UserResetPasswordTokens (
 CREATE TABLE UserSessionTokens (
     Token varchar(200) PRIMARY KEY,
     UserId integer,
-    AuthenticationProvider varchar(50) -- (name) AuthenticationProviderTypesEnum
+    AuthenticationProvider varchar(50), -- (name) AuthenticationProviderTypesEnum
+    InstallationDeviceId integer -- Devices.Id of the device whose session it is
 );
 
 -- users' passwords (encrypted) as they were set

@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json;
 using WeR.DataAccess;
 using WeR.Infrastructure.Entites;
+using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.Panels;
 using WeR.Infrastructure.ServicePackages;
 
@@ -46,13 +51,41 @@ namespace BL.PanelDetections.Alert
 
         private static PanelServicePackage ReadPlan(SqlDataReader r) =>
             new PanelServicePackage { Id = r.Value<int>("ServicePackageId"), Order = r.Value<int>("PackageOrder") };
-        public IList<PanelCapability> GetPanelCapabilities(int panelId) => throw new NotImplementedException();
-        public PanelConfigurationCollection GetPanelConfigurations(int panelId) => throw new NotImplementedException();
-        public void SetPanelConfigurations(int panelId, PanelConfigurationCollection panelConfigurations) => throw new NotImplementedException();
-        public PanelInfo GetPanelInfoById(int panelId) => throw new NotImplementedException();
-        public List<UserPanelInfo> GetPanelInfoByUserEmail(string userName) => throw new NotImplementedException();
-        public void SetDefaultPanel(string userName, int panelId) => throw new NotImplementedException();
-        public DataTable PanelRegistrationValidationData(string panelSerialNumber) => throw new NotImplementedException();
-        public void RemoveUnavailablePushToken(string expiredDeviceSubscriptionId) => throw new NotImplementedException();
+        public IList<PanelCapability> GetPanelCapabilities(int panelId) => SqlDataAccess.Query(
+            "SELECT CapabilityType, Enabled FROM PanelCapabilities WHERE PanelId = @PanelId ORDER BY CapabilityType",
+            r => new PanelCapability { PanelCapabilityType = r.Value<PanelCapabilities>("CapabilityType"), Enabled = r.Value<bool>("Enabled") }, ("PanelId", panelId));
+        public PanelConfigurationCollection GetPanelConfigurations(int panelId)
+        {
+            var configurations = new PanelConfigurationCollection();
+            configurations.AddRange(SqlDataAccess.Query("SELECT ConfigurationType, Value FROM PanelConfigurations WHERE PanelId = @PanelId ORDER BY ConfigurationType",
+                r => new PanelConfiguration { PanelConfigurationType = r.Value<PanelConfigurationTypes>("ConfigurationType"), PanelConfigurationValue = r.Value<string>("Value") }, ("PanelId", panelId)));
+            return configurations;
+        }
+        /// <summary>Keeps the items' values (invariant text) as the panel's, over its earlier values of the same items.</summary>
+        public void SetPanelConfigurations(int panelId, PanelConfigurationCollection panelConfigurations) => SqlDataAccess.Execute(
+            "INSERT INTO PanelConfigurations (PanelId, ConfigurationType, Value) SELECT @PanelId, c->>'Type', c->>'Value' FROM jsonb_array_elements(CAST(@Items AS jsonb)) c " +
+            "ON CONFLICT (PanelId, ConfigurationType) DO UPDATE SET Value = EXCLUDED.Value", ("PanelId", panelId), ("Items", JsonConvert.SerializeObject(panelConfigurations.Select(o =>
+                new { Type = o.PanelConfigurationType.ToString(), Value = Convert.ToString(o.PanelConfigurationValue, CultureInfo.InvariantCulture) }))));
+        /// <summary>The panel and its group (the vendor of its account, 0 when none); null when there is no such panel.</summary>
+        public PanelInfo GetPanelInfoById(int panelId) => SqlDataAccess.QueryFirst(
+            "SELECT p.PanelId, a.VendorId FROM Panels p LEFT JOIN Accounts a ON a.AccountNumber = p.AccountNumber WHERE p.PanelId = @PanelId",
+            r => new PanelInfo { PanelId = r.Value<int>("PanelId"), GroupId = r.Value<int>("VendorId") }, ("PanelId", panelId));
+        /// <summary>The panels of the user (by user name) with the user's role, whether each is the user's default, and when each was registered and deleted.</summary>
+        public List<UserPanelInfo> GetPanelInfoByUserEmail(string userName) => SqlDataAccess.Query(
+            "SELECT pu.PanelId, pu.IsDefault, p.DeletedDate, p.RegistrationDate, u.Role FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId " +
+            "JOIN Panels p ON p.PanelId = pu.PanelId WHERE u.UserName = @UserName ORDER BY pu.PanelId",
+            r => new UserPanelInfo { PanelId = r.Value<int>("PanelId"), IsDefault = r.Value<bool>("IsDefault"), DeletedDate = r.Value<DateTime?>("DeletedDate"),
+                RegisterationDate = r.Value<DateTime?>("RegistrationDate"), Roles = r.Value<AdlUserRolesEnum>("Role") }, ("UserName", userName));
+        /// <summary>Makes the panel the user's only default panel.</summary>
+        public void SetDefaultPanel(string userName, int panelId) => SqlDataAccess.Execute(
+            "UPDATE PanelUsers pu SET IsDefault = (pu.PanelId = @PanelId) FROM Users u WHERE u.UserId = pu.UserId AND u.UserName = @UserName",
+            ("UserName", userName), ("PanelId", panelId));
+        /// <summary>One row for the panel of the serial (none when there is no such panel): PanelExists, PanelConnected, IsSuspended, RegistrationDate.</summary>
+        public DataTable PanelRegistrationValidationData(string panelSerialNumber) => SqlDataAccess.Table(
+            "SELECT 1 AS PanelExists, IsOnline AS PanelConnected, IsSuspended, RegistrationDate FROM Panels WHERE PanelSerial = @Serial ORDER BY PanelId LIMIT 1",
+            ("Serial", panelSerialNumber));
+        /// <summary>Forgets the push token that the push service no longer knows.</summary>
+        public void RemoveUnavailablePushToken(string expiredDeviceSubscriptionId) =>
+            SqlDataAccess.Execute("DELETE FROM MobilePushTokens WHERE PushToken = @Token", ("Token", expiredDeviceSubscriptionId));
     }
 }

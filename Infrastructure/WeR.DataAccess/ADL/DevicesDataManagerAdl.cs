@@ -42,14 +42,25 @@ namespace WeR.DataAccess.ADL
         /// <summary>Whether the panel's rooms are grouped into a combined bathroom (device 20).</summary>
         public bool PanelHasCombinedBathRoom(int panelId) =>
             SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM InstallationTbl WHERE iCpId = @PanelId AND iAssociatedDevGroup = 20)", ("PanelId", panelId));
-        public int GetDeviceIdByDeviceIdentifier(string deviceIdentifier) => throw new NotImplementedException();
-        public void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device) => throw new NotImplementedException();
+        /// <summary>The device's number on its panel; 0 when there is no such device.</summary>
+        public int GetDeviceIdByDeviceIdentifier(string deviceIdentifier) =>
+            SqlDataAccess.Scalar<int>("SELECT DeviceId FROM Devices WHERE DeviceIdentifier = @DeviceIdentifier", ("DeviceIdentifier", deviceIdentifier));
+        /// <summary>Keeps the account's device's associations, instead of its earlier ones, with the devices of its panel.</summary>
+        public void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device) => SqlDataAccess.Execute(
+            "WITH device AS (SELECT d.Id, d.PanelId FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), " +
+            "removed AS (DELETE FROM DeviceAssociations WHERE DeviceId IN (SELECT Id FROM device)) " +
+            "INSERT INTO DeviceAssociations (DeviceId, RelatedDeviceId, AssociationType) SELECT device.Id, r.Id, a->>'Type' FROM device " +
+            "CROSS JOIN jsonb_array_elements(CAST(@Associations AS jsonb)) a JOIN Devices r ON r.DeviceIdentifier = a->>'DeviceIdentifier' AND r.PanelId = device.PanelId",
+            ("Account", accountIdentifier), ("DeviceIdentifier", device.DeviceIdentifier), ("Associations", JsonConvert.SerializeObject(
+                device.DeviceAssociations.Select(o => new { o.RelatedDevice.DeviceIdentifier, Type = o.AssociationType.ToString() }))));
         /// <summary>Removes the account's device and its pairing with a mobile application.</summary>
         public void UnpairAndDeleteDevice(string account, IDeviceAdl device) => SqlDataAccess.Execute(
             "WITH device AS (SELECT d.Id FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), " +
             "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
             "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device)", ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
-        public void RemoveDeviceSessionToken(int deviceInstallationId) => throw new NotImplementedException();
+        /// <summary>Ends the session of the device (Devices.Id).</summary>
+        public void RemoveDeviceSessionToken(int deviceInstallationId) =>
+            SqlDataAccess.Execute("DELETE FROM UserSessionTokens WHERE InstallationDeviceId = @Id", ("Id", deviceInstallationId));
         public void UpdateDeviceErrorHndlerId(int panelId, int activitySessionId, int deviceRoomId) =>
             SqlDataAccess.Execute("UPDATE Devices SET ErrorHandlerId = @Session WHERE PanelId = @PanelId AND DeviceId = @DeviceId",
                 ("PanelId", panelId), ("Session", activitySessionId), ("DeviceId", deviceRoomId));

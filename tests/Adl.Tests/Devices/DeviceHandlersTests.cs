@@ -14,16 +14,21 @@ using WeR.Infrastructure.Enums.Resources;
 using WeR.Infrastructure.Exceptions;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
+using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Device.Ext;
 using WeR.Infrastructure.Interfaces.Panel;
+using WeR.Infrastructure.Interfaces.PushNotifications;
 using WeR.Infrastructure.Interfaces.ServicePackages;
+using WeR.Infrastructure.JsonEntities;
 using WeR.Infrastructure.ServicePackages;
 using Xunit;
 
 namespace Adl.Tests.Devices
 {
     /// <summary>
-    /// 003_Devices: unpairing, default thresholds and rules, labels, associations and account plans, through the handlers
+    /// 003_Devices: unpairing, default thresholds and rules, labels, associations, account plans, panel capabilities,
+    /// configurations, default panels, registration and removed tokens, through the handlers
     /// of the container the start builds, on panel 1 (account 1001, vendor 7; its resident, caregiver and admin speak
     /// German) and panel 2 (account 1002).
     /// </summary>
@@ -125,9 +130,9 @@ namespace Adl.Tests.Devices
         }
 
         [Fact]
-        public void An_association_passes_the_validators_of_its_type_and_the_account_rules_are_sent_to_the_panel()
+        public void An_association_passes_the_validators_of_its_type_the_account_rules_are_sent_to_the_panel_and_its_devices_associations_with_its_panels_devices_are_kept()
         {
-            TestDatabase.Execute("INSERT INTO AdlRules VALUES ('1001', '{\"Rules\":[]}', now())");
+            TestDatabase.Execute("INSERT INTO AdlRules VALUES ('1001', '{\"Rules\":[]}', now())", "INSERT INTO Devices (PanelId, DeviceId, DeviceIdentifier) VALUES (2, 4, 'dev-other')");
             var devices = IocManager.Instance.Resolve<IDevicesDataManagerAdl>();
             var bed = devices.GetDeviceByRowId("dev-bed", 1);
             var cabinet = devices.GetDeviceByRowId("dev-cabinet", 1);
@@ -143,6 +148,85 @@ namespace Adl.Tests.Devices
             Assert.Equal(DeviceAssociationTypes.ReadOnly, Assert.Single(bed.DeviceAssociations).AssociationType);
             Assert.Contains("must be of type PIR", refused.Message);
             Assert.Contains("\"panelAccount\":\"1001\",\"commandIdentifier\":1,\"commandCode\":\"Rules\",\"parameters\":{\"commandText\":\"{\\\"Rules\\\":[]}\"}", Assert.Single(File.ReadAllLines(_outbox)));
+
+            var handler = IocManager.Instance.Resolve<IAdlPanelHandler>();
+            string[] Saved() => SqlDataAccess.Query("SELECT r.DeviceIdentifier FROM DeviceAssociations a JOIN Devices r ON r.Id = a.RelatedDeviceId ORDER BY 1", r => r.Value<string>("DeviceIdentifier")).ToArray();
+            bed.DeviceAssociations.AddAssociation(devices.GetDeviceByRowId("dev-tag", 1), DeviceAssociationTypes.ReadOnly);
+            bed.DeviceAssociations.AddAssociation(devices.GetDeviceByRowId("dev-other", 2), DeviceAssociationTypes.ReadOnly);
+            handler.SaveDeviceAssociations("1002", bed);
+            var ofOtherAccount = Saved();
+            handler.SaveDeviceAssociations("1001", bed);
+            var saved = Saved();
+            bed.DeviceAssociations.RemoveAssociation(devices.GetDeviceByRowId("dev-tag", 1));
+            handler.SaveDeviceAssociations("1001", bed);
+
+            Assert.Equal((9, 0), (handler.GetDeviceIdByDeviceIdentifier("dev-tag"), handler.GetDeviceIdByDeviceIdentifier("dev-gone")));
+            Assert.Empty(ofOtherAccount);
+            Assert.Equal(new[] { "dev-cabinet", "dev-tag" }, saved);
+            Assert.Equal(new[] { "dev-cabinet" }, Saved());
+        }
+
+        [Fact]
+        public void A_panel_has_its_own_capabilities_and_configurations_and_an_exit_delay_must_be_one_of_its_vendors_times()
+        {
+            TestDatabase.Execute("INSERT INTO PanelCapabilities VALUES (1, 1, false), (1, 2, true), (2, 1, true)",
+                "INSERT INTO SystemParameters VALUES ('ArmingExitDelay', '7', 'AvailableTimes', '30,60')");
+            var capabilities = IocManager.Instance.Resolve<IPanelCapabilitiesHandler>();
+            var configurations = IocManager.Instance.Resolve<IPanelConfigurationsHandler>();
+            var validator = IocManager.Instance.Resolve<IPanelConfigurationsValidator>();
+            PanelConfigurationCollection Items(object onPhase, object virtualPersonal) => new PanelConfigurationCollection
+            {
+                new PanelConfiguration { PanelConfigurationType = PanelConfigurationTypes.OnPhaseArmingExitDelayTime, PanelConfigurationValue = onPhase },
+                new PanelConfiguration { PanelConfigurationType = PanelConfigurationTypes.VirtualPersonalOnPhaseArmingExitDelayTime, PanelConfigurationValue = virtualPersonal }
+            };
+
+            configurations.SetPanelConfigurations(1, Items(45, 30));
+            configurations.SetPanelConfigurations(1, new PanelConfigurationCollection { Items(2.5, null)[0] });
+
+            Assert.Equal(new[] { false, true, false }, new[] { 1, 2, 3 }.Select(o => capabilities.GetPanelCapability(1, (PanelCapabilities)o)));
+            Assert.Equal(("OnPhaseArmingExitDelayTime=2.5;VirtualPersonalOnPhaseArmingExitDelayTime=30", 0), (configurations.GetPanelConfigurations(1).ToString(), configurations.GetPanelConfigurations(2).Count));
+            Assert.Null(validator.Validate(1, Items(1, 60)));
+            Assert.Equal(new[] { PanelConfigurationTypes.VirtualPersonalOnPhaseArmingExitDelayTime }, validator.Validate(1, Items(1, 45)));
+            Assert.NotNull(validator.Validate(9, Items(1, 60)));
+        }
+
+        [Fact]
+        public void A_users_default_panel_is_the_one_asked_for_when_it_is_a_live_panel_of_the_user_else_the_earliest_registered()
+        {
+            TestDatabase.Execute("INSERT INTO Panels (PanelId, RegistrationDate, DeletedDate) VALUES (3, '2023-06-01', NULL), (4, '2022-01-01', '2024-02-01')",
+                "UPDATE Panels SET RegistrationDate = '2024-01-05' WHERE PanelId = 1", "INSERT INTO PanelUsers (PanelId, UserId, IsDefault) VALUES (3, 10, false), (4, 10, true)");
+            var handler = IocManager.Instance.Resolve<IDefaultPanelHandler>();
+
+            var chosen = new[] { handler.SetDefaultPanel("anna"), handler.SetDefaultPanel("anna", 1), handler.SetDefaultPanel("anna", 1), handler.SetDefaultPanel("anna", 4), handler.SetDefaultPanel("nobody") };
+
+            Assert.Equal(new int?[] { 3, 1, 1, 3, null }, chosen);
+            Assert.Equal(new[] { "3 10" }, SqlDataAccess.Query("SELECT PanelId || ' ' || UserId AS Pair FROM PanelUsers WHERE IsDefault", r => r.Value<string>("Pair")));
+        }
+
+        [Fact]
+        public void A_panel_is_ready_for_registration_when_known_online_not_suspended_nor_registered()
+        {
+            TestDatabase.Execute("INSERT INTO Panels (PanelId, PanelSerial, IsOnline, IsSuspended, RegistrationDate) VALUES " +
+                "(3, 'SN-3', true, false, now()), (4, 'SN-4', false, false, NULL), (5, 'SN-5', true, true, NULL), (6, 'SN-6', true, false, NULL)");
+            var registration = IocManager.Instance.Resolve<IPanelRegistration>();
+
+            Assert.Equal(new[] { ResponseCode.PanelAlreadyRegistered, ResponseCode.PanelIsOffline, ResponseCode.PanelSuspended, ResponseCode.Success, ResponseCode.PanelNotFound },
+                new[] { "SN-3", "SN-4", "SN-5", "SN-6", "SN-9" }.Select(registration.IsPanelReadyForRegistration));
+        }
+
+        [Fact]
+        public void A_deleted_devices_session_and_a_push_token_the_push_service_no_longer_knows_are_removed()
+        {
+            TestDatabase.Execute("INSERT INTO MobilePushTokens (MobileApplicationId, PushType, PushToken) VALUES (1, 'Fcm', 'tok-1'), (2, 'Apns', 'tok-2')",
+                "INSERT INTO UserSessionTokens VALUES ('s-1', 10, 'ExternalPartyPhoneRegistration', 1), ('s-2', 10, 'ExternalParty', NULL), ('s-3', 12, 'ExternalPartyPhoneRegistration', 2)");
+
+            IocManager.Instance.Resolve<IPushNotificationsHandler>().RemoveUnavailablePushToken("tok-2");
+            IocManager.Instance.Resolve<IPushNotificationsHandler>().RemoveUnavailablePushToken("tok-gone");
+            foreach (var ext in IocManager.Instance.ResolveAll<IDeviceSpecificDeletedNotifyExt>())
+                ext.Notify(1);
+
+            Assert.Equal(new[] { "tok-1" }, SqlDataAccess.Query("SELECT PushToken FROM MobilePushTokens", r => r.Value<string>("PushToken")));
+            Assert.Equal(new[] { "s-2", "s-3" }, SqlDataAccess.Query("SELECT Token FROM UserSessionTokens ORDER BY Token", r => r.Value<string>("Token")));
         }
 
         [Fact]
