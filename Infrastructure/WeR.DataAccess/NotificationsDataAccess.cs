@@ -59,7 +59,7 @@ namespace WeR.DataAccess
         public string GetLastLocationFamily(int panelId, CultureInfo cultureInfo) => LastActivity(panelId, cultureInfo, false);
 
         private static string LastActivity(int panelId, CultureInfo cultureInfo, bool withRoom) => SqlDataAccess.QueryFirst(
-            "SELECT d.Label, a.DateTime FROM ActvtTbl a LEFT JOIN Devices d ON d.PanelId = a.CpId AND d.DeviceId = a.ActvtDevId WHERE a.CpId = @PanelId ORDER BY a.DateTime DESC LIMIT 1",
+            "SELECT d.Label, a.DateTime FROM ActvtTbl a LEFT JOIN Devices d ON d.PanelId = a.CpId AND d.DeviceId = a.iDevRoomId WHERE a.CpId = @PanelId ORDER BY a.DateTime DESC LIMIT 1",
             r => $"{(withRoom ? r.Value<string>("Label") + " " : "")}{r.Value<DateTime>("DateTime").ToString("g", cultureInfo)}", ("PanelId", panelId));
 
         /// <summary>

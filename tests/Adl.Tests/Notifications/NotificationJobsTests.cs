@@ -56,7 +56,7 @@ namespace Adl.Tests.Notifications
             "(5, 'Eli', 'Cohen', NULL, NULL, 'CAREGIVER', 1, 8, NULL)",
             "INSERT INTO PanelUsers (PanelId, UserId) VALUES (30, 1), (30, 2), (30, 3), (30, 4), (30, 5)",
             "INSERT INTO Devices (PanelId, DeviceId, DeviceIdentifier, Label) VALUES (30, 3, 'd3', 'Kitchen')",
-            "INSERT INTO ActvtTbl (CpId, ActvtDevId, DateTime) VALUES (30, 3, '2024-05-01 07:55'), (30, 1, '2024-05-01 06:10')",
+            "INSERT INTO ActvtTbl (CpId, ActvtDevId, iDevRoomId, DateTime) VALUES (30, 3, 3, '2024-05-01 07:55'), (30, 1, NULL, '2024-05-01 06:10')",
             "INSERT INTO MobileApplications (Id, UserId, PanelId, ApplicationType, DeviceIdentifier) VALUES " +
             "(1, 2, 30, 'care', 'p1'), (2, 3, 30, 'care', 'p2'), (3, 4, 30, 'care', 'p3'), (4, 4, 30, 'care', 'p4'), (5, 5, 30, 'care', 'p5'), (6, 1, 30, 'care', 'p6')",
             "INSERT INTO MobilePushTokens (MobileApplicationId, PushType, PushToken) VALUES " +
