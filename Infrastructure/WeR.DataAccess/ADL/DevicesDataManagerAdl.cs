@@ -85,15 +85,17 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.Execute(
                 "WITH saved AS (INSERT INTO PanelInformationRecords (PanelId, FileId, FileName, Records) VALUES (@PanelId, @FileId, @FileName, CAST(@Records AS jsonb))), " +
                 "removed AS (DELETE FROM Devices WHERE PanelId = @PanelId AND DeviceIdentifier = ANY(@Deleted)) " +
-                "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, Serial, ActivityType, Label, IsCamera, HardwareType, BaseDeviceType, CreatedUtc, UpdatedUtc) " +
+                "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, Serial, ActivityType, Label, IsCamera, HardwareType, BaseDeviceType, RegistrationProcessStartUtc, CreatedUtc, UpdatedUtc) " +
                 "SELECT @PanelId, (d->>'DeviceId')::int, (d->>'DeviceFamily')::int, d->>'DeviceIdentifier', d->>'Serial', (d->>'ActivityType')::int, d->>'Label', (d->>'IsCamera')::boolean, " +
-                "(d->>'HardwareType')::int, (d->>'BaseDeviceType')::int, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM jsonb_array_elements(CAST(@Devices AS jsonb)) d " +
+                "(d->>'HardwareType')::int, (d->>'BaseDeviceType')::int, (d->>'RegistrationProcessStartUtc')::timestamp, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM jsonb_array_elements(CAST(@Devices AS jsonb)) d " +
                 "ON CONFLICT (DeviceIdentifier) DO UPDATE SET PanelId = EXCLUDED.PanelId, DeviceId = EXCLUDED.DeviceId, DeviceFamily = EXCLUDED.DeviceFamily, Serial = EXCLUDED.Serial, " +
-                "ActivityType = EXCLUDED.ActivityType, Label = EXCLUDED.Label, IsCamera = EXCLUDED.IsCamera, HardwareType = EXCLUDED.HardwareType, BaseDeviceType = EXCLUDED.BaseDeviceType, UpdatedUtc = EXCLUDED.UpdatedUtc",
+                "ActivityType = EXCLUDED.ActivityType, Label = EXCLUDED.Label, IsCamera = EXCLUDED.IsCamera, HardwareType = EXCLUDED.HardwareType, BaseDeviceType = EXCLUDED.BaseDeviceType, " +
+                "RegistrationProcessStartUtc = COALESCE(EXCLUDED.RegistrationProcessStartUtc, Devices.RegistrationProcessStartUtc), UpdatedUtc = EXCLUDED.UpdatedUtc",
                 ("PanelId", records.PanelId), ("FileId", (long)records.FileId), ("FileName", records.FileName),
                 ("Records", JsonConvert.SerializeObject(new { records.PanelConfiguration, records.PanelVersion, records.PanelProductionInformation, records.DialingDestinations, records.DialingPlans, records.MobileOperators })),
                 ("Deleted", records.Items.ToDelete.Select(o => o.DeviceIdentifier).ToArray()),
-                ("Devices", JsonConvert.SerializeObject(records.Items.ToUpdate.Select(o => new { o.DeviceId, o.DeviceFamily, o.DeviceIdentifier, o.Serial, ActivityType = (int)o.ActivityType, o.Label, o.IsCamera, HardwareType = (int?)o.HardwareType, BaseDeviceType = (int?)o.BaseDeviceType }))));
+                ("Devices", JsonConvert.SerializeObject(records.Items.ToUpdate.Select(o => new { o.DeviceId, o.DeviceFamily, o.DeviceIdentifier, o.Serial, ActivityType = (int)o.ActivityType, o.Label, o.IsCamera, HardwareType = (int?)o.HardwareType, BaseDeviceType = (int?)o.BaseDeviceType,
+                    RegistrationProcessStartUtc = o.RegistrationProcessHasValue() ? o.RegistrationProcessStartUtc : (DateTime?)null }))));
         }
         public void SaveDevicesStatusInformation(IEHCP_DEVICES_STATUS_INFO_IT3 devicesStatus, string originalMessage, DateTime panelUtcTime, string account) =>
             SqlDataAccess.Execute("INSERT INTO DevicesStatusInformation (AccountNumber, DeviceNumber, PanelUtcTime, OriginalMessage) VALUES (@AccountNumber, @DeviceNumber, @PanelUtcTime, @OriginalMessage)",
