@@ -43,8 +43,7 @@ CREATE TABLE Accounts (
     Status varchar(30),
     CreatedUtc timestamp,
     ServicePackageId integer, -- the account plan (ServicePackages)
-    EnableActiveService boolean NOT NULL DEFAULT false,
-    ResidentCode varchar(50) -- the account's resident in the iControl system (its events' externalReference)
+    EnableActiveService boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE Panels (
@@ -86,7 +85,7 @@ CREATE TABLE Users (
     HomePhone varchar(30),
     GeneralId varchar(50),
     ServiceProviderAccount varchar(50),
-    ResidentCode varchar(50),
+    ResidentCode varchar(50), -- a resident's code in the iControl system (its events' externalReference)
     TimeZoneId integer,
     Deactivated boolean NOT NULL DEFAULT false,
     Archived boolean NOT NULL DEFAULT false,

@@ -33,7 +33,8 @@ namespace WeR.DataAccess
                 return (Token: r.Value<string>("PushToken"), Settings: settings);
             }, ("Tokens", string.Join("\n", pushTokens))).ToDictionary(o => o.Token, o => o.Settings);
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) =>
-            GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.ResidentCode = @Key", residentCode);
+            GetAdditionalFeatures("SELECT v.SupportIControl FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
+                "JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN Vendors v ON v.VendorId = a.VendorId WHERE u.Role = 'Resident' AND u.ResidentCode = @Key", residentCode);
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByAccountIdentifier(string accountIdentifier) =>
             GetAdditionalFeatures("SELECT v.SupportIControl FROM Accounts a JOIN Vendors v ON v.VendorId = a.VendorId WHERE a.AccountNumber = @Key", accountIdentifier);
 

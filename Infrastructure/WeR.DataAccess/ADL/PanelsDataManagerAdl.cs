@@ -53,7 +53,8 @@ namespace WeR.DataAccess.ADL
             return SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @Account", ("Account", accountIdentifier));
         }
         public int? GetPanelIdByResidentCode(string residentCode) =>
-            SqlDataAccess.Scalar<int?>("SELECT p.PanelId FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber WHERE a.ResidentCode = @ResidentCode", ("ResidentCode", residentCode));
+            SqlDataAccess.Scalar<int?>("SELECT pu.PanelId FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId AND u.Role = 'Resident' WHERE u.ResidentCode = @ResidentCode",
+                ("ResidentCode", residentCode));
         /// <summary>The account of the user's (first) panel.</summary>
         public string GetAccountNumberByResident(int userId)
         {

@@ -39,7 +39,9 @@ namespace Adl.Tests.Parsing
             Container.Build();
             TestDatabase.Execute(
                 "INSERT INTO Vendors (VendorId, VendorName, SupportIControl) VALUES (1, 'Bralatra', true), (2, 'Other', false)",
-                "INSERT INTO Accounts (AccountNumber, VendorId, ResidentCode) VALUES ('A100', 1, 'R-77'), ('B200', 2, 'R-88')",
+                "INSERT INTO Accounts (AccountNumber, VendorId) VALUES ('A100', 1), ('B200', 2)",
+                "INSERT INTO Users (UserId, Role, ResidentCode) VALUES (1, 'Resident', 'R-77'), (2, 'Resident', 'R-88')",
+                "INSERT INTO PanelUsers (PanelId, UserId) VALUES (1, 1), (2, 2)",
                 "INSERT INTO TimeZones VALUES (5, 'Europe/Paris', 'Paris')",
                 "INSERT INTO Panels (AccountNumber, ServicePackage, TimeZoneId, CommunicationEndPoints) VALUES ('A100', 3, 5, 7), ('B200', 3, 5, 0)",
                 "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, BaseDeviceType) VALUES (1, 7, 2, 'epa-1', 2)");
