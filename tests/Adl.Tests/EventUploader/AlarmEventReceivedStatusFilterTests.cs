@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Adl.Tests.EventUploader
 {
+    [Collection("IocManager.Instance")]
     public class AlarmEventReceivedStatusFilterTests
     {
         private static AlarmEventReceivedStatusFilter CreateFilter(int subscriberId, string filterData)

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Adl.Tests.EventUploader
 {
+    [Collection("IocManager.Instance")]
     public class DefaultJsonTransmitterTests
     {
         [Fact]

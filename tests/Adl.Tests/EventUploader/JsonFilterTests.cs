@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Adl.Tests.EventUploader
 {
+    [Collection("IocManager.Instance")]
     public class JsonFilterTests
     {
         private static JsonFilter CreateFilter(int subscriberId, string filterMode, string filterData)
