@@ -12,7 +12,7 @@ namespace WeR.Infrastructure.Enums.Resources
         ActivityType,
         /// <summary>The e-mail texts under the name the alert e-mails read them by (ResourceHelper loads them as <see cref="Emails"/>).</summary>
         EMAIL_TEMPLATES = Emails,
-        LocalizedNotifications = ActivityType + 2,
+        LocalizedNotifications = 7,
         LocalizedParamItems,
         MailTemplate,
         Push,
