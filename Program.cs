@@ -44,7 +44,7 @@ while ((line = Console.In.ReadLine()) != null)
             messageType = ServerMessagePayloadFactory.MessageTypes.First(o => o.Value == serverMessageType).Key;
         var payload = (IServerMessagePayload)new ServerMessagePayloadFactory().Build(payloadTypes[messageType]);
         // members of an interface type name their class with "$type", as on the broker's queues
-        JsonConvert.PopulateObject(input["payload"]?.ToString() ?? "{}", payload, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+        JsonConvert.PopulateObject(input["payload"]?.ToString() ?? "{}", payload, ServerMessageSerializer.Settings);
         var message = IocManager.Instance.Resolve<IServerMessageBuilder>().Build(payload);
         using var publisher = ServiceBrokerCache.Instance.GetPublisherProxy((string)input["channel"]);
         publisher.Publish(message).Wait();

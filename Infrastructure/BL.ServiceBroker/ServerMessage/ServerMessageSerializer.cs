@@ -9,7 +9,7 @@ namespace BL.ServiceBroker.ServerMessage
     /// </summary>
     public static class ServerMessageSerializer
     {
-        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto
         };
