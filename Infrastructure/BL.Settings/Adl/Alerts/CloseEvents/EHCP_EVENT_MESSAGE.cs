@@ -19,7 +19,7 @@ namespace BL.Settings.Adl.Alerts.CloseEvents
         public void FromMessage(EventMessageParserInputDto input)
         {
             if (input.Data != null)
-                JsonConvert.PopulateObject(input.Data.ToString(), this);
+                JsonSerializer.CreateDefault().Populate(input.Data.CreateReader(), this);
         }
     }
 }
