@@ -33,5 +33,14 @@ namespace WeR.DataAccess
                 "VALUES (@PanelId, @AlertType, @AlertText, @AlertState, @Param1, @Param2, @InstallId, @AlertRawId, @PanelTime, @PanelUtcTime)",
                 ("PanelId", panelId), ("AlertType", alertType.ToString()), ("AlertText", alertText), ("AlertState", alertState), ("Param1", param1), ("Param2", param2),
                 ("InstallId", installId), ("AlertRawId", alertMsg.AlertRawId), ("PanelTime", alertMsg.PanelTime), ("PanelUtcTime", alertMsg.PanelUtcTime));
+
+        /// <summary>The alert recorded from the panel alert of the raw id; null when none was.</summary>
+        public int? GetAlertIdByRawId(Guid alertRawId) => SqlDataAccess.Scalar<int?>(
+            "SELECT iAlertStatusId FROM ActvtAlrtStsTbl WHERE AlertRawId = @AlertRawId ORDER BY iAlertStatusId LIMIT 1", ("AlertRawId", alertRawId));
+
+        /// <summary>Gives the alert the attributes instead of its own; whether there is such an alert.</summary>
+        public bool UpdateAlertAttributes(int alertId, IAlertAttributeCollection alertAttributeCollection) => SqlDataAccess.Execute(
+            "UPDATE ActvtAlrtStsTbl SET AlertAttributes = @Attributes WHERE iAlertStatusId = @AlertId",
+            ("Attributes", JsonConvert.SerializeObject(alertAttributeCollection)), ("AlertId", alertId)) > 0;
     }
 }

@@ -1,5 +1,3 @@
-using Newtonsoft.Json;
-using WeR.DataAccess;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Interfaces.AdlEventModel;
 using WeR.Infrastructure.Interfaces.Alerts;
@@ -8,6 +6,10 @@ namespace BL.Communications.EventHub
 {
     public class EventLocationUpdater : IExistingEventUpdater
     {
+        private readonly IAlertsDal _alertsDal;
+
+        public EventLocationUpdater(IAlertsDal alertsDal) => _alertsDal = alertsDal;
+
         /// <summary>
         /// A panel alert sent again with a location (latitude and longitude) gives the recorded alert its attributes;
         /// whether it did (the update is then passed on).
@@ -17,8 +19,7 @@ namespace BL.Communications.EventHub
             var attributes = newAlertMsg.AlertAttributes;
             if (attributes?.TryGetAttributeByType(AlertAttributeTypeEnum.Latitude) == null || attributes.TryGetAttributeByType(AlertAttributeTypeEnum.Longitude) == null)
                 return false;
-            return SqlDataAccess.Execute("UPDATE ActvtAlrtStsTbl SET AlertAttributes = @Attributes WHERE iAlertStatusId = @AlertId",
-                ("Attributes", JsonConvert.SerializeObject(attributes)), ("AlertId", existingAlertAttributes.AlertId)) > 0;
+            return _alertsDal.UpdateAlertAttributes(existingAlertAttributes.AlertId, attributes);
         }
     }
 }

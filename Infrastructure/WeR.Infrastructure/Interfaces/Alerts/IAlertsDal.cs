@@ -18,5 +18,9 @@ namespace WeR.Infrastructure.Interfaces.Alerts
 
         void SaveManualAlert(int panelId, ManualAlertType alertType, string alertText, AlertStates alertState, string param1, string param2,
             int installId, IAlertMsg alertMsg);
+
+        int? GetAlertIdByRawId(Guid alertRawId);
+
+        bool UpdateAlertAttributes(int alertId, IAlertAttributeCollection alertAttributeCollection);
     }
 }
