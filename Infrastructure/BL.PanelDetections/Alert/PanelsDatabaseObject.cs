@@ -8,6 +8,8 @@ using Newtonsoft.Json;
 using WeR.DataAccess;
 using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Enums;
+using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.Infrastructure.Interfaces.Notification;
 using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.Panels;
 using WeR.Infrastructure.ServicePackages;
@@ -86,6 +88,6 @@ namespace BL.PanelDetections.Alert
             ("Serial", panelSerialNumber));
         /// <summary>Forgets the push token that the push service no longer knows.</summary>
         public void RemoveUnavailablePushToken(string expiredDeviceSubscriptionId) =>
-            SqlDataAccess.Execute("DELETE FROM MobilePushTokens WHERE PushToken = @Token", ("Token", expiredDeviceSubscriptionId));
+            IocManager.Instance.Resolve<INotificationsDataAccess>().RemoveTokens(new List<string> { expiredDeviceSubscriptionId });
     }
 }
