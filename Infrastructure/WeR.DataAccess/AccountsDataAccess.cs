@@ -1,8 +1,7 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using Newtonsoft.Json;
-using WeR.Infrastructure.Infrastructure.Ioc;
+using WeR.DataAccess.ADL;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Interfaces.Account;
 using WeR.Infrastructure.Interfaces.Device;
@@ -11,16 +10,6 @@ namespace WeR.DataAccess
 {
     public class AccountsDataAccess : IAccountsDataAccess
     {
-        private static IDeviceAdl ReadDevice(SqlDataReader r)
-        {
-            var device = IocManager.Instance.Resolve<IDeviceAdl>();
-            device.Id = r.Value<int>("Id");
-            device.Serial = r.Value<string>("Serial");
-            device.HardwareType = r.Value<AdlHardwareDeviceTypeEnum?>("HardwareType");
-            device.CreatedUtc = r.Value<DateTime>("CreatedUtc");
-            return device;
-        }
-
         public bool CheckDeviceSerialNumberInRange(int vendorId, ApplianceTypes applianceType, long decimalSerialNumber)
         {
             return SqlDataAccess.Scalar<bool>(
@@ -51,9 +40,9 @@ namespace WeR.DataAccess
                 "linked AS (INSERT INTO PanelUsers (PanelId, UserId, AlertPreferences) SELECT panel.PanelId, added.UserId, r->>'AlertPreferences' " +
                 "FROM panel, added JOIN jsonb_array_elements(@Users::jsonb) r ON r->>'UserName' = added.UserName), " +
                 "device AS (INSERT INTO Devices (PanelId, Serial, HardwareType, CreatedUtc, UpdatedUtc) " +
-                "SELECT PanelId, @Serial, @HardwareType, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM panel RETURNING Id, Serial, HardwareType, CreatedUtc), " +
+                "SELECT PanelId, @Serial, @HardwareType, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM panel RETURNING *), " +
                 $"{PairDeviceWithPhone}",
-                ReadDevice,
+                DevicesDataManagerAdl.ReadDevice,
                 ("Account", details.AccountNumber), ("AccountName", $"{mainUser.FirstName} {mainUser.LastName}".Trim()), ("VendorId", details.VendorId),
                 ("ServicePackageId", details.ServicePackageId), ("TimeZoneId", mainUser.TimeZoneId), ("Users", JsonConvert.SerializeObject(users)),
                 ("Serial", accountData.Devices.First().SerialNumber), ("HardwareType", accountData.Devices.First().HardwareDeviceType), ("Phone", mainUser.CellPhone));
@@ -67,8 +56,8 @@ namespace WeR.DataAccess
                 "WITH resident AS (UPDATE Users SET TimeZoneId = @TimeZoneId, MobilePhone = @Phone WHERE UserId = @UserId), " +
                 "device AS (INSERT INTO Devices (PanelId, Serial, HardwareType, CreatedUtc, UpdatedUtc) " +
                 "SELECT PanelId, @Serial, @HardwareType, now() AT TIME ZONE 'utc', now() AT TIME ZONE 'utc' FROM PanelUsers WHERE UserId = @UserId " +
-                $"ORDER BY PanelId LIMIT 1 RETURNING Id, Serial, HardwareType, CreatedUtc), {PairDeviceWithPhone}",
-                ReadDevice, ("TimeZoneId", mainUser.TimeZoneId), ("Phone", mainUser.CellPhone), ("UserId", mainUser.Id),
+                $"ORDER BY PanelId LIMIT 1 RETURNING *), {PairDeviceWithPhone}",
+                DevicesDataManagerAdl.ReadDevice, ("TimeZoneId", mainUser.TimeZoneId), ("Phone", mainUser.CellPhone), ("UserId", mainUser.Id),
                 ("Serial", device.SerialNumber), ("HardwareType", device.HardwareDeviceType));
         }
         /// <summary>The end of a statement whose CTE "device" added a device: pairs it with the phone @Phone, and returns it.</summary>

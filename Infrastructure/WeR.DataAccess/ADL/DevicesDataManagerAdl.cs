@@ -282,7 +282,7 @@ namespace WeR.DataAccess.ADL
             r => PhoneValidation.GetPhoneNumberInNationalFormat(r.Value<string>("MobilePhoneNumber")), ("Key", key));
 
         /// <summary>A device of a Devices row.</summary>
-        private static IDeviceAdl ReadDevice(SqlDataReader reader)
+        internal static IDeviceAdl ReadDevice(SqlDataReader reader)
         {
             var device = IocManager.Instance.Resolve<IDeviceAdl>();
             device.Id = reader.Value<int>("Id");
