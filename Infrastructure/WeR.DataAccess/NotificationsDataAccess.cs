@@ -21,7 +21,7 @@ namespace WeR.DataAccess
 
         /// <summary>Forgets the push tokens (the push service no longer takes them).</summary>
         public void RemoveTokens(List<string> tokens) => SqlDataAccess.Execute(
-            "DELETE FROM MobilePushTokens WHERE PushToken = ANY(string_to_array(@Tokens::text, E'\\n'))", ("Tokens", string.Join("\n", tokens)));
+            "DELETE FROM MobilePushTokens WHERE PushToken = ANY(@Tokens)", ("Tokens", tokens.ToArray()));
 
         /// <summary>Holds back the periodic pushes to each token for its minutes, from now.</summary>
         public void SetTokensDelay(Dictionary<string, int> tokensDelay) => SqlDataAccess.Execute(

@@ -25,13 +25,13 @@ namespace WeR.DataAccess
         public Dictionary<string, IServicePackagePeriodicNotificationsSettings> GetServicePackagePeriodicNotificationsSettingsByMobilePushToken(List<string> pushTokens) => SqlDataAccess.Query(
             "SELECT t.PushToken, COALESCE(s.PushDelayMinutes, 0) AS PushDelayMinutes FROM MobilePushTokens t JOIN MobileApplications m ON m.Id = t.MobileApplicationId " +
             "JOIN Panels p ON p.PanelId = m.PanelId LEFT JOIN Accounts a ON a.AccountNumber = p.AccountNumber " +
-            "LEFT JOIN ServicePackagePushSettings s ON s.ServicePackageId = a.ServicePackageId WHERE t.PushToken = ANY(string_to_array(@Tokens::text, E'\\n'))",
+            "LEFT JOIN ServicePackagePushSettings s ON s.ServicePackageId = a.ServicePackageId WHERE t.PushToken = ANY(@Tokens)",
             r =>
             {
                 var settings = IocManager.Instance.Resolve<IServicePackagePeriodicNotificationsSettings>();
                 settings.PushDelayMinutes = r.Value<int>("PushDelayMinutes");
                 return (Token: r.Value<string>("PushToken"), Settings: settings);
-            }, ("Tokens", string.Join("\n", pushTokens))).ToDictionary(o => o.Token, o => o.Settings);
+            }, ("Tokens", pushTokens.ToArray())).ToDictionary(o => o.Token, o => o.Settings);
         public IVendorServicePackageWithAdditionalFeatures GetServicePackageWithAdditionalFeaturesForAccountByResidentCode(string residentCode) =>
             GetAdditionalFeatures("SELECT v.SupportIControl FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
                 "JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN Vendors v ON v.VendorId = a.VendorId WHERE u.Role = 'Resident' AND u.ResidentCode = @Key", residentCode);

@@ -52,10 +52,11 @@ namespace WeR.DataAccess.ADL
         {
             return SqlDataAccess.Query(
                 "SELECT u.UserId, u.UserName, u.FirstName, u.Email, u.Role FROM Users u WHERE u.VendorId = @VendorId AND NOT u.Archived AND u.Email LIKE @Prefix || '%' " +
-                "AND (@Roles::text IS NULL OR u.Role = ANY(string_to_array(@Roles::text, ','))) " +
-                "AND (@Types::text IS NULL OR EXISTS (SELECT 1 FROM PanelUsers pu WHERE pu.UserId = u.UserId AND pu.CareGiverType = ANY(string_to_array(@Types::text, ',')))) ORDER BY u.Email",
+                "AND (@Roles::text ARRAY IS NULL OR u.Role = ANY(@Roles::text ARRAY)) " +
+                "AND (@Types::text ARRAY IS NULL OR EXISTS (SELECT 1 FROM PanelUsers pu WHERE pu.UserId = u.UserId AND pu.CareGiverType = ANY(@Types::text ARRAY))) ORDER BY u.Email",
                 r => (IUserResponse)ReadResponse(r, IocManager.Instance.Resolve<IUserResponse>()),
-                ("VendorId", vendorId), ("Prefix", emailPrefix ?? string.Empty), ("Roles", Names(userTypes)), ("Types", Names(careGiverTypes)));
+                ("VendorId", vendorId), ("Prefix", emailPrefix ?? string.Empty),
+                ("Roles", userTypes?.Select(o => o.ToString()).ToArray()), ("Types", careGiverTypes?.Select(o => o.ToString()).ToArray()));
         }
         /// <summary>The filter's vendor's active users.</summary>
         public IGetUserResponseList GetUsers(IUserFilter userFilter) => GetUserResponses("NOT u.Deactivated AND NOT u.Archived", userFilter.VendorId);
@@ -69,23 +70,23 @@ namespace WeR.DataAccess.ADL
             return SqlDataAccess.Query(
                 $"SELECT {UserColumns}, p.AccountNumber, p.ServicePackage, pu.CareGiverType, sp.PackageCode FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId " +
                 "JOIN Panels p ON p.PanelId = pu.PanelId LEFT JOIN Accounts a ON a.AccountNumber = p.AccountNumber LEFT JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId " +
-                "WHERE (p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account)) AND NOT u.Archived " +
-                "AND (@Roles::text IS NULL OR u.Role = ANY(string_to_array(@Roles::text, ','))) AND (@Types::text IS NULL OR pu.CareGiverType = ANY(string_to_array(@Types::text, ','))) ORDER BY u.UserId",
-                ReadUser, ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty), ("Roles", Names(userTypes)), ("Types", Names(careGiverTypes)));
+                $"WHERE {PanelOrAccount} AND NOT u.Archived AND {RolesAndCareGiverTypes} ORDER BY u.UserId",
+                ReadUser, ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty),
+                ("Roles", userTypes?.Select(o => o.ToString()).ToArray()), ("Types", careGiverTypes?.Select(o => o.ToString()).ToArray()));
         }
         /// <summary>The alert preferences of the panel's users (as GetUsersForAccount picks them).</summary>
         public IList<UserSettings> GetUsersSettingsForAccount(string accountIdentifier, int panelId, IEnumerable<AdlUserRolesEnum> userTypes, IEnumerable<CareGiverType> careGiverTypes)
         {
             return SqlDataAccess.Query(
                 "SELECT pu.UserId, pu.AlertPreferences FROM PanelUsers pu JOIN Users u ON u.UserId = pu.UserId JOIN Panels p ON p.PanelId = pu.PanelId " +
-                "WHERE (p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account)) AND NOT u.Archived " +
-                "AND (@Roles::text IS NULL OR u.Role = ANY(string_to_array(@Roles::text, ','))) AND (@Types::text IS NULL OR pu.CareGiverType = ANY(string_to_array(@Types::text, ','))) ORDER BY pu.UserId",
+                $"WHERE {PanelOrAccount} AND NOT u.Archived AND {RolesAndCareGiverTypes} ORDER BY pu.UserId",
                 r => new UserSettings
                 {
                     UserId = r.Value<int>("UserId"),
                     AlertPreferences = JsonConvert.DeserializeObject<AlertPreferences>(r.Value<string>("AlertPreferences") ?? "{}")
                 },
-                ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty), ("Roles", Names(userTypes)), ("Types", Names(careGiverTypes)));
+                ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty),
+                ("Roles", userTypes?.Select(o => o.ToString()).ToArray()), ("Types", careGiverTypes?.Select(o => o.ToString()).ToArray()));
         }
         /// <summary>Adds the user (its id set from the new row); false when the user name is taken.</summary>
         public bool AddUser(IBaseAdlUser adlUser)
@@ -125,7 +126,7 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.Execute(
                 "INSERT INTO PanelUsers (PanelId, UserId, CareGiverType, AlertPreferences) " +
                 "SELECT p.PanelId, u.UserId, @CareGiverType, @AlertPreferences FROM Panels p, Users u " +
-                "WHERE (p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account)) AND (u.UserId = @UserId OR (@UserId = 0 AND u.UserName = @UserName)) " +
+                $"WHERE {PanelOrAccount} AND (u.UserId = @UserId OR (@UserId = 0 AND u.UserName = @UserName)) " +
                 "ON CONFLICT (PanelId, UserId) DO " + (isAdd ? "NOTHING" : "UPDATE SET CareGiverType = EXCLUDED.CareGiverType, AlertPreferences = EXCLUDED.AlertPreferences"),
                 ("CareGiverType", careGiverType.ToString()), ("AlertPreferences", alertPreferences == null ? null : JsonConvert.SerializeObject(alertPreferences)),
                 ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty), ("UserId", userId), ("UserName", userName ?? string.Empty));
@@ -140,14 +141,14 @@ namespace WeR.DataAccess.ADL
         {
             SqlDataAccess.Execute(
                 "DELETE FROM PanelUsers pu USING Panels p, Users u WHERE p.PanelId = pu.PanelId AND u.UserId = pu.UserId " +
-                "AND (p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account)) AND (u.UserId = @UserId OR (@UserId = 0 AND u.UserName = @UserName))",
+                $"AND {PanelOrAccount} AND (u.UserId = @UserId OR (@UserId = 0 AND u.UserName = @UserName))",
                 ("PanelId", panelId), ("Account", accountIdentifier ?? string.Empty), ("UserId", userId), ("UserName", userName ?? string.Empty));
         }
         /// <summary>Ends the user's sessions but those whose tokens are kept.</summary>
         public void RemoveTokensForUser(int userId, IEnumerable<string> tokensToKeep)
         {
-            SqlDataAccess.Execute("DELETE FROM UserSessionTokens WHERE UserId = @UserId AND NOT (Token = ANY(string_to_array(@Keep::text, E'\\n')))",
-                ("UserId", userId), ("Keep", string.Join("\n", tokensToKeep ?? Enumerable.Empty<string>())));
+            SqlDataAccess.Execute("DELETE FROM UserSessionTokens WHERE UserId = @UserId AND NOT (Token = ANY(@Keep))",
+                ("UserId", userId), ("Keep", (tokensToKeep ?? Enumerable.Empty<string>()).ToArray()));
         }
         /// <summary>Ends the session of the token; the provider that had authenticated it (the default when there was none).</summary>
         public AuthenticationProviderTypesEnum DeleteFromUserSessionToken(string token)
@@ -319,7 +320,9 @@ namespace WeR.DataAccess.ADL
             return response;
         }
 
-        /// <summary>The values' names, comma-separated; null for no list.</summary>
-        private static string Names<T>(IEnumerable<T> values) => values == null ? null : string.Join(",", values);
+        /// <summary>The panel @PanelId or, when it is 0, the panel of the account @Account (p: Panels).</summary>
+        private const string PanelOrAccount = "(p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account))";
+        /// <summary>The users (u) of the roles @Roles, linked to the panel (pu) as the care-giver types @Types (each null: any).</summary>
+        private const string RolesAndCareGiverTypes = "(@Roles::text ARRAY IS NULL OR u.Role = ANY(@Roles::text ARRAY)) AND (@Types::text ARRAY IS NULL OR pu.CareGiverType = ANY(@Types::text ARRAY))";
     }
 }

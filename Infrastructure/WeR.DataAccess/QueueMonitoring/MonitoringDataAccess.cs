@@ -27,8 +27,7 @@ namespace WeR.DataAccess.QueueMonitoring
                 "FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN PanelUsers pu ON pu.PanelId = p.PanelId " +
                 "JOIN Users u ON u.UserId = pu.UserId AND u.Role = 'Resident' AND NOT u.Archived LEFT JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId " +
                 "WHERE a.VendorId = @VendorId AND (@Active::boolean IS NULL OR a.EnableActiveService = @Active::boolean) " +
-                "AND (@Packages::text IS NULL OR sp.PackageCode = ANY(string_to_array(@Packages::text, ','))) " +
-                "AND (@PanelTypes::text IS NULL OR p.PanelType = ANY(string_to_array(@PanelTypes::text, ','))) ORDER BY p.PanelId",
+                "AND (@Packages::text ARRAY IS NULL OR sp.PackageCode = ANY(@Packages::text ARRAY)) AND (@PanelTypes::text ARRAY IS NULL OR p.PanelType = ANY(@PanelTypes::text ARRAY)) ORDER BY p.PanelId",
                 r =>
                 {
                     var wanted = JsonConvert.DeserializeObject<AlertPreferencesSettings>(r.Value<string>("AlertPreferences") ?? "{}");
@@ -64,8 +63,8 @@ namespace WeR.DataAccess.QueueMonitoring
                         GetExcessiveActivityAlert = wanted.excessiveActivity == true
                     };
                 },
-                ("VendorId", vendorId), ("Active", enableActiveService), ("Packages", servicePackagesFilter),
-                ("PanelTypes", panelTypeFilter == null ? null : string.Join(",", panelTypeFilter)));
+                ("VendorId", vendorId), ("Active", enableActiveService), ("Packages", servicePackagesFilter?.Split(',', StringSplitOptions.RemoveEmptyEntries)),
+                ("PanelTypes", panelTypeFilter?.Select(o => o.ToString()).ToArray()));
         }
     }
 }
