@@ -1,4 +1,5 @@
 using System;
+using WeR.DataAccess.TimeZone;
 using WeR.Infrastructure.States;
 
 namespace WeR.DataAccess
@@ -22,6 +23,6 @@ namespace WeR.DataAccess
             }
             return state;
         }
-        public DateTime GetDbTime() => SqlDataAccess.Scalar<DateTime>("SELECT now() AT TIME ZONE 'utc'");
+        public DateTime GetDbTime() => new DateTimeProviderDataAccess().GetDbUtcTime();
     }
 }

@@ -47,17 +47,18 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.Scalar<int>("SELECT DeviceId FROM Devices WHERE DeviceIdentifier = @DeviceIdentifier", ("DeviceIdentifier", deviceIdentifier));
         /// <summary>Keeps the account's device's associations, instead of its earlier ones, with the devices of its panel.</summary>
         public void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device) => SqlDataAccess.Execute(
-            "WITH device AS (SELECT d.Id, d.PanelId FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), " +
-            "removed AS (DELETE FROM DeviceAssociations WHERE DeviceId IN (SELECT Id FROM device)) " +
+            AccountDevice + "removed AS (DELETE FROM DeviceAssociations WHERE DeviceId IN (SELECT Id FROM device)) " +
             "INSERT INTO DeviceAssociations (DeviceId, RelatedDeviceId, AssociationType) SELECT device.Id, r.Id, a->>'Type' FROM device " +
             "CROSS JOIN jsonb_array_elements(CAST(@Associations AS jsonb)) a JOIN Devices r ON r.DeviceIdentifier = a->>'DeviceIdentifier' AND r.PanelId = device.PanelId",
             ("Account", accountIdentifier), ("DeviceIdentifier", device.DeviceIdentifier), ("Associations", JsonConvert.SerializeObject(
                 device.DeviceAssociations.Select(o => new { o.RelatedDevice.DeviceIdentifier, Type = o.AssociationType.ToString() }))));
         /// <summary>Removes the account's device and its pairing with a mobile application.</summary>
         public void UnpairAndDeleteDevice(string account, IDeviceAdl device) => SqlDataAccess.Execute(
-            "WITH device AS (SELECT d.Id FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), " +
-            "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
+            AccountDevice + "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
             "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device)", ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
+        /// <summary>The start of a statement whose CTE "device" is the account's (@Account) device of the identifier @DeviceIdentifier.</summary>
+        private const string AccountDevice =
+            "WITH device AS (SELECT d.Id, d.PanelId FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), ";
         /// <summary>Ends the session of the device (Devices.Id).</summary>
         public void RemoveDeviceSessionToken(int deviceInstallationId) =>
             SqlDataAccess.Execute("DELETE FROM UserSessionTokens WHERE InstallationDeviceId = @Id", ("Id", deviceInstallationId));
@@ -245,7 +246,7 @@ namespace WeR.DataAccess.ADL
                 "ON CONFLICT (InstallationDeviceId) DO UPDATE SET MobileApplicationId = excluded.MobileApplicationId, MobilePhoneNumber = excluded.MobilePhoneNumber",
                 ("UserId", applicationPushData.UserId), ("PanelId", applicationPushData.PanelId), ("ApplicationType", applicationPushData.ApplicationType),
                 ("DeviceIdentifier", applicationPushData.DeviceIdentifier), ("DeviceLabel", applicationPushData.DeviceLabel), ("CreatedUtc", applicationPushData.CreatedUtc),
-                ("UpdatedUtc", applicationPushData.UpdatedUtc), ("DeviceId", deviceId), ("MobilePhoneNumber", (object)mobilePhoneNumber?.E164FormatNumber ?? DBNull.Value));
+                ("UpdatedUtc", applicationPushData.UpdatedUtc), ("DeviceId", deviceId), ("MobilePhoneNumber", mobilePhoneNumber?.E164FormatNumber));
         }
         /// <summary>The phone number of the mobile application paired with the device.</summary>
         public string GetUserMobileAppByDeviceId(IDeviceAdl device) => SqlDataAccess.Scalar<string>(

@@ -73,8 +73,7 @@ namespace WeR.DataAccess.ADL
                 "SET PanelSerial = COALESCE(EXCLUDED.PanelSerial, Panels.PanelSerial), PanelType = COALESCE(EXCLUDED.PanelType, Panels.PanelType), ServicePackage = EXCLUDED.ServicePackage",
                 ("Account", accountNumber), ("Serial", panelSerial), ("Type", panelType), ("Package", panelServicePackage));
         }
-        public bool IsPanelExists(string account) =>
-            SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM Panels WHERE AccountNumber = @AccountNumber)", ("AccountNumber", account));
+        public bool IsPanelExists(string account) => GetPanelIdByAccountIdentifier(account) != null;
         public void CreatePanel(ICorePanelInformation panelInfo) =>
             SqlDataAccess.Execute("INSERT INTO Panels (AccountNumber, PanelType, ServicePackage) VALUES (@AccountNumber, @PanelType, @ServicePackage)",
                 ("AccountNumber", panelInfo.Account), ("PanelType", panelInfo.DeviceType.ToString()), ("ServicePackage", panelInfo.PanelServicePackage));
