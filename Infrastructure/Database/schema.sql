@@ -252,15 +252,6 @@ CREATE TABLE ExternalSystemEvents (
     OriginalEvent text
 );
 
-CREATE TABLE MobileApplicationNotificationState (
-    DeviceIdentifier varchar(100),
-    EhcpEvent integer,
-    Sequence bigint,
-    AlertText text,
-    Status varchar(50),
-    PRIMARY KEY (DeviceIdentifier, EhcpEvent)
-);
-
 
 -- Alerts (004_BLNotifications: alert intake, processing, saving)
 

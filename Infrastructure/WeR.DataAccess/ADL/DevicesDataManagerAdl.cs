@@ -110,10 +110,10 @@ namespace WeR.DataAccess.ADL
                 "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status, AlertSentUtc = EXCLUDED.AlertSentUtc",
                 ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status), ("AlertSentUtc", alertSentUtc));
         public IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent) =>
-            SqlDataAccess.QueryFirst("SELECT Sequence, Status, NULL AS AlertSentUtc FROM MobileApplicationNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
+            SqlDataAccess.QueryFirst("SELECT Sequence, Status, NULL AS AlertSentUtc FROM PanelDeviceNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
                 PanelDeviceNotifiedRow.Read, ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent));
         public void SetMobileApplicationNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status) =>
-            SqlDataAccess.Execute("INSERT INTO MobileApplicationNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status) " +
+            SqlDataAccess.Execute("INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status) " +
                 "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
                 "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status",
                 ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status));
