@@ -53,7 +53,6 @@ CREATE TABLE Panels (
     PanelType varchar(30),
     ServicePackage integer,
     TimeZoneId integer,
-    IsOnline boolean NOT NULL DEFAULT true,
     LastCommunicationUtc timestamp,
     NoActivityReportInterval integer, -- minutes
     LastActivityFileReceivedUtc timestamp,
@@ -61,7 +60,7 @@ CREATE TABLE Panels (
     CommandSendingMethod varchar(20) NOT NULL DEFAULT 'UdpCellular', -- (name) how commands reach it: Sms, UdpCellular, UdpEthernet
     InstallStatus varchar(30), -- (name) AdlExpressInstallStatusEnum
     CommunicationEndPoints integer NOT NULL DEFAULT 0, -- the communication modules (PanelCommunicationModuleTypes flags) the panel is reached by
-    OfflineStateUtcTime timestamp, -- since when the panel is known offline
+    OfflineStateUtcTime timestamp, -- since when the panel is known offline (NULL: online)
     ConfigSetId integer, -- the activity-scenario configuration set pushed to the panel (ActvtScenarioTbl.iScenCnfigSetId)
     RuleDefinitionType varchar(30), -- (name) AdlRuleDefinitionTypeEnum: what set it
     RegistrationDate timestamp, -- when the panel was registered to its account (NULL: not yet)

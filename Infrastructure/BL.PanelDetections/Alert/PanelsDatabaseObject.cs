@@ -84,7 +84,7 @@ namespace BL.PanelDetections.Alert
             ("UserName", userName), ("PanelId", panelId));
         /// <summary>One row for the panel of the serial (none when there is no such panel): PanelExists, PanelConnected, IsSuspended, RegistrationDate.</summary>
         public DataTable PanelRegistrationValidationData(string panelSerialNumber) => SqlDataAccess.Table(
-            "SELECT 1 AS PanelExists, IsOnline AS PanelConnected, IsSuspended, RegistrationDate FROM Panels WHERE PanelSerial = @Serial ORDER BY PanelId LIMIT 1",
+            "SELECT 1 AS PanelExists, OfflineStateUtcTime IS NULL AS PanelConnected, IsSuspended, RegistrationDate FROM Panels WHERE PanelSerial = @Serial ORDER BY PanelId LIMIT 1",
             ("Serial", panelSerialNumber));
         /// <summary>Forgets the push token that the push service no longer knows.</summary>
         public void RemoveUnavailablePushToken(string expiredDeviceSubscriptionId) =>

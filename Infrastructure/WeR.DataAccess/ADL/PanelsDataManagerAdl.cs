@@ -150,7 +150,7 @@ namespace WeR.DataAccess.ADL
         {
             new SystemParametersDataAccess().Load(new SystemParameterKey("PanelOfflineAfterMinutes", "PanelOfflineAdl"), out int minutes);
             return SqlDataAccess.Query(
-                "SELECT PanelId, PanelSerial FROM Panels WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND IsOnline " +
+                "SELECT PanelId, PanelSerial FROM Panels WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND OfflineStateUtcTime IS NULL " +
                 "AND LastCommunicationUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) ORDER BY PanelId",
                 r =>
                 {
@@ -177,8 +177,7 @@ namespace WeR.DataAccess.ADL
 
         /// <summary>Marks the panel (of the condition on @Key) online (its last communication now) or offline (since now, unless it already was).</summary>
         private static void SetOnlineState(string condition, object key, bool isOnline) =>
-            SqlDataAccess.Execute("UPDATE Panels SET IsOnline = @IsOnline, " +
-                "LastCommunicationUtc = CASE WHEN @IsOnline THEN now() AT TIME ZONE 'utc' ELSE LastCommunicationUtc END, " +
+            SqlDataAccess.Execute("UPDATE Panels SET LastCommunicationUtc = CASE WHEN @IsOnline THEN now() AT TIME ZONE 'utc' ELSE LastCommunicationUtc END, " +
                 "OfflineStateUtcTime = CASE WHEN @IsOnline THEN NULL ELSE COALESCE(OfflineStateUtcTime, now() AT TIME ZONE 'utc') END " +
                 $"WHERE {condition}", ("IsOnline", isOnline), ("Key", key));
     }

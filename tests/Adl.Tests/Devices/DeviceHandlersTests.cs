@@ -206,8 +206,8 @@ namespace Adl.Tests.Devices
         [Fact]
         public void A_panel_is_ready_for_registration_when_known_online_not_suspended_nor_registered()
         {
-            TestDatabase.Execute("INSERT INTO Panels (PanelId, PanelSerial, IsOnline, IsSuspended, RegistrationDate) VALUES " +
-                "(3, 'SN-3', true, false, now()), (4, 'SN-4', false, false, NULL), (5, 'SN-5', true, true, NULL), (6, 'SN-6', true, false, NULL)");
+            TestDatabase.Execute("INSERT INTO Panels (PanelId, PanelSerial, OfflineStateUtcTime, IsSuspended, RegistrationDate) VALUES " +
+                "(3, 'SN-3', NULL, false, now()), (4, 'SN-4', now(), false, NULL), (5, 'SN-5', NULL, true, NULL), (6, 'SN-6', NULL, false, NULL)");
             var registration = IocManager.Instance.Resolve<IPanelRegistration>();
 
             Assert.Equal(new[] { ResponseCode.PanelAlreadyRegistered, ResponseCode.PanelIsOffline, ResponseCode.PanelSuspended, ResponseCode.Success, ResponseCode.PanelNotFound },

@@ -41,7 +41,7 @@ namespace Adl.Tests.Devices
             Assert.Equal(9, (alert.PanelTime - alert.PanelUtcTime).TotalHours, 1);
             var activities = Assert.Single(BrokerQueue.Take<IActivitiesServerMessagePayload>("ParserMessageConsumer"));
             Assert.Equal(("SER-1", 99), (activities.PanelSerial, activities.Activities.Single().DeviceTypeId));
-            Assert.Equal(new[] { false, true, true }, SqlDataAccess.Query("SELECT IsOnline FROM Panels ORDER BY PanelId", r => r.Value<bool>("IsOnline")));
+            Assert.Equal(new[] { false, true, true }, SqlDataAccess.Query("SELECT OfflineStateUtcTime IS NULL AS IsOnline FROM Panels ORDER BY PanelId", r => r.Value<bool>("IsOnline")));
         }
 
         [Fact]

@@ -133,7 +133,7 @@ namespace Adl.Tests.Parsing
         [Fact]
         public void A_panel_information_file_saves_the_panels_devices_and_records_and_brings_the_panel_back_online()
         {
-            TestDatabase.Execute("UPDATE Panels SET IsOnline = false, OfflineStateUtcTime = '2024-05-01 06:00' WHERE AccountNumber = 'A100'");
+            TestDatabase.Execute("UPDATE Panels SET OfflineStateUtcTime = '2024-05-01 06:00' WHERE AccountNumber = 'A100'");
             var handler = IocManager.Instance.Resolve<IPanelInformationRecordsHandler>();
 
             handler.HandleMessage(PanelFile(0x2A));
@@ -143,7 +143,7 @@ namespace Adl.Tests.Parsing
             Assert.Equal(42, SqlDataAccess.Scalar<long>("SELECT max(FileId) FROM PanelInformationRecords WHERE PanelId = 1"));
             Assert.Equal("+15550100 3 internet", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', Records #>> '{DialingDestinations,0,Address}', " +
                 "Records #>> '{DialingPlans,0,NumberOfAttempts}', Records #>> '{MobileOperators,0,Apn}') FROM PanelInformationRecords"));
-            Assert.True(SqlDataAccess.Scalar<bool>("SELECT IsOnline AND OfflineStateUtcTime IS NULL FROM Panels WHERE PanelId = 1"));
+            Assert.True(SqlDataAccess.Scalar<bool>("SELECT OfflineStateUtcTime IS NULL FROM Panels WHERE PanelId = 1"));
             var restored = (IAlertServerMessagePayload)Assert.Single(Published("ADLAlertHandler"));
             Assert.Equal(((int)E_AlertType.E_ALERT_TYPE_COMMUNICATION_FAULT_RST, 1), (restored.eAlrtSubType, restored.iCpId));
             Assert.Throws<BaseServerException>(() => handler.HandleMessage(PanelFile(0x2B, end: "")));
