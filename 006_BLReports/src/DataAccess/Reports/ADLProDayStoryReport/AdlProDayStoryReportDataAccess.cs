@@ -67,15 +67,16 @@ namespace BL.Reports.AdlProDayStoryReport
 
         /// <summary>
         /// The panel's clusters over the period (of the filter's device types, if any), each with its device's minimal
-        /// duration and span (of the panel's device configuration); the analysis's combined bathroom clusters are left out
-        /// (the report finds showers itself).
+        /// duration and span; the analysis's combined bathroom clusters are left out (the report finds showers itself).
         /// </summary>
         public IDailyReportClusterCollection GetReportClusters(int patientId, int panelId, DateTime fromDate, DateTime tillDate, IEnumerable<ActvtTypes> deviceTypeFilter)
         {
-            var configuration = GetDeviceConfigurationForPanel(panelId);
             var table = SqlDataAccess.Table(
                 "SELECT k.ClusterId AS ActvtId, k.iDevId AS ActvtDevId, k.StartTime AS DateTime, k.EndTime, d.Label AS sLabel, " +
-                "COALESCE(k.iDevRoomId, 0) AS iDevRoomId FROM ClusterTbl k LEFT JOIN Devices d ON d.PanelId = k.iCpId AND d.DeviceId = k.iDevRoomId " +
+                "COALESCE(k.iDevRoomId, 0) AS iDevRoomId, l.iSpan, l.iMinDuration FROM ClusterTbl k " +
+                "LEFT JOIN Devices d ON d.PanelId = k.iCpId AND d.DeviceId = k.iDevRoomId " +
+                "LEFT JOIN LATERAL (SELECT l.iSpan, l.iMinDuration FROM CpUsrTbl c JOIN ActvtLogicTbl l ON l.iSetId = c.ActvtLogicTbl_iSetId " +
+                "WHERE c.iCpId = k.iCpId AND l.iDevId = CASE WHEN k.iDevId >= 100 THEN 108 ELSE k.iDevId END ORDER BY l.iSequenceId LIMIT 1) l ON true " +
                 "WHERE k.iCpId = @PanelId AND k.iDevId <> @Combined AND " + Overlapping +
                 " AND (@AllDevices OR k.iDevId = ANY(@DeviceIds)) ORDER BY k.StartTime",
                 ("PanelId", panelId), ("Combined", CombinedActivityDevice), ("FromDate", fromDate), ("TillDate", tillDate), ("AllDevices", deviceTypeFilter == null),
@@ -83,10 +84,12 @@ namespace BL.Reports.AdlProDayStoryReport
             var result = new DailyReportClusterCollection();
             foreach (DataRow row in table.Rows)
             {
-                var cluster = new ClusterData();
+                var cluster = new ClusterData
+                {
+                    MinmumDurationMinute = row["iMinDuration"] as int? ?? 0,
+                    ISpan = row["iSpan"] as int? ?? 0
+                };
                 EventData.ParseDataRow(row, cluster);
-                cluster.MinmumDurationMinute = configuration.GetMinimalDuration(cluster.DeviceId);
-                cluster.ISpan = configuration.GetISpanValue(cluster.DeviceId);
                 cluster.OriginalStartTime = cluster.StartTime;
                 cluster.OriginalEndTime = cluster.EndTime;
                 result.Add(cluster);
