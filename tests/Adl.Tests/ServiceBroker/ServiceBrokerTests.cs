@@ -25,6 +25,7 @@ namespace Adl.Tests.Messaging
     /// Publishing through ServiceBrokerCache and listening through IListenerManager, over the global container and
     /// the in-process broker. Each test has its own channel, queue and consumer.
     /// </summary>
+    [Collection("IocManager.Instance")]
     public class ServiceBrokerTests
     {
         public class TextPayload : IServerMessagePayload
