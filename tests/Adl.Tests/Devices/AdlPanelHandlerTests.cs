@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Adl.Tests.Infrastructure;
 using WeR.DataAccess;
 using WeR.Infrastructure.Entites.Account;
@@ -28,8 +25,7 @@ namespace Adl.Tests.Devices
     [Collection("IocManager.Instance")]
     public class AdlPanelHandlerTests : IDisposable
     {
-        private readonly HttpListener _alarmCentre = new HttpListener();
-        private readonly ConcurrentQueue<string> _alarmCentreGot = new ConcurrentQueue<string>();
+        private readonly HttpReceiver _alarmCentre = new HttpReceiver();
         private readonly string _outbox = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jsonl");
         private readonly IAdlPanelHandler _handler;
 
@@ -45,31 +41,15 @@ namespace Adl.Tests.Devices
                 "INSERT INTO Devices (PanelId, DeviceIdentifier, Serial, HardwareType, Label, RegistrationProcessStartUtc) VALUES " +
                 "(1, 'tag-1', 'TAG-1', 0, 'Key tag', now() AT TIME ZONE 'utc' - interval '30 seconds'), (1, 'tag-2', 'TAG-2', 0, 'Old tag', now() AT TIME ZONE 'utc' - interval '1 hour'), " +
                 "(2, 'tag-3', 'TAG-3', 0, 'Tag', now() AT TIME ZONE 'utc')");
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-            probe.Stop();
-            _alarmCentre.Prefixes.Add(url);
-            _alarmCentre.Start();
-            Task.Run(async () =>
-            {
-                while (_alarmCentre.IsListening)
-                {
-                    var context = await _alarmCentre.GetContextAsync();
-                    using (var reader = new StreamReader(context.Request.InputStream))
-                        _alarmCentreGot.Enqueue($"{context.Request.HttpMethod} {context.Request.Url.AbsolutePath} {reader.ReadToEnd()}");
-                    context.Response.StatusCode = _alarmCentreGot.Count > 2 ? 503 : 200; // the third request finds the alarm centre down
-                    context.Response.Close();
-                }
-            });
-            Environment.SetEnvironmentVariable("Affiliated__AffiliatedDefault__Url", url);
+            _alarmCentre.Answer = request => _alarmCentre.Requests.Count >= 2 ? HttpStatusCode.ServiceUnavailable : HttpStatusCode.OK; // the third request finds the alarm centre down
+            Environment.SetEnvironmentVariable("Affiliated__AffiliatedDefault__Url", _alarmCentre.Url);
             Environment.SetEnvironmentVariable("PanelCommandOutbox", _outbox);
             _handler = IocManager.Instance.Resolve<IAdlPanelHandler>();
         }
 
         public void Dispose()
         {
-            _alarmCentre.Close();
+            _alarmCentre.Dispose();
             Environment.SetEnvironmentVariable("Affiliated__AffiliatedDefault__Url", null);
             Environment.SetEnvironmentVariable("PanelCommandOutbox", null);
         }
@@ -96,7 +76,7 @@ namespace Adl.Tests.Devices
             {
                 "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491512345678\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491512345678\"},\"OldMobilePhoneNumbersInLocalFormat\":[]}",
                 "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491607654321\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"491512345678\"]}"
-            }, _alarmCentreGot.Take(2));
+            }, _alarmCentre.Requests.Take(2).Select(o => o.ToString()));
         }
 
         [Theory]

@@ -1,14 +1,11 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Adl.Tests.Infrastructure;
 using Adl.Tests.Start;
 using LORRITOR.EventUploader.BE.Filters;
@@ -25,38 +22,6 @@ namespace Adl.Tests.EventUploader
     [Collection("IocManager.Instance")]
     public class EventUploaderTests
     {
-        /// <summary>An events API and alarm centre: records each request; the first posts to /events are answered 500.</summary>
-        private sealed class Receiver : IDisposable
-        {
-            private readonly HttpListener _listener = new HttpListener();
-            public readonly ConcurrentQueue<(string Path, int Status, string Authorization, string Body)> Requests = new ConcurrentQueue<(string, int, string, string)>();
-            public string Url { get; }
-
-            public Receiver(int failingEvents = 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
-                probe.Stop();
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                Task.Run(async () =>
-                {
-                    while (true)
-                    {
-                        var context = await _listener.GetContextAsync();
-                        var path = context.Request.Url.AbsolutePath;
-                        var status = path == "/events" && failingEvents-- > 0 ? 500 : 200;
-                        Requests.Enqueue((path, status, context.Request.Headers["Authorization"], new StreamReader(context.Request.InputStream).ReadToEnd()));
-                        context.Response.StatusCode = status;
-                        context.Response.Close();
-                    }
-                });
-            }
-
-            public void Dispose() => _listener.Close();
-        }
-
         private const string Classes =
             "INSERT INTO EupFormatters VALUES (1, 'LORRITOR.EventUploader.Formatters.EupHcEventsApi.EventsApiFormatter', 'Event'), " +
             "(2, 'LORRITOR.EventUploader.Formatters.Affiliated.AffiliatedFormatter', 'Event'), (3, 'LORRITOR.EventUploader.Formatters.Affiliated.HBAffiliatedFormatter', 'Heartbeat'), " +
@@ -89,7 +54,7 @@ namespace Adl.Tests.EventUploader
             return folder;
         }
 
-        private static (string Output, int ExitCode) Run(string input, Receiver receiver, params (string Name, string Value)[] settings) =>
+        private static (string Output, int ExitCode) Run(string input, HttpReceiver receiver, params (string Name, string Value)[] settings) =>
             StartTests.Run(input, settings.Concat(new[]
             {
                 ("EupDlls", ExtensionsContainer()),
@@ -101,7 +66,7 @@ namespace Adl.Tests.EventUploader
         [Fact]
         public void An_alert_copy_reaches_the_subscribers_of_its_panel_through_their_filters_formatters_and_transmitters()
         {
-            using var receiver = new Receiver();
+            using var receiver = new HttpReceiver();
             using var smtp = Configuration.Configure().WithAddress(IPAddress.Loopback).WithRandomPort().Build();
             TestDatabase.Use();
             TestDatabase.Execute(Classes, Subscriber(1, 1, 1), Subscriber(2, 2, 2), Subscriber(3, 4, 3),
@@ -150,7 +115,8 @@ namespace Adl.Tests.EventUploader
         [Fact]
         public void A_failed_sending_is_retried_and_after_too_many_failures_the_heartbeat_clears_the_error_state()
         {
-            using var receiver = new Receiver(failingEvents: 2);
+            var failingEvents = 2;
+            using var receiver = new HttpReceiver { Answer = request => request.Path == "/events" && failingEvents-- > 0 ? HttpStatusCode.InternalServerError : HttpStatusCode.OK };
             TestDatabase.Use();
             TestDatabase.Execute(Classes, Subscriber(1, 1, 1, heartbeatFormatter: "3", heartbeatTransmitter: "2"), "INSERT INTO EupPanelSubscribers VALUES (10, 1)");
 

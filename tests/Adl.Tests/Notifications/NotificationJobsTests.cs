@@ -113,7 +113,7 @@ namespace Adl.Tests.Notifications
         public void A_push_alert_reaches_the_phones_of_the_users_who_want_the_event_by_their_push_services_and_refused_tokens_are_forgotten()
         {
             Container.Build();
-            using var pushy = new AlarmCentre();
+            using var pushy = new HttpReceiver();
             var certificate = Path.Combine(_outbox, "apns.p12");
             File.WriteAllText(certificate, "certificate");
             Panel(pushy.Url, certificate);
@@ -134,7 +134,7 @@ namespace Adl.Tests.Notifications
             Assert.Equal(new[] { ("fcm-dan", null, "Smoke detected"), ("fcm-eli", "CHL Alert!", "Smoke in Kitchen") },
                 Outbox("fcm").Select(o => ((string)o["to"], (string)o["notification"]["title"], (string)o["notification"]["body"])));
             Assert.Equal("ab12cd", (string)Assert.Single(Outbox("apns"))["token"]);
-            Assert.StartsWith("POST /push?api_key=pushy-key {\"to\":\"pushy-mia\",\"notification\":{\"body\":\"Smoke detected\"}", Assert.Single(pushy.Requests));
+            Assert.StartsWith("POST /push?api_key=pushy-key {\"to\":\"pushy-mia\",\"notification\":{\"body\":\"Smoke detected\"}", Assert.Single(pushy.Requests).ToString());
             Assert.Null(Scalar("SELECT PushToken FROM MobilePushTokens WHERE MobileApplicationId = 4"));
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -44,18 +45,26 @@ namespace Adl.Tests.Users
             Devices = new List<IAccountDevice> { new AccountDevice { SerialNumber = serial.ToString(), HardwareDeviceType = AdlHardwareDeviceTypeEnum.BleIBeacon, DecimalSerialNumber = serial } }
         };
 
+        /// <summary>The alarm centre, answering as told; the alarm-centre connection setting points at it.</summary>
+        private static HttpReceiver AlarmCentre(Func<HttpReceiver.Request, HttpStatusCode> answer)
+        {
+            var centre = new HttpReceiver { Answer = answer };
+            TestDatabase.Execute($"INSERT INTO SystemParameters VALUES ('Affiliated', 'AffiliatedDefault', 'Url', '{centre.Url}')");
+            return centre;
+        }
+
         [Fact]
         public void A_registered_account_is_opened_at_the_alarm_centre_and_its_resident_pairs_a_new_device()
         {
             Vendor();
-            using var centre = new AlarmCentre { Answer = request => request.StartsWith("GET") ? HttpStatusCode.NotFound : HttpStatusCode.OK };
+            using var centre = AlarmCentre(request => request.Method == "GET" ? HttpStatusCode.NotFound : HttpStatusCode.OK);
             var accounts = IocManager.Instance.Resolve<IAccountHandler>();
 
             var result = accounts.RegisterAccount(Registration("CENTRE", "07700 900123", 1500));
 
             Assert.Equal((ResponseCode.Success, "A100"), (result.ResponseCode, result.AccountNumber));
             Assert.Equal(new[] { "POST /accounts {\"Account\":\"A100\",\"Name\":\"Ada Lovelace\",\"Phone\":\"07700900123\",\"DevicePhone\":\"07700900123\",\"Address\":null,\"City\":\"Leeds\",\"State\":null,\"Zip\":null,\"AccountTemplate\":null}",
-                "POST /accounts/A100/activate" }, centre.Requests);
+                "POST /accounts/A100/activate" }, centre.Requests.Select(o => o.ToString()));
             Assert.Equal("Active", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
             Assert.Equal("Resident AN_A100 1", Scalar("SELECT u.Role || ' ' || u.ResidentCode || ' ' || u.TimeZoneId FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId"));
 
@@ -100,7 +109,7 @@ namespace Adl.Tests.Users
         public void An_account_the_alarm_centre_did_not_activate_stays_pending_until_a_retry_succeeds()
         {
             Vendor();
-            using var centre = new AlarmCentre { Answer = request => HttpStatusCode.ServiceUnavailable };
+            using var centre = AlarmCentre(request => HttpStatusCode.ServiceUnavailable);
             var result = IocManager.Instance.Resolve<IAccountHandler>().RegisterAccount(Registration("CENTRE", "07700 900123", 1500));
             Assert.Equal(ResponseCode.MonitoringStationFailedProvision, result.ResponseCode);
             Assert.Equal("Pending", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
@@ -112,8 +121,8 @@ namespace Adl.Tests.Users
             station.ActivateMonitoringStation("A100");
 
             Assert.Equal("Active", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
-            Assert.Equal("GET /accounts/A100", centre.Requests.Last(o => o.StartsWith("GET")));
-            Assert.Equal("POST /accounts/A100/activate", centre.Requests.Last());
+            Assert.Equal("GET /accounts/A100", centre.Requests.Last(o => o.Method == "GET").ToString());
+            Assert.Equal("POST /accounts/A100/activate", centre.Requests.Last().ToString());
         }
 
         [Fact]
