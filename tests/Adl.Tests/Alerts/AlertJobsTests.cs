@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Adl.Tests.Devices;
 using Adl.Tests.Infrastructure;
 using BL.Parsing.ServerEvents;
 using BL.Settings.Adl.Alerts.CloseEvents;

@@ -6,8 +6,6 @@ using Adl.Tests.Infrastructure;
 using Adl.Tests.Start;
 using BL.Parsing;
 using BL.Parsing.Logic;
-using BL.ServiceBroker.ServerMessage;
-using Broker;
 using Newtonsoft.Json;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.DataAccess;
@@ -45,17 +43,8 @@ namespace Adl.Tests.Parsing
                 "INSERT INTO TimeZones VALUES (5, 'Europe/Paris', 'Paris')",
                 "INSERT INTO Panels (AccountNumber, ServicePackage, TimeZoneId, CommunicationEndPoints) VALUES ('A100', 3, 5, 7), ('B200', 3, 5, 0)",
                 "INSERT INTO Devices (PanelId, DeviceId, DeviceFamily, DeviceIdentifier, BaseDeviceType) VALUES (1, 7, 2, 'epa-1', 2)");
-            Published("ADLAlertHandler");
-            Published("ParserMessageConsumer");
-        }
-
-        /// <summary>What was published to the queue since last asked.</summary>
-        private static List<IServerMessagePayload> Published(string queue)
-        {
-            var payloads = new List<IServerMessagePayload>();
-            for (BrokerDelivery delivery; (delivery = BrokerServer.Instance.Receive(queue, TimeSpan.Zero)) != null; BrokerServer.Instance.Ack(delivery))
-                payloads.Add(ServerMessageSerializer.Deserialize(delivery.Body).Payload);
-            return payloads;
+            BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0);
+            BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0);
         }
 
         private static string PanelEvent(string code, string qualifier, object data) => JsonConvert.SerializeObject(new
@@ -90,16 +79,16 @@ namespace Adl.Tests.Parsing
 
             handler.HandleNewEvent(status, null);
 
-            var events = Published("ParserMessageConsumer").Cast<IServerEventServerMessagePayload>().Select(o => o.ServerEvent).ToList();
+            var events = BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0).Cast<IServerEventServerMessagePayload>().Select(o => o.ServerEvent).ToList();
             Assert.Equal(new[] { ServerEventTypesEnum.MobileApplicationLocationStatus, ServerEventTypesEnum.MobileBLEStatus, ServerEventTypesEnum.PairedDeviceBatteryStatus, ServerEventTypesEnum.PairedDeviceKeepAliveStatus },
                 events.Select(o => o.EventType).OrderBy(o => o.ToString()).ToArray());
-            Assert.Empty(Published("ADLAlertHandler"));
+            Assert.Empty(BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0));
 
             var battery = events.Single(o => o.EventType == ServerEventTypesEnum.PairedDeviceBatteryStatus);
             handler.HandleNewEvent(battery, null);
             handler.HandleNewEvent(battery, null);
 
-            var alert = (IAlertRtProcServerMessagePayload)Assert.Single(Published("ADLAlertHandler"));
+            var alert = (IAlertRtProcServerMessagePayload)Assert.Single(BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0));
             Assert.Equal((1, 7, EHCP_EVENT.EPA_BATTERY), (alert.iCpId, alert.iDevId, alert.HealthCareEventsMessage.SpecificEvent.ehcpEvent));
             Assert.Equal(3, SqlDataAccess.Scalar<int>("SELECT count(*) FROM ServerEvents WHERE PanelId = 1"));
             Assert.Equal("Low9Volt", SqlDataAccess.Scalar<string>("SELECT Status FROM PanelDeviceNotificationState WHERE DeviceIdentifier = 'epa-1'"));
@@ -115,7 +104,7 @@ namespace Adl.Tests.Parsing
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"A100\",\"UtcDate\":\"2024-05-01T08:25:00\"}", ExternalSystemPayloadTypesEnum.Pers);
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"B200\",\"UtcDate\":\"2024-05-01T08:26:00\"}", ExternalSystemPayloadTypesEnum.Pers);
 
-            var alerts = Published("ADLAlertHandler").Cast<IAlertRtProcServerMessagePayload>().ToList();
+            var alerts = BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0).Cast<IAlertRtProcServerMessagePayload>().ToList();
             Assert.Equal(new[] { EHCP_EVENT.OnDoorOpen, EHCP_EVENT.PANIC }, alerts.Select(o => o.HealthCareEventsMessage.SpecificEvent.ehcpEvent));
             Assert.Equal(new DateTime(2024, 5, 1, 10, 20, 0), alerts[0].dTime);
             Assert.Equal(2, SqlDataAccess.Scalar<int>("SELECT count(*) FROM ExternalSystemEvents WHERE PanelId = 1"));
@@ -144,7 +133,7 @@ namespace Adl.Tests.Parsing
             Assert.Equal("+15550100 3 internet", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', Records #>> '{DialingDestinations,0,Address}', " +
                 "Records #>> '{DialingPlans,0,NumberOfAttempts}', Records #>> '{MobileOperators,0,Apn}') FROM PanelInformationRecords"));
             Assert.True(SqlDataAccess.Scalar<bool>("SELECT OfflineStateUtcTime IS NULL FROM Panels WHERE PanelId = 1"));
-            var restored = (IAlertServerMessagePayload)Assert.Single(Published("ADLAlertHandler"));
+            var restored = (IAlertServerMessagePayload)Assert.Single(BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0));
             Assert.Equal(((int)E_AlertType.E_ALERT_TYPE_COMMUNICATION_FAULT_RST, 1), (restored.eAlrtSubType, restored.iCpId));
             Assert.Throws<BaseServerException>(() => handler.HandleMessage(PanelFile(0x2B, end: "")));
         }

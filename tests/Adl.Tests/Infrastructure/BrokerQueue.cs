@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BL.ServiceBroker.ServerMessage;
 using Broker;
 
-namespace Adl.Tests.Devices
+namespace Adl.Tests.Infrastructure
 {
     /// <summary>What the code under test published, taken from a broker queue that no listener serves during a test (waiting for the first).</summary>
     internal static class BrokerQueue
