@@ -12,6 +12,7 @@ using ServiceBroker.Infrastructure.Interfaces;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using ServiceBroker.Infrastructure.Interfaces.Consumer;
 using ServiceBroker.Infrastructure.Interfaces.Payloads.ClientUpdates;
+using WeR.DataAccess;
 using WeR.Infrastructure.ClientUpdates;
 using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Enums;
@@ -19,7 +20,6 @@ using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Notification;
 using Xunit;
-using static Adl.Tests.Users.Rows;
 
 namespace Adl.Tests.Notifications
 {
@@ -135,7 +135,7 @@ namespace Adl.Tests.Notifications
                 Outbox("fcm").Select(o => ((string)o["to"], (string)o["notification"]["title"], (string)o["notification"]["body"])));
             Assert.Equal("ab12cd", (string)Assert.Single(Outbox("apns"))["token"]);
             Assert.StartsWith("POST /push?api_key=pushy-key {\"to\":\"pushy-mia\",\"notification\":{\"body\":\"Smoke detected\"}", Assert.Single(pushy.Requests).ToString());
-            Assert.Null(Scalar("SELECT PushToken FROM MobilePushTokens WHERE MobileApplicationId = 4"));
+            Assert.Null(SqlDataAccess.Scalar<string>("SELECT PushToken FROM MobilePushTokens WHERE MobileApplicationId = 4"));
         }
 
         [Fact]
@@ -158,7 +158,7 @@ namespace Adl.Tests.Notifications
             Assert.Equal(MessageConsumerResponseTypes.Ok, consumer.HandleMessage(feedback).ResponseType);
 
             Assert.Equal(new[] { "fcm-dan", "fcm-eli" }, Assert.Single(Outbox("fcm"))["registration_ids"].Select(o => (string)o));
-            Assert.Equal("Apns deadbeef", Scalar("SELECT PushType || ' ' || Token FROM PushNotificationFeedback"));
+            Assert.Equal("Apns deadbeef", SqlDataAccess.Scalar<string>("SELECT PushType || ' ' || Token FROM PushNotificationFeedback"));
         }
 
         [Fact]

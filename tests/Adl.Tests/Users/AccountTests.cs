@@ -5,6 +5,7 @@ using System.Net;
 using Adl.Tests.Infrastructure;
 using BL.Maintenance.ADLAccounts;
 using BL.Users.User;
+using WeR.DataAccess;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Exceptions;
 using WeR.Infrastructure.Infrastructure.Ioc;
@@ -12,7 +13,6 @@ using WeR.Infrastructure.Interfaces.Account;
 using WeR.Infrastructure.JsonEntities;
 using WeR.Infrastructure.MonitoringStation;
 using Xunit;
-using static Adl.Tests.Users.Rows;
 
 namespace Adl.Tests.Users
 {
@@ -65,13 +65,13 @@ namespace Adl.Tests.Users
             Assert.Equal((ResponseCode.Success, "A100"), (result.ResponseCode, result.AccountNumber));
             Assert.Equal(new[] { "POST /accounts {\"Account\":\"A100\",\"Name\":\"Ada Lovelace\",\"Phone\":\"07700900123\",\"DevicePhone\":\"07700900123\",\"Address\":null,\"City\":\"Leeds\",\"State\":null,\"Zip\":null,\"AccountTemplate\":null}",
                 "POST /accounts/A100/activate" }, centre.Requests.Select(o => o.ToString()));
-            Assert.Equal("Active", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
-            Assert.Equal("Resident AN_A100 1", Scalar("SELECT u.Role || ' ' || u.ResidentCode || ' ' || u.TimeZoneId FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId"));
+            Assert.Equal("Active", SqlDataAccess.Scalar<string>("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
+            Assert.Equal("Resident AN_A100 1", SqlDataAccess.Scalar<string>("SELECT u.Role || ' ' || u.ResidentCode || ' ' || u.TimeZoneId FROM Users u JOIN PanelUsers pu ON pu.UserId = u.UserId"));
 
             var paired = accounts.PairNewPhoneToAccount(Registration("CENTRE", "07700 900123", 1501));
 
             Assert.Equal("A100", paired.AccountNumber);
-            Assert.Equal("1500 1501", Scalar("SELECT string_agg(Serial, ' ' ORDER BY Id) FROM Devices WHERE PanelId = (SELECT PanelId FROM Panels WHERE AccountNumber = 'A100')"));
+            Assert.Equal("1500 1501", SqlDataAccess.Scalar<string>("SELECT string_agg(Serial, ' ' ORDER BY Id) FROM Devices WHERE PanelId = (SELECT PanelId FROM Panels WHERE AccountNumber = 'A100')"));
         }
 
         [Fact]
@@ -112,7 +112,7 @@ namespace Adl.Tests.Users
             using var centre = AlarmCentre(request => HttpStatusCode.ServiceUnavailable);
             var result = IocManager.Instance.Resolve<IAccountHandler>().RegisterAccount(Registration("CENTRE", "07700 900123", 1500));
             Assert.Equal(ResponseCode.MonitoringStationFailedProvision, result.ResponseCode);
-            Assert.Equal("Pending", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
+            Assert.Equal("Pending", SqlDataAccess.Scalar<string>("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
 
             var station = IocManager.Instance.Resolve<IMonitoringStationHandler>("Affiliated");
             Assert.Equal(ResponseCode.MonitoringStationFailedProvision, Assert.Throws<BaseServerException>(() => station.ActivateMonitoringStation("A100")).Response);
@@ -120,7 +120,7 @@ namespace Adl.Tests.Users
             centre.Answer = request => HttpStatusCode.OK;
             station.ActivateMonitoringStation("A100");
 
-            Assert.Equal("Active", Scalar("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
+            Assert.Equal("Active", SqlDataAccess.Scalar<string>("SELECT Status FROM Accounts WHERE AccountNumber = 'A100'"));
             Assert.Equal("GET /accounts/A100", centre.Requests.Last(o => o.Method == "GET").ToString());
             Assert.Equal("POST /accounts/A100/activate", centre.Requests.Last().ToString());
         }

@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Threading;
 using Adl.Tests.Infrastructure;
 using netDumbster.smtp;
-using Npgsql;
 
 namespace Adl.Tests.Users
 {
@@ -30,17 +29,5 @@ namespace Adl.Tests.Users
         }
 
         public void Dispose() => _server.Dispose();
-    }
-
-    /// <summary>Reads the tests' database (the program's setting ConnectionString).</summary>
-    internal static class Rows
-    {
-        /// <summary>The first column of the first row, as text (null for none or NULL).</summary>
-        public static string Scalar(string sql)
-        {
-            using var connection = new NpgsqlConnection(Environment.GetEnvironmentVariable("ConnectionString"));
-            connection.Open();
-            return new NpgsqlCommand(sql, connection).ExecuteScalar()?.ToString();
-        }
     }
 }

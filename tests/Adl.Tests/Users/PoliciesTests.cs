@@ -3,6 +3,7 @@ using Adl.Tests.Infrastructure;
 using BL.Settings.Adl.Alerts.CloseEvents;
 using BL.Users.Eula;
 using BL.Users.PoliciesAcceptance;
+using WeR.DataAccess;
 using WeR.Infrastructure.Entites;
 using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Infrastructure.Ioc;
@@ -10,7 +11,6 @@ using WeR.Infrastructure.Interfaces.Extensions;
 using WeR.Infrastructure.Interfaces.PoliciesAcceptance;
 using WeR.Infrastructure.Interfaces.Users;
 using Xunit;
-using static Adl.Tests.Users.Rows;
 
 namespace Adl.Tests.Users
 {
@@ -31,7 +31,7 @@ namespace Adl.Tests.Users
             users.AcceptPolicies(accepted);
 
             Assert.Equal("CookiesPolicyAcceptance   | Eula 1 [{\"Key\":0,\"Value\":\"app-1\"}]",
-                Scalar("SELECT string_agg(PolicyType || ' ' || Version || ' ' || COALESCE(AdditionalData, ''), ' | ' ORDER BY PolicyType) FROM UserPolicyAcceptances WHERE UserId = 7"));
+                SqlDataAccess.Scalar<string>("SELECT string_agg(PolicyType || ' ' || Version || ' ' || COALESCE(AdditionalData, ''), ' | ' ORDER BY PolicyType) FROM UserPolicyAcceptances WHERE UserId = 7"));
             var withdrawal = new PoliciesInvalidateData { new PolicyInvalidateData { UserId = 7, PolicyType = PoliciesAcceptanceTypesEnum.Eula } };
             var withdrawn = Assert.Single(users.InvalidatePolicies(withdrawal));
             Assert.Equal((7, PoliciesAcceptanceTypesEnum.Eula, "1"), (withdrawn.UserId, withdrawn.PolicyType, withdrawn.Version));

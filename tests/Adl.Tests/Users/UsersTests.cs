@@ -2,6 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Adl.Tests.Infrastructure;
 using BL.Users.User;
+using WeR.DataAccess;
 using WeR.Infrastructure.Enums.ExternalParty;
 using WeR.Infrastructure.Entites.User;
 using WeR.Infrastructure.Enums.Resources;
@@ -14,7 +15,6 @@ using WeR.Infrastructure.Interfaces.Security;
 using WeR.Infrastructure.Interfaces.Users;
 using WeR.Infrastructure.JsonEntities;
 using Xunit;
-using static Adl.Tests.Users.Rows;
 
 namespace Adl.Tests.Users
 {
@@ -29,7 +29,7 @@ namespace Adl.Tests.Users
             var users = IocManager.Instance.Resolve<IUsersHandler>();
             var bob = new CareGiverAdlUser { UserName = "bob", FirstName = "Bob", Email = "bob@care.example", VendorId = 1, LanguageId = 1, Password = Encrypt("Old-pass1") };
             var eve = new CareGiverAdlUser { UserName = "eve", FirstName = "Eve", Email = "eve@care.example", VendorId = 1, LanguageId = 1 };
-            users.AddAndAssociateUser(int.Parse(Scalar("SELECT PanelId FROM Panels")), bob, CareGiverType.PRIMARY, new AlertPreferences { sos = true }, null);
+            users.AddAndAssociateUser(SqlDataAccess.Scalar<int>("SELECT PanelId FROM Panels"), bob, CareGiverType.PRIMARY, new AlertPreferences { sos = true }, null);
             users.AddUser(eve);
             users.AssociateUser(true, "A100", 0, "eve", 0, CareGiverType.SECONDARY, null, null);
             TestDatabase.Execute($"INSERT INTO UserPasswordHistory VALUES ({bob.UserId}, '{Encrypt("Old-pass1")}', now())",
@@ -89,7 +89,7 @@ namespace Adl.Tests.Users
 
             var changed = (INonResidentAdlUser)users.GetUser("bob");
             Assert.Equal((Encrypt("New-pass2"), UserPasswordExpiredStateEnum.Active), (changed.Password, changed.PasswordExpiredState));
-            Assert.Null(Scalar("SELECT Token FROM UserSessionTokens"));
+            Assert.Null(SqlDataAccess.Scalar<string>("SELECT Token FROM UserSessionTokens"));
             Assert.Equal(ResponseCode.UserResetPasswordTokenExpired, Refusal(() => users.HandleResetPasswordRequest("bob", token, "Other-pass3")));
 
             TestDatabase.Execute($"INSERT INTO UserResetPasswordTokens VALUES ('old', {bob.UserId}, now() AT TIME ZONE 'utc' - interval '25 hours')");
@@ -108,7 +108,7 @@ namespace Adl.Tests.Users
 
             users.ChangeUserPassword(bob, "Old-pass1", "New-pass2", new[] { "phone" });
 
-            Assert.Equal("phone", Scalar("SELECT string_agg(Token, ',') FROM UserSessionTokens"));
+            Assert.Equal("phone", SqlDataAccess.Scalar<string>("SELECT string_agg(Token, ',') FROM UserSessionTokens"));
             users.ChangeUserPasswordByAnotherUser(bob, "Next-pass3");
             var changed = (INonResidentAdlUser)users.GetUser("bob");
             Assert.Equal((Encrypt("Next-pass3"), UserPasswordExpiredStateEnum.ChangedByAnotherUser), (changed.Password, changed.PasswordExpiredState));
@@ -139,7 +139,7 @@ namespace Adl.Tests.Users
         {
             var (users, bob, eve) = Account();
             TestDatabase.Execute($"INSERT INTO MobileApplications (UserId, ApplicationType, DeviceIdentifier) VALUES ({bob.UserId}, 'Android', 'app-1'), ({eve.UserId}, 'Android', 'app-2')");
-            var phone = Scalar("SELECT MobilePhoneNumber FROM DeviceMobilePairings");
+            var phone = SqlDataAccess.Scalar<string>("SELECT MobilePhoneNumber FROM DeviceMobilePairings");
             ResponseCode? Check(AuthenticationProviderTypesEnum provider, string token = "phone", int minutesAgo = 0, object with = null)
             {
                 var session = (AdlSessionUser)IocManager.Instance.Resolve<IAdlSessionUser>();
