@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BL.Reports.AdlProDayStoryReport;
 using MvcAdlApi.NewCode.Enum;
 using WeR.Infrastructure.Enums;
@@ -112,23 +110,6 @@ namespace Adl.Tests.Reports
             Assert.Equal(new[] { "InternetConnectionLost", "DataLost", "NoInformation" }, output.MissingInformation.Select(o => o.MissingInfoType));
             Assert.Equal(new[] { At(20), At(22) }, output.MissingInformation[0].Intervals.Select(o => o.StartTime));
             Assert.Equal("Sleep", output.MissingInformation[2].Intervals.Single().PreviousActivity);
-        }
-
-        /// <summary>An interface whose named methods return what the test gives; other members return their default.</summary>
-        public class Fake<T> : DispatchProxy
-        {
-            Dictionary<string, Func<object>> _returns;
-
-            public static T Create(Dictionary<string, Func<object>> returns)
-            {
-                var fake = DispatchProxy.Create<T, Fake<T>>();
-                ((Fake<T>)(object)fake)._returns = returns;
-                return fake;
-            }
-
-            protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-                _returns.TryGetValue(targetMethod.Name, out var value) ? value()
-                : targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
         }
     }
 }

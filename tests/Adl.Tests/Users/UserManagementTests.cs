@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Adl.Tests.Infrastructure;
 using BL.Users.User;
 using WeR.Infrastructure.Enums.User;
 using WeR.Infrastructure.Interfaces.Users;
 using Xunit;
-using static Adl.Tests.Reports.DayStoryReportTests;
 
 namespace Adl.Tests.Users
 {
