@@ -14,7 +14,8 @@ namespace Adl.Tests.Infrastructure
     internal static class TestDatabase
     {
         private static readonly string Server = "Host=/var/run/postgresql;Username=" + Environment.UserName;
-        private static readonly DirectoryInfo Checkout = FindCheckout();
+        /// <summary>The checkout's folder (of Adl.csproj and Infrastructure/Database/schema.sql), up from the tests' build folder.</summary>
+        internal static readonly DirectoryInfo Checkout = FindCheckout();
 
         /// <summary>adl_tests_ and the checkout's folder name, so that two checkouts' tests don't share a database.</summary>
         private static readonly string Name = "adl_tests_" + Regex.Replace(Checkout.Name.ToLowerInvariant(), "[^a-z0-9]", "_");

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Adl.Tests.Infrastructure;
 using Xunit;
 
 namespace Adl.Tests.Start
@@ -13,11 +14,8 @@ namespace Adl.Tests.Start
         /// </summary>
         internal static (string Output, int ExitCode) Run(string input, params (string Name, string Value)[] settings)
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            var configuration = dir.Parent.Name;
-            while (!File.Exists(Path.Combine(dir.FullName, "Adl.csproj")))
-                dir = dir.Parent;
-            var start = new ProcessStartInfo("dotnet", Path.Combine(dir.FullName, "bin", configuration, "net10.0", "Adl.dll"))
+            var configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+            var start = new ProcessStartInfo("dotnet", Path.Combine(TestDatabase.Checkout.FullName, "bin", configuration, "net10.0", "Adl.dll"))
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
