@@ -64,6 +64,14 @@ namespace Adl.Tests.Notifications
             $"INSERT INTO PushNotificationConfigurations VALUES ('Fcm', 'care', 'http://127.0.0.1:1/fcm', 'fcm-key', NULL, NULL), " +
             $"('Pushy', 'care', '{pushyUrl}push?api_key={{0}}', 'pushy-key', NULL, NULL), ('Apns', 'care', NULL, NULL, '{certificate}', 'secret')");
 
+        /// <summary>The APNs certificate file (in the outbox folder) that the push services' configuration can name.</summary>
+        private string Certificate()
+        {
+            var file = Path.Combine(_outbox, "apns.p12");
+            File.WriteAllText(file, "certificate");
+            return file;
+        }
+
         private static string Wants(int userId, EHCP_EVENT ehcpEvent) =>
             $"INSERT INTO NotificationPreferences VALUES ({userId}, 30, {(int)ehcpEvent}, 'Alert')";
 
@@ -114,9 +122,7 @@ namespace Adl.Tests.Notifications
         {
             Container.Build();
             using var pushy = new HttpReceiver();
-            var certificate = Path.Combine(_outbox, "apns.p12");
-            File.WriteAllText(certificate, "certificate");
-            Panel(pushy.Url, certificate);
+            Panel(pushy.Url, Certificate());
             TestDatabase.Execute(Wants(2, EHCP_EVENT.FIRE_ALERT), Wants(3, EHCP_EVENT.FIRE_ALERT), Wants(4, EHCP_EVENT.FIRE_ALERT), Wants(5, EHCP_EVENT.FIRE_ALERT),
                 Wants(1, EHCP_EVENT.EHCP_PANIC_ALARM), "INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId, VendorId) VALUES ('FIRE_ALERT', 'Smoke in {0}', 10, 1, 8)");
 
@@ -142,10 +148,8 @@ namespace Adl.Tests.Notifications
         public void A_group_push_wakes_the_phones_of_the_panels_not_held_back_and_the_feedback_check_records_the_dead_tokens()
         {
             Container.Build();
-            var certificate = Path.Combine(_outbox, "apns.p12");
-            File.WriteAllText(certificate, "certificate");
             File.WriteAllText(Path.Combine(_outbox, "expired.txt"), "deadbeef\n");
-            Panel(certificate: certificate);
+            Panel(certificate: Certificate());
             TestDatabase.Execute("UPDATE MobilePushTokens SET DelayMinutes = 60, DelaySetUtc = now() AT TIME ZONE 'utc' WHERE PushToken = 'fcm-ruth'");
             var consumer = IocManager.Instance.Resolve<IServiceBrokerMessageConsumer>("PushNotificationGroupDispatchMessageConsumer");
             var payloads = IocManager.Instance.Resolve<IServerMessagePayloadFactory>();
