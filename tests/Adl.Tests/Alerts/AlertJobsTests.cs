@@ -114,13 +114,16 @@ namespace Adl.Tests.Alerts
             {
                 RtProc(Event(EHCP_EVENT.EHCP_ANN_SENSOR_BATTERY_LOW, 5));
                 RtProc(new EHCP_MOBILE_BLE_STATUS_RESULT { ehcpEvent = EHCP_EVENT.EHCP_MOBILE_BLE_STATUS, BleServicesStatus = BluetoothStatusTypes.BleOn });
+                RtProc(Event(EHCP_EVENT.EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED, 3));
                 RtProc(Event(EHCP_EVENT.EHCP_IAS_E_CALL_BUTTON_PRESSED, 3), panelId: 2);
                 RtProc(new EHCP_EVENT_OUT_OF_HOME_TIMER_CONFIGURATION_REQUEST { timeSinceMonitoredUserleftHomeMinutes = 5 });
                 RtProc(new EHCP_EVENT_OUT_OF_HOME_TIMER_CONFIGURATION_REQUEST { timeSinceMonitoredUserleftHomeMinutes = 7 }, minutes: 2);
                 RtProc(new EHCP_EVENT_OUT_OF_HOME_ALERT { timeSinceMonitoredUserleftHomeMinutes = 125 }, minutes: 120);
 
                 // the Bluetooth back on is a report: state 4, no severity
+                // the medical emergency's text names its event
                 Assert.Equal(new[] { "1 Battery 0 #{c}Battery|Front door|LVL_HIGH|", "1 EHCP_MBL__BLUETOOTH_IS_ON 4 #{c}EHCP_MBL__BLUETOOTH_IS_ON|#{c}CONTROL_PANEL||",
+                    "1 MedEmerg 0 #{c}MedEmerg|Pendant|LVL_HIGH|EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED",
                     "1 MinutesOutOfDoor 0 #{c}MinutesOutOfDoor|Control Panel|LVL_HIGH|125" }, Alerts());
                 Assert.Equal("2024-05-01 09:55:00 2024-05-01 12:00:00", SqlDataAccess.Scalar<string>(
                     "SELECT concat_ws(' ', PrsnceTimeDate, EndTimeDate) FROM ActvtUsrPrsnceTbl WHERE CpId = 1 AND bIsAtHome = 0"));

@@ -79,7 +79,8 @@ namespace Adl.Tests.Devices
         {
             TestDatabase.Execute(
                 "INSERT INTO PanelDefaultInstallationData VALUES ('ExpressPro', 1, 'BEDROOM'), ('ExpressPro', 7, 'SHOWER')",
-                "INSERT INTO DefultActvtSceDataTable VALUES (1, 3, 120), (7, 3, 60)");
+                "INSERT INTO DefultActvtSceDataTable VALUES (1, 3, 120), (7, 3, 60)",
+                $"INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId) VALUES ('SHOWER', 'Dusche', {(int)ResourceLocalizedEntityTypesEnum.SMS}, 2)");
             var executer = IocManager.Instance.Resolve<IPanelDefaultAlertThresholdExecuter>();
 
             executer.GenerateDefaults(1, PanelServicePackages.Analytics);
@@ -87,6 +88,7 @@ namespace Adl.Tests.Devices
             executer.ResetRules(1, PanelServicePackages.Analytics);
 
             Assert.Equal(new[] { 0, 1, 5, 7 }, SqlDataAccess.Query("SELECT ActivityType FROM Devices WHERE PanelId = 1 ORDER BY ActivityType", r => r.Value<int>("ActivityType")));
+            Assert.Equal("Dusche", SqlDataAccess.Scalar<string>("SELECT Label FROM Devices WHERE PanelId = 1 AND ActivityType = 7")); // in the resident's language
             Assert.Equal(new[] { 120, 60 }, SqlDataAccess.Query("SELECT iParm1 FROM ActvtSceDataTbl WHERE iCpId = 1 ORDER BY iDevId", r => r.Value<int>("iParm1")));
             var sent = File.ReadAllLines(_outbox);
             Assert.Equal(2, sent.Length);

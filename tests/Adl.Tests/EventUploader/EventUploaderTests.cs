@@ -58,7 +58,6 @@ namespace Adl.Tests.EventUploader
             StartTests.Run(input, settings.Concat(new[]
             {
                 ("EupDlls", ExtensionsContainer()),
-                ("EUP__Main__PanelCacheMode", "HcPanelCacheDataAccess"),
                 ("EUP_DefaultJsonTransmitter__1__Url", receiver.Url + "events"),
                 ("Affiliated__AffiliatedDefault__Url", receiver.Url + "centre")
             }).ToArray());

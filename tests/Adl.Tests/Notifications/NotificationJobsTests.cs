@@ -81,8 +81,8 @@ namespace Adl.Tests.Notifications
             return File.Exists(file) ? File.ReadAllLines(file).Select(JObject.Parse).ToList() : new List<JObject>();
         }
 
-        private static string Notification(string type, string alertType) =>
-            $$"""{"channel":"AlertHandlerNotifications","messageType":"INotificationMessagePayload","payload":{"NotificationType":"{{type}}","CpId":30,"AlrtSubType":"{{alertType}}","AlertDateTime":"2024-05-01T08:12:00","DeviceLabel":"Pendant","GenericParam":"","AlertMsg":{"$type":"WeR.Infrastructure.Entites.AlertMsg, Adl","PanelId":30,"panelAccount":"1001","VendorId":7,"ServicePackage":{"Id":1},"SpecificEvent":{"$type":"BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, Adl","ehcpEvent":"EHCP_PANIC_ALARM" """ + "}}}}\n";
+        private static string Notification(string type, string alertType, string label = "Pendant") =>
+            $$"""{"channel":"AlertHandlerNotifications","messageType":"INotificationMessagePayload","payload":{"NotificationType":"{{type}}","CpId":30,"AlrtSubType":"{{alertType}}","AlertDateTime":"2024-05-01T08:12:00","DeviceLabel":"{{label}}","GenericParam":"","AlertMsg":{"$type":"WeR.Infrastructure.Entites.AlertMsg, Adl","PanelId":30,"panelAccount":"1001","VendorId":7,"ServicePackage":{"Id":1},"SpecificEvent":{"$type":"BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, Adl","ehcpEvent":"EHCP_PANIC_ALARM" """ + "}}}}\n";
 
         [Fact]
         public void An_alert_goes_by_sms_email_and_push_to_the_users_who_take_it_each_in_their_language()
@@ -95,18 +95,19 @@ namespace Adl.Tests.Notifications
                 "INSERT INTO PanelUserNotifications VALUES (30, 2, 'SMS', 13), (30, 3, 'SMS', 13), (30, 4, 'SMS', 13), (30, 2, 'EMAIL', 13), (30, 5, 'EMAIL', 4)",
                 "INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId) VALUES ('label_notification', 'Alert from {0}', 13, 1), " +
                 "('label_related', 'about {0}', 13, 1), ('E_ALERT_TYPE_PANIC', 'Panic button pressed on {0}', 13, 1), ('label_notification', 'Alerte de {0}', 13, 2), " +
-                "('label_related', 'concernant {0}', 13, 2), ('E_ALERT_TYPE_PANIC', 'Bouton panique sur {0}', 13, 2), " +
+                "('label_related', 'concernant {0}', 13, 2), ('E_ALERT_TYPE_PANIC', 'Bouton panique sur {0}', 13, 2), ('CONTROL_PANEL', 'control panel', 1, 1), ('CONTROL_PANEL', 'centrale', 1, 2), " +
                 "('AlertMailTemplate', '#?SAlertName?# #?Timestamp?#\r\n#?AtHome?# #?SlastLoc?#\r\n#?SUser?#, #?Address?#', 9, 1), " +
                 "('label_subject', '{0}: alert for {1}', 2, 1), ('E_ALERT_TYPE_PANIC', 'Panic ({1})', 2, 1), ('label_at', 'at', 2, 1), ('label_LastLocation', 'Last seen', 2, 1)");
 
-            var (output, exitCode) = StartTests.Run(Notification("SMS", "E_ALERT_TYPE_PANIC") + Notification("Email", "E_ALERT_TYPE_PANIC") +
+            var (output, exitCode) = StartTests.Run(Notification("SMS", "E_ALERT_TYPE_PANIC", "#{c}CONTROL_PANEL") + Notification("Email", "E_ALERT_TYPE_PANIC") +
                 Notification("Push", "E_ALERT_TYPE_PANIC") + Notification("SMS", "AlertUnknown"), ("SmsGatewayOutbox", sms));
 
             Assert.Equal(0, exitCode);
             Assert.Equal(4, output.Split('\n').Count(o => o == "NotificationHandler: Ok"));
             Assert.Contains("SmsMessageSenderConsumer: PayloadNotSupported", output);
-            Assert.Equal(new[] { ("+15550101", "Alert from CareCo. about Ruth Levi. Panic button pressed on Pendant. "),
-                    ("+33612345678", "Alerte de CareCo France. concernant Ruth Levi. Bouton panique sur Pendant. ") },
+            // the control panel's label in each caregiver's language
+            Assert.Equal(new[] { ("+15550101", "Alert from CareCo. about Ruth Levi. Panic button pressed on control panel. "),
+                    ("+33612345678", "Alerte de CareCo France. concernant Ruth Levi. Bouton panique sur centrale. ") },
                 File.ReadAllLines(sms).Select(JObject.Parse).Select(o => ((string)o["phoneNumber"], (string)o["message"])).OrderBy(o => o.Item1));
             var mail = Assert.Single(mailBox.Received(1));
             Assert.Equal(("dan@example.org", "CareCo: alert for Ruth Levi"), (mail.To.Single().Address, mail.Subject));

@@ -43,13 +43,12 @@ namespace Adl.Tests.Resources
         }
 
         [Fact]
-        public void A_key_with_no_row_or_a_type_with_no_texts_gives_back_the_string_as_it_came()
+        public void A_key_with_no_row_gives_back_the_string_as_it_came()
         {
             var german = new CultureInfo("de-DE");
 
             Assert.Equal("#{c}FALL|Anna", "#{c}FALL|Anna".ToADLTranslatedStr(ResourceType.Mail, german));
             Assert.Equal("#{c}NO_SUCH_KEY|x", "#{c}NO_SUCH_KEY|x".ToADLTranslatedStr(ResourceType.SMS, german));
-            Assert.Equal("#{c}FALL|Anna", "#{c}FALL|Anna".ToADLTranslatedStr(ResourceType.DEVICE, german));
             Assert.Null(ResourceHelper.Instance.GetResource(german, ResourceLocalizedEntityTypesEnum.SMS, "NO_SUCH_KEY"));
         }
     }

@@ -27,6 +27,7 @@ using BL.Monitoring.ServiceMonitor;
 using BL.Notifications;
 using BL.Notifications.AlertMessageConsumer;
 using BL.Notifications.Configuration;
+using BL.Notifications.Configuration.Ext;
 using BL.Notifications.Filter;
 using BL.Notifications.Push;
 using BL.Notifications.Push.Builder;
@@ -474,6 +475,7 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IAccountStatusHandler, AccountStatusHandler>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<ISmsMessageSender, SmsMessageSender>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<ISmsSendingExt, SmsSendingLoggingExt>(typeof(SmsSendingLoggingExt).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IEmailSendingExt, EmailSendingLoggingExt>(typeof(EmailSendingLoggingExt).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEvent, PersEventPanic>(ExternalSystemEventTypesEnum.Panic.ToString(), IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEvent, KafkaEventArm>(ExternalSystemEventTypesEnum.Arm.ToString(), IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEvent, KafkaEventCameraMD>(ExternalSystemEventTypesEnum.CameraMD.ToString(), IocRegistrationLifetime.InstancePerDependency);

@@ -21,5 +21,8 @@ namespace BL.Settings.Adl.Alerts.CloseEvents
             if (input.Data != null)
                 JsonSerializer.CreateDefault().Populate(input.Data.CreateReader(), this);
         }
+
+        /// <summary>The event's name, as the alert texts read it.</summary>
+        public override string ToString() => ehcpEvent.ToString();
     }
 }

@@ -354,11 +354,13 @@ namespace BL.Notifications.AlertNotificationMessages
             int iRes;
 
             iRes = 0;
+            var deviceLabel = _sDeviceLabel;
             try
             {
                 foreach (var v in GetPhones(sCpId, sType, alertMsg))
                 {
                     this.CultureInfo = new CultureInfo(v.Key);
+                    _sDeviceLabel = deviceLabel;
                     this.CreateBody(alertMsg);
                     foreach (var phone in v.Value)
                     {

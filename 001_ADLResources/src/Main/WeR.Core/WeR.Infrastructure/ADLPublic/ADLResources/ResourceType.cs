@@ -6,8 +6,8 @@ namespace ADLResources
         Mail,
         ReportRules,
         HistoryEvents,
-        Message,
-        DEVICE,
-        TranslationRule
+        Message = SMS,
+        DEVICE = Mail,
+        TranslationRule = SMS
     }
 }
