@@ -26,7 +26,7 @@ namespace BL.PanelDetections.ParsingMessageConsumer
     /// <summary>
     /// The parser's consumer: hands each payload published to the "ParserActivities" channel to its handler: server
     /// events to the server-event handler, panel events to the event-message parsers (then the parsed-message
-    /// extensions, then the alert handler), panel-information files, USM messages, and Kafka and PERS events.
+    /// extensions, then the alert handler), panel-information files, USM messages, Kafka and PERS events, and activities.
     /// </summary>
     public class ParserMessageConsumer : IServiceBrokerMessageConsumer
     {
@@ -54,6 +54,10 @@ namespace BL.PanelDetections.ParsingMessageConsumer
                     break;
                 case IPersMessageServerMessagePayload pers:
                     IocManager.Instance.Resolve<IExternalSystemEventHandler>().HandleNewEvent(pers.Message, ExternalSystemPayloadTypesEnum.Pers);
+                    break;
+                case IActivitiesServerMessagePayload activities:
+                    IocManager.Instance.Resolve<IPanelsDataManagerAdl>().SaveActivities(activities.PanelId, activities.Activities,
+                        IocManager.Instance.Resolve<ITimeZoneEventHandler>().HandleEventTimeZone(activities.PanelId).PanelTime);
                     break;
                 default:
                     return new MessageConsumerResponse { ResponseType = MessageConsumerResponseTypes.PayloadNotSupported };

@@ -104,11 +104,12 @@ namespace WeR.DataAccess.ADL
         public IPanelDeviceNotifiedRow GetLastPanelDeviceNotifiedRow(string deviceIdentifier, int ehcpEvent) =>
             SqlDataAccess.QueryFirst("SELECT Sequence, Status, AlertSentUtc FROM PanelDeviceNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
                 PanelDeviceNotifiedRow.Read, ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent));
-        public void SetPanelDeviceNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? alertSentUtc) =>
-            SqlDataAccess.Execute("INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status, AlertSentUtc) " +
-                "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status, @AlertSentUtc) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
-                "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status, AlertSentUtc = EXCLUDED.AlertSentUtc",
-                ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status), ("AlertSentUtc", alertSentUtc));
+        /// <summary>Keeps the device's newer state and its time; an alerted loss (AlertSentUtc) is over.</summary>
+        public void SetPanelDeviceNotificationSent(string deviceIdentifier, EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? eventUtc) =>
+            SqlDataAccess.Execute("INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, Sequence, AlertText, Status, EventUtc) " +
+                "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status, @EventUtc) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
+                "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status, EventUtc = EXCLUDED.EventUtc, AlertSentUtc = NULL",
+                ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status), ("EventUtc", eventUtc));
         public IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent) =>
             SqlDataAccess.QueryFirst("SELECT Sequence, Status, NULL AS AlertSentUtc FROM PanelDeviceNotificationState WHERE DeviceIdentifier = @DeviceIdentifier AND EhcpEvent = @EhcpEvent",
                 PanelDeviceNotifiedRow.Read, ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent));
@@ -117,7 +118,7 @@ namespace WeR.DataAccess.ADL
                 "VALUES (@DeviceIdentifier, @EhcpEvent, @Sequence, @AlertText, @Status) ON CONFLICT (DeviceIdentifier, EhcpEvent) DO UPDATE SET " +
                 "Sequence = EXCLUDED.Sequence, AlertText = EXCLUDED.AlertText, Status = EXCLUDED.Status",
                 ("DeviceIdentifier", deviceIdentifier), ("EhcpEvent", ehcpEvent), ("Sequence", sequence), ("AlertText", alertText), ("Status", status));
-        /// <summary>The paired devices of the range whose last keep-alive (the AlertSentUtc of their EPA_KEEP_ALIVE notification
+        /// <summary>The paired devices of the range whose last keep-alive (the EventUtc of their EPA_KEEP_ALIVE notification
         /// state) is older than the system parameter PanelOfflineAdl/Default/PairedDeviceOfflineAfterMinutes, and whose panel
         /// was not told of it since.</summary>
         public List<IPairedDeviceNotificationState> GetPairedDevicesWithOfflineState(int startPanelId, int endPanelId)
@@ -126,8 +127,8 @@ namespace WeR.DataAccess.ADL
             return SqlDataAccess.Query<IPairedDeviceNotificationState>(
                 "SELECT s.PanelDeviceNotificationStateId, d.PanelId, p.AccountNumber, s.DeviceIdentifier FROM PanelDeviceNotificationState s " +
                 "JOIN Devices d ON d.DeviceIdentifier = s.DeviceIdentifier JOIN Panels p ON p.PanelId = d.PanelId " +
-                "WHERE s.EhcpEvent = @KeepAlive AND d.PanelId BETWEEN @StartPanelId AND @EndPanelId AND s.AlertSentUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) " +
-                "AND (s.OfflineNotifiedUtc IS NULL OR s.OfflineNotifiedUtc < s.AlertSentUtc) ORDER BY s.PanelDeviceNotificationStateId",
+                "WHERE s.EhcpEvent = @KeepAlive AND d.PanelId BETWEEN @StartPanelId AND @EndPanelId AND s.EventUtc < now() AT TIME ZONE 'utc' - make_interval(mins => @Minutes) " +
+                "AND s.AlertSentUtc IS NULL ORDER BY s.PanelDeviceNotificationStateId",
                 r => new PairedDeviceNotificationState
                 {
                     PanelDeviceNotificationStateId = r.Value<int>("PanelDeviceNotificationStateId"),
@@ -138,7 +139,7 @@ namespace WeR.DataAccess.ADL
         }
         /// <summary>Records that the paired devices' panels were told at the time that they went offline (until a later keep-alive).</summary>
         public void SetPairedDeviceOnlineState(List<int> panelDeviceNotificationStateIds, DateTime utcTime) => SqlDataAccess.Execute(
-            "UPDATE PanelDeviceNotificationState SET OfflineNotifiedUtc = @UtcTime WHERE PanelDeviceNotificationStateId = ANY(@Ids)",
+            "UPDATE PanelDeviceNotificationState SET AlertSentUtc = @UtcTime WHERE PanelDeviceNotificationStateId = ANY(@Ids)",
             ("UtcTime", utcTime), ("Ids", panelDeviceNotificationStateIds.ToArray()));
         /// <summary>The device of the serial, its panel and account, the panel's resident, the device's pairing with a mobile
         /// application if any, and the database's time; null when there is no such device.</summary>

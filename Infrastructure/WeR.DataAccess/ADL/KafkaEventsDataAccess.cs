@@ -5,7 +5,8 @@ namespace WeR.DataAccess.ADL
 {
     /// <summary>
     /// The external systems' events of panels and the states they set: a state per panel and kind (the event type's
-    /// name, "Arm" or "Panic"), the preferences per panel and event type (by default: notify, more than once a state).
+    /// name, "Arm" or "Panic"), the preferences per panel and event type (by default: notify, more than once a state: an
+    /// event of the type sent since the arm state last changed).
     /// </summary>
     public class KafkaEventsDataAccess : IExternalSystemEventsDataAccess
     {
@@ -22,7 +23,8 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.QueryFirst(
                 "SELECT s.Id, arm.StateValue AS ArmStateValue, arm.StateLatestTime AS ArmStateLatestTime, " +
                 "COALESCE(p.IsSendNotification, true) AS IsSendNotification, COALESCE(p.IsSendOncePerState, false) AS IsSendOncePerState, " +
-                "EXISTS (SELECT 1 FROM ExternalSystemEvents e WHERE e.AccountStateId = s.Id AND e.EventUtcDate >= s.StateLatestTime) AS IsSentPerState " +
+                "EXISTS (SELECT 1 FROM ExternalSystemEvents e WHERE e.PanelId = k.PanelId AND e.EventType = @StateType " +
+                "AND (arm.StateLatestTime IS NULL OR e.EventUtcDate >= arm.StateLatestTime)) AS IsSentPerState " +
                 "FROM (SELECT @PanelId AS PanelId) k " +
                 "LEFT JOIN ExternalSystemAccountStates s ON s.PanelId = k.PanelId AND s.StateType = @StateType " +
                 "LEFT JOIN ExternalSystemAccountStates arm ON arm.PanelId = k.PanelId AND arm.StateType = 'Arm' " +

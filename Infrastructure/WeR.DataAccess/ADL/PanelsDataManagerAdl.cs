@@ -2,6 +2,8 @@ using LORRITOR.Zeus.Core.Model.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.ADL;
 using WeR.Infrastructure.Infrastructure.Ioc;
@@ -95,6 +97,11 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.Query("SELECT PanelId FROM Panels p WHERE PanelId BETWEEN @StartPanelId AND @EndPanelId AND EXISTS "
                 + "(SELECT 1 FROM ActvtTbl a WHERE a.CpId = p.PanelId AND a.ActvtId > @StartActivityId AND a.ActvtId <= @EndActivityId) ORDER BY PanelId",
                 r => r.Value<int>(0), ("StartPanelId", startPanelId), ("EndPanelId", endPanelId), ("StartActivityId", startActivityId), ("EndActivityId", endActivityId));
+
+        public void SaveActivities(int panelId, List<IActivitiesServerMessagePayloadSingleActivity> activities, DateTime panelTime) =>
+            SqlDataAccess.Execute("INSERT INTO ActvtTbl (CpId, ActvtDevId, iDevRoomId, ActvtSigId, DateTime) SELECT @PanelId, (a->>'DeviceTypeId')::int, (a->>'PanelDeviceId')::int, " +
+                "(a->>'SigId')::int, COALESCE((a->>'ActivityDate')::timestamp, @PanelTime) FROM jsonb_array_elements(CAST(@Activities AS jsonb)) a ORDER BY (a->>'Order')::int",
+                ("PanelId", panelId), ("PanelTime", panelTime), ("Activities", JsonConvert.SerializeObject(activities)));
 
         public void UpdatePanelActivityProcessJobFinished(int processId, int taskId) =>
             SqlDataAccess.Execute("INSERT INTO ActivityProcessJobs (ProcessId, TaskId, FinishedUtc) VALUES (@ProcessId, @TaskId, @FinishedUtc) "

@@ -6,6 +6,7 @@ using ServiceBroker.Infrastructure.Interfaces.Consumer;
 using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.DataAccess;
 using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums.AdlEventModel;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using Xunit;
 
@@ -17,6 +18,8 @@ namespace Adl.Tests.Devices
     [Collection("IocManager.Instance")]
     public class PanelOfflineTests
     {
+        private const int KeepAlive = (int)EHCP_EVENT.EPA_KEEP_ALIVE;
+
         [Fact]
         public void Panels_of_the_range_silent_too_long_get_a_communication_fault_alert_and_an_activity_and_are_marked_offline()
         {
@@ -41,6 +44,10 @@ namespace Adl.Tests.Devices
             Assert.Equal(9, (alert.PanelTime - alert.PanelUtcTime).TotalHours, 1);
             var activities = Assert.Single(BrokerQueue.Take<IActivitiesServerMessagePayload>("ParserMessageConsumer"));
             Assert.Equal(("SER-1", 99), (activities.PanelSerial, activities.Activities.Single().DeviceTypeId));
+            // the parser's consumer keeps the activity where the analysis reads it, at the panel's time (Tokyo)
+            Assert.Equal(MessageConsumerResponseTypes.Ok, IocManager.Instance.Resolve<IServiceBrokerMessageConsumer>("ParserMessageConsumer").HandleMessage(activities).ResponseType);
+            Assert.Equal("1 99 99 1", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', CpId, ActvtDevId, iDevRoomId, ActvtSigId) FROM ActvtTbl"));
+            Assert.Equal(9, SqlDataAccess.Scalar<double>("SELECT round(extract(epoch FROM DateTime - now() AT TIME ZONE 'utc') / 3600) FROM ActvtTbl"));
             Assert.Equal(new[] { false, true, true }, SqlDataAccess.Query("SELECT OfflineStateUtcTime IS NULL AS IsOnline FROM Panels ORDER BY PanelId", r => r.Value<bool>("IsOnline")));
         }
 
@@ -51,8 +58,8 @@ namespace Adl.Tests.Devices
             TestDatabase.Execute(
                 "INSERT INTO Panels (PanelId, AccountNumber) VALUES (1, '1001'), (30, '1030')",
                 "INSERT INTO Devices (PanelId, DeviceIdentifier) VALUES (1, 'epa-1'), (1, 'epa-2'), (30, 'epa-9')",
-                "INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, AlertSentUtc) VALUES ('epa-1', 154, now() AT TIME ZONE 'utc' - interval '1 hour'), " +
-                "('epa-1', 153, NULL), ('epa-2', 154, now() AT TIME ZONE 'utc'), ('epa-9', 154, now() AT TIME ZONE 'utc' - interval '1 hour')");
+                $"INSERT INTO PanelDeviceNotificationState (DeviceIdentifier, EhcpEvent, EventUtc) VALUES ('epa-1', {KeepAlive}, now() AT TIME ZONE 'utc' - interval '1 hour'), " +
+                $"('epa-1', {KeepAlive - 1}, NULL), ('epa-2', {KeepAlive}, now() AT TIME ZONE 'utc'), ('epa-9', {KeepAlive}, now() AT TIME ZONE 'utc' - interval '1 hour')");
             BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0);
             var consumer = IocManager.Instance.Resolve<IServiceBrokerMessageConsumer>("PanelOfflineAdl");
             var message = IocManager.Instance.Resolve<IServerMessagePayloadFactory>().Build<IPanelGroupsServerMessagePayload>();

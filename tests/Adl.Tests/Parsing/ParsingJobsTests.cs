@@ -57,11 +57,13 @@ namespace Adl.Tests.Parsing
         [Fact]
         public void Panel_events_from_the_start_are_parsed_handled_by_the_extensions_and_passed_to_the_alert_handler()
         {
+            TestDatabase.Execute("UPDATE PanelUsers SET AlertPreferences = '{\"excessiveActivity\":true}' WHERE PanelId = 1");
             var (output, exitCode) = StartTests.Run(
-                PanelEvent("IT3", "", new { deviceNumber = 0 }) + PanelEvent("TCF", "A", new { Channel = "GSM" }) + PanelEvent("XYZ", "", null));
+                PanelEvent("IT3", "", new { deviceNumber = 0 }) + PanelEvent("TCF", "A", new { Channel = "GSM" }) + PanelEvent("XYZ", "", null) + PanelEvent("AAI", "", new { deviceNumber = 7 }));
 
             Assert.Equal(0, exitCode);
-            Assert.Equal(2, output.Split('\n').Count(o => o == "ParserMessageConsumer: Ok"));
+            Assert.Equal(3, output.Split('\n').Count(o => o == "ParserMessageConsumer: Ok"));
+            Assert.Equal(0, SqlDataAccess.Scalar<int>("SELECT count(*) FROM ActvtAlrtStsTbl")); // an accelerometer report is no excessive activity
             Assert.Contains("ParserMessageConsumer: PayloadNotSupported", output);
             Assert.Contains("ADLAlertHandler: ", output);
             Assert.Equal("A100 IT3", SqlDataAccess.Scalar<string>("SELECT OriginalMessage FROM DevicesStatusInformation WHERE AccountNumber = 'A100' AND PanelUtcTime = '2024-05-01 08:10'"));
@@ -92,6 +94,13 @@ namespace Adl.Tests.Parsing
             Assert.Equal((1, 7, EHCP_EVENT.EPA_BATTERY), (alert.iCpId, alert.iDevId, alert.HealthCareEventsMessage.SpecificEvent.ehcpEvent));
             Assert.Equal(3, SqlDataAccess.Scalar<int>("SELECT count(*) FROM ServerEvents WHERE PanelId = 1"));
             Assert.Equal("Low9Volt", SqlDataAccess.Scalar<string>("SELECT Status FROM PanelDeviceNotificationState WHERE DeviceIdentifier = 'epa-1'"));
+
+            // a newer keep-alive of a device whose loss was never alerted: no communication restored
+            var keepAlive = events.Single(o => o.EventType == ServerEventTypesEnum.PairedDeviceKeepAliveStatus);
+            handler.HandleNewEvent(keepAlive, null);
+            keepAlive.UtcTime = keepAlive.UtcTime.AddMinutes(5);
+            handler.HandleNewEvent(keepAlive, null);
+            Assert.Empty(BrokerQueue.Take<IServerMessagePayload>("ParserMessageConsumer", 0));
         }
 
         [Fact]
@@ -99,8 +108,10 @@ namespace Adl.Tests.Parsing
         {
             var handler = IocManager.Instance.Resolve<IExternalSystemEventHandler>();
             var door = new { mediaType = "zone/door", value = "true", instanceName = "Front door", ts = "1714551600000", metaData = "[{\"name\":\"externalReference\",\"value\":\"R-77\"}]" };
+            TestDatabase.Execute("INSERT INTO ExternalSystemEventPreferences VALUES (1, 'DoorsSensor', true, true)"); // door events once a state
 
             handler.HandleNewEvent(JsonConvert.SerializeObject(new { icEvent = new[] { door } }), ExternalSystemPayloadTypesEnum.Kafka);
+            handler.HandleNewEvent(JsonConvert.SerializeObject(new { icEvent = new[] { door with { ts = "1714551660000" } } }), ExternalSystemPayloadTypesEnum.Kafka);
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"A100\",\"UtcDate\":\"2024-05-01T08:25:00\"}", ExternalSystemPayloadTypesEnum.Pers);
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"B200\",\"UtcDate\":\"2024-05-01T08:26:00\"}", ExternalSystemPayloadTypesEnum.Pers);
 

@@ -36,6 +36,7 @@ using BL.Notifications.Sms.Ext;
 using BL.Parsing;
 using BL.Parsing.Extensions;
 using BL.Parsing.Kafka;
+using BL.Parsing.Kafka.Ext;
 using BL.Parsing.Notifies;
 using BL.Parsing.PanelInformation;
 using BL.Parsing.PanelInformation.Ext;
@@ -486,6 +487,7 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IExternalSystemEvent, KafkaEventMotionDetector>(ExternalSystemEventTypesEnum.MotionDetector.ToString(), IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEvent, KafkaEventSmokeDetector>(ExternalSystemEventTypesEnum.SmokeDetector.ToString(), IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEvent, KafkaEventWindowSensor>(ExternalSystemEventTypesEnum.WindowSensor.ToString(), IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IExternalSystemEventValuesUpdater, ExternalSystemEventValuesUpdaterBralatraPers>(typeof(ExternalSystemEventValuesUpdaterBralatraPers).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IExternalSystemEventFactory, ExternalSystemEventFactory>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IAdlAccountHandler, AdlAccountHandler>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IInstallationAccountWithStatus, InstallationAccountWithStatus>(IocRegistrationLifetime.InstancePerDependency);

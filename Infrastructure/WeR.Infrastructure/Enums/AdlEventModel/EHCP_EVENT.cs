@@ -5,7 +5,8 @@ namespace WeR.Infrastructure.Enums.AdlEventModel
     /// </summary>
     public enum EHCP_EVENT
     {
-        ADL_ABNORMAL_EVENTS,
+        // from 1: an event class that sets no ehcpEvent (0) names no event
+        ADL_ABNORMAL_EVENTS = 1,
         ADL_ACTIVITY_FUNCTION,
         ADL_ACT_AWAY_DIFF_EX,
         ADL_ADD_TEST_TO_MENU,

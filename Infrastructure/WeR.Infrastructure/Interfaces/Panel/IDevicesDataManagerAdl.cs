@@ -33,7 +33,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         void SavePanelInformationRecords(WeR.Infrastructure.Interfaces.PanelInformation.IPanelInformationRecords panelInformationRecords);
         void SaveDevicesStatusInformation(IEHCP_DEVICES_STATUS_INFO_IT3 devicesStatus, string originalMessage, DateTime panelUtcTime, string account);
         IPanelDeviceNotifiedRow GetLastPanelDeviceNotifiedRow(string deviceIdentifier, int ehcpEvent);
-        void SetPanelDeviceNotificationSent(string deviceIdentifier, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? alertSentUtc);
+        void SetPanelDeviceNotificationSent(string deviceIdentifier, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT ehcpEvent, long sequence, string alertText, string status, DateTime? eventUtc);
         IPanelDeviceNotifiedRow GetLastMobileApplicationNotifiedRow(string deviceIdentifier, int ehcpEvent);
         void SetMobileApplicationNotificationSent(string deviceIdentifier, WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT ehcpEvent, long sequence, string alertText, string status);
 

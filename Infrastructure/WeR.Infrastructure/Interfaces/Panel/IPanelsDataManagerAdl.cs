@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LORRITOR.Zeus.Core.Model.Enums;
+using ServiceBroker.Infrastructure.Interfaces.Payloads;
 using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.ADL;
 using WeR.Infrastructure.Interfaces.Device;
@@ -49,5 +50,8 @@ namespace WeR.Infrastructure.Interfaces.Panel
         void UpdatePanelInstallState(int panelId, AdlExpressInstallStatusEnum installStatus);
         void RemoveEndPointByPanelCommunicationModule(string account, PanelCommunicationModuleTypes communicationModuleType);
         void UpdateEndPointsByPanelCommunicationModule(string account, IPanelConfigurationCommunicationModule communicationModuleConfiguration);
+
+        /// <summary>Keeps the panel's activities (e.g. the offline sweep's) in ActvtTbl; one without a date at <paramref name="panelTime"/>.</summary>
+        void SaveActivities(int panelId, List<IActivitiesServerMessagePayloadSingleActivity> activities, DateTime panelTime);
     }
 }
