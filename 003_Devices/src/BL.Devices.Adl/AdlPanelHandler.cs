@@ -16,6 +16,7 @@ using WeR.Infrastructure.Exceptions;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Api;
 using WeR.Infrastructure.Interfaces.Device;
+using WeR.Infrastructure.Interfaces.Device.Ext;
 using WeR.Infrastructure.Interfaces.ExternalParty.Communication.Affiliated;
 using WeR.Infrastructure.Interfaces.Notification;
 using WeR.Infrastructure.Interfaces.Panel;
@@ -184,6 +185,7 @@ namespace BL.Devices.ADL
             try
             {
                 _devicesDataManagerAdl.SaveDeviceAssociations(accountIdentifier, device);
+                foreach (var ext in IocManager.Instance.ResolveAll<IDeviceAssociationNotifyExt>()) ext.OnDeviceAssociationUpdated(device, accountIdentifier);
             }
             catch (Exception)
             {
@@ -429,6 +431,7 @@ namespace BL.Devices.ADL
                 }
 
                 _devicesDataManagerAdl.SaveMobileApplicationData(applicationPushData, result.Device.Id, oldMobilePairingDevice, mobilePhoneNumber);
+                foreach (var ext in IocManager.Instance.ResolveAll<IDevicePairedNotifyExt>()) ext.Notify(result.PanelId, result.Device.Label);
 
                 return UpdateAffiliated(mobilePhoneNumber, result, oldMobilePhoneNumbers);
             }

@@ -53,9 +53,10 @@ namespace WeR.DataAccess.ADL
             ("Account", accountIdentifier), ("DeviceIdentifier", device.DeviceIdentifier), ("Associations", JsonConvert.SerializeObject(
                 device.DeviceAssociations.Select(o => new { o.RelatedDevice.DeviceIdentifier, Type = o.AssociationType.ToString() }))));
         /// <summary>Removes the account's device and its pairing with a mobile application.</summary>
-        public void UnpairAndDeleteDevice(string account, IDeviceAdl device) => SqlDataAccess.Execute(
+        /// <summary>Unpairs and deletes the account's device; the device deleted, or null.</summary>
+        public IDeviceAdl UnpairAndDeleteDevice(string account, IDeviceAdl device) => SqlDataAccess.QueryFirst(
             AccountDevice + "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
-            "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device)", ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
+            "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device) RETURNING *", ReadDevice, ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
         /// <summary>The start of a statement whose CTE "device" is the account's (@Account) device of the identifier @DeviceIdentifier.</summary>
         private const string AccountDevice =
             "WITH device AS (SELECT d.Id, d.PanelId FROM Devices d JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Account AND d.DeviceIdentifier = @DeviceIdentifier), ";
@@ -253,10 +254,10 @@ namespace WeR.DataAccess.ADL
         public string GetUserMobileAppByDeviceId(IDeviceAdl device) => SqlDataAccess.Scalar<string>(
             "SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m JOIN Devices d ON d.Id = m.InstallationDeviceId WHERE d.DeviceIdentifier = @DeviceIdentifier",
             ("DeviceIdentifier", device.DeviceIdentifier));
-        /// <summary>The phone numbers of the devices paired with the user's mobile applications, in national format.</summary>
+        /// <summary>The phone numbers of the devices paired with the user's mobile applications.</summary>
         public List<string> GetMobilePhoneNumbersInLocalFormat(int userId) =>
             PairedPhoneNumbersInLocalFormat("JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.UserId = @Key", userId);
-        /// <summary>The phone numbers of the account's paired mobile devices, in national format.</summary>
+        /// <summary>The phone numbers of the account's paired mobile devices.</summary>
         public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier) =>
             PairedPhoneNumbersInLocalFormat("JOIN Devices d ON d.Id = m.InstallationDeviceId JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Key", accountIdentifier);
         /// <summary>Whether a device of the serial and hardware type is saved (with a user: on one of that user's panels).</summary>
@@ -278,10 +279,10 @@ namespace WeR.DataAccess.ADL
         private const string DeviceColumns = "d.Id, d.PanelId, d.DeviceId, d.DeviceFamily, d.DeviceIdentifier, d.Serial, d.ActivityType, d.Label, d.IsCamera, d.HardwareType, " +
                                              "d.BaseDeviceType, d.CreatedUtc, d.UpdatedUtc, d.RegistrationProcessStartUtc";
 
-        /// <summary>The phone numbers of the pairings (m) the join and condition on @Key pick, in national format.</summary>
+        /// <summary>The phone numbers of the pairings (m) the join and condition on @Key pick, as kept (E.164, as the pairing saves them).</summary>
         private static List<string> PairedPhoneNumbersInLocalFormat(string joinAndCondition, object key) => SqlDataAccess.Query(
             $"SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m {joinAndCondition} AND m.MobilePhoneNumber IS NOT NULL ORDER BY m.Id",
-            r => PhoneValidation.GetPhoneNumberInNationalFormat(r.Value<string>("MobilePhoneNumber")), ("Key", key));
+            r => r.Value<string>("MobilePhoneNumber"), ("Key", key));
 
         /// <summary>A device of a Devices row.</summary>
         internal static IDeviceAdl ReadDevice(SqlDataReader reader)

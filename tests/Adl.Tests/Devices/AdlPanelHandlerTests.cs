@@ -57,10 +57,11 @@ namespace Adl.Tests.Devices
         [Fact]
         public void A_device_in_its_registration_window_pairs_the_phone_and_the_alarm_centre_gets_each_new_number()
         {
-            var phone = PhoneValidation.CreateMobilePhoneNumberDtoFromString("+49 151 2345678");
+            var phone = PhoneValidation.CreateMobilePhoneNumberDtoFromString("+49 151 23456789");
             var app = new PushNotificationBaseDataDto { ApplicationType = "Android", DeviceIdentifier = "phone-A" };
 
             var registered = _handler.GetValidDeviceForRegistration("TAG-1", AdlHardwareDeviceTypeEnum.BleIBeacon, app, phone);
+            _handler.GetValidDeviceForRegistration("TAG-1", AdlHardwareDeviceTypeEnum.BleIBeacon, app, phone); // the same number: the alarm centre has it
             var resident = IocManager.Instance.Resolve<IResidentAdlUser>();
             resident.UserId = 10;
             var updated = _handler.UpdateMobileApplicationDetails(PhoneValidation.CreateMobilePhoneNumberDtoFromString("+49 160 7654321"), resident);
@@ -70,12 +71,13 @@ namespace Adl.Tests.Devices
             Assert.Equal(("tag-1", "1001", "anna", ExternalPartyResult.Success), (registered.Device.DeviceIdentifier, registered.Account, registered.User.UserName, registered.ExternalResult));
             Assert.Equal((ExternalPartyResult.Success, ExternalPartyResult.Invalid, ExternalPartyResult.Failed), (updated.ExternalResult, malformed.ExternalResult, refused.ExternalResult));
             Assert.Equal("1 tag-1 Server", SqlDataAccess.Scalar<string>("SELECT PanelId || ' ' || DeviceId || ' ' || SenderId FROM ServerEvents WHERE EventType = 'MobilePhoneNumberProvisioningFail'"));
+            Assert.Contains("\"NewPhoneNumber\":\"1701111111\"", SqlDataAccess.Scalar<string>("SELECT SerializedEvent FROM ServerEvents WHERE EventType = 'MobilePhoneNumberProvisioningFail'"));
             Assert.Equal("+491701111111", SqlDataAccess.Scalar<string>(
                 "SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.DeviceIdentifier = 'phone-A'"));
             Assert.Equal(new[]
             {
-                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491512345678\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491512345678\"},\"OldMobilePhoneNumbersInLocalFormat\":[]}",
-                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"\",\"PhoneNumber\":\"+491607654321\",\"NationalNumber\":\"\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"491512345678\"]}"
+                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"+49\",\"PhoneNumber\":\"15123456789\",\"NationalNumber\":\"15123456789\",\"E164FormatNumber\":\"+4915123456789\"},\"OldMobilePhoneNumbersInLocalFormat\":[]}",
+                "PUT /accounts/1001/phones {\"Account\":\"1001\",\"MobilePhoneNumber\":{\"CountryCode\":\"+49\",\"PhoneNumber\":\"1607654321\",\"NationalNumber\":\"1607654321\",\"E164FormatNumber\":\"+491607654321\"},\"OldMobilePhoneNumbersInLocalFormat\":[\"+4915123456789\"]}"
             }, _alarmCentre.Requests.Take(2).Select(o => o.ToString()));
         }
 

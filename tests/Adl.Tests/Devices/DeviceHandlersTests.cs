@@ -59,10 +59,12 @@ namespace Adl.Tests.Devices
         public void Dispose() => Environment.SetEnvironmentVariable("PanelCommandOutbox", null);
 
         [Fact]
-        public void Unpairing_a_device_deletes_it_and_texts_its_phone_in_the_caregivers_language()
+        public void Unpairing_a_device_deletes_it_ends_its_session_raises_an_alert_and_texts_its_phone_in_the_caregivers_language()
         {
-            TestDatabase.Execute("INSERT INTO DeviceMobilePairings (MobileApplicationId, InstallationDeviceId, MobilePhoneNumber) SELECT 1, Id, '+491512345678' FROM Devices WHERE DeviceIdentifier = 'dev-tag'");
+            TestDatabase.Execute("INSERT INTO DeviceMobilePairings (MobileApplicationId, InstallationDeviceId, MobilePhoneNumber) SELECT 1, Id, '+491512345678' FROM Devices WHERE DeviceIdentifier = 'dev-tag'",
+                "INSERT INTO UserSessionTokens SELECT 's-' || DeviceIdentifier, 10, 'ExternalPartyPhoneRegistration', Id FROM Devices", "INSERT INTO UserSessionTokens VALUES ('s-user', 10, 'ExternalParty', NULL)");
             BrokerQueue.Take<ISmsMessagePayload>("SmsMessageSenderConsumer", 0);
+            BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0);
             var pairing = IocManager.Instance.Resolve<IDevicePairingHandler>();
 
             pairing.UnpairDeviceFromAccount("1001", new DeviceAdl { DeviceIdentifier = "dev-tag" }, 7, sendSMS: true);
@@ -72,6 +74,9 @@ namespace Adl.Tests.Devices
             Assert.Equal(("+491512345678", "Das Gerät wurde entfernt"), (sms.PhoneNumber, sms.Message));
             Assert.Equal(new[] { "dev-cabinet" }, SqlDataAccess.Query("SELECT DeviceIdentifier FROM Devices", r => r.Value<string>("DeviceIdentifier")));
             Assert.Equal(0, SqlDataAccess.Scalar<int>("SELECT count(*) FROM DeviceMobilePairings"));
+            Assert.Equal(new[] { "s-dev-cabinet", "s-user" }, SqlDataAccess.Query("SELECT Token FROM UserSessionTokens ORDER BY Token", r => r.Value<string>("Token")));
+            Assert.Equal(new[] { (1, "DeviceUnPaired", "Tag"), (1, "DeviceUnPaired", "Bett") },
+                BrokerQueue.Take<IAlertServerMessagePayload>("ADLAlertHandler").Select(o => (o.iCpId, o.sAlertTxt, o.sDeviceLabel)));
         }
 
         [Fact]
@@ -141,15 +146,9 @@ namespace Adl.Tests.Devices
 
             bed.DeviceAssociations.AddAssociation(cabinet, DeviceAssociationTypes.ReadOnly);
             var refused = Assert.Throws<BaseServerException>(() => bed.DeviceAssociations.AddAssociation(cabinet, DeviceAssociationTypes.AuthorizateBedToPir));
-            foreach (var ext in IocManager.Instance.ResolveAll<IDeviceAssociationNotifyExt>())
-            {
-                ext.OnDeviceAssociationUpdated(bed, "1001");
-                ext.OnDeviceAssociationUpdated(bed, "1002");
-            }
 
             Assert.Equal(DeviceAssociationTypes.ReadOnly, Assert.Single(bed.DeviceAssociations).AssociationType);
             Assert.Contains("must be of type PIR", refused.Message);
-            Assert.Contains("\"panelAccount\":\"1001\",\"commandIdentifier\":1,\"commandCode\":\"Rules\",\"parameters\":{\"commandText\":\"{\\\"Rules\\\":[]}\"}", Assert.Single(File.ReadAllLines(_outbox)));
 
             var handler = IocManager.Instance.Resolve<IAdlPanelHandler>();
             string[] Saved() => SqlDataAccess.Query("SELECT r.DeviceIdentifier FROM DeviceAssociations a JOIN Devices r ON r.Id = a.RelatedDeviceId ORDER BY 1", r => r.Value<string>("DeviceIdentifier")).ToArray();
@@ -166,6 +165,9 @@ namespace Adl.Tests.Devices
             Assert.Empty(ofOtherAccount);
             Assert.Equal(new[] { "dev-cabinet", "dev-tag" }, saved);
             Assert.Equal(new[] { "dev-cabinet" }, Saved());
+            // each save for account 1001 sent its rules to the panel; account 1002 has none
+            Assert.All(File.ReadAllLines(_outbox), o => Assert.Contains("\"panelAccount\":\"1001\",\"commandIdentifier\":", o));
+            Assert.Contains("\"commandIdentifier\":2,\"commandCode\":\"Rules\",\"parameters\":{\"commandText\":\"{\\\"Rules\\\":[]}\"}", File.ReadAllLines(_outbox)[1]);
         }
 
         [Fact]
@@ -217,18 +219,14 @@ namespace Adl.Tests.Devices
         }
 
         [Fact]
-        public void A_deleted_devices_session_and_a_push_token_the_push_service_no_longer_knows_are_removed()
+        public void A_push_token_the_push_service_no_longer_knows_is_removed()
         {
-            TestDatabase.Execute("INSERT INTO MobilePushTokens (MobileApplicationId, PushType, PushToken) VALUES (1, 'Fcm', 'tok-1'), (2, 'Apns', 'tok-2')",
-                "INSERT INTO UserSessionTokens VALUES ('s-1', 10, 'ExternalPartyPhoneRegistration', 1), ('s-2', 10, 'ExternalParty', NULL), ('s-3', 12, 'ExternalPartyPhoneRegistration', 2)");
+            TestDatabase.Execute("INSERT INTO MobilePushTokens (MobileApplicationId, PushType, PushToken) VALUES (1, 'Fcm', 'tok-1'), (2, 'Apns', 'tok-2')");
 
             IocManager.Instance.Resolve<IPushNotificationsHandler>().RemoveUnavailablePushToken("tok-2");
             IocManager.Instance.Resolve<IPushNotificationsHandler>().RemoveUnavailablePushToken("tok-gone");
-            foreach (var ext in IocManager.Instance.ResolveAll<IDeviceSpecificDeletedNotifyExt>())
-                ext.Notify(1);
 
             Assert.Equal(new[] { "tok-1" }, SqlDataAccess.Query("SELECT PushToken FROM MobilePushTokens", r => r.Value<string>("PushToken")));
-            Assert.Equal(new[] { "s-2", "s-3" }, SqlDataAccess.Query("SELECT Token FROM UserSessionTokens ORDER BY Token", r => r.Value<string>("Token")));
         }
 
         [Fact]

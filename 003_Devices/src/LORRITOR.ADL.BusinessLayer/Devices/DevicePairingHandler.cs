@@ -1,4 +1,5 @@
 using WeR.Infrastructure.Enums.Resources;
+using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Device;
 using WeR.Infrastructure.Interfaces.Device.Ext;
 using WeR.Infrastructure.Interfaces.Notification;
@@ -28,7 +29,13 @@ namespace BL.Devices
         {
             var phone = _devicesDataManager.GetUserMobileAppByDeviceId(device);
 
-            _devicesDataManager.UnpairAndDeleteDevice(account, device);
+            var deleted = _devicesDataManager.UnpairAndDeleteDevice(account, device);
+            if (deleted != null)
+            {
+                foreach (var ext in IocManager.Instance.ResolveAll<IDeviceSpecificDeletedNotifyExt>()) ext.Notify(deleted.Id);
+                var panelId = IocManager.Instance.Resolve<IPanelsDataManagerAdl>().GetPanelIdByAccountIdentifier(account) ?? 0;
+                foreach (var ext in IocManager.Instance.ResolveAll<IDeviceUnPairedNotifyExt>()) ext.Notify(panelId, deleted.Label);
+            }
 
             if (sendSMS && !string.IsNullOrWhiteSpace(phone))
             {

@@ -268,6 +268,8 @@ namespace LORRITOR.IocConfiguration.Additional
             iocManager.RegisterType<IDeviceAssociationValidator, DeviceAssociationValidatorBedSensorToPir>(typeof(DeviceAssociationValidatorBedSensorToPir).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IDeviceAssociationNotifyExt, DeviceAssociationNotifyExtSendRulesToPanel>(typeof(DeviceAssociationNotifyExtSendRulesToPanel).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IDeviceSpecificDeletedNotifyExt, DeviceSpecificDeletedNotifyRemoveSessionToken>(typeof(DeviceSpecificDeletedNotifyRemoveSessionToken).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IDevicePairedNotifyExt, DevicePairedNotifyAlertHandler>(typeof(DevicePairedNotifyAlertHandler).Name, IocRegistrationLifetime.InstancePerDependency);
+            iocManager.RegisterType<IDeviceUnPairedNotifyExt, DeviceUnPairedNotifyAlertHandler>(typeof(DeviceUnPairedNotifyAlertHandler).Name, IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IMobileApplicationPushData, MobileApplicationPushData>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IMobileApplicationPushDataWithUserData, MobileApplicationPushDataWithUserData>(IocRegistrationLifetime.InstancePerDependency);
             iocManager.RegisterType<IDeviceLabelManager, DeviceLabelManager>(IocRegistrationLifetime.InstancePerDependency);

@@ -23,7 +23,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         bool PanelHasCombinedBathRoom(int panelId);
         int GetDeviceIdByDeviceIdentifier(string deviceIdentifier);
         void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device);
-        void UnpairAndDeleteDevice(string account, IDeviceAdl device);
+        IDeviceAdl UnpairAndDeleteDevice(string account, IDeviceAdl device);
         void RemoveDeviceSessionToken(int deviceInstallationId);
         void UpdateDeviceErrorHndlerId(int panelId, int activitySessionId, int deviceRoomId);
         void AddDeviceStatusListFromAlertMessage(IAlertMsg alert);
