@@ -32,7 +32,7 @@ namespace BL.Devices
     public class DayStoryDeviceData : IDayStoryDeviceData
     {
         public int DeviceId { get; set; }
-        public ActivityType ActivityType { get; set; }
+        public WeR.Infrastructure.Enums.ActvtTypes ActivityType { get; set; }
         public AdlHardwareDeviceTypeEnum HardwareDeviceType { get; set; }
         public List<IPanelPoSABaseDataAdl> PoSAData { get; set; }
         public List<IRawActivityRecord> ActivityData { get; set; }
@@ -80,7 +80,7 @@ namespace BL.Devices
     public class RawActivityRecord : IRawActivityRecord
     {
         public int DeviceId { get; set; }
-        public ActivityType ActivityType { get; set; }
+        public WeR.Infrastructure.Enums.ActvtTypes ActivityType { get; set; }
         public string DeviceLabel { get; set; }
         public DateTime? Started { get; set; }
         public int? ActivitySignalId { get; set; }

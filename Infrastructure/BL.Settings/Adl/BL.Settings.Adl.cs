@@ -48,7 +48,7 @@ namespace BL.Settings.Adl
     public class PanelPoSABaseDataAdl : IPanelPoSABaseDataAdl
     {
         public int DeviceId { get; set; }
-        public ActivityType ActivityType { get; set; }
+        public WeR.Infrastructure.Enums.ActvtTypes ActivityType { get; set; }
         public string DeviceLabel { get; set; }
         public DateTime? Started { get; set; }
         public DateTime? Ended { get; set; }

@@ -8,10 +8,14 @@ namespace BL.Settings.Adl
 {
     public class ReportActivityLevelExpressAdl : IReportActivityLevelExpressAdl
     {
-        /// <summary>The resident's periods of activity during the hour before the panel's time.</summary>
+        /// <summary>The resident's periods of activity during the hour before the panel's time, in the server's time (the clock
+        /// the activity level clips them to).</summary>
         public List<IPanelPoSABaseDataAdl> GetLastHourActivity(int patientId, TimeInfo patientTime)
         {
-            return IocManager.Instance.Resolve<IReportDayStoryAdl>().GetPoSA(patientId, patientTime.PanelTime.AddHours(-1), patientTime.PanelTime);
+            var periods = IocManager.Instance.Resolve<IReportDayStoryAdl>().GetPoSA(patientId, patientTime.PanelTime.AddHours(-1), patientTime.PanelTime);
+            var toServerTime = patientTime.ServerTime - patientTime.PanelTime;
+            periods.ForEach(o => (o.Started, o.Ended) = (o.Started + toServerTime, o.Ended + toServerTime));
+            return periods;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WeR.DataAccess;
+using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using WeR.Infrastructure.Interfaces.Panel;
@@ -11,7 +12,7 @@ namespace BL.Settings.Adl
     /// <summary>
     /// What the family day story reads of a resident's panel (PanelUsers): its devices, its out-of-home periods
     /// (ActvtUsrPrsnceTbl), its devices' periods of activity (ClusterTbl) and raw activities (ActvtTbl). An activity's
-    /// device is the panel's device numbered as its room (iDevRoomId), its type the activity device type.
+    /// device is the panel's device numbered as its room (iDevRoomId), its type the activity device type (ActvtTypes).
     /// </summary>
     public class ReportDayStoryAdl : IReportDayStoryAdl
     {
@@ -25,7 +26,7 @@ namespace BL.Settings.Adl
                 {
                     var device = IocManager.Instance.Resolve<IDayStoryDeviceData>();
                     device.DeviceId = r.Value<int>("DeviceId");
-                    device.ActivityType = r.Value<ActivityType>("ActivityType");
+                    device.ActivityType = r.Value<ActvtTypes>("ActivityType");
                     device.HardwareDeviceType = r.Value<AdlHardwareDeviceTypeEnum>("HardwareType");
                     return device;
                 },
@@ -41,7 +42,7 @@ namespace BL.Settings.Adl
                 {
                     var outOfHome = IocManager.Instance.Resolve<IOutOfHomeRecord>();
                     outOfHome.Started = r.Value<DateTime>("PrsnceTimeDate");
-                    outOfHome.Ended = r.Value<DateTime?>("EndTimeDate");
+                    outOfHome.Ended = r.Value<DateTime?>("EndTimeDate") ?? tillDate; // still open: closed at the report's end
                     return outOfHome;
                 },
                 ("PatientId", patientId), ("FromDate", fromDate), ("TillDate", tillDate));
@@ -57,7 +58,7 @@ namespace BL.Settings.Adl
                 {
                     var posa = IocManager.Instance.Resolve<IPanelPoSABaseDataAdl>();
                     posa.DeviceId = r.Value<int>("iDevRoomId");
-                    posa.ActivityType = r.Value<ActivityType>("iDevId");
+                    posa.ActivityType = r.Value<ActvtTypes>("iDevId");
                     posa.DeviceLabel = r.Value<string>("Label");
                     posa.Started = r.Value<DateTime?>("StartTime");
                     posa.Ended = r.Value<DateTime?>("EndTime");
@@ -76,7 +77,7 @@ namespace BL.Settings.Adl
                 {
                     var activity = IocManager.Instance.Resolve<IRawActivityRecord>();
                     activity.DeviceId = r.Value<int>("iDevRoomId");
-                    activity.ActivityType = r.Value<ActivityType>("ActvtDevId");
+                    activity.ActivityType = r.Value<ActvtTypes>("ActvtDevId");
                     activity.DeviceLabel = r.Value<string>("Label");
                     activity.Started = r.Value<DateTime?>("DateTime");
                     activity.ActivitySignalId = r.Value<int?>("ActvtSigId");

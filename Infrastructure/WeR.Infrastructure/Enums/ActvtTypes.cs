@@ -54,6 +54,10 @@ namespace WeR.Infrastructure.Enums
         DIY_RESPONSE,
         PANEL,
         GATEWAY,
-        POSTMAN_DEVICE
+        POSTMAN_DEVICE,
+
+        // the day story's tags (Devices.ActivityType of a staff or resident tag): detections, not rooms
+        Staff = 400,
+        Resident = 401
     }
 }

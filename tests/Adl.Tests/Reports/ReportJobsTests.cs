@@ -28,7 +28,7 @@ namespace Adl.Tests.Reports
                 "INSERT INTO Panels (PanelId, TimeZoneId, NoActivityReportInterval, LastActivityFileReceivedUtc) VALUES (7, 1, 60, '2026-03-02 21:00')",
                 "INSERT INTO PanelUsers VALUES (7, 70, 'Resident')",
                 "INSERT INTO Devices (PanelId, DeviceId, ActivityType, HardwareType, Label) VALUES (7, 11, 1, 1, 'Bedroom'), (7, 12, 3, 1, 'Toilet'), " +
-                "(7, 13, 4, 1, 'Bathroom'), (7, 14, 5, 1, 'Kitchen'), (7, 16, 0, 0, 'Staff tag')");
+                "(7, 13, 4, 1, 'Bathroom'), (7, 14, 5, 1, 'Kitchen'), (7, 16, 400, 0, 'Staff tag')");
         }
 
         static string Hours(IEventDataBase o) => $"{o.StartTime:HH:mm}-{o.EndTime:HH:mm}";
@@ -80,9 +80,10 @@ namespace Adl.Tests.Reports
         public void Family_day_story_gives_devices_periods_of_activity_detections_and_out_of_home()
         {
             TestDatabase.Execute(
-                "INSERT INTO ClusterTbl (iCpId, iDevId, iDevRoomId, StartTime, EndTime) VALUES (7, 3, 12, '2026-03-02 07:00', '2026-03-02 07:20'), (7, 3, 12, '2026-03-03 07:00', '2026-03-03 07:20')",
-                "INSERT INTO ActvtTbl (CpId, ActvtDevId, ActvtSigId, iDevRoomId, DateTime) VALUES (7, 0, 2, 16, '2026-03-02 10:15'), (7, 3, 1, 12, '2026-03-02 07:00')",
-                "INSERT INTO ActvtUsrPrsnceTbl (CpId, PrsnceTimeDate, EndTimeDate, bIsAtHome) VALUES (7, '2026-03-02 14:00', '2026-03-02 16:30', 0)");
+                "INSERT INTO ClusterTbl (iCpId, iDevId, iDevRoomId, StartTime, EndTime) VALUES (7, 3, 12, '2026-03-02 07:00', '2026-03-02 07:20'), (7, 3, 12, '2026-03-03 07:00', '2026-03-03 07:20'), " +
+                "(7, 1, 11, '2026-03-01 23:00', '2026-03-02 06:30')",
+                "INSERT INTO ActvtTbl (CpId, ActvtDevId, ActvtSigId, iDevRoomId, DateTime) VALUES (7, 400, 2, 16, '2026-03-02 10:15'), (7, 3, 1, 12, '2026-03-02 07:00')",
+                "INSERT INTO ActvtUsrPrsnceTbl (CpId, PrsnceTimeDate, EndTimeDate, bIsAtHome) VALUES (7, '2026-03-02 14:00', '2026-03-02 16:30', 0), (7, '2026-03-02 20:00', NULL, 0)");
 
             var story = IocManager.Instance.Resolve<IAdlFamilyDayStoryReportBuilder>().Build(70, 7, Day, Day.AddDays(1));
             var report = (ADLFamilyMultiDayReportOutput)IocManager.Instance.Resolve<IAdlFamilyDailyReportRawDataCollectionReportBuilder>()
@@ -90,19 +91,21 @@ namespace Adl.Tests.Reports
 
             Assert.InRange(story.CurrentPanelTime - TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Berlin"), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
             var types = report.ActivityTypes.ToDictionary(o => o.ActivityType);
-            Assert.Equal(new[] { "Resident", "3", "4", "5", "Staff", "OutOfHome" }, types.Keys);
-            Assert.Equal(("Toilet", Day.AddHours(7)), types["3"].Activities.Select(o => (o.DeviceLabel, o.StartTime)).Single());
+            Assert.Equal(new[] { "Bedroom", "BathroomEvent", "BathroomEventBathroom", "CabinetEvent", "Staff", "OutOfHome" }, types.Keys);
+            Assert.Equal(("Bedroom", Day.AddHours(6.5)), types["Bedroom"].Activities.Select(o => (o.DeviceLabel, o.EndTime)).Single()); // the night's sleep
+            Assert.Equal(("Toilet", Day.AddHours(7)), types["BathroomEvent"].Activities.Select(o => (o.DeviceLabel, o.StartTime)).Single());
             Assert.Equal(("Staff tag", 2), types["Staff"].Detections.Select(o => (o.DeviceLabel, (int)o.Type)).Single());
-            Assert.Equal(Day.AddHours(16.5), types["OutOfHome"].Activities.Single().EndTime);
+            // the period still open ends with the report
+            Assert.Equal(new[] { Day.AddHours(16.5), Day.AddDays(1) }, types["OutOfHome"].Activities.Select(o => o.EndTime));
         }
 
         [Fact]
         public void Activity_level_is_the_share_of_the_last_hour_covered_by_periods_of_activity()
         {
-            // the panel has no time zone: its time is the server's
-            string Ago(int minutes) => $"'{DateTime.Now.AddMinutes(-minutes):yyyy-MM-dd HH:mm:ss}'";
+            // the panel is in New York (not the machine's time zone): its periods are in its time
+            string Ago(int minutes) => $"'{TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "America/New_York").AddMinutes(-minutes):yyyy-MM-dd HH:mm:ss}'";
             TestDatabase.Execute(
-                "UPDATE Panels SET TimeZoneId = NULL",
+                "INSERT INTO TimeZones VALUES (2, 'America/New_York', 'New York')", "UPDATE Panels SET TimeZoneId = 2",
                 $"INSERT INTO ClusterTbl (iCpId, iDevId, iDevRoomId, StartTime, EndTime) VALUES (7, 5, 14, {Ago(90)}, {Ago(40)}), " +
                 $"(7, 3, 12, {Ago(30)}, {Ago(20)}), (7, 4, 13, {Ago(25)}, {Ago(15)}), (7, 5, 14, {Ago(180)}, {Ago(120)})");
 

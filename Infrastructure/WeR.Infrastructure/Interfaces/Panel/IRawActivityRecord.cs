@@ -1,5 +1,5 @@
 using System;
-using WeR.Infrastructure.Enums.Adl;
+using WeR.Infrastructure.Enums;
 
 namespace WeR.Infrastructure.Interfaces.Panel
 {
@@ -9,7 +9,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
     public interface IRawActivityRecord
     {
         int DeviceId { get; set; }
-        ActivityType ActivityType { get; set; }
+        ActvtTypes ActivityType { get; set; }
         string DeviceLabel { get; set; }
         DateTime? Started { get; set; }
         int? ActivitySignalId { get; set; }

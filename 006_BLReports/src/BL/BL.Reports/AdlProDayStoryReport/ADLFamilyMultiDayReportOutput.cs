@@ -6,6 +6,7 @@ using WeR.Infrastructure.Enums;
 using WeR.Infrastructure.Enums.Adl;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Interfaces.Reports.ADLProDayStory;
+using ActivityType = WeR.Infrastructure.Enums.ActvtTypes;
 
 namespace BL.Reports.AdlProDayStoryReport
 {
