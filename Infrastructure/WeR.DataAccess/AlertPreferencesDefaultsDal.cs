@@ -15,7 +15,7 @@ namespace WeR.DataAccess
         public IAlertPreferencesDefaults GetDefaultAlertPreferences(int vendorId, AdlUserRolesEnum role, CareGiverType? careGiverType, string servicePackageCode)
         {
             var preferences = SqlDataAccess.Scalar<string>(
-                "SELECT AlertPreferences FROM AlertPreferencesDefaults WHERE VendorId = @VendorId AND Role = @Role " +
+                "SELECT AlertPreferences FROM AlertPreferencesDefaults WHERE VendorId = @VendorId AND upper(Role) = upper(@Role) " +
                 "AND (CareGiverType IS NULL OR CareGiverType = @CareGiverType) AND (ServicePackageCode IS NULL OR ServicePackageCode = @Code) " +
                 "ORDER BY CareGiverType IS NULL, ServicePackageCode IS NULL LIMIT 1",
                 ("VendorId", vendorId), ("Role", role.ToString()), ("CareGiverType", careGiverType?.ToString() ?? string.Empty), ("Code", servicePackageCode ?? string.Empty));

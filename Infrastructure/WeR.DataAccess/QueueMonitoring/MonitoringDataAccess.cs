@@ -14,7 +14,8 @@ namespace WeR.DataAccess.QueueMonitoring
         /// <summary>
         /// The residents of the vendor's accounts, those of the accounts with active service or not (null: all), of the
         /// packages (codes, comma-separated; null: all) and panel types asked, each with its panel's open alerts (state
-        /// below 3) as rows of XML and the alerts the resident wants (the resident's alert preferences).
+        /// below 3) as rows of XML and the alerts the resident wants (the resident's alert preferences); a smoke detector, gas alarm
+        /// or water-leak sensor is installed when the panel has reported one (an alert of its kind in ActvtAlrtStsTbl).
         /// </summary>
         public IEnumerable<MonitoringResidentDTO> GetMonitoring(int userId, int vendorId, bool? enableActiveService, string servicePackagesFilter, List<PanelDeviceTypes> panelTypeFilter)
         {
@@ -23,7 +24,10 @@ namespace WeR.DataAccess.QueueMonitoring
                 "(SELECT COUNT(*) FROM Devices d WHERE d.PanelId = p.PanelId) AS DevicesCount, " +
                 "(SELECT string_agg(xmlelement(name row, xmlforest(s.sAlrt AS \"sAlrt\", s.iAlertStstus AS \"iAlertStstus\", s.iAlrtHndlrId AS \"iAlrtHndlrId\", " +
                 "s.sPrm2 AS \"sPrm2\", s.iAlertTypeId AS \"iAlertTypeId\", s.iAlertStatusId AS \"iAlertStatusId\", s.dStatusDateTime AS \"dStatusDateTime\"))::text, '' ORDER BY s.iAlertStatusId) " +
-                "FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertStstus < 3) AS OpenAlerts, pu.AlertPreferences " +
+                "FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertStstus < 3) AS OpenAlerts, pu.AlertPreferences, " +
+                "EXISTS (SELECT 1 FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertSubType IN ('Smoke', 'SmokeOkay')) AS SmokeDetectorInstalled, " +
+                "EXISTS (SELECT 1 FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertSubType IN ('Gas', 'GasOkay', 'GasNotOkay')) AS GasAlarmInstalled, " +
+                "EXISTS (SELECT 1 FROM ActvtAlrtStsTbl s WHERE s.iCpId = p.PanelId AND s.iAlertSubType IN ('WaterLevelAlarm', 'WaterLevelOkayAlarm')) AS WaterLeakageInstalled " +
                 "FROM Panels p JOIN Accounts a ON a.AccountNumber = p.AccountNumber JOIN PanelUsers pu ON pu.PanelId = p.PanelId " +
                 "JOIN Users u ON u.UserId = pu.UserId AND u.Role = 'Resident' AND NOT u.Archived LEFT JOIN ServicePackages sp ON sp.ServicePackageId = a.ServicePackageId " +
                 "WHERE a.VendorId = @VendorId AND (@Active::boolean IS NULL OR a.EnableActiveService = @Active::boolean) " +
@@ -47,6 +51,9 @@ namespace WeR.DataAccess.QueueMonitoring
                         OpenAlertsData = r.Value<string>("OpenAlerts"),
                         AnalyticSupported = package == PanelServicePackages.Analytics,
                         ExpressSupported = package == PanelServicePackages.Express,
+                        isSmokeDetectorInstalled = r.Value<bool>("SmokeDetectorInstalled"),
+                        isGasAlarmInstalled = r.Value<bool>("GasAlarmInstalled"),
+                        isWaterLeakageInstalled = r.Value<bool>("WaterLeakageInstalled"),
                         bGetPanic = wanted.sos == true,
                         bGetDoor = wanted.doorOpen == true,
                         bGetNtAtHm = wanted.notAtHome == true,

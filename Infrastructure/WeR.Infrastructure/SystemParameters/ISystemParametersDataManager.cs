@@ -11,5 +11,10 @@ namespace WeR.Infrastructure.SystemParameters
         /// The parameters of the key's caller name and identifier; only the key's own when it names a parameter key.
         /// </summary>
         List<SystemParameterData> GetSystemParameters(SystemParameterKey key);
+
+        /// <summary>
+        /// The key's parameter under its caller's other identifiers (e.g. vendors' ids), by identifier.
+        /// </summary>
+        List<SystemParameterData> GetSystemParametersOfOtherIdentifiers(SystemParameterKey key);
     }
 }

@@ -28,9 +28,17 @@ namespace WeR.Infrastructure.SystemParameters
 
         /// <summary>
         /// The parameters of the key's caller (only the key's own when it names a parameter key), see
-        /// <see cref="SystemParametersDataManagerExtensions.GetSystemParametersWithEnvironment"/>.
+        /// <see cref="SystemParametersDataManagerExtensions.GetSystemParametersWithEnvironment"/>; a parameter named that
+        /// the key's identifier has is followed by its rows under the caller's other identifiers (a vendor's), for the
+        /// callers that pick one by identifier.
         /// </summary>
-        public List<SystemParameterData> LoadDefenition(SystemParameterData systemParameterData) =>
-            _systemParametersDataManager.GetSystemParametersWithEnvironment(systemParameterData.SystemParameterKey);
+        public List<SystemParameterData> LoadDefenition(SystemParameterData systemParameterData)
+        {
+            var key = systemParameterData.SystemParameterKey;
+            var parameters = _systemParametersDataManager.GetSystemParametersWithEnvironment(key);
+            if (key.ParameterKey != null && parameters.Count > 0)
+                parameters.AddRange(_systemParametersDataManager.GetSystemParametersOfOtherIdentifiers(key));
+            return parameters;
+        }
     }
 }

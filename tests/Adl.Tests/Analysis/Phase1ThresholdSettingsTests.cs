@@ -20,6 +20,8 @@ namespace Adl.Tests.Analysis
 
             public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) =>
                 Rows.Where(r => r.SystemParameterKey.CallerName == key.CallerName && r.SystemParameterKey.CallerIdentifier == key.CallerIdentifier).ToList();
+
+            public List<SystemParameterData> GetSystemParametersOfOtherIdentifiers(SystemParameterKey key) => new List<SystemParameterData>();
         }
 
         static Phase1ThresholdSettingsTests()

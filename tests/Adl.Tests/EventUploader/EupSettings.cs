@@ -28,6 +28,7 @@ namespace Adl.Tests.EventUploader
         public class EmptyParametersTable : ISystemParametersDataManager
         {
             public List<SystemParameterData> GetSystemParameters(SystemParameterKey key) => new List<SystemParameterData>();
+            public List<SystemParameterData> GetSystemParametersOfOtherIdentifiers(SystemParameterKey key) => new List<SystemParameterData>();
         }
 
         static EupSettings()

@@ -25,7 +25,7 @@ namespace Adl.Tests.Users
             Assert.Same(cookies, data.Get<ICookiesAcceptanceData>(PoliciesAcceptanceTypesEnum.CookiesPolicyAcceptance));
             Assert.Equal(string.Empty, cookies.Version);
             Assert.Null(data.Get<ICookiesAcceptanceData>(PoliciesAcceptanceTypesEnum.Eula));
-            Assert.Null(data.Get<IPolicyAcceptanceDataBase>(PoliciesAcceptanceTypesEnum.Cookies));
+            Assert.Same(cookies, data.Get<IPolicyAcceptanceDataBase>(PoliciesAcceptanceTypesEnum.Cookies)); // one policy, two names
         }
 
         [Fact]

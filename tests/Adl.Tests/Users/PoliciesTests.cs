@@ -30,12 +30,15 @@ namespace Adl.Tests.Users
 
             users.AcceptPolicies(accepted);
 
-            Assert.Equal("CookiesPolicyAcceptance   | Eula 1 [{\"Key\":0,\"Value\":\"app-1\"}]",
+            Assert.Equal("Cookies   | Eula 1 [{\"Key\":0,\"Value\":\"app-1\"}]",
                 SqlDataAccess.Scalar<string>("SELECT string_agg(PolicyType || ' ' || Version || ' ' || COALESCE(AdditionalData, ''), ' | ' ORDER BY PolicyType) FROM UserPolicyAcceptances WHERE UserId = 7"));
             var withdrawal = new PoliciesInvalidateData { new PolicyInvalidateData { UserId = 7, PolicyType = PoliciesAcceptanceTypesEnum.Eula } };
             var withdrawn = Assert.Single(users.InvalidatePolicies(withdrawal));
             Assert.Equal((7, PoliciesAcceptanceTypesEnum.Eula, "1"), (withdrawn.UserId, withdrawn.PolicyType, withdrawn.Version));
             Assert.Empty(users.InvalidatePolicies(withdrawal));
+            // the cookies policy withdrawn by the name its history record gives it
+            var cookies = new PoliciesInvalidateData { new PolicyInvalidateData { UserId = 7, PolicyType = new UserCookiesHistoryRecord().PoliciesAcceptanceType } };
+            Assert.Equal(PoliciesAcceptanceTypesEnum.CookiesPolicyAcceptance, Assert.Single(users.InvalidatePolicies(cookies)).PolicyType);
         }
 
         [Fact]

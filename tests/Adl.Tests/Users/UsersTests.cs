@@ -120,7 +120,8 @@ namespace Adl.Tests.Users
         public void The_user_management_policy_of_the_settings_decides_who_may_update_users_and_their_read_only_flag()
         {
             var (users, bob, _) = Account();
-            TestDatabase.Execute("INSERT INTO SystemParameters VALUES ('UserManagementPolicy', 'Default', 'UpdateRequiredPermissionType', 'RwRoleOrAdmin')",
+            TestDatabase.Execute("INSERT INTO SystemParameters VALUES ('UserManagementPolicy', 'Default', 'UpdateRequiredPermissionType', 'Admin'), " +
+                "('UserManagementPolicy', '1', 'UpdateRequiredPermissionType', 'RwRoleOrAdmin')", // the vendor's own
                 $"UPDATE Users SET IsReadOnly = true WHERE UserId = {bob.UserId}");
 
             var policy = users.GetUserManagementPolicy(1);
@@ -129,8 +130,8 @@ namespace Adl.Tests.Users
             Assert.True(policy.IsAllowedToUpdateReadOnlyValue(AdlUserRolesEnum.Admin, users.GetUser("bob"), true));
             Assert.False(policy.IsAllowedToUpdateReadOnlyValue(AdlUserRolesEnum.Admin, users.GetUser("bob"), false));
             var accountUsers = users.GetUsersForAccount("A100", 0);
-            // a stored caregiver's role is CareGiver, not the CAREGIVER whose view the validator narrows: he sees every user
-            Assert.Equal(3, IocManager.Instance.Resolve<IUserManagementValidator>().FilterUsersForLoginUser(users.GetUser("bob"), accountUsers, "A100").Count);
+            // bob, the account's primary caregiver, sees only himself
+            Assert.Equal(new[] { "bob" }, IocManager.Instance.Resolve<IUserManagementValidator>().FilterUsersForLoginUser(users.GetUser("bob"), accountUsers, "A100").Select(o => o.UserName));
             Assert.True(IocManager.Instance.Resolve<IUserManagementStateCalculator>().IsAllowedToUpdateUser(new AdlSessionUser { UserId = bob.UserId }, bob));
         }
 

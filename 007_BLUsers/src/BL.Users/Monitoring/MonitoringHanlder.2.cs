@@ -120,6 +120,72 @@ namespace BL.Users.Monitoring
                 {
                     subTyps.Add(E_AlertType.DIOD); subTyps.Add(E_AlertType.DIOD_SUSPENDED_74); subTyps.Add(E_AlertType.LOCAL_TERMINAL); subTyps.Add(E_AlertType.WATER_DECOMPRESSING_PUMP);
                 }
+
+                // Outputs alerts related to Panic (SOS).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Panic && o.Handled))
+                {
+                    subTyps.Add(E_AlertType.Fall); subTyps.Add(E_AlertType.FallAlarm); subTyps.Add(E_AlertType.Emergency); subTyps.Add(E_AlertType.MedEmerg); subTyps.Add(E_AlertType.NonMedEmerg); subTyps.Add(E_AlertType.EmergUndialablNo);
+                    subTyps.Add(E_AlertType.HighSeverity); subTyps.Add(E_AlertType.FenceAlarm); subTyps.Add(E_AlertType.MinuteVacancy); subTyps.Add(E_AlertType.MinuteVacancy5); subTyps.Add(E_AlertType.MinuteVacancy30); subTyps.Add(E_AlertType.MinuteVacancy60); subTyps.Add(E_AlertType.MinuteVacancy120);
+                }
+
+                // Outputs alerts related to possible Fall.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Fall && o.Handled))
+                { subTyps.Add(E_AlertType.PossbleFall); subTyps.Add(E_AlertType.ConfOfFall); }
+
+                // Outputs alerts related to Door (motion).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Door && o.Handled))
+                { subTyps.Add(E_AlertType.FridgeMotion); subTyps.Add(E_AlertType.MotionDetected); }
+
+                // Outputs alerts related to No Activity In The Morning (not at home).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.NoActivityInTheMorning && o.Handled))
+                { subTyps.Add(E_AlertType.NotAtHomeDay); subTyps.Add(E_AlertType.MinutesOutOfDoor); }
+
+                // Outputs alerts related to Technical.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Technical && o.Handled))
+                {
+                    subTyps.Add(E_AlertType.SystemTrouble); subTyps.Add(E_AlertType.SensorTrippedTrouble); subTyps.Add(E_AlertType.SensorTamperTrouble); subTyps.Add(E_AlertType.PSTN); subTyps.Add(E_AlertType.PSTNOk); subTyps.Add(E_AlertType.SimCardAlarm); subTyps.Add(E_AlertType.SimCardOk);
+                    subTyps.Add(E_AlertType.FrontDoorOpenTooLong); subTyps.Add(E_AlertType.FrontDoorOpenTooShort); subTyps.Add(E_AlertType.FrontDoorArmingFailure); subTyps.Add(E_AlertType.FrontDoorDeactivated); subTyps.Add(E_AlertType.FrontDoorDeactivateConfirm); subTyps.Add(E_AlertType.FileDownloadFailed);
+                    subTyps.Add(E_AlertType.Battery); subTyps.Add(E_AlertType.SensorAbsent); subTyps.Add(E_AlertType.TamperAlert); subTyps.Add(E_AlertType.SensorTestTimeout); subTyps.Add(E_AlertType.EHCP_RF_SENSOR_BATTERY_LOW); subTyps.Add(E_AlertType.EHCP_RF_SENSOR_OUT_OF_DATE);
+                    subTyps.Add(E_AlertType.EHCP_ANN_SENSOR_AC_POWER_FAIL); subTyps.Add(E_AlertType.EHCP_ANN_SENSOR_AC_POWER_OK); subTyps.Add(E_AlertType.LogingNotificationSend); subTyps.Add(E_AlertType.PhoneNumberDialingSetting); subTyps.Add(E_AlertType.DeviceStatus); subTyps.Add(E_AlertType.DeviceID);
+                    subTyps.Add(E_AlertType.ApplicationUpgrade); subTyps.Add(E_AlertType.PhoneNumberModification); subTyps.Add(E_AlertType.WIFICoverageAlert); subTyps.Add(E_AlertType.BatteryLow); subTyps.Add(E_AlertType.BatteryOk);
+                    subTyps.Add(E_AlertType.EHCP_MBL_LOCATIONS_SERVICES_OFF); subTyps.Add(E_AlertType.EHCP_MBL_LOCATIONS_SERVICES_ON); subTyps.Add(E_AlertType.EHCP_MBL__BLUETOOTH_IS_OFF); subTyps.Add(E_AlertType.EHCP_MBL__BLUETOOTH_IS_ON);
+                }
+
+                // Outputs alerts related to Extreme Temperature.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.ExtremeTemperature && o.Handled))
+                { subTyps.Add(E_AlertType.LowTemp); subTyps.Add(E_AlertType.LowTempOkay); subTyps.Add(E_AlertType.HighTemp); subTyps.Add(E_AlertType.HighTempOkay); }
+
+                // Outputs alerts related to Low Activity (daily trends).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.LowActivity && o.Handled))
+                { subTyps.Add(E_AlertType.ExcessiveActivityAlarm); }
+
+                // Outputs alerts related to Presence (a third party's monitor failure).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Presence && o.Handled))
+                { subTyps.Add(E_AlertType.ExcessiveActivityAlarm); }
+
+                // Outputs alerts related to Unexpected Entry Exit.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.UnexpectedEntryExit && o.Handled))
+                { subTyps.Add(E_AlertType.UnexpectedEntryExit); }
+
+                // Outputs alerts related to Smoke.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Smoke && o.Handled))
+                { subTyps.Add(E_AlertType.Smoke); subTyps.Add(E_AlertType.SmokeOkay); }
+
+                // Outputs alerts related to Gas.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Gas && o.Handled))
+                { subTyps.Add(E_AlertType.Gas); subTyps.Add(E_AlertType.GasOkay); subTyps.Add(E_AlertType.GasNotOkay); }
+
+                // Outputs alerts related to Water Leak.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.WaterLeak && o.Handled))
+                { subTyps.Add(E_AlertType.WaterLevelAlarm); subTyps.Add(E_AlertType.WaterLevelOkayAlarm); }
+
+                // Outputs alerts related to Activity (abnormal activity).
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.Activity && o.Handled))
+                { subTyps.Add(E_AlertType.NormalGrpAlert); subTyps.Add(E_AlertType.NoMovementGrpAlert); subTyps.Add(E_AlertType.OOORetriggeredFalseNormalGrpAlert); subTyps.Add(E_AlertType.DoorOpen); subTyps.Add(E_AlertType.ExcessiveActivityAlarm); }
+
+                // Outputs alerts related to Excessive Activity.
+                if (AlertPreferences.Any(o => o.AlertType == AlertTypes.ExcessiveActivity && o.Handled))
+                { subTyps.Add(E_AlertType.ExcessiveActivityAlarm); }
                 return subTyps;
             }
             catch (Exception ex)

@@ -7,6 +7,7 @@ namespace WeR.Infrastructure.Interfaces.PoliciesAcceptance
     {
         Eula,
         Cookies,
-        CookiesPolicyAcceptance
+        // the cookies policy under the name its acceptance gives it: one policy
+        CookiesPolicyAcceptance = Cookies
     }
 }

@@ -8,7 +8,6 @@ namespace WeR.Infrastructure.Interfaces.Users
         Admin,
         CAREGIVER,
         CARETAKER,
-        CareGiver,
         CareSeeker,
         MiProGuarantor,
         OWNER,
@@ -17,6 +16,8 @@ namespace WeR.Infrastructure.Interfaces.Users
         Resident,
         Rw,
         SUPER_USER,
-        SysODuty
+        SysODuty,
+        // the caregiver's role under the name CareGiverAdlUser gives it: one role
+        CareGiver = CAREGIVER
     }
 }
