@@ -33,7 +33,7 @@ namespace System.Data.SqlClient
             _command?.Dispose();
             var text = CommandType == CommandType.StoredProcedure
                 ? TSqlTranslator.Procedure(CommandText, Parameters.Select(p => p.ParameterName))
-                : TSqlTranslator.Translate(CommandText);
+                : TSqlTranslator.Translate(CommandText, Connection.PrimaryKey);
             _command = new NpgsqlCommand(text, Connection.Inner) { CommandTimeout = CommandTimeout };
             foreach (var parameter in Parameters)
             {

@@ -16,6 +16,19 @@ namespace System.Data.SqlClient
 
         internal NpgsqlConnection Inner { get; }
 
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> PrimaryKeys = new(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The table's primary-key columns, comma-separated (null for none), read once from PostgreSQL's catalog on a connection of its own.</summary>
+        internal string PrimaryKey(string table) => table.Length == 0 ? null : PrimaryKeys.GetOrAdd(table, name =>
+        {
+            using var catalog = (NpgsqlConnection)((ICloneable)Inner).Clone();
+            catalog.Open();
+            using var command = new NpgsqlCommand("SELECT string_agg(a.attname, ', ' ORDER BY k.n) FROM pg_index x CROSS JOIN LATERAL unnest(x.indkey) WITH ORDINALITY k(attnum, n) " +
+                "JOIN pg_attribute a ON a.attrelid = x.indrelid AND a.attnum = k.attnum WHERE x.indisprimary AND x.indrelid = to_regclass(@table)", catalog);
+            command.Parameters.AddWithValue("table", name);
+            return command.ExecuteScalar() as string;
+        });
+
         public string ConnectionString => Inner.ConnectionString;
 
         public ConnectionState State => Inner.State;

@@ -8,7 +8,9 @@
 // Only what the product sends is translated; everything else goes through as written:
 //   SET TRANSACTION ISOLATION LEVEL READ UNCOMMITTED;  -> dropped (PostgreSQL reads committed rows at least)
 //   a table hint WITH (NOLOCK)                       -> dropped, likewise
-//   SELECT TOP n / TOP (n) ...                       -> SELECT ... LIMIT n, at the end of that SELECT's own parentheses
+//   SELECT TOP n / TOP (n) ...                       -> SELECT ... LIMIT n, at the end of that SELECT's own parentheses; without
+//                                                       an ORDER BY of its own, ORDER BY the FROM table's primary key before it
+//                                                       (the order SQL Server gives: the clustered primary key's)
 //   SELECT TOP n PERCENT ...                         -> SELECT ... LIMIT (n % of the rows, rounded up); 100 PERCENT: no limit
 //   SCOPE_IDENTITY()                                 -> lastval()
 //   NEXT VALUE FOR dbo.seq                           -> nextval('seq')
@@ -44,9 +46,12 @@ namespace System.Data.SqlClient
 
         private static readonly Regex Top = new Regex(@"\GTOP\s*\(?\s*(\d+)(?:\s*\))?(\s+PERCENT\b)?", RegexOptions.IgnoreCase);
         private static readonly Regex Select = new Regex(@"\bSELECT\b", RegexOptions.IgnoreCase | RegexOptions.RightToLeft);
+        private static readonly Regex OrderBy = new Regex(@"\bORDER\s+BY\b", RegexOptions.IgnoreCase);
+        private static readonly Regex From = new Regex(@"\bFROM\s+(\w+)", RegexOptions.IgnoreCase);
+        private static readonly Regex Nested = new Regex(@"\([^()]*\)");
 
-        /// <summary>The PostgreSQL form of a T-SQL statement.</summary>
-        public static string Translate(string sql)
+        /// <summary>The PostgreSQL form of a T-SQL statement; <paramref name="primaryKey"/> gives a table's primary-key columns.</summary>
+        public static string Translate(string sql, Func<string, string> primaryKey = null)
         {
             var result = new StringBuilder();
             // Even pieces are code, odd pieces are string literals ('...' with '' inside).
@@ -64,14 +69,14 @@ namespace System.Data.SqlClient
                 result.Append(piece);
             }
 
-            return TranslateTop(result.ToString().Trim());
+            return TranslateTop(result.ToString().Trim(), primaryKey);
         }
 
         /// <summary>
         /// Each TOP becomes a LIMIT at the end of its own SELECT: before the parenthesis that closes the SELECT's
         /// level, or at the end of the statement.
         /// </summary>
-        private static string TranslateTop(string text)
+        private static string TranslateTop(string text, Func<string, string> primaryKey)
         {
             var result = new StringBuilder();
             // the TOP of each parenthesis level: where its SELECT starts in the result, the row count and PERCENT
@@ -96,7 +101,7 @@ namespace System.Data.SqlClient
                 }
                 else if (c == ')' && levels.Count > 1)
                 {
-                    AppendLimit(result, levels.Pop());
+                    AppendLimit(result, levels.Pop(), primaryKey);
                 }
                 else if ((c == 'T' || c == 't') && (i == 0 || !char.IsLetterOrDigit(text[i - 1]) && text[i - 1] != '_'))
                 {
@@ -114,17 +119,23 @@ namespace System.Data.SqlClient
 
             var statement = result.ToString().TrimEnd(';', ' ');
             result.Clear().Append(statement);
-            AppendLimit(result, levels.Pop());
+            AppendLimit(result, levels.Pop(), primaryKey);
             return result.ToString();
         }
 
-        private static void AppendLimit(StringBuilder result, (int Select, string Count, bool Percent)? top)
+        private static void AppendLimit(StringBuilder result, (int Select, string Count, bool Percent)? top, Func<string, string> primaryKey)
         {
             if (top == null)
                 return;
             var (select, count, percent) = top.Value;
             if (!percent)
-                result.Append(" LIMIT " + count);
+            {
+                var own = result.ToString(select, result.Length - select);
+                while (Nested.IsMatch(own))
+                    own = Nested.Replace(own, string.Empty);
+                var key = OrderBy.IsMatch(own) ? null : primaryKey?.Invoke(From.Match(own).Groups[1].Value);
+                result.Append((key != null ? " ORDER BY " + key : string.Empty) + " LIMIT " + count);
+            }
             else if (int.Parse(count) < 100)
             {
                 var rows = result.ToString(select, result.Length - select);

@@ -62,22 +62,52 @@ namespace Adl.Tests.Analysis
         }
 
         [Fact]
+        public void ProcessId_2_counts_each_action_of_a_cluster_once_with_its_duration()
+        {
+            Container.Build();
+            // the kitchen (room 11) three times: two actions each, the toilet (room 12) between them
+            TestDatabase.Execute("INSERT INTO Panels (PanelId) VALUES (5)", "INSERT INTO InstallationTbl VALUES (5, 11, 0), (5, 12, 0)",
+                "INSERT INTO ActvtTbl (CpId, ActvtDevId, DateTime, Duration, iDevRoomId) SELECT 5, d, time '07:00' + h * interval '1 hour' + m * interval '1 minute' + date '2026-03-01', "
+                + "1 + m, CASE d WHEN 6 THEN 11 ELSE 12 END FROM generate_series(0, 2) h, (VALUES (6, 0), (4, 1), (6, 2), (4, 3)) a(d, m) ORDER BY 3");
+
+            Run(2, 5, 5, 0, 12);
+
+            Assert.Equal(new[] { "2 4", "2 4", "2 4" }, Rows("SELECT ActvtCount, ActvtAcmltDur FROM ClusterTbl WHERE iDevId = 6 ORDER BY StartTime"));
+        }
+
+        [Fact]
+        public void ProcessId_37_zeroes_the_days_of_a_system_fault_override_and_marks_it_done()
+        {
+            Container.Build();
+            TestDatabase.Execute("INSERT INTO Panels (PanelId) VALUES (37)",
+                "INSERT INTO DailyPatternTbl (iCpId, iDevTypeId, AnalysisTypeId, dDailyPatternDt, iIntrvl8) VALUES (37, 6, 1, '2026-03-01', 1), (37, 6, 1, '2026-03-02', 1)",
+                "INSERT INTO SysFaultOverrideTbl (dOverrideStartDate, dOverrideEndDate, iTargetId, bImmediate) VALUES ('2026-03-02', '2026-03-02', 37, false)");
+
+            Run(37, 37, 37);
+
+            Assert.Equal(new[] { "03-01 1", "03-02 0" }, Rows("SELECT to_char(dDailyPatternDt, 'MM-DD'), iIntrvl8 FROM DailyPatternTbl ORDER BY 1"));
+            Assert.Equal(new[] { "1" }, Rows("SELECT iState FROM SysFaultOverrideTbl"));
+        }
+
+        [Fact]
         public void ProcessId_29_marks_the_hours_of_the_actions_and_keeps_those_of_earlier_runs()
         {
             Container.Build();
             TestDatabase.Execute("INSERT INTO Panels (PanelId) VALUES (29)",
-                "INSERT INTO ActvtTbl (ActvtId, CpId, ActvtDevId, DateTime) VALUES (1, 29, 3, '2026-03-01 08:10')",
+                "INSERT INTO ActvtTbl (ActvtId, CpId, ActvtDevId, DateTime) VALUES (1, 29, 3, '2026-03-01 08:10'), (2, 29, 3, '2026-03-01 10:00')",
+                // ProcessId 2 updates the activities it grouped: the first one is no longer the table's first row
+                "UPDATE ActvtTbl SET ActionId = 1 WHERE ActvtId = 1", "ANALYZE ActvtTbl",
                 "INSERT INTO ActionTbl (iCpId, iDevId, StartTime, EndTime) VALUES (29, 3, '2026-03-01 08:10', '2026-03-01 10:20'), (29, 3, '2026-03-01 23:10', '2026-03-02 01:05')");
             var days = $"SELECT to_char(dDailyPatternDt, 'MM-DD'), {Hours} FROM DailyPatternTbl WHERE iCpId = 29 AND iDevTypeId = 3 AND AnalysisTypeId = 1 ORDER BY 1";
 
-            Run(29, 29, 29, 0, 1);
+            Run(29, 29, 29, 0, 2);
 
             Assert.Equal(new[] { "03-01 000000001110000000000001", "03-02 110000000000000000000000" }, Rows(days));
 
             // a later job adds the hours of a new action to the day's row
-            TestDatabase.Execute("INSERT INTO ActvtTbl (ActvtId, CpId, ActvtDevId, DateTime) VALUES (2, 29, 3, '2026-03-02 15:00')",
+            TestDatabase.Execute("INSERT INTO ActvtTbl (ActvtId, CpId, ActvtDevId, DateTime) VALUES (3, 29, 3, '2026-03-02 15:00')",
                 "INSERT INTO ActionTbl (iCpId, iDevId, StartTime, EndTime) VALUES (29, 3, '2026-03-02 15:00', '2026-03-02 15:30')");
-            Run(29, 29, 29, 1, 2);
+            Run(29, 29, 29, 2, 3);
 
             Assert.Equal(new[] { "03-01 000000001110000000000001", "03-02 110000000000000100000000" }, Rows(days));
         }

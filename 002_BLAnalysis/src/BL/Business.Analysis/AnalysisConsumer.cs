@@ -48,6 +48,7 @@ namespace Business.Analysis
                     case 32:
                     case 33:
                     case 34:
+                    case 37:
                     case 38:
 
                         panels = _panelsDataManagerAdl.GetPanelIdsList(message.StartPanelId, message.EndPanelId).ToList();

@@ -189,7 +189,7 @@ namespace BL.Analysis.ProcessTypes
                                 iClusterId++;
                             }
                             dTempSt = DbRder2.GetDateTime(3);
-                            iCountZero = 1;
+                            iCountZero = 0;
                             dActvtAcmlt = 0;
                             bDo = false;
                             sSvActvIds = "[iActionId] = " + DbRder2.GetInt32(0);
@@ -211,6 +211,8 @@ namespace BL.Analysis.ProcessTypes
                     // let's handle the last activity: Insert the cluster that the last activity belongs to!!
                     if (sSvActvIds != "")
                     {
+                        dActvtAcmlt += dActvtPrev;
+                        iCountZero++;
                         dt = dCurrEnd.Subtract(dTempSt);
                         dCurrStart = dCurrEnd;
 
