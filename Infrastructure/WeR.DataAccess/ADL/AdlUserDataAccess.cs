@@ -52,7 +52,7 @@ namespace WeR.DataAccess.ADL
         {
             return SqlDataAccess.Query(
                 "SELECT u.UserId, u.UserName, u.FirstName, u.Email, u.Role FROM Users u WHERE u.VendorId = @VendorId AND NOT u.Archived AND u.Email LIKE @Prefix || '%' " +
-                "AND (@Roles::text ARRAY IS NULL OR upper(u.Role) = ANY(SELECT upper(r) FROM unnest(@Roles::text ARRAY) r)) " +
+                $"AND {Roles} " +
                 "AND (@Types::text ARRAY IS NULL OR EXISTS (SELECT 1 FROM PanelUsers pu WHERE pu.UserId = u.UserId AND pu.CareGiverType = ANY(@Types::text ARRAY))) ORDER BY u.Email",
                 r => (IUserResponse)ReadResponse(r, IocManager.Instance.Resolve<IUserResponse>()),
                 ("VendorId", vendorId), ("Prefix", emailPrefix ?? string.Empty),
@@ -323,6 +323,8 @@ namespace WeR.DataAccess.ADL
         /// <summary>The panel @PanelId or, when it is 0, the panel of the account @Account (p: Panels).</summary>
         private const string PanelOrAccount = "(p.PanelId = @PanelId OR (@PanelId = 0 AND p.AccountNumber = @Account))";
         /// <summary>The users (u) of the roles @Roles, linked to the panel (pu) as the care-giver types @Types (each null: any).</summary>
-        private const string RolesAndCareGiverTypes = "(@Roles::text ARRAY IS NULL OR upper(u.Role) = ANY(SELECT upper(r) FROM unnest(@Roles::text ARRAY) r)) AND (@Types::text ARRAY IS NULL OR pu.CareGiverType = ANY(@Types::text ARRAY))";
+        private const string RolesAndCareGiverTypes = Roles + " AND (@Types::text ARRAY IS NULL OR pu.CareGiverType = ANY(@Types::text ARRAY))";
+        /// <summary>The users (u) of the roles @Roles (null: any), the role's name compared without case.</summary>
+        private const string Roles = "(@Roles::text ARRAY IS NULL OR upper(u.Role) = ANY(SELECT upper(r) FROM unnest(@Roles::text ARRAY) r))";
     }
 }

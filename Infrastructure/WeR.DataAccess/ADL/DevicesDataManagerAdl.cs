@@ -52,8 +52,7 @@ namespace WeR.DataAccess.ADL
             "CROSS JOIN jsonb_array_elements(CAST(@Associations AS jsonb)) a JOIN Devices r ON r.DeviceIdentifier = a->>'DeviceIdentifier' AND r.PanelId = device.PanelId",
             ("Account", accountIdentifier), ("DeviceIdentifier", device.DeviceIdentifier), ("Associations", JsonConvert.SerializeObject(
                 device.DeviceAssociations.Select(o => new { o.RelatedDevice.DeviceIdentifier, Type = o.AssociationType.ToString() }))));
-        /// <summary>Removes the account's device and its pairing with a mobile application.</summary>
-        /// <summary>Unpairs and deletes the account's device; the device deleted, or null.</summary>
+        /// <summary>Removes the account's device and its pairing with a mobile application; the device removed, or null.</summary>
         public IDeviceAdl UnpairAndDeleteDevice(string account, IDeviceAdl device) => SqlDataAccess.QueryFirst(
             AccountDevice + "unpaired AS (DELETE FROM DeviceMobilePairings WHERE InstallationDeviceId IN (SELECT Id FROM device)) " +
             "DELETE FROM Devices WHERE Id IN (SELECT Id FROM device) RETURNING *", ReadDevice, ("Account", account), ("DeviceIdentifier", device.DeviceIdentifier));
