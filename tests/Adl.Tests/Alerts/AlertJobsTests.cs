@@ -109,7 +109,8 @@ namespace Adl.Tests.Alerts
         {
             var outbox = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jsonl");
             Environment.SetEnvironmentVariable("PanelCommandOutbox", outbox);
-            TestDatabase.Execute("INSERT INTO OutOfHomeDurations VALUES ('06:00', '22:00', 120)");
+            const string pendant = "Emergency pendant worn by Rose, with the spare kept in the bedroom drawer"; // the text is 133 characters
+            TestDatabase.Execute("INSERT INTO OutOfHomeDurations VALUES ('06:00', '22:00', 120)", $"UPDATE Devices SET Label = '{pendant}' WHERE DeviceId = 3");
             try
             {
                 RtProc(Event(EHCP_EVENT.EHCP_ANN_SENSOR_BATTERY_LOW, 5));
@@ -123,11 +124,12 @@ namespace Adl.Tests.Alerts
                 // the Bluetooth back on is a report: state 4, no severity
                 // the medical emergency's text names its event
                 Assert.Equal(new[] { "1 Battery 0 #{c}Battery|Front door|LVL_HIGH|", "1 EHCP_MBL__BLUETOOTH_IS_ON 4 #{c}EHCP_MBL__BLUETOOTH_IS_ON|#{c}CONTROL_PANEL||",
-                    "1 MedEmerg 0 #{c}MedEmerg|Pendant|LVL_HIGH|EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED",
+                    $"1 MedEmerg 0 #{{c}}MedEmerg|{pendant}|LVL_HIGH|EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED",
                     "1 MinutesOutOfDoor 0 #{c}MinutesOutOfDoor|Control Panel|LVL_HIGH|125" }, Alerts());
                 Assert.Equal("2024-05-01 09:55:00 2024-05-01 12:00:00", SqlDataAccess.Scalar<string>(
                     "SELECT concat_ws(' ', PrsnceTimeDate, EndTimeDate) FROM ActvtUsrPrsnceTbl WHERE CpId = 1 AND bIsAtHome = 0"));
                 Assert.Contains("\"commandCode\":\"SendOutOfHomeConfiguration\",\"parameters\":{\"outOfHomeSeconds\":7200}", Assert.Single(File.ReadAllLines(outbox)));
+                Assert.Contains(BrokerQueue.Take<INotificationMessagePayload>("NotificationHandler"), o => o.AlrtSubType == E_AlertType.MedEmerg && o.DeviceLabel == pendant);
             }
             finally
             {
