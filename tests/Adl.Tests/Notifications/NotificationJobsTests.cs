@@ -119,6 +119,27 @@ namespace Adl.Tests.Notifications
         }
 
         [Fact]
+        public void An_alert_from_the_parsers_channel_is_emailed_with_its_accounts_vendors_template()
+        {
+            TestDatabase.Use();
+            using var mailBox = new MailBox();
+            Panel();
+            TestDatabase.Execute("INSERT INTO ServicePackages (ServicePackageId, VendorId, PackageCode) VALUES (4, 7, 'Basic')", "UPDATE Accounts SET ServicePackageId = 4",
+                "INSERT INTO Users (UserId, Role) VALUES (6, 'SysODuty')", "INSERT INTO PanelUsers (PanelId, UserId) VALUES (30, 6)",
+                "UPDATE PanelUsers SET AlertPreferences = '{\"sos\":true}' WHERE UserId = 1", "INSERT INTO PanelUserNotifications VALUES (30, 2, 'EMAIL', 13)",
+                "INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId, VendorId) VALUES ('AlertMailTemplate', 'Any vendor', 9, 1, NULL), " +
+                "('AlertMailTemplate', 'CareCo: #?SUser?#, #?Address?#', 9, 1, 7), ('label_subject', '{0}: alert for {1}', 2, 1, NULL)");
+            // the parser's alert carries its panel and account, no vendor or service package
+            const string alert = """{"channel":"ParserToAlertHandler","messageType":"IAlertRtProcServerMessagePayload","payload":{"iCpId":30,"iDevId":3,"dTime":"2024-05-01T10:01:00","originalMsg":"1001 MED","HealthCareEventsMessage":{"$type":"WeR.Infrastructure.Entites.AlertMsg, Adl","PanelId":30,"panelAccount":"1001","AlertRawId":"22222222-2222-2222-2222-222222222222","PanelTime":"2024-05-01T10:01:00","SpecificEvent":{"$type":"BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, Adl","ehcpEvent":"EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED","deviceNumber":3}}}}""";
+
+            var (output, exitCode) = StartTests.Run(alert + "\n", ("LANG", "en_US.UTF-8"));
+
+            Assert.Equal(0, exitCode);
+            var mail = Assert.Single(mailBox.Received(1));
+            Assert.Equal(("dan@example.org", "CareCo: alert for Ruth Levi", "CareCo: Ruth Levi, 12 Elm Road"), (mail.To.Single().Address, mail.Subject, mail.Body.TrimEnd()));
+        }
+
+        [Fact]
         public void A_push_alert_reaches_the_phones_of_the_users_who_want_the_event_by_their_push_services_and_refused_tokens_are_forgotten()
         {
             Container.Build();

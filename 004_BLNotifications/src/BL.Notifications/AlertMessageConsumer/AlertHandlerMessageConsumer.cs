@@ -25,6 +25,8 @@ using WeR.Infrastructure.Interfaces.Extensions;
 using WeR.Infrastructure.Interfaces.Panel;
 using WeR.Infrastructure.Logging;
 using WeR.Infrastructure.Logging.Entites;
+using WeR.Infrastructure.Panels;
+using WeR.Infrastructure.ServicePackages;
 using WeR.Infrastructure.Serialization;
 using ServiceBroker.Infrastructure.Interfaces.Publisher;
 
@@ -308,6 +310,10 @@ namespace BL.Notifications.AlertMessageConsumer
         [MethodTimeLogger]
         private bool FilterAll(IAlertMsg message)
         {
+            // every alert taken in carries its panel's account's vendor and service package, which its e-mails read
+            var panelId = IocManager.Instance.Resolve<IPanelsDataManagerAdl>().GetPanelIdByAccountIdentifier(message.panelAccount);
+            message.VendorId = panelId == null ? 0 : IocManager.Instance.Resolve<IPanelsDataManager>().GetPanelInfoById(panelId.Value).GroupId;
+            message.ServicePackage = IocManager.Instance.Resolve<IServicePackageDataAccess>().GetPackageForAccount(message.panelAccount);
             foreach (var extension in IocManager.Instance.ResolveAll<IAlertHandlerFilterExtension>())
             {
                 if (!FilterSingle(message, extension))
