@@ -132,7 +132,7 @@ namespace Adl.Tests.Notifications
             // the parser's alert carries its panel and account, no vendor or service package
             const string alert = """{"channel":"ParserToAlertHandler","messageType":"IAlertRtProcServerMessagePayload","payload":{"iCpId":30,"iDevId":3,"dTime":"2024-05-01T10:01:00","originalMsg":"1001 MED","HealthCareEventsMessage":{"$type":"WeR.Infrastructure.Entites.AlertMsg, Adl","PanelId":30,"panelAccount":"1001","AlertRawId":"22222222-2222-2222-2222-222222222222","PanelTime":"2024-05-01T10:01:00","SpecificEvent":{"$type":"BL.Settings.Adl.Alerts.CloseEvents.EHCP_EVENT_MESSAGE, Adl","ehcpEvent":"EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED","deviceNumber":3}}}}""";
 
-            var (output, exitCode) = StartTests.Run(alert + "\n", ("LANG", "en_US.UTF-8"));
+            var (_, exitCode) = StartTests.Run(alert + "\n", ("LANG", "en_US.UTF-8"));
 
             Assert.Equal(0, exitCode);
             var mail = Assert.Single(mailBox.Received(1));
