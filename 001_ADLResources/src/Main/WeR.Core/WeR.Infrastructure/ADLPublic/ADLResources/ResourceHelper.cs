@@ -92,14 +92,16 @@ namespace ADLResources
         {
             lock (_resourceSyncObject)
             {
-                _localizedResources.Clear();
-
                 List<ResourceLocalizedValueDtoCollection> resources = new List<ResourceLocalizedValueDtoCollection>();
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.Emails));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.SMS));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.ReportRules));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.HistoryEvents));
                 resources.Add(_resourceLocalizedDataAccess.GetLocalizedResourcesForEntityType(ResourceLocalizedEntityTypesEnum.adl_system_texts));
+
+                _localizedResources.Clear();
+                if (reportRulesDictionary != null)
+                    reportRulesDictionary.Clear();
 
                 foreach (var collection in resources)
                 {
@@ -280,22 +282,23 @@ namespace ADLResources
         ConcurrentDictionary<string, ConcurrentDictionary<string, string>> reportRulesDictionary { get; set; }
         public ConcurrentDictionary<string, string> ReportRulesDictionary(CultureInfo currentCulture)
         {
-            if (!reportRulesDictionary.ContainsKey(currentCulture.Name))
+            lock(_resourceSyncObject)
             {
-                lock(Locker)
+                if (!reportRulesDictionary.ContainsKey(currentCulture.Name))
                 {
                     ConcurrentDictionary<string, string> newCD = new ConcurrentDictionary<string, string>();
-                    reportRulesDictionary.TryAdd(currentCulture.Name, newCD);
 
                     foreach (var resource in _localizedResources.Where(r => r.EntityType == ResourceLocalizedEntityTypesEnum.ReportRules && r.LanguageId == _mapLanguageLocaleToId[currentCulture.Name])
                            .Select(i => new DictionaryEntry(i.Key, i.Value)))
                     {
                         newCD.TryAdd((string)resource.Key, (string)resource.Value);
                     }
-                }
-            }
 
-            return reportRulesDictionary[currentCulture.Name];
+                    reportRulesDictionary.TryAdd(currentCulture.Name, newCD);
+                }
+
+                return reportRulesDictionary[currentCulture.Name];
+            }
         }
     }
 }
