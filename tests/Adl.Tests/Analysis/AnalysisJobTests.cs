@@ -68,11 +68,15 @@ namespace Adl.Tests.Analysis
             // the kitchen (room 11) three times: two actions each, the toilet (room 12) between them
             TestDatabase.Execute("INSERT INTO Panels (PanelId) VALUES (5)", "INSERT INTO InstallationTbl VALUES (5, 11, 0), (5, 12, 0)",
                 "INSERT INTO ActvtTbl (CpId, ActvtDevId, DateTime, Duration, iDevRoomId) SELECT 5, d, time '07:00' + h * interval '1 hour' + m * interval '1 minute' + date '2026-03-01', "
-                + "1 + m, CASE d WHEN 6 THEN 11 ELSE 12 END FROM generate_series(0, 2) h, (VALUES (6, 0), (4, 1), (6, 2), (4, 3)) a(d, m) ORDER BY 3");
+                + "1 + m, CASE d WHEN 6 THEN 11 ELSE 12 END FROM generate_series(0, 2) h, (VALUES (6, 0), (4, 1), (6, 2), (4, 3)) a(d, m) ORDER BY 3",
+                // panel 4, analysed first (no action stored yet), has its activities in one room: a single action, the last of its run
+                "INSERT INTO Panels (PanelId) VALUES (4)", "INSERT INTO InstallationTbl VALUES (4, 12, 0)",
+                "INSERT INTO ActvtTbl (CpId, ActvtDevId, DateTime, Duration, iDevRoomId) VALUES (4, 4, '2026-03-01 07:00', 1, 12), (4, 4, '2026-03-01 07:05', 2, 12)");
 
-            Run(2, 5, 5, 0, 12);
+            Run(2, 4, 5, 0, 14);
 
             Assert.Equal(new[] { "2 4", "2 4", "2 4" }, Rows("SELECT ActvtCount, ActvtAcmltDur FROM ClusterTbl WHERE iDevId = 6 ORDER BY StartTime"));
+            Assert.Equal(new[] { "4 07:00 07:03 2" }, Rows("SELECT iDevId, to_char(StartTime, 'HH24:MI'), to_char(EndTime, 'HH24:MI'), iNumOfActvt FROM ActionTbl WHERE iCpId = 4"));
         }
 
         [Fact]

@@ -215,7 +215,7 @@ namespace BL.Analysis.ProcessTypes
                     "( ('" + String.Format("{0:HH:mm:ss}", StTime) + "' >  convert(varchar,  [GrpStartTime], 108)  " +
                     " AND '" + String.Format("{0:HH:mm:ss}", StTime) + "' <  convert(varchar,  [GrpEndTime] , 108) ) " +
                     " OR ('" + String.Format("{0:HH:mm:ss}", EndTime) + "' >  convert(varchar,  [GrpStartTime], 108)  " +
-                    " AND '" + String.Format("{0:HH:mm:ss}", EndTime) + "' <  convert(varchar,  [GrpStartTime] , 108) ) ) AND ( [WkDyId] = " + iWkDyId.ToString() +
+                    " AND '" + String.Format("{0:HH:mm:ss}", EndTime) + "' <  convert(varchar,  [GrpEndTime] , 108) ) ) AND ( [WkDyId] = " + iWkDyId.ToString() +
                     ") AND ( [iCpId]  = " + sCpId + ") AND ( [iDvId]  = " + sDevId + ") AND ( [ActvtType]= " + sActvtType + ")", "");
 
                 if (cDataReader != null)
@@ -257,6 +257,10 @@ namespace BL.Analysis.ProcessTypes
                 IntrsctFlg = false;
                 if (FirstTime)
                 {
+                    sHrMnStOld = String.Format("{0:HH:mm:ss}", InStrt);
+                    sHrMnEndOld = String.Format("{0:HH:mm:ss}", InNd);
+                    DiffDtD = Convert.ToDateTime(sHrMnStart).Subtract(Convert.ToDateTime(sHrMnStOld));
+                    DiffDtE = Convert.ToDateTime(sHrMnEndOld).Subtract(Convert.ToDateTime(sHrMnEnd));
                     //complete overlap
                     if ((DiffDtD.TotalMinutes < 0 && DiffDtE.TotalMinutes < 0) || (DiffDtD.TotalMinutes > 0 && DiffDtE.TotalMinutes > 0))
                     {
@@ -296,7 +300,7 @@ namespace BL.Analysis.ProcessTypes
 
                     cDbConnett2.UpdateTbl("[ActvtGroupTbl]", "[ActvtNum] = " + iActvtNum.ToString() + ",[GrpStartTime]= '" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", InStrt)
                         + "',[GrpEndTime] = '" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", InNd)
-                        + "',[AvgSpnStartTime] = " + StartTime.ToString() + ",[AvgSpnEndTime] = " + EndTime2.ToString() + ",[WkDyId] = " + iWkDyId.ToString(), "[ActvtGroupId] = " + iGrpId.ToString());
+                        + "',[AvgSpnStartTime] = " + StartTime.ToString(CultureInfo.InvariantCulture) + ",[AvgSpnEndTime] = " + EndTime2.ToString(CultureInfo.InvariantCulture) + ",[WkDyId] = " + iWkDyId.ToString(), "[ActvtGroupId] = " + iGrpId.ToString());
                 }
                 else
                 {
@@ -458,7 +462,7 @@ namespace BL.Analysis.ProcessTypes
                     {
                         if (iActionId == 1)
                         {
-                            iActionId = cDbConnett.Insert("ActionTbl", "[iCpId],[iDevId],[StartTime],[EndTime],[Duration],[iNumOfActvt],[iDevRoomId]", iDevIdold + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(2) : dtActStart) + "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(2)) + "'," + iDurSum + "," + iNumOfActivity + "," + iDevRoomNumold, "[iActionId]");
+                            iActionId = cDbConnett.Insert("ActionTbl", "[iCpId],[iDevId],[StartTime],[EndTime],[Duration],[iNumOfActvt],[iDevRoomId]", iDevIdold + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart) + "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart.AddMinutes(iDurSum)) + "'," + iDurSum + "," + iNumOfActivity + "," + iDevRoomNumold, "[iActionId]");
                         }
                         else
                         {
