@@ -200,7 +200,7 @@ namespace BL.Analysis.ProcessTypes
                 if (DayOfAweek != "AllWeek")
                 {
                     DbRder = cDbConnett.SelectData("[ActvtUsrPrsnceTbl]", "CpId,COUNT(DISTINCT(convert(varchar,[PrsnceTimeDate] , 103))) AS iCnt,DATEPART(WEEKDAY,[PrsnceTimeDate]) AS WkDy",
-                        "[PrsnceTimeDate] >'" + string.Format("{0:yyyy-MM-dd}", dDtWnd) + " 00:00:00' GROUP BY CpId  HAVING COUNT(DISTINCT(convert(varchar,[PrsnceTimeDate] , 103))) >" + MIN_UPDT_DYWK_CNT, "CpId");
+                        "[PrsnceTimeDate] >'" + string.Format("{0:yyyy-MM-dd}", dDtWnd) + " 00:00:00' GROUP BY CpId, DATEPART(WEEKDAY,[PrsnceTimeDate])  HAVING COUNT(DISTINCT(convert(varchar,[PrsnceTimeDate] , 103))) >" + MIN_UPDT_DYWK_CNT, "CpId");
                 }
                 else
                 {
@@ -744,7 +744,7 @@ namespace BL.Analysis.ProcessTypes
                             ActvtCnt = 100;
                             iGrdVal = GetDaysAtHome(ref cDbConnett, plCpId[i].ToString(), plDvId[v].ToString(), pliGrp[i], dDtWnd, sWnd, sCondition_);
                             iGrdVal = iGrdVal > iCnt ? iCnt : iGrdVal;
-                            sDyOfWkWise = DayOfAweek == "AllWeek" ? "COUNT(dDt) AS iCnt" : "COUNT(dDt) AS iCnt,WkDy";
+                            sDyOfWkWise = "COUNT(dDt) AS iCnt";
 
                             sTmWndow = eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTVT ? "( convert(varchar, [DateTime], 108) >= '" + sWnd + "' AND   convert(varchar, [DateTime], 108) <  '" + sCondition_ + "' ) "
                                 + "AND  [ActvtDevId] = " + plDvId[v] + " AND [CpId]=" + plCpId[i] + " AND [DateTime]>'" + string.Format("{0:yyyy-MM-dd}", dDtWnd) + " 00:00:00' "
@@ -752,10 +752,10 @@ namespace BL.Analysis.ProcessTypes
                                      + " OR (  '" + sWnd + "' BETWEEN   dtStartTime AND dtEndTime ) OR (  '" + sCondition_ + "' BETWEEN   dtStartTime AND dtEndTime ) )";
 
                             DbRder = cDbConnett.SelectData(eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTVT ? "(SELECT DISTINCT(convert(varchar, [DateTime], 103)) AS dDt,[CpId] FROM [ActvtTbl] WHERE " + sTmWndow + ") AS derivedtbl_1"
-                            : (stDyTm.Hour <= 12 ? "(SELECT dDt ,dtStartTime,dtEndTime FROM (SELECT convert(varchar, [StartTime], 103 ) AS dDt , CASE WHEN ( convert(varchar, [StartTime], 108 ) > convert(varchar, [EndTime], 108 ) ) THEN '00:00:00' ELSE convert(varchar, [StartTime], 108 )  END AS dtStartTime, convert(varchar, [EndTime], 108 ) AS dtEndTime FROM [ClusterTbl]" +
+                            : (stDyTm.Hour <= 12 ? "(SELECT dDt ,dtStartTime,dtEndTime FROM (SELECT convert(varchar, [StartTime], 103 ) AS dDt , CASE WHEN ( convert(varchar, [StartTime], 108 ) > convert(varchar, [EndTime], 108 ) ) THEN '00:00:00' ELSE convert(varchar, [StartTime], 108 )  END AS dtStartTime, convert(varchar, [EndTime], 108 ) AS dtEndTime FROM " + (eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTION ? "[ActionTbl]" : "[ClusterTbl]") +
                                 " WHERE [iDevId] = " + plDvId[v] + " AND [iCpId]=" + plCpId[i] + " AND [StartTime]>'" + string.Format("{0:yyyy-MM-dd}", dDtWnd)
                                 + " 00:00:00'  AND Duration>" + plDur[v] + ")AS derivedtbl_1 WHERE " + sTmWndow + ") AS derivedtbl_2"
-                                : "(SELECT dDt ,dtStartTime,dtEndTime FROM (SELECT convert(varchar, [StartTime], 103 ) AS dDt , convert(varchar, [StartTime], 108 ) AS dtStartTime , CASE WHEN ( convert(varchar, [StartTime], 108 ) > convert(varchar, [EndTime], 108 ) ) THEN '23:59:59' ELSE convert(varchar, [EndTime], 108 ) END AS dtEndTime FROM [ClusterTbl]" +
+                                : "(SELECT dDt ,dtStartTime,dtEndTime FROM (SELECT convert(varchar, [StartTime], 103 ) AS dDt , convert(varchar, [StartTime], 108 ) AS dtStartTime , CASE WHEN ( convert(varchar, [StartTime], 108 ) > convert(varchar, [EndTime], 108 ) ) THEN '23:59:59' ELSE convert(varchar, [EndTime], 108 ) END AS dtEndTime FROM " + (eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTION ? "[ActionTbl]" : "[ClusterTbl]") +
                                 " WHERE [iDevId] = " + plDvId[v] + " AND [iCpId]=" + plCpId[i] + " AND [StartTime]>'" + string.Format("{0:yyyy-MM-dd}", dDtWnd)
                                 + " 00:00:00'  AND Duration>" + plDur[v] + ")AS derivedtbl_1 WHERE " + sTmWndow + ") AS derivedtbl_2"), sDyOfWkWise, "", "");
 
