@@ -145,7 +145,7 @@ namespace Adl.Tests.Analysis
                 + "(7, 6, '2026-03-13 10:00', 2), (7, 6, '2026-03-14 09:00', 12), (7, 6, '2026-03-14 13:00', 5)",
                 "INSERT INTO ActvtAlrtStsTbl (iCpId, sAlrt, dStatusDateTime) VALUES (7, 'low activity alert', '2026-03-14 18:00')");
             var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("en-GB"); // the day-first dates of CONVERT(varchar, x, 103) are read in it
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR"); // the day-first dates of CONVERT(varchar, x, 103) are read in it; its decimal comma stays out of the SQL
             try
             {
                 Run(27, 7, 7);

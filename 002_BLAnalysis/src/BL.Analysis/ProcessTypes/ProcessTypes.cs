@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Globalization;
 
 using LORRITOR.Zeus.Core.Model;
 using ServiceBrokerDevice_Infrastructure;
@@ -104,7 +105,7 @@ namespace BL.Analysis.ProcessTypes
                         dbCls.Insert(
                                 "[DlyFncTbl]",
                                 "[DlyFuncDt],[iRtConfigId],[DlyFncVal],[DlyDifVal],[DlyFncDifLvl],[iAlertStatusId]",
-                                "'" + string.Format("{0:yyyy-MM-dd HH:mm:ss}", Isrtdt) + "'," + iRtCngId + "," + dbReader.GetDouble(1) + "," + fDif + "," + fMrgn + "," + iAlrtId,
+                                "'" + string.Format("{0:yyyy-MM-dd HH:mm:ss}", Isrtdt) + "'," + iRtCngId + "," + dbReader.GetDouble(1).ToString(CultureInfo.InvariantCulture) + "," + fDif.ToString(CultureInfo.InvariantCulture) + "," + fMrgn.ToString(CultureInfo.InvariantCulture) + "," + iAlrtId,
                                 "[DlyFncId]");
                     }
                 }
@@ -112,8 +113,9 @@ namespace BL.Analysis.ProcessTypes
                 dbCls.DbClose();
                 dbSlct.DbClose();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.Info($"Rule {eRule} processing failed; panelId {sCpId}: {ex}", true);
                 if (dbCls != null) dbCls.DbClose();
                 if (dbSlct != null) dbSlct.DbClose();
                 if (dbReader != null) dbReader.Close();
@@ -146,8 +148,10 @@ namespace BL.Analysis.ProcessTypes
                     dbSlct.DbClose();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.Info($"Delete before update failed; panelId {sCpId}: {ex}", true);
+                sRtr = null;
                 if (dbSlct != null) dbSlct.DbClose();
                 if (dbReader != null) dbReader.Close();
             }
@@ -179,8 +183,9 @@ namespace BL.Analysis.ProcessTypes
                 dbReader.Close();
                 dbSlct.DbClose();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.Info($"Start analysis failed; panelId {sCpId}: {ex}", true);
                 if (dbSlct != null) dbSlct.DbClose();
                 if (dbReader != null) dbReader.Close();
             }
@@ -209,7 +214,8 @@ namespace BL.Analysis.ProcessTypes
                     string sMnMx = sCpInRange[curElm];
                     #region start analysis Section
 
-                    StartAnalysis(sCpInRange[curElm], DelB4Updt(Convert.ToInt32(sMnMx), sCpInRange[curElm]));
+                    string sStrtFrom = DelB4Updt(Convert.ToInt32(sMnMx), sCpInRange[curElm]);
+                    if (sStrtFrom != null) StartAnalysis(sCpInRange[curElm], sStrtFrom);
 
                     #endregion
                 }
