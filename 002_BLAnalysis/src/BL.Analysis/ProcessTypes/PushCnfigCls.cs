@@ -78,6 +78,7 @@ namespace BL.Analysis.ProcessTypes
             catch (Exception ex)
             {
                 _logger.Error(ex, "Update");
+                mbCnfig = false;
                 if (cDbConnett != null)
                 {
                     cDbConnett.DbClose();
