@@ -255,8 +255,12 @@ namespace BL.Analysis.ProcessTypes
                 if (cDbConnett3 != null)
                     cDbConnett3.DbClose();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                sErrMsg += ex.ToString();
+                activeDataTbale.Clear();
+                table.Clear();
+
                 if (DbRder != null)
                     DbRder.Close();
 
@@ -395,8 +399,8 @@ namespace BL.Analysis.ProcessTypes
                     while (DbRder.Read())
                     {
                         iMidPt = DbRder.GetInt32(0);
-                        pMidStVal = String.Format("{0:HH:mm:ss.fff}", DbRder.GetDateTime(1));
-                        pMidEndVal = String.Format("{0:HH:mm:ss.fff}", DbRder.GetDateTime(2));
+                        pMidStVal = DbRder.GetString(1);
+                        pMidEndVal = DbRder.GetString(2);
                         pMidDurVal = DbRder.GetFloat(3);
                         break;
                     }
