@@ -277,18 +277,18 @@ namespace BL.Analysis.ProcessTypes
                                     }
                                     reader = sDbConnet.SelectData("(SELECT TOP (100) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt "
                                                                   + "FROM  ActvtTbl WHERE (CpId = " + sCpId + ") AND (ActvtDevId = " + iDay + ") "
-                                                                  + "AND (CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "') "
-                                                                  + "AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "')"
+                                                                  + "AND (((CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "'))" + sEndIgnr + ") "
+                                                                  + "AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " "
                                                                   + "GROUP BY CONVERT(varchar, DateTime, 103) HAVING  " +
                                                                   "COUNT(ActvtId)<=" + iActvtMoreThen * 2 + " AND COUNT(ActvtId)>= " + iActvtLessThen / 2 + " ORDER BY iCnt) AS derivedtbl", "MIN(iCnt) AS iMin,MAX(iCnt) AS iMax,AVG(iCnt) AS fAvg ,STDEV(iCnt) AS fStdev", "", "");
                                     if (reader != null)
                                     {
                                         if (reader.Read())
                                         {
-                                            iMin = reader.GetInt32(0);
-                                            iMax = reader.GetInt32(1);
-                                            iAvg = (int)(reader.GetDouble(2) + 0.99);
-                                            iStdev = (int)(reader.GetDouble(3) + 0.99);
+                                            iMin = reader.IsDBNull(0) ? 0 : Convert.ToInt32(reader.GetValue(0));
+                                            iMax = reader.IsDBNull(1) ? 0 : Convert.ToInt32(reader.GetValue(1));
+                                            iAvg = reader.IsDBNull(2) ? 0 : (int)(Convert.ToDouble(reader.GetValue(2)) + 0.99);
+                                            iStdev = reader.IsDBNull(3) ? 0 : (int)(Convert.ToDouble(reader.GetValue(3)) + 0.99);
                                         }
                                         reader.Close();
                                     }
