@@ -230,10 +230,20 @@ namespace Adl.Tests.Analysis
                 "INSERT INTO ActionTbl (iCpId, iDevId, StartTime, EndTime, Duration) SELECT 1, 6, current_date - d + time '08:00', current_date - d + time '08:30', 30 "
                 + "FROM generate_series(1, 35) d UNION ALL SELECT 1, 6, current_date - d + time '10:00', current_date - d + time '10:05', 5 FROM generate_series(2, 35, 2) d");
 
-            Run(35, 0, 0);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR"); // its decimal comma stays out of the SQL
+            try
+            {
+                Run(35, 0, 0);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
-            // the days' counts: average 52/35, from 1 to 2; the middle and high thresholds at least 0.7 and 1 times the rule's margin (2)
-            Assert.Equal(new[] { "1 11 1.49 1.00 2.00 0.51 0.00 0.87 1.40 2.00" }, Rows("SELECT iCpId, iReportSetId, concat_ws(' ', "
+            // the days' counts: average 52/35, from 1 to 2, on every day of the 35 (the rule's actions); the middle and high thresholds
+            // at least 0.7 and 1 times the rule's margin (2)
+            Assert.Equal(new[] { "1 11 1.49 1.00 2.00 0.51 1.00 0.72 1.40 2.00" }, Rows("SELECT iCpId, iReportSetId, concat_ws(' ', "
                 + string.Join(", ", "dAverage dMin dMax dStdv dProbability ThresholdLow ThresholdMid ThresholdHigh".Split(' ').Select(c => $"round({c}::numeric, 2)")) + ") FROM ActvtLogicThresholdTbl"));
         }
     }

@@ -365,7 +365,7 @@ namespace BL.Analysis.ProcessTypes
             }
 
             if (curTime != null)
-                sol = curTime.ToString();
+                sol = Convert.ToString(curTime, System.Globalization.CultureInfo.InvariantCulture);
             else
                 sol = "";
             return sol;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 using WeR.Infrastructure.Logging;
 using WeR.Infrastructure.Logging.Entites;
@@ -539,16 +540,16 @@ namespace BL.Analysis.ProcessTypes
                         if (pRuleParms.sRuleType.Trim() == "Mobility")
                             primaryCount = iDaysAtHome;
                         else
-                            primaryCount = sqlDb.GetId("[ClusterTbl]",
+                            primaryCount = sqlDb.GetId(sQryTble.StartsWith("[") ? sQryTble : (pRuleParms.iAnalysisTypeId == ACTION_ID ? "[ActionTbl]" : "[ClusterTbl]"),
                             "COUNT(DISTINCT(convert(varchar, [EndTime], 103)))",
                             "[iCpId]=" + sCpId + " AND [iDevId]=" + pRuleParms.sActvtType +
                             " AND [Duration]>=" + pRuleParms.iMinDuration + " AND " + sDateWndLt);
                         var topElems = sqlDb.GetItem("( SELECT TOP 25 PERCENT  " + modedDt + " FROM " +
                                         sQryTble + groupBySel + " ORDER BY iParam DESC )AS derivedtbl_1",
-                            "AVG( iParam ) + ( STDEV(iParam) * " + POSB_ERR_RTIO + " )");
+                            "AVG( iParam ) + ( STDEV(iParam) * " + POSB_ERR_RTIO.ToString(CultureInfo.InvariantCulture) + " )");
                         var lowElems = sqlDb.GetItem("( SELECT TOP 25 PERCENT " + modedDt + " FROM " +
                                         sQryTble + groupBySel + " ORDER BY iParam ASC )AS derivedtbl_1",
-                            "AVG( iParam ) - ( STDEV(iParam) * " + POSB_ERR_RTIO + " )");
+                            "AVG( iParam ) - ( STDEV(iParam) * " + POSB_ERR_RTIO.ToString(CultureInfo.InvariantCulture) + " )");
                         var sTrust = lowElems != ""
                             ? strDurSel + ">=" + lowElems
                             : "";
@@ -617,9 +618,11 @@ namespace BL.Analysis.ProcessTypes
                             : dHigh;
                         sqlDb.Insert("[ActvtLogicThresholdTbl]",
                             "[iCpId] ,[iReportSetId] ,[dProbability] ,[dAverage],[dStdv],[dMin],[dMax],[ThresholdLow],[ThresholdMid],[ThresholdHigh]",
-                            "" + sCpId + "," + pRuleParms.iRuleId + "," + dValidity +
-                            "," + primaryTh + "," + averageVal + "," + minVal + "," + maxVal +
-                            "," + dTh + "," + dMid + "," + dHigh + "");
+                            "" + sCpId + "," + pRuleParms.iRuleId + "," + dValidity.ToString(CultureInfo.InvariantCulture) +
+                            "," + primaryTh.ToString(CultureInfo.InvariantCulture) + "," + averageVal.ToString(CultureInfo.InvariantCulture) +
+                            "," + minVal.ToString(CultureInfo.InvariantCulture) + "," + maxVal.ToString(CultureInfo.InvariantCulture) +
+                            "," + dTh.ToString(CultureInfo.InvariantCulture) + "," + dMid.ToString(CultureInfo.InvariantCulture) +
+                            "," + dHigh.ToString(CultureInfo.InvariantCulture) + "");
                     }
                 }
                 if (sqlDb != null)
