@@ -273,7 +273,8 @@ namespace BL.Analysis.ProcessTypes
                     }
 
                     //extend the period with its neighbour blocks while its grade is still under the threshold
-                    while (!bStop && iActvtGrd < SNSTVT_TH)
+                    bool bNoNbr = bStop;
+                    while (!bNoNbr && iActvtGrd < SNSTVT_TH)
                     {
                         //get the neighborn start blocks
                         iPrevIntrStrt = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
@@ -281,9 +282,9 @@ namespace BL.Analysis.ProcessTypes
 
                         iCrntIntrStrt = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
                                                                     + " AND [AnalysisTypeId]=" + sAnlsTypeId + " AND [iState]=0 AND [iIntrvId] =" + (iIntrlEnd != 23 ? (iIntrlEnd + 1).ToString() : "0"));
-                        bStop = iPrevIntrStrt == 0 && iCrntIntrStrt == 0;
+                        bNoNbr = iPrevIntrStrt == 0 && iCrntIntrStrt == 0;
 
-                        if (!bStop)
+                        if (!bNoNbr)
                         {
                             iIntrlStrt = iPrevIntrStrt > iCrntIntrStrt ? iIntrlStrt != 0 ? (iIntrlStrt - 1) : 23 : iIntrlStrt;
                             iIntrlEnd = iCrntIntrStrt >= iPrevIntrStrt ? iIntrlEnd != 23 ? (iIntrlEnd + 1) : 0 : iIntrlEnd;
