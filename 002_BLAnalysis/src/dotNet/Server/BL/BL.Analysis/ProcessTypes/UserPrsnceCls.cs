@@ -260,6 +260,8 @@ namespace BL.Analysis.ProcessTypes
             catch (System.Exception exception)
             {
                 logger.Error(exception, "sEntranceTimeList");
+                sEntranceTime = new string[0];
+                sUserAtHome = new string[0];
                 if (DbRder != null)
                 {
                     DbRder.Close();
@@ -574,8 +576,8 @@ namespace BL.Analysis.ProcessTypes
                                                             "convert(varchar,  PrsnceTimeDate, 108) < '" + sEndTime + "' ) OR "+
                                                             "( convert(varchar,  EndTimeDate, 108) > '" + sStartTime + "' AND " +
                                                             "convert(varchar,  EndTimeDate, 108) < '" + sEndTime + "' ) )" +
-                                                   "OR ( ( convert(varchar,  PrsnceTimeDate, 108) > '" + sStartTime + "' AND " +
-                                                            "convert(varchar,  EndTimeDate, 108) < '" + sStartTime + "' ) OR " +
+                                                   "OR ( ( convert(varchar,  PrsnceTimeDate, 108) < '" + sStartTime + "' AND " +
+                                                            "convert(varchar,  EndTimeDate, 108) > '" + sEndTime + "' ) OR " +
                                                             "( convert(varchar,  PrsnceTimeDate, 108) > '" + sEndTime + "' AND " +
                                                             "convert(varchar,  EndTimeDate, 108) < '" + sEndTime + "' ) ) ) ) " +
                                                   "AND (CpId= " +
