@@ -197,7 +197,7 @@ namespace BL.Analysis.ProcessTypes
                 int iIntrvlCnt=1;
                 if (isCross)
                 {
-                    for (int i = int.Parse(sSceStart.Substring(0, 2)) + 1; i < 23; i++)
+                    for (int i = int.Parse(sSceStart.Substring(0, 2)) + 1; i <= 23; i++)
                     {
                         sIntervls = sIntervls + "+cast([iIntrvl" + (i).ToString() + "]as int)";
                         iIntrvlCnt++;
