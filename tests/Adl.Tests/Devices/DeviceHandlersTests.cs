@@ -235,6 +235,7 @@ namespace Adl.Tests.Devices
             TestDatabase.Execute(
                 "INSERT INTO ServicePackages (ServicePackageId, PackageOrder, VendorId) VALUES (1, 1, NULL), (2, 2, NULL), (3, 3, 7), (4, 4, 8)",
                 "UPDATE Accounts SET ServicePackageId = 3",
+                "INSERT INTO Accounts (AccountNumber, VendorId) VALUES ('1003', 7)", "INSERT INTO Panels (PanelId, AccountNumber) VALUES (3, '1003')",
                 "INSERT INTO PanelStateItems VALUES (1, 'User', NULL, NULL), (1, 'Device', 3, NULL), (2, 'User', NULL, NULL), (2, 'User', NULL, NULL)",
                 "INSERT INTO ServicePackageHistory VALUES (1, 1, now() AT TIME ZONE 'utc' - interval '10 days', now() AT TIME ZONE 'utc' - interval '4 days'), " +
                 "(1, 3, now() AT TIME ZONE 'utc' - interval '4 days', NULL)");
@@ -245,10 +246,14 @@ namespace Adl.Tests.Devices
             Assert.Equal(new[] { 1, 2, 3 }, packages.GetAvailableServicePackages(1).Select(o => o.Id));
             Assert.Equal(new[] { (1, 3), (3, 3) }, days);
             Assert.True(packages.SetServicePackage(1, 1));
+            Assert.True(packages.SetServicePackage(3, 2));
             var refused = Assert.Throws<ServicePackageValidationException>(() => packages.SetServicePackage(2, 2));
 
             Assert.Equal((1, 1), (packages.GetServicePackage(1).Id, packages.GetServicePackage(1).Order));
             Assert.Equal(3, packages.GetServicePackage(2).Id);
+            Assert.Equal(2, packages.GetServicePackage(3)?.Id);
+            Assert.Equal(new[] { "2 open: True" }, SqlDataAccess.Query(
+                "SELECT ServicePackageId, ToUtc IS NULL AS Open FROM ServicePackageHistory WHERE PanelId = 3", r => $"{r.Value<int>("ServicePackageId")} open: {r.Value<bool>("Open")}"));
             Assert.Contains("more than one user is connected", refused.Message);
             Assert.Equal(new[] { "1 open: False", "3 open: False", "1 open: True" }, SqlDataAccess.Query(
                 "SELECT ServicePackageId, ToUtc IS NULL AS Open FROM ServicePackageHistory WHERE PanelId = 1 ORDER BY FromUtc", r => $"{r.Value<int>("ServicePackageId")} open: {r.Value<bool>("Open")}"));

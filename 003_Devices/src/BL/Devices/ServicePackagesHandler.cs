@@ -43,10 +43,9 @@ namespace BL.Devices
         {
             _logger.DebugMethodEntrance("SetServicePackage", panelId, packageId);
             var currentServicePackage = PanelsDataManager.GetAccountPlan(panelId);
-            if (currentServicePackage != null)
             {
                 var servicePackage = PanelsDataManager.GetAccountPlanById(panelId, packageId);
-                if (servicePackage.Order < currentServicePackage.Order)
+                if (currentServicePackage != null && servicePackage.Order < currentServicePackage.Order)
                 {
                     var validationError = ServicePackagesValidator.Validate(panelId, packageId);
                     if (!String.IsNullOrEmpty(validationError))
