@@ -137,7 +137,7 @@ namespace BL.Notifications.AlertMessageConsumer
         {
 
             var linksA = links.Replace("<Links>", "").Replace("</Links>", "").Replace("<string>", "").Replace("</string>", ",");
-            linksA = linksA.Remove(linksA.Length - 1);
+            if (linksA.Length > 0) linksA = linksA.Remove(linksA.Length - 1);
             EHCP_EVENT eventCode = GetEhcpEventCodeFromAlertText(alertText);
             IAlertMsg retAlertMsg = IocManager.Instance.Resolve<IAlertMsg>();
             retAlertMsg.panelAccount = payload.Account;
