@@ -124,8 +124,10 @@ namespace BL.Notifications.Push
                 while (!_feedbackCollection.IsEmpty)
                 {
                     var dataArray = new IPushNotificationFeedbackData[FeedbackResultsDataBulkSize];
-                    if (_feedbackCollection.TryPopRange(dataArray) > 0)
+                    var poppedCount = _feedbackCollection.TryPopRange(dataArray);
+                    if (poppedCount > 0)
                     {
+                        Array.Resize(ref dataArray, poppedCount);
                         var feedbackDataBulk = IocManager.Instance.Resolve<IPushNotificationFeedbackDataBulk>();
                         feedbackDataBulk.AddMultiple(dataArray);
                         _pushNotificationDataAccess.SetPushNotificationFeedback(feedbackDataBulk);
