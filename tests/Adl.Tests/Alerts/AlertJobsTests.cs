@@ -114,6 +114,7 @@ namespace Adl.Tests.Alerts
             try
             {
                 RtProc(Event(EHCP_EVENT.EHCP_ANN_SENSOR_BATTERY_LOW, 5));
+                RtProc(Event(EHCP_EVENT.EHCP_DOORSENSOR_OPEN, 5));
                 RtProc(new EHCP_MOBILE_BLE_STATUS_RESULT { ehcpEvent = EHCP_EVENT.EHCP_MOBILE_BLE_STATUS, BleServicesStatus = BluetoothStatusTypes.BleOn });
                 RtProc(Event(EHCP_EVENT.EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED, 3));
                 RtProc(Event(EHCP_EVENT.EHCP_IAS_E_CALL_BUTTON_PRESSED, 3), panelId: 2);
@@ -123,7 +124,8 @@ namespace Adl.Tests.Alerts
 
                 // the Bluetooth back on is a report: state 4, no severity
                 // the medical emergency's text names its event
-                Assert.Equal(new[] { "1 Battery 0 #{c}Battery|Front door|LVL_HIGH|", "1 EHCP_MBL__BLUETOOTH_IS_ON 4 #{c}EHCP_MBL__BLUETOOTH_IS_ON|#{c}CONTROL_PANEL||",
+                // the door's own label, not that of a device numbered as its family
+                Assert.Equal(new[] { "1 Battery 0 #{c}Battery|Front door|LVL_HIGH|", "1 DoorOpen 0 #{c}DoorOpen|Front door|LVL_HIGH|", "1 EHCP_MBL__BLUETOOTH_IS_ON 4 #{c}EHCP_MBL__BLUETOOTH_IS_ON|#{c}CONTROL_PANEL||",
                     $"1 MedEmerg 0 #{{c}}MedEmerg|{pendant}|LVL_HIGH|EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED",
                     "1 MinutesOutOfDoor 0 #{c}MinutesOutOfDoor|Control Panel|LVL_HIGH|125" }, Alerts());
                 Assert.Equal("2024-05-01 09:55:00 2024-05-01 12:00:00", SqlDataAccess.Scalar<string>(

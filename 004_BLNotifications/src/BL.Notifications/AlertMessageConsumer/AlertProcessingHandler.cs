@@ -553,7 +553,7 @@ namespace BL.Notifications.AlertMessageConsumer
                 }
                 else
                 {
-                    var res = _devicesDataManager.GetDevices(alertMsg.panelAccount, iCpId).FirstOrDefault(o => o.DeviceId == Convert.ToInt32(devicetype.GetDeviceFamily()));
+                    var res = _devicesDataManager.GetDeviceByPanelDeviceNumberFamily(iCpId, Convert.ToInt32(devicetype.GetDeviceFamily()), iDvRoomId);
                     deviceLabel = res != null ? res.Label : string.Empty;
                     if (deviceLabel == string.Empty)
                         deviceLabel = _devicesDataManager.GetDeviceTypeFromActvtDevTbl(iDvRoomId);
