@@ -29,8 +29,11 @@ namespace BL.Notifications.Push {
         [JsonProperty( "to", NullValueHandling = NullValueHandling.Ignore )]
         public string Recipient { get; set; }
 
-        [JsonProperty( "registration_ids", NullValueHandling = NullValueHandling.Ignore )]
+        [JsonIgnore]
         public string Recipients { get; set; }
+
+        [JsonProperty( "registration_ids", NullValueHandling = NullValueHandling.Ignore )]
+        private string[] RecipientList { get; set; }
 
         [JsonProperty( "notification", NullValueHandling = NullValueHandling.Ignore )]
         public PushNotificationAndroidMessageDataNotification Notification { get; set; }
@@ -45,6 +48,7 @@ namespace BL.Notifications.Push {
 
             if ( HasMultipleRecipients ) {
                 message.Recipients = inputParameters.PushData.GetRecipientsAsString();
+                message.RecipientList = inputParameters.PushData.Recipients.ToArray();
             }
             else { 
                 message.Recipient = inputParameters.PushData.Recipients.First();
