@@ -214,7 +214,8 @@ namespace BL.Notifications.AlertNotificationMessages
                     }
                 }
                 // leave the retries left to the queue
-                _retriesList = retriesLeft;
+                while (retriesLeft.TryDequeue(out item))
+                    _retriesList.Enqueue(item);
                 // wait for newer retries for the next time
                 CancellationToken ct = this._retriesCancellationToken.Token;
                 ct.WaitHandle.WaitOne(this.Interval);
