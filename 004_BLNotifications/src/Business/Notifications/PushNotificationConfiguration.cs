@@ -37,11 +37,11 @@ namespace BL.Notifications
             sb.AppendLine($"Url: {Url}");
             sb.AppendLine($"SoundFile: {SoundFile}");
             sb.AppendLine($"ApplicationId: {ApplicationId}");
-            sb.AppendLine($"ServerKey: {ServerKey}");
+            sb.AppendLine($"ServerKey: {(string.IsNullOrEmpty(ServerKey) ? string.Empty : "***")}");
             sb.AppendLine($"AlertButtonText: {AlertButtonText}");
             sb.AppendLine($"AlertBadge: {AlertBadge}");
             sb.AppendLine($"Path: {Path}");
-            sb.AppendLine($"CertificatePassword: {CertificatePassword}");
+            sb.AppendLine($"CertificatePassword: {(string.IsNullOrEmpty(CertificatePassword) ? string.Empty : "***")}");
             return sb.ToString();
         }
         #endregion
