@@ -384,6 +384,7 @@ namespace BL.Notifications.AlertNotificationMessages
             catch (Exception e)
             {
                 logger.Error(e, "Error creating mail body for sType=" + _sType.ToString());
+                throw;
             }
         }
 
@@ -525,13 +526,22 @@ namespace BL.Notifications.AlertNotificationMessages
         public int send(IAlertMsg alertMsg)
         {
             int iRes = -1;
+            bool bodyFailed = false;
             try
             {
                 logger.Info(string.Format("send recipientsTo{0}", recipientsTo.Count), true, logPhase: MethodPhase.MID, message: "send");
                 foreach (KeyValuePair<string, List<string>> kvp in recipientsTo)
                 {
                     CultureInfo = new System.Globalization.CultureInfo(kvp.Key);
-                    CreateBody(alertMsg);
+                    try
+                    {
+                        CreateBody(alertMsg);
+                    }
+                    catch (Exception)
+                    {
+                        bodyFailed = true;
+                        continue;
+                    }
 
                     logger.Info(string.Format("send kvp.Value.Count{0}", kvp.Value.Count), true, logPhase: MethodPhase.MID, message: "send");
                     foreach (string sRecipAddr in kvp.Value)
@@ -588,7 +598,7 @@ namespace BL.Notifications.AlertNotificationMessages
                     }
                 }
 
-                iRes = 0;
+                iRes = bodyFailed ? -1 : 0;
             }
             catch (Exception e)
             {
