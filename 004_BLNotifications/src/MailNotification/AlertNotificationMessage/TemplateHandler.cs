@@ -228,7 +228,7 @@ namespace BL.Notifications.AlertNotificationMessages
             {
                 SmtpClient smtpClient = new SmtpClient(host, SmtpPort);
                 smtpClient.EnableSsl = EnableSsl;
-                mailMessage.IsBodyHtml = true;
+                mailMessage.IsBodyHtml = MailFormat.Equals("html", StringComparison.OrdinalIgnoreCase);
                 smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
                 smtpClient.Credentials = new NetworkCredential(User, Passwd);
                 LogMailMessage(mailMessage);
