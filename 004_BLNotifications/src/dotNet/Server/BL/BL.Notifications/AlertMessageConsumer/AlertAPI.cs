@@ -220,21 +220,21 @@ namespace BL.Notifications.AlertMessageConsumer
                         }
                     }
                     string sSmsMsg;
-                    if (alertMsg.SpecificEvent is IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT)
+                    if (alertMsg?.SpecificEvent is IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT)
                     {
                         var specEvent = alertMsg.SpecificEvent as IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT;
                         sSmsMsg =
                             sAlertTxt.ToADLStr(sDeviceLabel, sSvrt, specEvent.Channel.ToString(),
                              specEvent.Reason.ToString(), specEvent.TimeSinceFailure.ToString());
                     }
-                    else if (alertMsg.SpecificEvent is IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE)
+                    else if (alertMsg?.SpecificEvent is IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE)
                     {
                         var specEvent = alertMsg.SpecificEvent as IEHCP_EVENT_COMMUNICATION_CHANNEL_FAULT_RESTORE;
                         sSmsMsg =
                             sAlertTxt.ToADLStr(sDeviceLabel, sSvrt, specEvent.Channel.ToString(),
                              specEvent.Reason.ToString(), specEvent.TimeSinceFailure.ToString());
                     }
-                    else if (alertMsg.SpecificEvent is IEHCP_EVENT_RELEASE_INFORMATION)
+                    else if (alertMsg?.SpecificEvent is IEHCP_EVENT_RELEASE_INFORMATION)
                     {
                         var galilType = string.Empty;
                         var releaseInformation = alertMsg.SpecificEvent as IEHCP_EVENT_RELEASE_INFORMATION;
@@ -283,7 +283,7 @@ namespace BL.Notifications.AlertMessageConsumer
 
                         intRelaventRuleID = this.InsertActvtAlrtStsTbl(iCpId, eAlrtGroupType, alertState, alerttDateTime, sAlrtInfo, sSmsMsg, iActSesnID, subStsId,
                                           sEvntType, sDrct, sEvntPointer, EHCP_EVENT.ALERT, timeZoneInfo.PanelUtcTime, timeZoneInfo.PanelTime, timeZoneInfo.ServerTime, timeZoneInfo.ServerUtcTime,
-                                          alertMsg.AlertRawId, eAlrtSubType);
+                                          Guid.Empty, eAlrtSubType);
                     }
                     //No Need To Handle Trouble 
                     switch (eAlrtSubType)
