@@ -27,7 +27,7 @@ internal class FileHeaderAttribute
             if(Length > realLength)
                 Length = realLength;
             
-            Value = attributeRawValue.Substring(11, realLength);
+            Value = attributeRawValue.Substring(11, Length);
         }
         catch { /*Nothing to do*/}
     }
