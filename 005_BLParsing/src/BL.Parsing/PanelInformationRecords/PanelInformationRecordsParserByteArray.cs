@@ -887,6 +887,8 @@ namespace BL.Parsing.PanelInformation
                 }
             }
 
+            if (isPosibleTocken && currentIndx < rawRecord.Length - 1) commaIndexList.Add(currentIndx);
+
             if (commaIndexList.Count <= 0)
             {
                 return rawRecord;
