@@ -92,7 +92,7 @@ namespace BL.Parsing.Kafka
                     var message = $"GetKafkaEvent returned null for mediaType: {mediaType}, mediaValue:{mediaValue}. Json: {originalEvent}";
                     _logger.Warn(nameof(HandleNewEventKafka), message);
 
-                    break;
+                    continue;
                 }
 
                 if (sysEvent.StateType == ExternalSystemStateTypeEnum.Bitwise && bool.TryParse(mediaValue, out var bitValue))
@@ -104,7 +104,7 @@ namespace BL.Parsing.Kafka
                 var accountIdentifier = GetAccountFromOriginalEvent(eventJson);
                 if (!IsAccountSupportIControlByResidentCode(accountIdentifier))
                 {
-                    break;
+                    continue;
                 }
 
                 sysEvent.ResidentCode = accountIdentifier;
@@ -112,7 +112,7 @@ namespace BL.Parsing.Kafka
                 int? panelId = _panelsDataManagerAdl.GetPanelIdByResidentCode(accountIdentifier);
                 if (!panelId.HasValue)
                 {
-                    break;
+                    continue;
                 }
 
                 sysEvent.AccountNumber = _panelsDataManagerAdl.GetPanelAccountByCpId(panelId.Value);
