@@ -544,7 +544,7 @@ namespace BL.Reports.AdlProDayStoryReport
 
                         if (diffMinutes <= currentItem.ISpan)
                         {
-                            if (diffMinutes > 0)
+                            if (diffMinutes > 0 || currentItem.EndTime > nextItem.EndTime)
                             {
                                 nextItem.EndTime = currentItem.EndTime;
                             }

@@ -44,7 +44,8 @@ namespace Adl.Tests.Reports
                 "INSERT INTO ClusterTbl (ClusterId, iCpId, iDevId, iDevRoomId, StartTime, EndTime) VALUES " +
                 "(1, 7, 3, 12, '2026-03-02 07:00', '2026-03-02 07:10'), (2, 7, 3, 12, '2026-03-02 07:12', '2026-03-02 07:20'), " +
                 "(3, 7, 5, 14, '2026-03-02 08:00', '2026-03-02 08:02'), (4, 7, 4, 13, '2026-03-02 09:00', '2026-03-02 09:30'), " +
-                "(5, 7, 4, 13, '2026-03-02 17:00', '2026-03-02 17:20'), (6, 7, 20, 13, '2026-03-02 09:00', '2026-03-02 09:30'), (7, 7, 5, 14, '2026-03-02 15:00', '2026-03-02 15:20')",
+                "(5, 7, 4, 13, '2026-03-02 17:00', '2026-03-02 17:20'), (6, 7, 20, 13, '2026-03-02 09:00', '2026-03-02 09:30'), (7, 7, 5, 14, '2026-03-02 15:00', '2026-03-02 15:20'), " +
+                "(8, 7, 3, 12, '2026-03-02 07:05', '2026-03-02 07:20')",
                 "INSERT INTO ActionTbl (iCpId, iDevId, iDevRoomId, StartTime, EndTime, iClusterId) VALUES " +
                 "(7, 4, 13, '2026-03-02 09:00', '2026-03-02 09:30', 4), (7, 4, 13, '2026-03-02 17:00', '2026-03-02 17:08', 5)",
                 "INSERT INTO ActvtTbl (CpId, ActvtDevId, iDevRoomId, DateTime, EndTime) VALUES (7, 4, 13, '2026-03-02 09:00', '2026-03-02 09:30'), " +
@@ -57,8 +58,9 @@ namespace Adl.Tests.Reports
 
             var raw = builder.Build(70, builder.GetPanelIdByPatientId(70), Day, Day.AddDays(1).AddSeconds(-1), null);
 
-            // merged toilet visits; a combined-room bathroom is a shower by its activity volume; the last activity goes on
-            // to the day's end, cut by a lost period; a cluster too short or out of home is set aside
+            // merged toilet visits (07:00-07:10 with the overlapping 07:05-07:20, which takes in 07:12-07:20); a combined-room
+            // bathroom is a shower by its activity volume; the last activity goes on to the day's end, cut by a lost period;
+            // a cluster too short or out of home is set aside
             Assert.Equal(new[] { "Restroom 07:00-07:20", "Bathroom_Cabinet_Fridge_Door 09:00-09:30", "Bathroom 17:00-17:20", "Sleep 22:00-23:00", "Sleep 23:30-23:59" },
                 raw.Clusters.OrderBy(o => o.StartTime).Select(o => o.LogicalActivity + " " + Hours(o)));
             Assert.Equal(new[] { "Kitchen 08:00-08:02", "Kitchen 15:00-15:20" }, raw.UnusedClusters.Select(o => o.DeviceLabel + " " + Hours(o)).OrderBy(o => o));
