@@ -78,8 +78,8 @@ namespace BL.Reports.AdlProDayStoryReport
             this.ISpan = origin.ISpan;
 
             MinmumDurationMinute = origin.MinmumDurationMinute;
-            OriginalStartTime = origin.StartTime;
-            OriginalEndTime = origin.EndTime;
+            OriginalStartTime = origin.OriginalStartTime;
+            OriginalEndTime = origin.OriginalEndTime;
         }
 
         public void LoadCluster(IEventData origin, int minmumDurationMinute, double ispan)
