@@ -460,7 +460,7 @@ namespace BL.Reports.AdlProDayStoryReport
                 from = this.StartTimeTrimmed >= fromDate ? GetDoubleRounded(this.StartTimeTrimmed.TimeOfDay.TotalMinutes / numOfMinutesInSingleTimeSlot) : 0;
                 to = (this.EndTimeTrimmed <= tillDate) ? GetDoubleRounded(this.EndTimeTrimmed.TimeOfDay.TotalMinutes / numOfMinutesInSingleTimeSlot) : GetDoubleRounded(tillDate.TimeOfDay.TotalMinutes / numOfMinutesInSingleTimeSlot);
 
-                if (GetDoubleRounded(this.EndTimeTrimmed.TimeOfDay.TotalMinutes % numOfMinutesInSingleTimeSlot) <= 0)
+                if (GetDoubleRounded(((this.EndTimeTrimmed <= tillDate) ? this.EndTimeTrimmed : tillDate).TimeOfDay.TotalMinutes % numOfMinutesInSingleTimeSlot) <= 0)
                     to = to - 1;
 
                 return new List<int>(Enumerable.Range(from, to - from + 1));
