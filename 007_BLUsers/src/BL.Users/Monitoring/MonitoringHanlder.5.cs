@@ -44,7 +44,7 @@ namespace BL.Users.Monitoring
                 int stateIsEquals = iSysState == obj.iSysState ? 0 : ((iSysState < obj.iSysState) ? 1 : -1);
 
                 // Check for equals main alert
-                int gatewayIsEquals = string.Equals(mainAlrt, obj.mainAlrt) ? 0 : 1;
+                int gatewayIsEquals = Math.Sign(string.CompareOrdinal(mainAlrt, obj.mainAlrt));
 
                 // Check for same Alert Num
                 int alertNumIsEquals = iAlrtNum == obj.iAlrtNum ? 0 : ((iAlrtNum > obj.iAlrtNum) ? 1 : -1);
@@ -52,7 +52,11 @@ namespace BL.Users.Monitoring
                 // Check for same Alert
                 int alertIsEquals = alert.CompareTo(obj.alert);
 
-                return severityIsEquals + stateIsEquals + gatewayIsEquals + alertNumIsEquals + alertIsEquals;
+                return severityIsEquals != 0 ? severityIsEquals
+                    : stateIsEquals != 0 ? stateIsEquals
+                    : gatewayIsEquals != 0 ? gatewayIsEquals
+                    : alertNumIsEquals != 0 ? alertNumIsEquals
+                    : alertIsEquals;
             }
         }
         #endregion
