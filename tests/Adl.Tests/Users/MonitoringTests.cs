@@ -46,6 +46,11 @@ namespace Adl.Tests.Users
             var dashboard = IocManager.Instance.Resolve<IMonitoringHanlder>().GetMonitoring(1, 1, null, null, null, null,
                 new ItemsFilter { Skip = 0, Take = 10 }, GetMonitoringOrderByTypes.OverallStatus, SortDirectionTypes.Ascending);
             Assert.Equal(new[] { ("Ann", 1), ("Ben", 1) }, dashboard.Select(o => (o.FirstName, o.AlertNumber)).OrderBy(o => o.FirstName));
+
+            // rows come in the asked order: by first name ascending, and the first of them when one is taken
+            var byName = IocManager.Instance.Resolve<IMonitoringHanlder>().GetMonitoring(1, 1, null, null, null, null,
+                new ItemsFilter { Skip = 0, Take = 1 }, GetMonitoringOrderByTypes.FirstName, SortDirectionTypes.Ascending);
+            Assert.Equal(new[] { "Ann" }, byName.Select(o => o.FirstName));
         }
     }
 }

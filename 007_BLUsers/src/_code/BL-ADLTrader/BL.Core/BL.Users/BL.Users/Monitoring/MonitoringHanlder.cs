@@ -64,55 +64,55 @@ namespace BL.Users.Monitoring
                 switch (orderBy)
                 {
                     case GetMonitoringOrderByTypes.Id:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.GeneralId).ToList();
                         else
                             list = list.OrderByDescending(p => p.GeneralId).ToList();
                         break;
                     case GetMonitoringOrderByTypes.LocationTime:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.LocationTime).ToList();
                         else
                             list = list.OrderByDescending(p => p.LocationTime).ToList();
                         break;
                     case GetMonitoringOrderByTypes.FirstName:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.FirstName).ToList();
                         else
                             list = list.OrderByDescending(p => p.FirstName).ToList();
                         break;
                     case GetMonitoringOrderByTypes.Location:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.LastLocation).ToList();
                         else
                             list = list.OrderByDescending(p => p.LastLocation).ToList();
                         break;
                     case GetMonitoringOrderByTypes.Code:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.ResidentCode).ToList();
                         else
                             list = list.OrderByDescending(p => p.ResidentCode).ToList();
                         break;
                     case GetMonitoringOrderByTypes.ServicePackage:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.PanelServicePackage).ToList();
                         else
                             list = list.OrderByDescending(p => p.PanelServicePackage).ToList();
                         break;
                     case GetMonitoringOrderByTypes.ServicePackageCode:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.ServicePackageCode).ToList();
                         else
                             list = list.OrderByDescending(p => p.ServicePackageCode).ToList();
                         break;
                     case GetMonitoringOrderByTypes.EnableActiveService:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.EnableActiveService).ToList();
                         else
                             list = list.OrderByDescending(p => p.EnableActiveService).ToList();
                         break;
                     case GetMonitoringOrderByTypes.DeviceType:
-                        if (desc)
+                        if (!desc)
                             list = list.OrderBy(p => p.DeviceType).ToList();
                         else
                             list = list.OrderByDescending(p => p.DeviceType).ToList();
