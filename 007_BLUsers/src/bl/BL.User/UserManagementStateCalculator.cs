@@ -29,7 +29,7 @@ public class UserManagementStateCalculator : IUserManagementStateCalculator
 
         response = new UserPermissionResponse()
         {
-            IsReadOnly = isAllowToUpdateUser
+            IsReadOnly = !isAllowToUpdateUser
         };
 
         return response;
