@@ -115,7 +115,9 @@ namespace Adl.Tests.EventUploader
         public void A_failed_sending_is_retried_and_after_too_many_failures_the_heartbeat_clears_the_error_state()
         {
             var failingEvents = 2;
-            using var receiver = new HttpReceiver { Answer = request => request.Path == "/events" && failingEvents-- > 0 ? HttpStatusCode.InternalServerError : HttpStatusCode.OK };
+            // the first answer, 204, is neither 200 nor 202: a failure as well
+            using var receiver = new HttpReceiver { Answer = request => request.Path != "/events" || failingEvents-- <= 0 ? HttpStatusCode.OK
+                : failingEvents == 1 ? HttpStatusCode.NoContent : HttpStatusCode.InternalServerError };
             TestDatabase.Use();
             TestDatabase.Execute(Classes, Subscriber(1, 1, 1, heartbeatFormatter: "3", heartbeatTransmitter: "2"), "INSERT INTO EupPanelSubscribers VALUES (10, 1)");
 
@@ -129,7 +131,7 @@ namespace Adl.Tests.EventUploader
             Assert.Equal(0, exitCode);
             var requests = receiver.Requests.Select(o => $"{o.Path} {o.Status}").ToList();
             // two failures (the second one past MaxTransmissionErrors), the alarm centre's heartbeat, then the retry goes through
-            Assert.Equal(new[] { "/events 500", "/events 500", "/events 200" }, requests.Where(o => o.StartsWith("/events")));
+            Assert.Equal(new[] { "/events 204", "/events 500", "/events 200" }, requests.Where(o => o.StartsWith("/events")));
             Assert.InRange(requests.IndexOf("/centre/broadcasts/77001 200"), 2, requests.IndexOf("/events 200") - 1);
         }
     }

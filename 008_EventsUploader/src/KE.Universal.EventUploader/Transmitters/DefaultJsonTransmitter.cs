@@ -325,7 +325,6 @@ namespace LORRITOR.EventUploader.Transmitters
 					}
 
 					response.Close();
-					result = true;
 				}
 				else
 				{
