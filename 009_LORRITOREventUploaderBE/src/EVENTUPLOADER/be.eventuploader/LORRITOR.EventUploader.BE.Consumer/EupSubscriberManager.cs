@@ -458,7 +458,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
                         _disableTransmission = true;
                         if (ActivateHeartbeatOnError)
                         {
-                            if (_heartbeatQueueProcessor == null || (_heartbeatQueueProcessor != null && _heartbeatQueueProcessor.Status != TaskStatus.Running && _heartbeatQueueProcessor.Status != TaskStatus.RanToCompletion))
+                            if (_heartbeatQueueProcessor == null || (_heartbeatQueueProcessor != null && _heartbeatQueueProcessor.IsCompleted))
                             {
                                 EndHeartbeatThread();
                                 _isHeartbeatActive = true;
@@ -501,7 +501,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
             _ctsHearbeatQueueProcessor = new CancellationTokenSource();
             var token = _ctsHearbeatQueueProcessor.Token;
 
-            _heartbeatQueueProcessor = Task.Factory.StartNew<Task>(() => ProcessHeartbeat(token), token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            _heartbeatQueueProcessor = Task.Factory.StartNew<Task>(() => ProcessHeartbeat(token), token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
         }
         private void EndHeartbeatThread()
         {
