@@ -75,6 +75,7 @@ namespace LORRITOR.EventUploader.BE
                     subscriberPublisherManagerItem.EupSubscriberWraperConsumer.GetConsumer();
 
                     _publisherList.Add(subscriberManagerDto.Id, subscriberPublisherManagerItem);
+                    RegisterToSubscriberPublisherEvents(subscriberPublisherManagerItem.SubscriberManager, true);
                 }
                 catch (Exception exception)
                 {
@@ -173,6 +174,8 @@ namespace LORRITOR.EventUploader.BE
 
             lock (InitLocker)
             {
+                if (IsInit)
+                    return;
                 try
                 {
                     ResetPanelCahce();
@@ -261,7 +264,7 @@ namespace LORRITOR.EventUploader.BE
         private void RegisterWithGenericType(Type interfaceGeneric, Type classToRegister, string name)
         {
             var interfaceGenericType = interfaceGeneric;
-            var genericTypeParam = classToRegister.GetInterfaces().First(o => o.GetGenericTypeDefinition() == interfaceGenericType).GenericTypeArguments.First();
+            var genericTypeParam = classToRegister.GetInterfaces().First(o => o.IsGenericType && o.GetGenericTypeDefinition() == interfaceGenericType).GenericTypeArguments.First();
 
             var interfaceClosedGeneric = interfaceGenericType.MakeGenericType(genericTypeParam);
             IocManager.Instance.RegisterType(interfaceClosedGeneric, classToRegister, name);

@@ -467,7 +467,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
                         }
                     }
                 }
-                TransmissionErrorStateChanged(!reset);
+                TransmissionErrorStateChanged(_disableTransmission);
             }
         }
 
