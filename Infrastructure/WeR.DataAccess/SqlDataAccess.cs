@@ -88,7 +88,7 @@ namespace WeR.DataAccess
             var command = new SqlCommand(sql, connection);
             foreach (var (name, value) in parameters)
             {
-                command.Parameters.AddWithValue("@" + name.TrimStart('@'), value is Enum ? Convert.ToInt32(value) : value);
+                command.Parameters.AddWithValue("@" + name.TrimStart('@'), value is Enum ? Convert.ToInt32(value) : value ?? DBNull.Value);
             }
             return command;
         }
