@@ -9,6 +9,10 @@ namespace WeR.Infrastructure.Exceptions
         {
         }
 
-        public string AdditionalDetails { get; set; }
+        public new string AdditionalDetails
+        {
+            get { return base.AdditionalDetails; }
+            set { base.AdditionalDetails = value; }
+        }
     }
 }
