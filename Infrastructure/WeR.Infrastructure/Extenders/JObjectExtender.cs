@@ -23,6 +23,11 @@ namespace WeR.Infrastructure.Extenders
         /// </summary>
         public static DateTime SafeParseElementValueFromElementToDates(this JObject json, string elementName)
         {
+            var raw = (json?[elementName] as JValue)?.Value;
+            if (raw is DateTimeOffset offset)
+                return offset.UtcDateTime;
+            if (raw is DateTime date)
+                return date.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(date, DateTimeKind.Utc) : date.ToUniversalTime();
             return DateTime.TryParse(json.SafeReadValueFromElement(elementName), CultureInfo.InvariantCulture,
                 DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var value)
                 ? value
