@@ -23,7 +23,7 @@ namespace BL.Notifications.Push.Builder
             {
                 { IrregularBodyTypeKey, IrregularBodyTypeValuePers },
                 { IrregularBodyOpactKey, AlertAttributeCollectionHelper.TryGetValueFromAttributeCollection(input.AlertMsg.AlertAttributes, AlertAttributeTypeEnum.MessageFamily, "4012") },
-                { IrregularBodyTimeStampKey, (input.AlertMsg.PanelTime - new System.DateTime(1970, 1, 1)).TotalSeconds.ToString("N0") },
+                { IrregularBodyTimeStampKey, (input.AlertMsg.PanelTime - new System.DateTime(1970, 1, 1)).TotalSeconds.ToString("F0", System.Globalization.CultureInfo.InvariantCulture) },
             };
         }
     }
