@@ -110,14 +110,15 @@ namespace Adl.Tests.Parsing
             var door = new { mediaType = "zone/door", value = "true", instanceName = "Front door", ts = "1714551600000", metaData = "[{\"name\":\"externalReference\",\"value\":\"R-77\"}]" };
             TestDatabase.Execute("INSERT INTO ExternalSystemEventPreferences VALUES (1, 'DoorsSensor', true, true)"); // door events once a state
 
-            handler.HandleNewEvent(JsonConvert.SerializeObject(new { icEvent = new[] { door } }), ExternalSystemPayloadTypesEnum.Kafka);
+            // an event of a type it does not know is skipped, not the door after it
+            handler.HandleNewEvent(JsonConvert.SerializeObject(new { icEvent = new[] { door with { mediaType = "sensor/temperature", value = "21.5" }, door } }), ExternalSystemPayloadTypesEnum.Kafka);
             handler.HandleNewEvent(JsonConvert.SerializeObject(new { icEvent = new[] { door with { ts = "1714551660000" } } }), ExternalSystemPayloadTypesEnum.Kafka);
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"A100\",\"UtcDate\":\"2024-05-01T08:25:00\"}", ExternalSystemPayloadTypesEnum.Pers);
             handler.HandleNewEvent("{\"OpAct\":\"0001\",\"Xmit\":\"B200\",\"UtcDate\":\"2024-05-01T08:26:00\"}", ExternalSystemPayloadTypesEnum.Pers);
 
             var alerts = BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0).Cast<IAlertRtProcServerMessagePayload>().ToList();
             Assert.Equal(new[] { EHCP_EVENT.OnDoorOpen, EHCP_EVENT.PANIC }, alerts.Select(o => o.HealthCareEventsMessage.SpecificEvent.ehcpEvent));
-            Assert.Equal(new DateTime(2024, 5, 1, 10, 20, 0), alerts[0].dTime);
+            Assert.Equal(new DateTime(2024, 5, 1, 10, 20, 0), alerts[0].dTime); // the first batch's door
             Assert.Equal(2, SqlDataAccess.Scalar<int>("SELECT count(*) FROM ExternalSystemEvents WHERE PanelId = 1"));
             Assert.Equal("Panic", SqlDataAccess.Scalar<string>("SELECT StateValue FROM ExternalSystemAccountStates WHERE PanelId = 1 AND StateType = 'Panic'"));
         }
@@ -125,7 +126,7 @@ namespace Adl.Tests.Parsing
         private static PanelInformationRecordsRawDataByte PanelFile(int fileId, string end = "CRC9F3A")
         {
             static string Sensor(int id, string serial) => $"{{01:1E=00,08=00,06={id:X2},07={serial},14=00}}";
-            var body = Sensor(12, "abc123") + Sensor(13, "def456") + "{03:01=0F,05=01}{04:01=01,08=+15550100}{05:01=00,02=01;0A,03=3}{06:01=01,02=1A,03=internet}";
+            var body = Sensor(12, "abc123") + Sensor(13, "def456") + "{03:01=0F,05=01}{04:01=01,08=+15550100,22}{05:01=00,02=01;0A,03=3}{06:01=01,02=1A,03=internet}";
             var text = $"PUT panel_info.dat\r\nEHCIACT00000004A100DEV000000040403FIL00000008{fileId:X8}VER0000000801020304INF{body.Length:X8}{body}{end}";
             return new PanelInformationRecordsRawDataByte { Data = Encoding.ASCII.GetBytes(text) };
         }
@@ -141,7 +142,7 @@ namespace Adl.Tests.Parsing
 
             Assert.Equal("abc123,def456", SqlDataAccess.Scalar<string>("SELECT string_agg(Serial, ',' ORDER BY DeviceId) FROM Devices WHERE PanelId = 1"));
             Assert.Equal(42, SqlDataAccess.Scalar<long>("SELECT max(FileId) FROM PanelInformationRecords WHERE PanelId = 1"));
-            Assert.Equal("+15550100 3 internet", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', Records #>> '{DialingDestinations,0,Address}', " +
+            Assert.Equal("+15550100,22 3 internet", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', Records #>> '{DialingDestinations,0,Address}', " +
                 "Records #>> '{DialingPlans,0,NumberOfAttempts}', Records #>> '{MobileOperators,0,Apn}') FROM PanelInformationRecords"));
             Assert.True(SqlDataAccess.Scalar<bool>("SELECT OfflineStateUtcTime IS NULL FROM Panels WHERE PanelId = 1"));
             var restored = (IAlertServerMessagePayload)Assert.Single(BrokerQueue.Take<IServerMessagePayload>("ADLAlertHandler", 0));
