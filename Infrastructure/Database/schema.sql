@@ -141,7 +141,7 @@ CREATE TABLE ResourcesLocalized (
     ServicePackageId integer
 );
 
--- Parsing (005_BLParsing)
+-- Parsing (BL.Parsing)
 
 -- the server events the server-event handler got, with their serialized form
 CREATE TABLE ServerEvents (
@@ -252,7 +252,7 @@ CREATE TABLE ExternalSystemEvents (
 );
 
 
--- Alerts (004_BLNotifications: alert intake, processing, saving)
+-- Alerts (BL.Notifications: alert intake, processing, saving)
 
 -- the panel alerts (RT-proc) the alert handler took in, each as it came
 CREATE TABLE AlertRtProc (
@@ -326,7 +326,7 @@ CREATE TABLE DeviceStatusLog (
 );
 
 
--- Notifications (004_BLNotifications: e-mail, SMS, push, client updates)
+-- Notifications (BL.Notifications: e-mail, SMS, push, client updates)
 
 -- the panel's users who get its alerts by SMS or e-mail (MessageType (name): SMS or EMAIL, sent to Users.MobilePhone
 -- or Users.Email in the user's language), for a logical event (ILogicalEvents: 13 for the alerts of panels' devices)
@@ -385,7 +385,7 @@ CREATE TABLE ServicePackagePushSettings (
 );
 
 
--- Devices (003_Devices)
+-- Devices (BL.Devices)
 
 -- a panel's capabilities (PanelCapabilities by number) and whether each is on; its configuration items (name) and values
 CREATE TABLE PanelCapabilities (
@@ -489,7 +489,7 @@ CREATE TABLE AdlDefaultRules (
 );
 
 
--- Users and accounts (007_BLUsers)
+-- Users and accounts (BL.Users)
 
 -- a vendor's settings: the account status while the alarm centre isn't yet provisioned, the reset-password link ({0}:
 -- the token), what new accounts get at the affiliated alarm centre, the mail telling a monitoring station of a new account
@@ -600,7 +600,7 @@ CREATE TABLE UserPolicyAcceptances (
 );
 
 
--- Reports (006_BLReports)
+-- Reports (BL.Reports)
 
 -- a panel's periods without data (RowType: DataLostPeriodTypes) and periods after an activity when the resident's
 -- whereabouts are unknown; iPrevDevId: the device of the activity before
@@ -681,7 +681,7 @@ CREATE TABLE EupPanelSubscribers (
 );
 
 
--- Analysis (002_BLAnalysis)
+-- Analysis (BL.Analysis)
 
 -- the analysis jobs (AnalysisConsumer: a ProcessId and its task) and when each last finished
 CREATE TABLE ActivityProcessJobs (

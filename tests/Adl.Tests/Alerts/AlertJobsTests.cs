@@ -22,7 +22,7 @@ using Xunit;
 namespace Adl.Tests.Alerts
 {
     /// <summary>
-    /// 004_BLNotifications' alert jobs through the alert handler's consumer ("ADLAlertHandler") as the start registers it,
+    /// BL.Notifications' alert jobs through the alert handler's consumer ("ADLAlertHandler") as the start registers it,
     /// on panel 1 (account 1001) with a resident taking SOS, technical, out-of-home and activity alerts and an on-duty user,
     /// and panel 2 without a resident; what they publish is read from the broker's queues.
     /// </summary>

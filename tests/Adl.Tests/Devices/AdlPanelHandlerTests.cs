@@ -19,7 +19,7 @@ using Xunit;
 namespace Adl.Tests.Devices
 {
     /// <summary>
-    /// 003_Devices: AdlPanelHandler's mobile-device registration, phone update (the alarm centre a listener on 127.0.0.1)
+    /// BL.Devices: AdlPanelHandler's mobile-device registration, phone update (the alarm centre a listener on 127.0.0.1)
     /// and remote panel commands (the panel command-channel stand-in's outbox), through the container the start builds.
     /// </summary>
     [Collection("IocManager.Instance")]

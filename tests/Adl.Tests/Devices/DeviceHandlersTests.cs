@@ -27,7 +27,7 @@ using Xunit;
 namespace Adl.Tests.Devices
 {
     /// <summary>
-    /// 003_Devices: unpairing, default thresholds and rules, labels, associations, account plans, panel capabilities,
+    /// BL.Devices: unpairing, default thresholds and rules, labels, associations, account plans, panel capabilities,
     /// configurations, default panels, registration and removed tokens, through the handlers
     /// of the container the start builds, on panel 1 (account 1001, vendor 7; its resident, caregiver and admin speak
     /// German) and panel 2 (account 1002).

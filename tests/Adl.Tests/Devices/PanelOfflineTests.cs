@@ -13,7 +13,7 @@ using Xunit;
 namespace Adl.Tests.Devices
 {
     /// <summary>
-    /// 003_Devices: the panel offline sweep (consumer "PanelOfflineAdl") as the start registers it.
+    /// BL.Devices: the panel offline sweep (consumer "PanelOfflineAdl") as the start registers it.
     /// </summary>
     [Collection("IocManager.Instance")]
     public class PanelOfflineTests

@@ -24,7 +24,7 @@ using Xunit;
 namespace Adl.Tests.Notifications
 {
     /// <summary>
-    /// 004_BLNotifications: alert notifications (SMS, e-mail, push) from the start, push alerts, group pushes and their
+    /// BL.Notifications: alert notifications (SMS, e-mail, push) from the start, push alerts, group pushes and their
     /// feedback, client updates; the push stand-in's outbox and a Pushy receiver on 127.0.0.1.
     /// </summary>
     [Collection("IocManager.Instance")]

@@ -25,7 +25,7 @@ using Xunit;
 namespace Adl.Tests.Parsing
 {
     /// <summary>
-    /// 005_BLParsing's jobs through the container the start builds (the panel events through the start itself), on a
+    /// BL.Parsing's jobs through the container the start builds (the panel events through the start itself), on a
     /// panel A100 in Paris with a paired device epa-1, its vendor taking iControl events; what they publish is read
     /// from the in-process broker's queues.
     /// </summary>

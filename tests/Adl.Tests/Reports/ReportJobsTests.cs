@@ -12,7 +12,7 @@ using Xunit;
 namespace Adl.Tests.Reports
 {
     /// <summary>
-    /// 006_BLReports: the day stories, the activity level and the step count of resident 70 (panel 7, in Berlin),
+    /// BL.Reports: the day stories, the activity level and the step count of resident 70 (panel 7, in Berlin),
     /// read from the analysis and report tables through the container the start builds.
     /// </summary>
     [Collection("IocManager.Instance")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Adl.Tests.Resources
 {
     /// <summary>
-    /// 001_ADLResources: "#{c}KEY|p1|p2", "#{t}date" and "#{tz}id" strings turned into the reader's language from the
+    /// ADLResources: "#{c}KEY|p1|p2", "#{t}date" and "#{tz}id" strings turned into the reader's language from the
     /// resource rows, through the container the start builds.
     /// </summary>
     [Collection("IocManager.Instance")]
