@@ -1,4 +1,4 @@
-// BL namespaces that the notifications part imports but whose types no line of it uses.
+// BL namespaces that src/BL.Notifications imports but whose types no line of it uses.
 namespace BL.Services.Alerts { internal static class NamespaceMarker { } }
 namespace BL.Repository.Interfaces.Services.SMS_Flow { internal static class NamespaceMarker { } }
 namespace BL.Model.SystemCore { internal static class NamespaceMarker { } }

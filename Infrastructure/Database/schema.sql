@@ -630,7 +630,7 @@ CREATE TABLE ResidentHourlySteps (
 );
 
 
--- Event uploader (008-012)
+-- Event uploader (LORRITOR.EventUploader)
 -- The formatter, transmitter and filter classes (full type names, found among the loaded assemblies and the DLLs of
 -- the setting EupDlls); the subscribers: their event formatter and transmitter, optional heartbeat ones, the message
 -- types those take (e.g. System.String), and the broker logic unit (channel) their events are queued on, whose
