@@ -36,9 +36,9 @@ namespace BL.Parsing
 
             try
             {
-                var mobileApplicationStatusServerEvent = ((IMobileApplicationLocationStatusServerEvent)serverEvent).LocationsServicesStatus;
-                status = mobileApplicationStatusServerEvent.ToDbString();
-                return mobileApplicationStatusServerEvent == LocationStatusTypes.Enables;
+                var locationServicesStatus = ((IMobileApplicationLocationStatusServerEvent)serverEvent).LocationsServicesStatus;
+                status = locationServicesStatus.ToDbString();
+                return locationServicesStatus == LocationStatusTypes.Enables;
             }
             catch (Exception exc)
             {

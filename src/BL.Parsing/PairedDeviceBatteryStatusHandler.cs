@@ -50,7 +50,7 @@ namespace BL.Parsing
                     foreach (var pairedDevice in pairedDevices)
                     {
                         var outboundMessagePayload = _serverMessagePayloadFactory.Build<IServerEventServerMessagePayload>();
-                        outboundMessagePayload.ServerEvent = CreateMobileApplicationStatusEvent(serverEvent, pairedDevice);
+                        outboundMessagePayload.ServerEvent = CreatePairedDeviceBatteryStatusEvent(serverEvent, pairedDevice);
 
                         var outboundMessage = _serverMessageBuilder.Build(outboundMessagePayload);
 
@@ -74,15 +74,15 @@ namespace BL.Parsing
 
         #region Other Methods
 
-        private IServerEvent CreateMobileApplicationStatusEvent(IServerEvent serverEvent, IDevicePairedStatus device)
+        private IServerEvent CreatePairedDeviceBatteryStatusEvent(IServerEvent serverEvent, IDevicePairedStatus device)
         {
             try
             {
-                var mobileApplicationLocationStatusServerEvent = (IPairedDeviceBatteryStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceBatteryStatus, serverEvent);
-                mobileApplicationLocationStatusServerEvent.BatteryStatus = device.BatteryStatus;
-                mobileApplicationLocationStatusServerEvent.DeviceId = device.DeviceId;
+                var batteryStatusEvent = (IPairedDeviceBatteryStatusServerEvent)_serverEventFactory.CreateServerEvent(ServerEventTypesEnum.PairedDeviceBatteryStatus, serverEvent);
+                batteryStatusEvent.BatteryStatus = device.BatteryStatus;
+                batteryStatusEvent.DeviceId = device.DeviceId;
 
-                return mobileApplicationLocationStatusServerEvent;
+                return batteryStatusEvent;
             }
             catch (Exception exc)
             {

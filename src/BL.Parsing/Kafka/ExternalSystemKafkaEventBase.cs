@@ -10,9 +10,9 @@ namespace BL.Parsing.Kafka {
       return resultAlertMessage;
     }
     public List<KeyValuePair<AlertAttributeTypeEnum, string>> GetAdditionalAttributes() {
-      List<KeyValuePair<AlertAttributeTypeEnum, string>> dictionary = base.GetAdditionalAttributes();
-      dictionary.Add(new KeyValuePair<AlertAttributeTypeEnum, string>(AlertAttributeTypeEnum.UUniqueImportId_207, InstanceName));
-      return dictionary;
+      List<KeyValuePair<AlertAttributeTypeEnum, string>> attributes = base.GetAdditionalAttributes();
+      attributes.Add(new KeyValuePair<AlertAttributeTypeEnum, string>(AlertAttributeTypeEnum.UUniqueImportId_207, InstanceName));
+      return attributes;
     }
   }
 }

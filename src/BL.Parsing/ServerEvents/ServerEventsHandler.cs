@@ -46,15 +46,15 @@ namespace BL.Parsing.ServerEvents
         {
             try
             {
-                bool next = false;
+                bool handled = false;
                 foreach (var item in IocManager.Instance.ResolveAll<IServerEventHandleExtension>().Where(o => o.ShouldRun(serverEvent.EventType)))
                 {
                     if (item.HandleServerMessage(serverEvent, serializedEvent))
                     {
-                        next = true;
+                        handled = true;
                     }
                 }
-                return next;
+                return handled;
 
             }
             catch (Exception ex)

@@ -62,8 +62,8 @@ namespace BL.Reports.ActivityLevelReport
             {
                 ReportsPosaDataManager = IocManager.Instance.Resolve<IReportActivityLevelExpressAdl>();
 
-                var patientLastUser = _timeZoneEventHandler.HandleEventTimeZoneByPatientId(PatientId);
-                EligiblePosaRecords = ReportsPosaDataManager.GetLastHourActivity(PatientId, patientLastUser);
+                var patientTime = _timeZoneEventHandler.HandleEventTimeZoneByPatientId(PatientId);
+                EligiblePosaRecords = ReportsPosaDataManager.GetLastHourActivity(PatientId, patientTime);
                 latestActivityPercentage = CallConvStd();
             }
             catch (Exception exception)
@@ -88,7 +88,7 @@ namespace BL.Reports.ActivityLevelReport
                 DateTime currStart = currNowDate;
 
                 DateTime currEnd = currNowDate;
-                var isFirst = false;
+                var firstRangeSeen = false;
                 var timeActiveInSeconds = 0.0;
                 //normalize date ranges to be in bounderies of last hour
                 foreach (var posa in this.EligiblePosaRecords)
@@ -116,11 +116,11 @@ namespace BL.Reports.ActivityLevelReport
                 foreach (var posa in this.EligiblePosaRecords.OrderBy(o => o.Started)
                     .ThenBy(o => o.Ended))
                 {
-                    if (!isFirst)
+                    if (!firstRangeSeen)
                     {
                         currStart = posa.Started.Value;
                         currEnd = posa.Ended.Value;
-                        isFirst = true;
+                        firstRangeSeen = true;
                         //initial 
                         timeActiveInSeconds = (posa.Ended - posa.Started).Value.TotalSeconds;
                         continue;

@@ -22,8 +22,8 @@ namespace BL.Users.Monitoring
 
             public string overrideClosingUser { get => closingUser; set => closingUser = value; }
             public LocationDetails Location { get => location; set => location = value; }
-            public int? EventCode { get => escalationLevel; set => escalationLevel = value; }
-            public int? baseDeviceType { get => assignedUserId; set => assignedUserId = value; }
+            public int? EventCode { get => eventCode; set => eventCode = value; }
+            public int? baseDeviceType { get => baseDeviceTypeId; set => baseDeviceTypeId = value; }
         }
     }
 }

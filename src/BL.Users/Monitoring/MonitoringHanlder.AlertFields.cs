@@ -28,24 +28,24 @@ public partial class MonitoringHanlder : IMonitoringHanlder
         private int carePlanId;
         private int alertQueueId;
         private int alertGroupId;
-        private int alertPriority;
+        private int alertType;
         private WeR.Infrastructure.Enums.AdlEventModel.E_AlertType alertEventType;
-        private string alertMessage;
-        private int alertCount;
+        private string alertTypeText;
+        private int alertState;
         private DateTime alertDate;
         private string alertDescription;
-        private string alertDescription2;
-        private string alertSource;
-        private string alertNotes;
-        private int alertSeverity;
-        private int alertCategory;
+        private string param1;
+        private string param2;
+        private string param3;
+        private int alertSessionId;
+        private int subStatusGroupId;
         private string closeCode;
         private string alertInfo;
         private string closingUser;
         private LocationDetails location;
-        private int? escalationLevel;
-        private int? assignedUserId;
-        private string resolutionNote;
+        private int? eventCode;
+        private int? baseDeviceTypeId;
+        private string senderId;
 
         public int iAlrtId
         {

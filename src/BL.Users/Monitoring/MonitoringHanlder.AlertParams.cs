@@ -13,11 +13,11 @@ namespace BL.Users.Monitoring
         private partial class Alert
         {
             public string sAlrtDescription { get => alertDescription; set => alertDescription = value; }
-            public string Param1 { get => alertDescription2; set => alertDescription2 = value; }
-            public string Param2 { get => alertSource; set => alertSource = value; }
-            public string Param3 { get => alertNotes; set => alertNotes = value; }
-            public int iAlrtSessionId { get => alertSeverity; set => alertSeverity = value; }
-            public int iSubStsGrpId { get => alertCategory; set => alertCategory = value; }
+            public string Param1 { get => param1; set => param1 = value; }
+            public string Param2 { get => param2; set => param2 = value; }
+            public string Param3 { get => param3; set => param3 = value; }
+            public int iAlrtSessionId { get => alertSessionId; set => alertSessionId = value; }
+            public int iSubStsGrpId { get => subStatusGroupId; set => subStatusGroupId = value; }
         }
 
     }

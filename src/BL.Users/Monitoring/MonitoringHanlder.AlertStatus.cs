@@ -16,10 +16,10 @@ namespace BL.Users.Monitoring
         private partial class Alert
         {
             public int iAlrtGrpId { get { return alertGroupId; } set { alertGroupId = value; } }
-            public int iAlrtType { get { return alertPriority; } set { alertPriority = value; } }
+            public int iAlrtType { get { return alertType; } set { alertType = value; } }
             public E_AlertType AlertSubType { get { return alertEventType; } set { alertEventType = value; } }
-            public string sAlrtType { get { return alertMessage; } set { alertMessage = value; } }
-            public int iAlrtState { get { return alertCount; } set { alertCount = value; } }
+            public string sAlrtType { get { return alertTypeText; } set { alertTypeText = value; } }
+            public int iAlrtState { get { return alertState; } set { alertState = value; } }
             public DateTime dAlrtStatusDateTime { get { return alertDate; } set { alertDate = value; } }
         }
         #endregion

@@ -7,7 +7,7 @@ public partial class MonitoringHanlder : IMonitoringHanlder
 {
     private partial class Alert
     {
-        public string SenderId { get => this.resolutionNote; set => this.resolutionNote = value; }
+        public string SenderId { get => this.senderId; set => this.senderId = value; }
     }
 
     private class LocationDetails

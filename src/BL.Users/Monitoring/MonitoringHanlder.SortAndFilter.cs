@@ -123,7 +123,7 @@ namespace BL.Users.Monitoring
             return newList;
         }
 
-        private List<Alert> CheckIfMonitoringRowHasOpenAlertsInFilter(MonitoringResidentDTO row, List<Alert> aletrList, List<GetMonitoringEventTypes> eventTypesFilter)
+        private List<Alert> FilterOpenAlertsByPreferences(MonitoringResidentDTO row, List<Alert> aletrList, List<GetMonitoringEventTypes> eventTypesFilter)
         {
             int[] intEventTypeFilter = new int[0];
             bool isTypeFilterEmpty = true;
@@ -145,12 +145,12 @@ namespace BL.Users.Monitoring
                                                                                               p.iAlrtType)));
             return aletrList;
         }
-        private float ParseMovementLevel(string movementXml, int actCount)
+        private float ParseMovementLevel(string movementXml, int devicesCount)
         {
-            if (movementXml != "" && actCount > 0)
+            if (movementXml != "" && devicesCount > 0)
             {
                 movementXml = "<root>" + movementXml + "</root>";
-                return ((float)(XElement.Parse(movementXml).Descendants().Count() / 2)) / actCount;
+                return ((float)(XElement.Parse(movementXml).Descendants().Count() / 2)) / devicesCount;
             }
             else
                 return 0;

@@ -38,25 +38,25 @@ namespace BL.Users.Monitoring
             public int CompareTo(SystemStatus obj)
             {
                 // Must have the same Severity
-                int severityIsEquals = Severity == obj.Severity ? 0 : ((Severity == StatusSeveritiesEnum.CAT_RED || (Severity == StatusSeveritiesEnum.CAT_YELLOW && obj.Severity == StatusSeveritiesEnum.CAT_GREEN)) ? 1 : -1);
+                int severityOrder = Severity == obj.Severity ? 0 : ((Severity == StatusSeveritiesEnum.CAT_RED || (Severity == StatusSeveritiesEnum.CAT_YELLOW && obj.Severity == StatusSeveritiesEnum.CAT_GREEN)) ? 1 : -1);
 
                 // Check for State
-                int stateIsEquals = iSysState == obj.iSysState ? 0 : ((iSysState < obj.iSysState) ? 1 : -1);
+                int stateOrder = iSysState == obj.iSysState ? 0 : ((iSysState < obj.iSysState) ? 1 : -1);
 
                 // Check for equals main alert
-                int gatewayIsEquals = Math.Sign(string.CompareOrdinal(mainAlrt, obj.mainAlrt));
+                int mainAlertOrder = Math.Sign(string.CompareOrdinal(mainAlrt, obj.mainAlrt));
 
                 // Check for same Alert Num
-                int alertNumIsEquals = iAlrtNum == obj.iAlrtNum ? 0 : ((iAlrtNum > obj.iAlrtNum) ? 1 : -1);
+                int alertNumOrder = iAlrtNum == obj.iAlrtNum ? 0 : ((iAlrtNum > obj.iAlrtNum) ? 1 : -1);
 
                 // Check for same Alert
-                int alertIsEquals = alert.CompareTo(obj.alert);
+                int alertOrder = alert.CompareTo(obj.alert);
 
-                return severityIsEquals != 0 ? severityIsEquals
-                    : stateIsEquals != 0 ? stateIsEquals
-                    : gatewayIsEquals != 0 ? gatewayIsEquals
-                    : alertNumIsEquals != 0 ? alertNumIsEquals
-                    : alertIsEquals;
+                return severityOrder != 0 ? severityOrder
+                    : stateOrder != 0 ? stateOrder
+                    : mainAlertOrder != 0 ? mainAlertOrder
+                    : alertNumOrder != 0 ? alertNumOrder
+                    : alertOrder;
             }
         }
         #endregion

@@ -43,7 +43,7 @@ public partial class MonitoringHanlder : IMonitoringHanlder
 
             var openAlerts = ParseAlerts(row.OpenAlertsData);
 
-            openAlerts = CheckIfMonitoringRowHasOpenAlertsInFilter(row, openAlerts, eventTypesFilter);
+            openAlerts = FilterOpenAlertsByPreferences(row, openAlerts, eventTypesFilter);
 
             if (openAlerts.Any())
             {

@@ -113,9 +113,9 @@ namespace BL.Users.SuperAdmin
 
                 if (alertTypesWhiteList != null)
                 {
-                    var tmpAllowAlertTypes = (AllowAlertTypes)JsonConvert.DeserializeObject(alertTypesWhiteList.Value, typeof(AllowAlertTypes));
+                    var allowAlertTypes = (AllowAlertTypes)JsonConvert.DeserializeObject(alertTypesWhiteList.Value, typeof(AllowAlertTypes));
 
-                    foreach (var singleAlertTypeString in tmpAllowAlertTypes.AlertTypesWhiteList)
+                    foreach (var singleAlertTypeString in allowAlertTypes.AlertTypesWhiteList)
                     {
                         AlertTypes singleAlertTypeEnum;
                         if (Enum.TryParse(singleAlertTypeString, out singleAlertTypeEnum))

@@ -340,8 +340,8 @@ namespace LORRITOR.EventUploader.Transmitters
 			}
 			catch (WebException ex)
 			{
-				var adw = ExceptionAdditionalDataHelper.GetWebExceptionAdditionalData(ex);
-				_logger.Error(ex, nameof(Transmit), cid, serializedMessage, UserName, Url, adw);
+				var additionalData = ExceptionAdditionalDataHelper.GetWebExceptionAdditionalData(ex);
+				_logger.Error(ex, nameof(Transmit), cid, serializedMessage, UserName, Url, additionalData);
 				result = false;
 				throw new TransmitterException($"DefaultJsonTransmitter - Transmit - {ex.Message}, SubscriberId {SubscriberId}", ex);
 			}
@@ -372,12 +372,12 @@ namespace LORRITOR.EventUploader.Transmitters
 			var store = new X509Store(storeNameEnum, StoreLocation.LocalMachine);
 			store.Open(OpenFlags.ReadOnly);
 
-			var certificate = store.Certificates.Find(
+			var certificates = store.Certificates.Find(
 								X509FindType.FindBySubjectName,
 								CertificateSubject,
 								true);
 
-			return certificate;
+			return certificates;
 		}
 		public void SetBasicAuthHeader(WebRequest request, String userName, String password)
 		{

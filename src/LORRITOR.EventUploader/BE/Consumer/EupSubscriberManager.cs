@@ -366,14 +366,14 @@ namespace LORRITOR.EventUploader.BE.Consumer
                     }
                 }
             }
-            catch (FormatterException esiex)
+            catch (FormatterException ex)
             {
-                _logger.Error(esiex, "HandleMessage", $"FormatterException - SubscriberId: {Id} Message sent to failed queue, retry Counter: {message.Header.RetryCount}, TransmissionId {message.Identifier}");
+                _logger.Error(ex, "HandleMessage", $"FormatterException - SubscriberId: {Id} Message sent to failed queue, retry Counter: {message.Header.RetryCount}, TransmissionId {message.Identifier}");
                 return new MessageConsumerResponse { ResponseType = MessageConsumerResponseTypes.Failed };
             }
-            catch (TransmitterException esiex)
+            catch (TransmitterException ex)
             {
-                _logger.Error(esiex, "HandleMessage", $"TransmitterException - SubscriberId: {Id}", message.Identifier);
+                _logger.Error(ex, "HandleMessage", $"TransmitterException - SubscriberId: {Id}", message.Identifier);
                 ReportTransmitterError();
                 if (!_disableTransmission)
                 {

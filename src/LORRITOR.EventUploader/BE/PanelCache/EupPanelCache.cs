@@ -10,7 +10,7 @@ namespace LORRITOR.EventUploader.BE.PanelCache
 {
     public class EupPanelCache : IEupPanelCache
     {
-        private ConcurrentDictionary<int, int[]> _dic;
+        private ConcurrentDictionary<int, int[]> _subscribersByPanelId;
 
         private readonly ISystemParametersManager _systemParametersManager;
 
@@ -32,7 +32,7 @@ namespace LORRITOR.EventUploader.BE.PanelCache
         {
             int[] subList;
 
-            if (_dic.TryGetValue(panelId, out subList))
+            if (_subscribersByPanelId.TryGetValue(panelId, out subList))
             {
                 return subList;
             }
@@ -41,7 +41,7 @@ namespace LORRITOR.EventUploader.BE.PanelCache
 
             if (subList.Length != 0)
             {
-                return _dic.GetOrAdd(panelId, o => subList);
+                return _subscribersByPanelId.GetOrAdd(panelId, o => subList);
             }
 
             return subList;
@@ -63,7 +63,7 @@ namespace LORRITOR.EventUploader.BE.PanelCache
         {
             lock (DictLock)
             {
-                _dic = new ConcurrentDictionary<int, int[]>(PanelCacheDataAccess.GetAllPanelsData().ToDictionary(s => s.PanelId, s => s.Subscribers));
+                _subscribersByPanelId = new ConcurrentDictionary<int, int[]>(PanelCacheDataAccess.GetAllPanelsData().ToDictionary(s => s.PanelId, s => s.Subscribers));
             }
         }
 
