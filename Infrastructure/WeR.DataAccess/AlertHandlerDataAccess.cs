@@ -14,8 +14,8 @@ namespace WeR.DataAccess
             SqlDataAccess.Execute("UPDATE CpUsrTbl SET bBypass = @Bypass WHERE iCpId = @PanelId", ("PanelId", panelId), ("Bypass", bypass));
 
         /// <summary>The next sub-status number of the panel's alerts of the handling session.</summary>
-        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, int deviceCode) => SqlDataAccess.Scalar<int>(
-            "SELECT COALESCE(MAX(iSubStsId), 0) + 1 FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId = @Session", ("PanelId", panelId), ("Session", deviceCode));
+        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, int alertHandlerSessionId) => SqlDataAccess.Scalar<int>(
+            "SELECT COALESCE(MAX(iSubStsId), 0) + 1 FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId = @Session", ("PanelId", panelId), ("Session", alertHandlerSessionId));
 
         /// <summary>The rows of the caller's SELECT statement.</summary>
         public DataTable GetDataTableForSelect(string sql) => SqlDataAccess.Table(sql);

@@ -15,14 +15,14 @@ namespace WeR.DataAccess
             "ORDER BY iAlertStatusId DESC LIMIT 1", ("PanelId", panelId), ("Filter", filter));
 
         /// <summary>Saves the alert; its id.</summary>
-        public int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo, string alertMessage, int alertId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime, DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId, IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType) =>
+        public int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo, string alertMessage, int alertHandlerSessionId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime, DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId, IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType) =>
             SqlDataAccess.Scalar<int>(
                 "INSERT INTO ActvtAlrtStsTbl (iCpId, iAlertTypeId, iAlertStstus, dStatusDateTime, sAlrtInfo, sAlrt, iAlrtHndlrId, iSubStsId, sPrm1, sPrm2, sPrm3, EhcpEvent, " +
                 "PanelUtcTime, PanelTime, ServerTime, ServerUtcTime, AlertRawId, iAlertSubType, iRuleId, AlertAttributes, BaseDeviceType) VALUES (@PanelId, @Group, @State, @Time, " +
-                "@Info, @Message, @AlertId, @SubStsId, @Prm1, @Prm2, @Prm3, @EhcpEvent, @PanelUtcTime, @PanelTime, @ServerTime, @ServerUtcTime, @AlertRawId, @SubType, @RuleId, " +
+                "@Info, @Message, @HandlerId, @SubStsId, @Prm1, @Prm2, @Prm3, @EhcpEvent, @PanelUtcTime, @PanelTime, @ServerTime, @ServerUtcTime, @AlertRawId, @SubType, @RuleId, " +
                 "@Attributes, @DeviceType) RETURNING iAlertStatusId",
                 ("PanelId", iCpId), ("Group", eAlrtGroupType), ("State", alertState), ("Time", alerttDateTime), ("Info", sAlrtInfo), ("Message", alertMessage),
-                ("AlertId", alertId), ("SubStsId", subStsId), ("Prm1", sPrm1), ("Prm2", sPrm2), ("Prm3", sPrm3), ("EhcpEvent", ehcpEvent?.ToString()),
+                ("HandlerId", alertHandlerSessionId), ("SubStsId", subStsId), ("Prm1", sPrm1), ("Prm2", sPrm2), ("Prm3", sPrm3), ("EhcpEvent", ehcpEvent?.ToString()),
                 ("PanelUtcTime", panelUtcTime), ("PanelTime", panelTime), ("ServerTime", serverTime), ("ServerUtcTime", serverUtcTime), ("AlertRawId", alertRawId),
                 ("SubType", eAlrtSubType.ToString()), ("RuleId", ruleId), ("Attributes", alertAttributeCollection == null ? null : JsonConvert.SerializeObject(alertAttributeCollection)),
                 ("DeviceType", baseDeviceType?.ToString()));

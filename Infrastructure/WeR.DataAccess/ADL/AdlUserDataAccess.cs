@@ -54,7 +54,7 @@ namespace WeR.DataAccess.ADL
                 "SELECT u.UserId, u.UserName, u.FirstName, u.Email, u.Role FROM Users u WHERE u.VendorId = @VendorId AND NOT u.Archived AND u.Email LIKE @Prefix || '%' " +
                 $"AND {Roles} " +
                 "AND (@Types::text ARRAY IS NULL OR EXISTS (SELECT 1 FROM PanelUsers pu WHERE pu.UserId = u.UserId AND pu.CareGiverType = ANY(@Types::text ARRAY))) ORDER BY u.Email",
-                r => (IUserResponse)ReadResponse(r, IocManager.Instance.Resolve<IUserResponse>()),
+                r => ReadResponse(r, IocManager.Instance.Resolve<IUserResponse>()),
                 ("VendorId", vendorId), ("Prefix", emailPrefix ?? string.Empty),
                 ("Roles", userTypes?.Select(o => o.ToString()).ToArray()), ("Types", careGiverTypes?.Select(o => o.ToString()).ToArray()));
         }

@@ -36,9 +36,9 @@ namespace WeR.DataAccess.ADL
         public string GetDeviceTypeFromActvtDevTbl(int deviceRoomId) =>
             SqlDataAccess.Scalar<string>("SELECT ActivityDevType FROM ActvtDevTbl WHERE ActivityDevId = @Id", ("Id", deviceRoomId));
         /// <summary>The minimal duration of the panel's activities of the device type (e.g. TOILET_ROOM_SENSOR) in its logic set.</summary>
-        public int GetMinDurationForActivityDevType(int panelId, string devicesXml) => SqlDataAccess.Scalar<int>(
+        public int GetMinDurationForActivityDevType(int panelId, string activityDevType) => SqlDataAccess.Scalar<int>(
             "SELECT l.iMinDuration FROM CpUsrTbl c JOIN ActvtLogicTbl l ON l.iSetId = c.ActvtLogicTbl_iSetId JOIN ActvtDevTbl d ON d.ActivityDevId = l.iDevId " +
-            "WHERE c.iCpId = @PanelId AND d.ActivityDevType = @Type", ("PanelId", panelId), ("Type", devicesXml));
+            "WHERE c.iCpId = @PanelId AND d.ActivityDevType = @Type", ("PanelId", panelId), ("Type", activityDevType));
         /// <summary>Whether the panel's rooms are grouped into a combined bathroom (device 20).</summary>
         public bool PanelHasCombinedBathRoom(int panelId) =>
             SqlDataAccess.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM InstallationTbl WHERE iCpId = @PanelId AND iAssociatedDevGroup = 20)", ("PanelId", panelId));
@@ -80,9 +80,8 @@ namespace WeR.DataAccess.ADL
         /// Keeps the file (its configuration, dialing destinations and plans, mobile operators, version) and brings the
         /// panel's devices in line with it: its devices to delete go, its new and changed ones are written.
         /// </summary>
-        public void SavePanelInformationRecords(IPanelInformationRecords panelInformationRecords)
+        public void SavePanelInformationRecords(IPanelInformationRecords records)
         {
-            var records = panelInformationRecords;
             SqlDataAccess.Execute(
                 "WITH saved AS (INSERT INTO PanelInformationRecords (PanelId, FileId, FileName, Records) VALUES (@PanelId, @FileId, @FileName, CAST(@Records AS jsonb))), " +
                 "removed AS (DELETE FROM Devices WHERE PanelId = @PanelId AND DeviceIdentifier = ANY(@Deleted)) " +
@@ -255,10 +254,10 @@ namespace WeR.DataAccess.ADL
             ("DeviceIdentifier", device.DeviceIdentifier));
         /// <summary>The phone numbers of the devices paired with the user's mobile applications.</summary>
         public List<string> GetMobilePhoneNumbersInLocalFormat(int userId) =>
-            PairedPhoneNumbersInLocalFormat("JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.UserId = @Key", userId);
+            PairedPhoneNumbers("JOIN MobileApplications a ON a.Id = m.MobileApplicationId WHERE a.UserId = @Key", userId);
         /// <summary>The phone numbers of the account's paired mobile devices.</summary>
         public List<string> GetMobilePhoneNumbersInLocalFormat(string accountIdentifier) =>
-            PairedPhoneNumbersInLocalFormat("JOIN Devices d ON d.Id = m.InstallationDeviceId JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Key", accountIdentifier);
+            PairedPhoneNumbers("JOIN Devices d ON d.Id = m.InstallationDeviceId JOIN Panels p ON p.PanelId = d.PanelId WHERE p.AccountNumber = @Key", accountIdentifier);
         /// <summary>Whether a device of the serial and hardware type is saved (with a user: on one of that user's panels).</summary>
         public bool CheckDeviceSerialExists(string serialNumber, AdlHardwareDeviceTypeEnum hardwareDeviceType, int? userId = default)
         {
@@ -279,7 +278,7 @@ namespace WeR.DataAccess.ADL
                                              "d.BaseDeviceType, d.CreatedUtc, d.UpdatedUtc, d.RegistrationProcessStartUtc";
 
         /// <summary>The phone numbers of the pairings (m) the join and condition on @Key pick, as kept (E.164, as the pairing saves them).</summary>
-        private static List<string> PairedPhoneNumbersInLocalFormat(string joinAndCondition, object key) => SqlDataAccess.Query(
+        private static List<string> PairedPhoneNumbers(string joinAndCondition, object key) => SqlDataAccess.Query(
             $"SELECT m.MobilePhoneNumber FROM DeviceMobilePairings m {joinAndCondition} AND m.MobilePhoneNumber IS NOT NULL ORDER BY m.Id",
             r => r.Value<string>("MobilePhoneNumber"), ("Key", key));
 

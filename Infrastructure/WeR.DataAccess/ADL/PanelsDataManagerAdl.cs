@@ -21,7 +21,7 @@ namespace WeR.DataAccess.ADL
         /// <summary>The resident's steps of each day of the filter's period (its hourly counts added up).</summary>
         public IStepCountReportData GetStepCount(IStepCountReportFilter stepCountReportFilter)
         {
-            var result = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IStepCountReportData>();
+            var result = IocManager.Instance.Resolve<IStepCountReportData>();
             result.StepsPerDays = SqlDataAccess.Query(
                 "SELECT date_trunc('day', HourTime) AS Day, SUM(Steps) AS Steps FROM ResidentHourlySteps " +
                 "WHERE UserId = @PatientId AND HourTime >= @FromDate AND HourTime <= @TillDate GROUP BY date_trunc('day', HourTime) ORDER BY Day",
@@ -37,7 +37,7 @@ namespace WeR.DataAccess.ADL
                 "SELECT NoActivityReportInterval, LastActivityFileReceivedUtc, TimeZoneId FROM Panels WHERE PanelId = @PanelId",
                 r =>
                 {
-                    var panel = WeR.Infrastructure.Infrastructure.Ioc.IocManager.Instance.Resolve<IPanelData>();
+                    var panel = IocManager.Instance.Resolve<IPanelData>();
                     panel.NoActivityReportInterval = r.Value<int?>("NoActivityReportInterval");
                     panel.LastActivityFileReceivedUtc = r.Value<DateTime?>("LastActivityFileReceivedUtc");
                     panel.TimeZoneId = r.Value<int?>("TimeZoneId");
@@ -49,7 +49,7 @@ namespace WeR.DataAccess.ADL
             SqlDataAccess.Scalar<string>("SELECT AccountNumber FROM Panels WHERE PanelId = @PanelId", ("PanelId", panelId));
         public void SavePanelStatusLog(int panelId, DateTime panelUtcTime, IEHCP_CP_STATUS_INFO panelStatus) =>
             SqlDataAccess.Execute("INSERT INTO PanelStatusLog (PanelId, PanelUtcTime, Status) VALUES (@PanelId, @PanelUtcTime, @Status)",
-                ("PanelId", panelId), ("PanelUtcTime", panelUtcTime), ("Status", Newtonsoft.Json.JsonConvert.SerializeObject(panelStatus)));
+                ("PanelId", panelId), ("PanelUtcTime", panelUtcTime), ("Status", JsonConvert.SerializeObject(panelStatus)));
         public int? GetPanelIdByAccountIdentifier(string accountIdentifier)
         {
             return SqlDataAccess.Scalar<int?>("SELECT PanelId FROM Panels WHERE AccountNumber = @Account", ("Account", accountIdentifier));

@@ -61,9 +61,9 @@ namespace Adl.Tests.Users
             users.DeactivateUser(eve.UserId);
             users.DeleteUser(bob.UserId);
 
-            Assert.Equal(new[] { resident.UserName }, users.GetUsers(new UserFilter { VendorId = 1 }).Select(o => ((IUserResponse)o).UserName));
-            Assert.Equal(new[] { "eve" }, users.GetDeactivateUser(new UserFilter { VendorId = 1 }).Select(o => ((IUserResponse)o).UserName));
-            Assert.Equal(new[] { "bob" }, users.GetDeleteUsers(new DeleteUserFilter { VendorId = 1 }).Select(o => ((IUserResponse)o).UserName));
+            Assert.Equal(new[] { resident.UserName }, users.GetUsers(new UserFilter { VendorId = 1 }).Select(o => o.UserName));
+            Assert.Equal(new[] { "eve" }, users.GetDeactivateUser(new UserFilter { VendorId = 1 }).Select(o => o.UserName));
+            Assert.Equal(new[] { "bob" }, users.GetDeleteUsers(new DeleteUserFilter { VendorId = 1 }).Select(o => o.UserName));
             Assert.Null(users.GetUser("bob"));
             Assert.Equal(2, users.GetUsersForAccount("A100", 0).Count);
         }

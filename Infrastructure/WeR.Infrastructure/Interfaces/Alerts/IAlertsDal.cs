@@ -12,7 +12,7 @@ namespace WeR.Infrastructure.Interfaces.Alerts
         int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, int filter);
 
         int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo,
-            string alertMessage, int alertId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime,
+            string alertMessage, int alertHandlerSessionId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime,
             DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId,
             IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType);
 

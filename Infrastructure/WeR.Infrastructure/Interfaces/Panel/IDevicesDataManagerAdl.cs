@@ -19,7 +19,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
         IDeviceAdl GetDeviceByRowId(string deviceIdentifier, int panelId);
         IDeviceAdl GetDeviceByPanelDeviceNumberFamily(int panelId, int deviceFamily, int deviceRoomId);
         string GetDeviceTypeFromActvtDevTbl(int deviceRoomId);
-        int GetMinDurationForActivityDevType(int panelId, string devicesXml);
+        int GetMinDurationForActivityDevType(int panelId, string activityDevType);
         bool PanelHasCombinedBathRoom(int panelId);
         int GetDeviceIdByDeviceIdentifier(string deviceIdentifier);
         void SaveDeviceAssociations(string accountIdentifier, IDeviceAdl device);
