@@ -326,7 +326,7 @@ namespace BL.Analysis.ProcessTypes
             SqlDataReader cDataReader = null;
             SqlDatabase cDbConnett = null, cDbGRead = null;
             int iDevRoomID = 0, iDevID = 0, iActionId = 0, iNumOfActivity = 0;
-            int iDevIdold = 0, iDevRoomNum = 0, iDevRoomNumold = 0;
+            int iCpIdOld = 0, iDevRoomNum = 0, iDevRoomNumold = 0;
             int iPatternNm = 0;
             double iDurSum = 0;
             DateTime dtDvStart = Convert.ToDateTime("01/01/01"), dtActStart = Convert.ToDateTime("01/01/01");
@@ -370,14 +370,14 @@ namespace BL.Analysis.ProcessTypes
                 {
                     while (cDataReader.Read())
                     {
-                        int iDevID_Tmp = 1, iActvtId_Tmp = 2, iDatTm_Tmp = 3, iActvtDevId_Tmp = 4, icActvtDur_Tmp = 5, iActvtrmId_Tmp = 6;
-                        if (iDevIdold != cDataReader.GetInt32(iDevID_Tmp))
+                        int iCpIdCol = 1, iDateTimeCol = 2, iActvtDevIdCol = 3, iDurationCol = 4, iDevRoomIdCol = 5, iAssocDevGrpCol = 6;
+                        if (iCpIdOld != cDataReader.GetInt32(iCpIdCol))
                         {
-                            dtActStart = cDataReader.GetDateTime(iActvtId_Tmp);
+                            dtActStart = cDataReader.GetDateTime(iDateTimeCol);
                             iNumOfActivity = 1;
-                            iDurSum = cDataReader.IsDBNull(iActvtDevId_Tmp) ? 0 : cDataReader.GetDouble(iActvtDevId_Tmp);
+                            iDurSum = cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                             activityDurTmp = iDurSum;
-                            iPatternNm = cDataReader.IsDBNull(iActvtrmId_Tmp) ? 0 : cDataReader.GetInt32(iActvtrmId_Tmp);
+                            iPatternNm = cDataReader.IsDBNull(iAssocDevGrpCol) ? 0 : cDataReader.GetInt32(iAssocDevGrpCol);
 
                             if (iPatternNm != 0)
                             {
@@ -386,9 +386,9 @@ namespace BL.Analysis.ProcessTypes
                             }
                         }
 
-                        iDevRoomNum = cDataReader.IsDBNull(icActvtDur_Tmp) ? cDataReader.GetInt32(iDatTm_Tmp) : cDataReader.GetInt32(icActvtDur_Tmp);
+                        iDevRoomNum = cDataReader.IsDBNull(iDevRoomIdCol) ? cDataReader.GetInt32(iActvtDevIdCol) : cDataReader.GetInt32(iDevRoomIdCol);
 
-                        iDevRoomNmtmp = cDataReader.IsDBNull(iActvtrmId_Tmp) ? 0 : cDataReader.GetInt32(iActvtrmId_Tmp);
+                        iDevRoomNmtmp = cDataReader.IsDBNull(iAssocDevGrpCol) ? 0 : cDataReader.GetInt32(iAssocDevGrpCol);
 
                         if (iDevRoomNum != iDevRoomNumold)
                         {
@@ -397,8 +397,8 @@ namespace BL.Analysis.ProcessTypes
                                 if (iActionId == 1)
                                 {
                                     iActionId = cDbConnett.Insert("ActionTbl", "[iCpId],[iDevId],[StartTime],[EndTime],[Duration],[iNumOfActvt],[iDevRoomId]",
-                                        iDevIdold + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(2) : dtActStart) +
-                                        "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iActvtId_Tmp)) + "'," + iDurSum + ","
+                                        iCpIdOld + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(iDateTimeCol) : dtActStart) +
+                                        "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iDateTimeCol)) + "'," + iDurSum + ","
                                         + iNumOfActivity + "," + iDevRoomNumold, "[iActionId]");
                                     foreach (string sActvtIds_Tmp in sActvtIds.Replace("[ActvtId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => !string.IsNullOrEmpty(o)))
                                     {
@@ -408,12 +408,12 @@ namespace BL.Analysis.ProcessTypes
                                 }
                                 else
                                 {
-                                    table.Rows.Add(new object[] { iDevIdold, iDevID, String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(iActvtId_Tmp) : dtActStart), String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iActvtId_Tmp)), iDurSum, iNumOfActivity, iDevRoomNumold });
+                                    table.Rows.Add(new object[] { iCpIdOld, iDevID, String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(iDateTimeCol) : dtActStart), String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iDateTimeCol)), iDurSum, iNumOfActivity, iDevRoomNumold });
 
                                     if (iPatternNm != iDevRoomNmtmp && iDevRoomNmtmp == 0)
                                     {
-                                        table.Rows.Add(new object[] { iDevIdold, iPatternNm, String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(2) : dtLastExitTime), 
-                                            String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iActvtId_Tmp)), activityDurTmp, iNumOfActivitytmp, iPatternNm });
+                                        table.Rows.Add(new object[] { iCpIdOld, iPatternNm, String.Format("{0:yyyy-MM-dd HH:mm:ss}", iDevID == 0 ? cDataReader.GetDateTime(iDateTimeCol) : dtLastExitTime), 
+                                            String.Format("{0:yyyy-MM-dd HH:mm:ss}", cDataReader.GetDateTime(iDateTimeCol)), activityDurTmp, iNumOfActivitytmp, iPatternNm });
                                     }
 
                                     foreach (string sActvtIds_Tmp in sActvtIds.Replace("[ActvtId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => !string.IsNullOrEmpty(o)))
@@ -426,52 +426,52 @@ namespace BL.Analysis.ProcessTypes
 
                             if (iDevRoomNmtmp != 0 && iPatternNm == 0)
                             {
-                                dtLastExitTime = cDataReader.GetDateTime(2);
-                                activityDurTmp = cDataReader.IsDBNull(4) ? 0 : cDataReader.GetDouble(4);
+                                dtLastExitTime = cDataReader.GetDateTime(iDateTimeCol);
+                                activityDurTmp = cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                                 iNumOfActivitytmp = 1;
                             }
                             else if (iDevRoomNmtmp != 0 && iPatternNm != 0)
                             {
-                                activityDurTmp += cDataReader.IsDBNull(4) ? 0 : cDataReader.GetDouble(4);
+                                activityDurTmp += cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                                 ++iNumOfActivitytmp;
                             }
-                            dtActStart = cDataReader.GetDateTime(2);
+                            dtActStart = cDataReader.GetDateTime(iDateTimeCol);
                             iNumOfActivity = 1;
-                            iDurSum = cDataReader.IsDBNull(4) ? 0 : cDataReader.GetDouble(4);
+                            iDurSum = cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                             sActvtIds = "[ActvtId]=" + cDataReader.GetInt32(0);
                         }
                         else
                         {
                             sActvtIds += " OR [ActvtId]=" + cDataReader.GetInt32(0);
-                            iDurSum += cDataReader.IsDBNull(4) ? 0 : cDataReader.GetDouble(4);
+                            iDurSum += cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                             ++iNumOfActivity;
 
                             if (iDevRoomNmtmp != 0)
                             {
-                                activityDurTmp += cDataReader.IsDBNull(4) ? 0 : cDataReader.GetDouble(4);
+                                activityDurTmp += cDataReader.IsDBNull(iDurationCol) ? 0 : cDataReader.GetDouble(iDurationCol);
                                 ++iNumOfActivitytmp;
                             }
                         }
-                        iDevIdold = cDataReader.GetInt32(1);
+                        iCpIdOld = cDataReader.GetInt32(iCpIdCol);
                         iDevRoomNumold = iDevRoomNum;
-                        iDevID = cDataReader.GetInt32(3);
-                        iPatternNm = cDataReader.IsDBNull(6) ? 0 : cDataReader.GetInt32(6);
+                        iDevID = cDataReader.GetInt32(iActvtDevIdCol);
+                        iPatternNm = cDataReader.IsDBNull(iAssocDevGrpCol) ? 0 : cDataReader.GetInt32(iAssocDevGrpCol);
                     }
                     //Update Action table
                     if (sActvtIds != "")
                     {
                         if (iActionId == 1)
                         {
-                            iActionId = cDbConnett.Insert("ActionTbl", "[iCpId],[iDevId],[StartTime],[EndTime],[Duration],[iNumOfActvt],[iDevRoomId]", iDevIdold + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart) + "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart.AddMinutes(iDurSum)) + "'," + iDurSum + "," + iNumOfActivity + "," + iDevRoomNumold, "[iActionId]");
+                            iActionId = cDbConnett.Insert("ActionTbl", "[iCpId],[iDevId],[StartTime],[EndTime],[Duration],[iNumOfActvt],[iDevRoomId]", iCpIdOld + "," + iDevID + ",'" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart) + "','" + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart.AddMinutes(iDurSum)) + "'," + iDurSum + "," + iNumOfActivity + "," + iDevRoomNumold, "[iActionId]");
                         }
                         else
                         {
-                            table.Rows.Add(new object[] { iDevIdold, iDevID, String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart), String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart.AddMinutes(iDurSum)), iDurSum, iNumOfActivity, iDevRoomNumold });
+                            table.Rows.Add(new object[] { iCpIdOld, iDevID, String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart), String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtActStart.AddMinutes(iDurSum)), iDurSum, iNumOfActivity, iDevRoomNumold });
                         }
 
                         if (iPatternNm != iDevRoomNmtmp && iDevRoomNmtmp == 0)
                         {
-                            table.Rows.Add(new object[] { iDevIdold, iPatternNm, String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtLastExitTime), String.Format("{0:yyyy-MM-dd HH:mm:ss}",
+                            table.Rows.Add(new object[] { iCpIdOld, iPatternNm, String.Format("{0:yyyy-MM-dd HH:mm:ss}", dtLastExitTime), String.Format("{0:yyyy-MM-dd HH:mm:ss}",
                                 dtActStart.AddMinutes(activityDurTmp)), activityDurTmp, iNumOfActivitytmp, iPatternNm });
                         }
 
