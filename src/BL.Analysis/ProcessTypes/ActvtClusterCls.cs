@@ -89,7 +89,7 @@ namespace BL.Analysis.ProcessTypes
             SqlDatabase cDbConnett3 = null;
 
             double dActvtPrev = 0, dActvtAcmlt = 0;
-            int iPrev = 0, pClusterId = 0, iGrpRecCount = 0, iCountZero = 0;
+            int iPrevDevId = 0, iPrevCpId = 0, iPrevDevRoomId = 0, iActCount = 0;
             double iInactvtDur = 0;
             int iClusterId = 0, pGrpId = 0;
             bool bDo = false;
@@ -133,7 +133,7 @@ namespace BL.Analysis.ProcessTypes
                     while (DbRder2.Read())
                     {
                         // if previous is not the 1st
-                        if(iPrev > 0)
+                        if(iPrevDevId > 0)
                         {
                             dDt_2 = DbRder2.GetDateTime(3);
                             
@@ -144,12 +144,12 @@ namespace BL.Analysis.ProcessTypes
                                 bDo = true;
 
                             dActvtAcmlt += dActvtPrev;
-                            iCountZero++;
+                            iActCount++;
                         }
                         else
                         {
                             dTempSt = DbRder2.GetDateTime(3);
-                            iCountZero = 0;
+                            iActCount = 0;
                             dActvtAcmlt = 0;
                         }
 
@@ -163,10 +163,10 @@ namespace BL.Analysis.ProcessTypes
                             if(iClusterId == 1)
                             {
                                 iClusterId = cDbConnett.Insert("[ClusterTbl]", "[iCpId], [iDevId] , [StartTime] ,[EndTime] ,[Duration],[ActvtCount],[ActvtAcmltDur], [ClusterGroupId] ,[GroupId],[iDevRoomId]",
-                                pClusterId + "," + iPrev + ",'"
+                                iPrevCpId + "," + iPrevDevId + ",'"
                                 + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dTempSt) + "','"
-                                + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dCurrStart) + "'," + dt.TotalMinutes + "," + iCountZero + "," + dActvtAcmlt + ","
-                                + pGrpId + "," + iClusterId + "," + iGrpRecCount, "[ClusterId]");
+                                + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dCurrStart) + "'," + dt.TotalMinutes + "," + iActCount + "," + dActvtAcmlt + ","
+                                + pGrpId + "," + iClusterId + "," + iPrevDevRoomId, "[ClusterId]");
 
                                 // since we can't get iClusterId, we add a column in iAnd use temp table
                                 foreach (var sAct in sSvActvIds.Replace("[iActionId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => !string.IsNullOrEmpty(o)))
@@ -179,7 +179,7 @@ namespace BL.Analysis.ProcessTypes
                             else
                             {
                                 
-                                table.Rows.Add(new object[] { pClusterId, iPrev, dTempSt, dCurrStart, dt.TotalMinutes, iCountZero, dActvtAcmlt, pGrpId, iClusterId, iGrpRecCount });
+                                table.Rows.Add(new object[] { iPrevCpId, iPrevDevId, dTempSt, dCurrStart, dt.TotalMinutes, iActCount, dActvtAcmlt, pGrpId, iClusterId, iPrevDevRoomId });
 
                                 // create new cluster on existing cluster list
                                 foreach (var sAct in sSvActvIds.Replace("[iActionId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => !string.IsNullOrEmpty(o)))
@@ -189,7 +189,7 @@ namespace BL.Analysis.ProcessTypes
                                 iClusterId++;
                             }
                             dTempSt = DbRder2.GetDateTime(3);
-                            iCountZero = 0;
+                            iActCount = 0;
                             dActvtAcmlt = 0;
                             bDo = false;
                             sSvActvIds = "[iActionId] = " + DbRder2.GetInt32(0);
@@ -200,9 +200,9 @@ namespace BL.Analysis.ProcessTypes
                         }
 
                         // get current row data
-                        pClusterId = DbRder2.GetInt32(1);
-                        iPrev = DbRder2.GetInt32(2);
-                        iGrpRecCount = (DbRder2.IsDBNull(7)) ? DbRder2.GetInt32(2) : DbRder2.GetInt32(7);
+                        iPrevCpId = DbRder2.GetInt32(1);
+                        iPrevDevId = DbRder2.GetInt32(2);
+                        iPrevDevRoomId = (DbRder2.IsDBNull(7)) ? DbRder2.GetInt32(2) : DbRder2.GetInt32(7);
                         dPrev = DbRder2.GetDateTime(3);
                         dCurrEnd = DbRder2.GetDateTime(4);
                         dActvtPrev = DbRder2.GetDouble(5);                        
@@ -212,7 +212,7 @@ namespace BL.Analysis.ProcessTypes
                     if (sSvActvIds != "")
                     {
                         dActvtAcmlt += dActvtPrev;
-                        iCountZero++;
+                        iActCount++;
                         dt = dCurrEnd.Subtract(dTempSt);
                         dCurrStart = dCurrEnd;
 
@@ -220,10 +220,10 @@ namespace BL.Analysis.ProcessTypes
                         if(iClusterId == 1)
                         {
                             iClusterId = cDbConnett.Insert("[ClusterTbl]", "[iCpId], [iDevId] , [StartTime] ,[EndTime] ,[Duration],[ActvtCount],[ActvtAcmltDur], [ClusterGroupId] ,[GroupId],[iDevRoomId]",
-                                pClusterId + "," + iPrev + ",'"
+                                iPrevCpId + "," + iPrevDevId + ",'"
                                 + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dTempSt) + "','"
-                                + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dCurrStart) + "'," + dt.TotalMinutes + "," + iCountZero + "," + dActvtAcmlt + ","
-                                + pGrpId + "," + iClusterId + "," + iGrpRecCount, "[ClusterId]");
+                                + String.Format("{0:yyyy-MM-dd HH:mm:ss}", dCurrStart) + "'," + dt.TotalMinutes + "," + iActCount + "," + dActvtAcmlt + ","
+                                + pGrpId + "," + iClusterId + "," + iPrevDevRoomId, "[ClusterId]");
 
                             // since we can't get iClusterId, we add a column in iAnd use temp table
                             foreach (var sAct in sSvActvIds.Replace("[iActionId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => (!string.IsNullOrEmpty(o))))
@@ -233,7 +233,7 @@ namespace BL.Analysis.ProcessTypes
                         }
                         else
                         {
-                            table.Rows.Add(new object[] { pClusterId, iPrev, dTempSt, dCurrStart, dt.TotalMinutes, iCountZero, dActvtAcmlt, pGrpId, iClusterId, iGrpRecCount });
+                            table.Rows.Add(new object[] { iPrevCpId, iPrevDevId, dTempSt, dCurrStart, dt.TotalMinutes, iActCount, dActvtAcmlt, pGrpId, iClusterId, iPrevDevRoomId });
 
                             // since we can't get iClusterId, we add a column in iAnd use temp table
                             foreach (var sAct in sSvActvIds.Replace("[iActionId]", "").Replace("OR", "").Replace(" ", "").Split('=').Where(o => (!string.IsNullOrEmpty(o))))
@@ -586,12 +586,12 @@ namespace BL.Analysis.ProcessTypes
             int iTempCnt = 0;
             
             // each panel
-            foreach (String sTemp in sCpInRange)
+            foreach (String sCpId in sCpInRange)
             {
                 // each device
-                foreach (String sTemp2 in GetCpDvTypeInRange(sTemp, iFromId, iToId))
+                foreach (String sDvTypeId in GetCpDvTypeInRange(sCpId, iFromId, iToId))
                 {
-                    logger.Info(String.Format("Creating cluster row: {0} for panelId: {1}", iTempCnt++, sTemp), 
+                    logger.Info(String.Format("Creating cluster row: {0} for panelId: {1}", iTempCnt++, sCpId), 
                         true, MethodPhase.IN_PROGRESS, null, "UpdateMe");
                     #region Prepare data table
 
@@ -603,7 +603,7 @@ namespace BL.Analysis.ProcessTypes
                     tableAction.Columns.Add(new DataColumn("iActionId", typeof(Int32)));
                     tableAction.Columns.Add(new DataColumn("iClusterId", typeof(Int32)));
 
-                    // Step 3: Add the DataColumn using the constructor. (CLUSTER)
+                    // Add the DataColumn using the constructor. (CLUSTER)
                     tableCluster.Columns.Add("iCpId", Type.GetType("System.Int32"));
                     tableCluster.Columns.Add("iDevId", Type.GetType("System.Int32"));
                     tableCluster.Columns.Add("StartTime", Type.GetType("System.DateTime"));
@@ -617,7 +617,7 @@ namespace BL.Analysis.ProcessTypes
                     #endregion
 
                     StartUpdate(iFromId, iToId,                            
-                        sTemp, sTemp2, GetClustSpan(sTemp, Int32.Parse(sTemp2)),
+                        sCpId, sDvTypeId, GetClustSpan(sCpId, Int32.Parse(sDvTypeId)),
                         ref tableAction, ref tableCluster);
                     
                     #region insert the date using a bulk of all clusters!

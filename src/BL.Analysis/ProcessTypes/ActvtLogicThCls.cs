@@ -246,12 +246,12 @@ namespace BL.Analysis.ProcessTypes
             SqlDatabase sqlDb = null;
             try
             {
-                double primaryTh = 0.0, averageVal = 0.0, minVal = 0.0, maxVal = 0.0;
+                double dAvg = 0.0, dStdDev = 0.0, minVal = 0.0, maxVal = 0.0;
                 sqlDb = new SqlDatabase();
-                var dToday = DateTime.Now;
-                dToday = dToday.AddDays(-HIST_WIND_SPAN);
+                var dtWndStart = DateTime.Now;
+                dtWndStart = dtWndStart.AddDays(-HIST_WIND_SPAN);
                 var dEnd = DateTime.Now;
-                var strHistWnd = "( [StartTime]>'" + string.Format("{0:yyyy-MM-dd}", dToday) +
+                var strHistWnd = "( [StartTime]>'" + string.Format("{0:yyyy-MM-dd}", dtWndStart) +
                                  "  00:00:00.000' AND [StartTime]<'" +
                                  string.Format("{0:yyyy-MM-dd}", dEnd) + " 00:00:00.000')";
                 var oUsrPrsnce = new UserPrsnceCls();
@@ -571,8 +571,8 @@ namespace BL.Analysis.ProcessTypes
                         {
                             if (sqlResults.Read())
                             {
-                                primaryTh = sqlResults.IsDBNull(0) ? 0.0 : sqlResults.GetDouble(0);
-                                averageVal = sqlResults.IsDBNull(1) ? 0.0 : sqlResults.GetDouble(1);
+                                dAvg = sqlResults.IsDBNull(0) ? 0.0 : sqlResults.GetDouble(0);
+                                dStdDev = sqlResults.IsDBNull(1) ? 0.0 : sqlResults.GetDouble(1);
                                 minVal = sqlResults.IsDBNull(2) ? 0.0 : sqlResults.GetDouble(2);
                                 maxVal = sqlResults.IsDBNull(3) ? 0.0 : sqlResults.GetDouble(3);
                             }
@@ -599,27 +599,27 @@ namespace BL.Analysis.ProcessTypes
                         iDaysAtHome = (iDaysAtHome < primaryCount) ? primaryCount : iDaysAtHome;
                         var dValidity = (iDaysAtHome == 0) ? 0.0 : (double)primaryCount / iDaysAtHome;
                         var sStdPrtVal = (pRuleParms.dHeuristicMargin * sMarginConst);
-                        sStdPrtVal += primaryTh < averageVal
+                        sStdPrtVal += dAvg < dStdDev
                             ? 0.0
                             : (pRuleParms.dHeuristicMargin * sMarginStd *
-                               (1 - (primaryTh == 0.0
+                               (1 - (dAvg == 0.0
                                    ? 0.0
-                                   : averageVal / primaryTh)));
+                                   : dStdDev / dAvg)));
                         sStdPrtVal += (pRuleParms.dHeuristicMargin * sMarginCount *
                             (1 - dValidity));
-                        var dTh = averageVal + sStdPrtVal;
-                        var dMid = averageVal * 1.5 + sStdPrtVal;
+                        var dTh = dStdDev + sStdPrtVal;
+                        var dMid = dStdDev * 1.5 + sStdPrtVal;
                         dMid = dMid < pRuleParms.dHeuristicMargin * 0.7
                             ? pRuleParms.dHeuristicMargin * 0.7
                             : dMid;
-                        var dHigh = averageVal * 2 + sStdPrtVal;
+                        var dHigh = dStdDev * 2 + sStdPrtVal;
                         dHigh = dHigh < pRuleParms.dHeuristicMargin
                             ? pRuleParms.dHeuristicMargin
                             : dHigh;
                         sqlDb.Insert("[ActvtLogicThresholdTbl]",
                             "[iCpId] ,[iReportSetId] ,[dProbability] ,[dAverage],[dStdv],[dMin],[dMax],[ThresholdLow],[ThresholdMid],[ThresholdHigh]",
                             "" + sCpId + "," + pRuleParms.iRuleId + "," + dValidity.ToString(CultureInfo.InvariantCulture) +
-                            "," + primaryTh.ToString(CultureInfo.InvariantCulture) + "," + averageVal.ToString(CultureInfo.InvariantCulture) +
+                            "," + dAvg.ToString(CultureInfo.InvariantCulture) + "," + dStdDev.ToString(CultureInfo.InvariantCulture) +
                             "," + minVal.ToString(CultureInfo.InvariantCulture) + "," + maxVal.ToString(CultureInfo.InvariantCulture) +
                             "," + dTh.ToString(CultureInfo.InvariantCulture) + "," + dMid.ToString(CultureInfo.InvariantCulture) +
                             "," + dHigh.ToString(CultureInfo.InvariantCulture) + "");

@@ -219,7 +219,7 @@ namespace BL.Analysis.ProcessTypes
         {
             SqlDataReader dr = null;
             SqlDatabase cls = null;
-            int iIntrlStrt = 0, iIntrlEnd = 0, iActvtGrd = 0, iActvtCnt = 0, iAtHm = 0, iCrntIntrStrt = 0, iDurtn = 0, iPrevIntrStrt = 0;
+            int iIntrlStrt = 0, iIntrlEnd = 0, iActvtGrd = 0, iActvtCnt = 0, iAtHm = 0, iNextNbrGrade = 0, iDurtn = 0, iPrevNbrGrade = 0;
             double iConsistence = 0, iReliability = 0;
             bool bStop = false;
 
@@ -277,24 +277,24 @@ namespace BL.Analysis.ProcessTypes
                     while (!bNoNbr && iActvtGrd < SNSTVT_TH)
                     {
                         //get the neighborn start blocks
-                        iPrevIntrStrt = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
+                        iPrevNbrGrade = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
                                                                    + " AND [AnalysisTypeId]=" + sAnlsTypeId + " AND [iState]=0 AND [iIntrvId] =" + (iIntrlStrt != 0 ? (iIntrlStrt - 1).ToString() : "23"));
 
-                        iCrntIntrStrt = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
+                        iNextNbrGrade = cls.GetId("[HistogramTbl]", "[iActvtGrade]", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
                                                                     + " AND [AnalysisTypeId]=" + sAnlsTypeId + " AND [iState]=0 AND [iIntrvId] =" + (iIntrlEnd != 23 ? (iIntrlEnd + 1).ToString() : "0"));
-                        bNoNbr = iPrevIntrStrt == 0 && iCrntIntrStrt == 0;
+                        bNoNbr = iPrevNbrGrade == 0 && iNextNbrGrade == 0;
 
                         if (!bNoNbr)
                         {
-                            iIntrlStrt = iPrevIntrStrt > iCrntIntrStrt ? iIntrlStrt != 0 ? (iIntrlStrt - 1) : 23 : iIntrlStrt;
-                            iIntrlEnd = iCrntIntrStrt >= iPrevIntrStrt ? iIntrlEnd != 23 ? (iIntrlEnd + 1) : 0 : iIntrlEnd;
+                            iIntrlStrt = iPrevNbrGrade > iNextNbrGrade ? iIntrlStrt != 0 ? (iIntrlStrt - 1) : 23 : iIntrlStrt;
+                            iIntrlEnd = iNextNbrGrade >= iPrevNbrGrade ? iIntrlEnd != 23 ? (iIntrlEnd + 1) : 0 : iIntrlEnd;
 
                             iDurtn++;
 
                             //Update state of the blocks that will be used to create the new grade
                             cls.UpdateTbl("[HistogramTbl]", "[iState]=1", "[iCpId]=" + sCpId + " AND [iDevTypeId]=" + sDvTypeId
                                                                  + " AND [AnalysisTypeId]=" + sAnlsTypeId
-                                                                 + " AND [iIntrvId] =" + (iCrntIntrStrt >= iPrevIntrStrt ? iIntrlEnd : iIntrlStrt));
+                                                                 + " AND [iIntrvId] =" + (iNextNbrGrade >= iPrevNbrGrade ? iIntrlEnd : iIntrlStrt));
                             iActvtGrd = GetGradeBtwn(sCpId, sDvTypeId, dtFrom, dtTo, iTtlDays, iIntrlStrt, iIntrlEnd, sAnlsTypeId,
                                                                 ref iConsistence, ref iReliability, ref iActvtCnt, ref iAtHm);
                         }
@@ -357,11 +357,11 @@ namespace BL.Analysis.ProcessTypes
                 bool bIsCntr = false;
 
                 DateTime dtTo = DateTime.Now;
-                DateTime dtToTmp = dtTo.AddDays(-1 * HIST_WIND_SPAN);
+                DateTime dtWndStart = dtTo.AddDays(-1 * HIST_WIND_SPAN);
                 DateTime dtFirstAct = DateTime.Now;
 
                 //get the first time there was presence detection
-                dr = cls.SelectData("[DailyPatternTbl]", "TOP 1 [dDailyPatternDt]", "[iCpId] =" + sCpId + " AND [AnalysisTypeId]=2 AND [dDailyPatternDt]>='" + string.Format("{0:yyyy-MM-dd}", dtToTmp) + " 00:00:00'", "1 ASC");
+                dr = cls.SelectData("[DailyPatternTbl]", "TOP 1 [dDailyPatternDt]", "[iCpId] =" + sCpId + " AND [AnalysisTypeId]=2 AND [dDailyPatternDt]>='" + string.Format("{0:yyyy-MM-dd}", dtWndStart) + " 00:00:00'", "1 ASC");
                 if (dr != null)
                 {
                     if (dr.Read() && !dr.IsDBNull(0))
@@ -385,8 +385,8 @@ namespace BL.Analysis.ProcessTypes
 #pragma warning disable CS0162 // Unreachable code detected
                         if (UpdateAnalysisConstants.iSaveInterval == 1)
                         {
-                            iCntTmp = GetCntBtwn(sCpId, sDvTypeId, i, dtToTmp, dtTo, "1");   //enter the new data in the window time
-                            iCntTmpPrsns = GetCntBtwn(sCpId, "2", i, dtToTmp, dtTo, "2");   //enter the new data in the window time
+                            iCntTmp = GetCntBtwn(sCpId, sDvTypeId, i, dtWndStart, dtTo, "1");   //enter the new data in the window time
+                            iCntTmpPrsns = GetCntBtwn(sCpId, "2", i, dtWndStart, dtTo, "2");   //enter the new data in the window time
                             TimeSpan tmpTtlDys = dtTo.Subtract(dtFirstAct);
                             iTtlDays = (int)tmpTtlDys.TotalDays;
                             iTtlDays = iTtlDays < HIST_WIND_SPAN ? iTtlDays : HIST_WIND_SPAN; // if the period of time has been passedd already count expected days
@@ -399,8 +399,8 @@ namespace BL.Analysis.ProcessTypes
                             iCntTmp = GetCntBtwn(sCpId, sDvTypeId, i, dtFromTap, dtToTmpTmp, "1");   //enter the new data in the window time
                             iCntTmpPrsns = GetCntBtwn(sCpId, "2", i, dtFromTap, dtToTmpTmp, "2");   //enter the new data in the window time
 
-                            dtFromTap = dtToTmp;
-                            dtToTmpTmp = dtToTmp.AddDays(iUpdtIntrvl);
+                            dtFromTap = dtWndStart;
+                            dtToTmpTmp = dtWndStart.AddDays(iUpdtIntrvl);
                             iCntTmpTmp = GetCntBtwn(sCpId, sDvTypeId, i, dtFromTap, dtToTmpTmp, "1");   //enter the new data in the window time
                             iCntTmpTmpPrsns = GetCntBtwn(sCpId, "2", i, dtFromTap, dtToTmpTmp, "2");   //enter the new data in the window time
 
@@ -429,11 +429,11 @@ namespace BL.Analysis.ProcessTypes
                         double dbGrade = dbConsistency * dbReliability;
 
                         //Insert the data in the table
-                        table.Rows.Add(dtToTmp, dtTo, int.Parse(sCpId), int.Parse(sDvTypeId), int.Parse(sDvTypeId), DV_HIST_TYPE_ID, i, iTtlDays, iCntPrsns,
+                        table.Rows.Add(dtWndStart, dtTo, int.Parse(sCpId), int.Parse(sDvTypeId), int.Parse(sDvTypeId), DV_HIST_TYPE_ID, i, iTtlDays, iCntPrsns,
                                                                 iCnt, (dbConsistency * 100), (dbReliability * 100), dbGrade * 100);
 
                         // Debug
-                        UpdateAnalysisConstants.logger.Debug($"Insert into HistogramTbl table: [dtFrom] = {dtToTmp:yyyy-MM-dd HH:mm:ss}, [dtTo] = {dtTo:yyyy-MM-dd HH:mm:ss} ,[iCpId] = {sCpId} ," +
+                        UpdateAnalysisConstants.logger.Debug($"Insert into HistogramTbl table: [dtFrom] = {dtWndStart:yyyy-MM-dd HH:mm:ss}, [dtTo] = {dtTo:yyyy-MM-dd HH:mm:ss} ,[iCpId] = {sCpId} ," +
                                                                               $"[iDevTypeId] = {sDvTypeId.ToString()}, [iDevRoomId] ={sDvTypeId}, [AnalysisTypeId] = {DV_HIST_TYPE_ID.ToString()}, [iIntrvId] = {i.ToString()}," +
                                                                               $"[iTotalDys] = {iTtlDays.ToString()} , [iCountAtHome] = {iCntPrsns.ToString()} ," +
                                                                               $"[iCount] = {iCnt.ToString()} , [iConsistence] = {(dbConsistency * 100):000} , [iReliability] = {(dbReliability * 100):000} ," +
@@ -453,7 +453,7 @@ namespace BL.Analysis.ProcessTypes
                     sDvTypeId = sDvTypeId,
                     sHistType = DV_HIST_TYPE_ID.ToString(),
                     iTtlDays = iTtlDays,
-                    dtFrom = dtToTmp,
+                    dtFrom = dtWndStart,
                     dtTo = dtTo
                 };
 
@@ -480,7 +480,7 @@ namespace BL.Analysis.ProcessTypes
         {
             logger.Info($"Update HistogramTbl sCpInRange[0]: {sCpInRange[0]} ; sCpInRange[n]: {sCpInRange[sCpInRange.Length - 1]}", true, MethodPhase.Start, null, "Update");
             int iLoop = sCpInRange.Count() / 10;
-            int iDV = 0;
+            int iCpIdx = 0;
 
             List<bool> lstResult = new List<bool>();
             foreach (string sCpId in sCpInRange)
@@ -503,9 +503,9 @@ namespace BL.Analysis.ProcessTypes
                 tb.Columns.Add("iReliability", System.Type.GetType("System.Int32"));
                 tb.Columns.Add("iActvtGrade", System.Type.GetType("System.Int32"));
 
-                if (iLoop > 0 && iDV % iLoop == 0)
+                if (iLoop > 0 && iCpIdx % iLoop == 0)
                 {
-                    logger.InfoS("Update() HistogramTbl " + (((iDV * 10) / iLoop)) + "% percents done", "Update");
+                    logger.InfoS("Update() HistogramTbl " + (((iCpIdx * 10) / iLoop)) + "% percents done", "Update");
                 }
 
                 foreach (string sDevId in GetCpDvTypeInRange(sCpId, iFromId, iToId))
@@ -536,7 +536,7 @@ namespace BL.Analysis.ProcessTypes
                     lstResult.Add(bbret);
                 }
 
-                iDV++;
+                iCpIdx++;
             }
 
             logger.InfoS("Update() updating UpdateOptmlPeriods() complete.", "Update");

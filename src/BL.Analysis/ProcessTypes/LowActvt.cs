@@ -187,9 +187,9 @@ namespace BL.Analysis.ProcessTypes
                 String sDayCond, sNotClearDays = "", sPrevNotClearDays;
                 DateTime rDate = DateTime.Now;
                 rDate = rDate.AddDays(-HIST_WIND_SPAN);
-                DateTime rTomorow = DateTime.Now;
-                sDayCond = "( [DateTime]>'" + String.Format("{0:yyyy-MM-dd}", rDate) + "  00:00:00.000' AND [DateTime]<'" + String.Format("{0:yyyy-MM-dd}", rTomorow) + " 00:00:00.000')";
-                bool bDataAvail = false, bIsStahpan = false;
+                DateTime rToday = DateTime.Now;
+                sDayCond = "( [DateTime]>'" + String.Format("{0:yyyy-MM-dd}", rDate) + "  00:00:00.000' AND [DateTime]<'" + String.Format("{0:yyyy-MM-dd}", rToday) + " 00:00:00.000')";
+                bool bDataAvail = false, bStop = false;
 
                 double iDataStd = 0, iAvrg = 0;
                 int iMidle = 0;
@@ -218,7 +218,7 @@ namespace BL.Analysis.ProcessTypes
                 }
 
                 Reader = DBObject.SelectData("[DailyPatternTbl]"
-                                           , "convert(varchar, [dDailyPatternDt], 103)," + sIntervls, "[iCpId]=" + sCpId + " AND [AnalysisTypeId]=2 AND (" + sIntervls + " <= " + ((double)(iIntrvlCnt * NOT_AT_HM_RTIO)).ToString() + ") AND ( [dDailyPatternDt]>'" + String.Format("{0:yyyy-MM-dd}", rDate) + "  00:00:00.000' AND [dDailyPatternDt]<'" + String.Format("{0:yyyy-MM-dd}", rTomorow) + " 00:00:00.000')", "");
+                                           , "convert(varchar, [dDailyPatternDt], 103)," + sIntervls, "[iCpId]=" + sCpId + " AND [AnalysisTypeId]=2 AND (" + sIntervls + " <= " + ((double)(iIntrvlCnt * NOT_AT_HM_RTIO)).ToString() + ") AND ( [dDailyPatternDt]>'" + String.Format("{0:yyyy-MM-dd}", rDate) + "  00:00:00.000' AND [dDailyPatternDt]<'" + String.Format("{0:yyyy-MM-dd}", rToday) + " 00:00:00.000')", "");
                 
                 if (Reader != null)
                 {
@@ -231,14 +231,14 @@ namespace BL.Analysis.ProcessTypes
                 }
                 iDayCnt = (int)DBObject.GetId("[ActvtTbl]", "COUNT(DISTINCT(convert(varchar, [DateTime], 103)))", sTimeRng + " AND " + sDayCond + " AND [CpId]=" + sCpId + " AND [ActvtDevId]=" + sDvTypeId + sNotClearDays);
                 sPrevNotClearDays = sNotClearDays;
-                while (!bIsStahpan)
+                while (!bStop)
                 {
 
                     Reader = DBObject.SelectData("( SELECT convert(varchar, [DateTime], 103) AS dDt,[ActvtDevId] FROM [ActvtTbl] WHERE "
                                            + sTimeRng + " AND " + sDayCond + " AND [CpId]=" + sCpId + " AND [ActvtDevId] ="
                                            + sDvTypeId + " AND ActvtTbl.ActvtSigId=1 " + sNotClearDays + ") AS derivedtbl_1 GROUP BY dDt"
                                            , "TOP 1 dDt,COUNT([ActvtDevId]) AS iCnt", "", "iCnt ASC");
-                    bIsStahpan = true;
+                    bStop = true;
                     if (Reader != null)
                     {
 
@@ -249,17 +249,17 @@ namespace BL.Analysis.ProcessTypes
                             Reader.GetString(0);
                             iDvCnt = Reader.GetInt32(1);
                             bDataAvail = true;
-                            bIsStahpan = false;
+                            bStop = false;
                         }
                         Reader.Close();
                     }
-                    if (!bIsStahpan)
+                    if (!bStop)
                     {
                         Reader = DBObject.SelectData("( SELECT TOP " + STDV_PRCNT.ToString() + " PERCENT dDt,COUNT([ActvtDevId]) AS iCnt FROM ( SELECT convert(varchar, [DateTime], 103) AS dDt,[ActvtDevId] FROM [ActvtTbl] WHERE "
                                            + sTimeRng + " AND " + sDayCond + " AND [CpId]=" + sCpId + " AND [ActvtDevId] ="
                                            + sDvTypeId + " AND ActvtTbl.ActvtSigId=1 " + sPrevNotClearDays + ") AS derivedtbl_1 GROUP BY dDt ORDER BY iCnt ASC ) AS derivedtbl_2"
                                            , "AVG( iCnt ) - ( " + STDV_RTIO.ToString() + " * STDEV(iCnt) ) AS fAvg2Stdv , AVG( iCnt ) , STDEV(iCnt) ", "", "");
-                        bIsStahpan = true;
+                        bStop = true;
                         if (Reader != null)
                         {
                             if (Reader.Read() && !Reader.IsDBNull(0))
@@ -269,7 +269,7 @@ namespace BL.Analysis.ProcessTypes
                                 iDataStd = Reader.GetDouble(2);
                                 if (iDvCnt < iMidle)
                                 {
-                                    bIsStahpan = false;
+                                    bStop = false;
                                 }
                             }
                             Reader.Close();
@@ -290,13 +290,13 @@ namespace BL.Analysis.ProcessTypes
                     String sPrmtr = XmlGetParm(XML_CNST_MRGN_ID); /// get relevant parameter
                     double fFixMargin = sPrmtr == "" ? 0 : (Double.Parse(sPrmtr) * fSensitivity) / 100;
                     sPrmtr = XmlGetParm(XML_STD_SCR_MRGN_ID); /// get relevant parameter
-                    double fStvnsMargin = sPrmtr == "" ? 0 : (Double.Parse(sPrmtr) * fSensitivity) / 100;
+                    double fStdScrMargin = sPrmtr == "" ? 0 : (Double.Parse(sPrmtr) * fSensitivity) / 100;
                     sPrmtr = XmlGetParm(XML_DY_CNT_MRGN_ID); /// get relevant parameter
-                    double fDvCntMargin = sPrmtr == "" ? 0 : (Double.Parse(sPrmtr) * fSensitivity) / 100;
+                    double fDyCntMargin = sPrmtr == "" ? 0 : (Double.Parse(sPrmtr) * fSensitivity) / 100;
                     this.logger.Info("--------------------------------------------------------", true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
                     this.logger.Info("Const margin weight :" + fFixMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
-                    this.logger.Info("Standard score margin weight :" + fStvnsMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
-                    this.logger.Info("Day count margin weight :" + fDvCntMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
+                    this.logger.Info("Standard score margin weight :" + fStdScrMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
+                    this.logger.Info("Day count margin weight :" + fDyCntMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
                     this.logger.Info("--------------------------------------------------------", true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
                     this.logger.Info("1. Const margin is :" + fFixMargin, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));                        
                     double fConstEffect = iMidle * fFixMargin;
@@ -304,12 +304,12 @@ namespace BL.Analysis.ProcessTypes
 
                     double fStdrdScr = iAvrg == 0 ? 0 : iDataStd / iAvrg;
                     this.logger.Info("2. Standard score is :" + fStdrdScr, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
-                    double fStndrScrEffect = iAvrg < iDataStd ? 0 : iAvrg * fStvnsMargin * (1 - fStdrdScr);
-                    this.logger.Info("2.1 Standard score margin effect ( ( " + iMidle + " x " + fStvnsMargin + ") x  ( 1- " + fStdrdScr + " ) )  :" + fStndrScrEffect, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
+                    double fStndrScrEffect = iAvrg < iDataStd ? 0 : iAvrg * fStdScrMargin * (1 - fStdrdScr);
+                    this.logger.Info("2.1 Standard score margin effect ( ( " + iMidle + " x " + fStdScrMargin + ") x  ( 1- " + fStdrdScr + " ) )  :" + fStndrScrEffect, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
 
                     this.logger.Info("3. Day count is :" + iDayCnt, true, default(MethodPhase), null, nameof(UpdateActvtCnfig));
-                    double fDyContEffect = iMidle * fDvCntMargin * (1 - (iDayCnt / (double)LowActivityAnalyzer.HIST_WIND_SPAN));
-                    this.logger.Info("", "3.1 Dy count margin effect ( ( " + iMidle + " x " + fDvCntMargin + ") x  ( 1- ( " + iDayCnt + "/" + LowActivityAnalyzer.HIST_WIND_SPAN + " ) )  :" + fDyContEffect);
+                    double fDyContEffect = iMidle * fDyCntMargin * (1 - (iDayCnt / (double)LowActivityAnalyzer.HIST_WIND_SPAN));
+                    this.logger.Info("", "3.1 Dy count margin effect ( ( " + iMidle + " x " + fDyCntMargin + ") x  ( 1- ( " + iDayCnt + "/" + LowActivityAnalyzer.HIST_WIND_SPAN + " ) )  :" + fDyContEffect);
                     iClcltd = fConstEffect + fStndrScrEffect + fDyContEffect;
                     iClcltd = (int)(iClcltd + 0.5);
                     iClcltd = iClcltd <= 0 ? 1 : iClcltd;

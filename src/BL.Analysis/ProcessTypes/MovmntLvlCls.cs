@@ -207,7 +207,7 @@ namespace BL.Analysis.ProcessTypes
             SqlDataReader reader = null;
             SqlDatabase sConfig = null;
             SqlDatabase sDbConnet = null;
-            int iDay;
+            int iActvtDevId;
             int iDay2;
             string sDyOfWk;
             int iActvtDys;
@@ -231,7 +231,7 @@ namespace BL.Analysis.ProcessTypes
             {
                 sConfig = new SqlDatabase();
                 sDbConnet = new SqlDatabase();
-                for (iDay = 1; iDay <= DAYS_IN_WEEK; iDay++)
+                for (iActvtDevId = 1; iActvtDevId <= MAX_ACTVT_DEV_ID; iActvtDevId++)
                 {
                     for (iDay2 = 1; iDay2 <= DAYS_IN_WEEK; iDay2++)
                     {
@@ -251,13 +251,13 @@ namespace BL.Analysis.ProcessTypes
                                 iMax = 0;
                                 iAvg = 0;
                                 iStdev = 0;
-                                if (IsReliable(ref sDbConnet, sCpId, sStart, sEnd, sDyOfWk, iDay.ToString(), iActvtDys))
+                                if (IsReliable(ref sDbConnet, sCpId, sStart, sEnd, sDyOfWk, iActvtDevId.ToString(), iActvtDys))
                                 {
                                     sFilter = IgnoreDates(ref sDbConnet, sCpId, sStart, sEnd, sDyOfWk);
                                     iActvtMoreThen = 0;
                                     iActvtLessThen = 0;
                                     sWhereHrTop10 = iActvtDys >= 10 ? "(15)" : "(25)";
-                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP " + sWhereHrTop10 + " PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iDay + ") AND (((CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "'))" + sEndIgnr + ") AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt asc");
+                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP " + sWhereHrTop10 + " PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iActvtDevId + ") AND (((CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "'))" + sEndIgnr + ") AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt asc");
                                     if (reader != null)
                                     {
                                         while (reader.Read())
@@ -266,7 +266,7 @@ namespace BL.Analysis.ProcessTypes
                                         }
                                         reader.Close();
                                     }
-                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP (15) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iDay + ") AND (CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "') AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt desc");
+                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP (15) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iActvtDevId + ") AND (CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "') AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt desc");
                                     if (reader != null)
                                     {
                                         while (reader.Read())
@@ -276,7 +276,7 @@ namespace BL.Analysis.ProcessTypes
                                         reader.Close();
                                     }
                                     reader = sDbConnet.SelectData("(SELECT TOP (100) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt "
-                                                                  + "FROM  ActvtTbl WHERE (CpId = " + sCpId + ") AND (ActvtDevId = " + iDay + ") "
+                                                                  + "FROM  ActvtTbl WHERE (CpId = " + sCpId + ") AND (ActvtDevId = " + iActvtDevId + ") "
                                                                   + "AND (((CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "'))" + sEndIgnr + ") "
                                                                   + "AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " "
                                                                   + "GROUP BY CONVERT(varchar, DateTime, 103) HAVING  " +
@@ -294,7 +294,7 @@ namespace BL.Analysis.ProcessTypes
                                     }
                                 }
                                 sConfig.Insert("[RtConfigTbl]", "[iCpId],[iDevId],[iRtConfigType],[iRtGroupId],[iCnfigVal1],[iCnfigVal2],[iCnfigVal3],[iCnfigVal4],[iCnfigVal5]",
-                                   sCpId + "," + iDay + ",2," + iDay2 + "," + iMin + "," + iMax + "," + iAvg + "," + iStdev + "," + (!bT ? iHr + ANLSYS_INTRVL : iHr + ANLSYS_INTRVL - 24), "[iRtConfigId]");
+                                   sCpId + "," + iActvtDevId + ",2," + iDay2 + "," + iMin + "," + iMax + "," + iAvg + "," + iStdev + "," + (!bT ? iHr + ANLSYS_INTRVL : iHr + ANLSYS_INTRVL - 24), "[iRtConfigId]");
                             }
                         }
                         if (iActvtDys == 0)

@@ -59,11 +59,11 @@ namespace BL.Analysis.ProcessTypes
             int iRow = 0;
             bool bIsFollowMidnit;
             int iCountAtHome;
-            DateTime start30 = DateTime.Now;
-            start30 = start30.AddDays(-120);
+            DateTime dtWndStart = DateTime.Now;
+            dtWndStart = dtWndStart.AddDays(-120);
 
-            DateTime stop30 = DateTime.Now;
-            string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", start30)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", stop30)} 00:00:00.000')";
+            DateTime dtWndEnd = DateTime.Now;
+            string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", dtWndStart)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", dtWndEnd)} 00:00:00.000')";
 
             try
             {
@@ -265,11 +265,11 @@ namespace BL.Analysis.ProcessTypes
             SqlDatabase db = null;
             var devIds = new List<string>();
 
-            DateTime start30 = DateTime.Now;
-            start30 = start30.AddDays(-120);
+            DateTime dtWndStart = DateTime.Now;
+            dtWndStart = dtWndStart.AddDays(-120);
 
-            DateTime stop30 = DateTime.Now;
-            string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", start30)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", stop30)} 00:00:00.000')";
+            DateTime dtWndEnd = DateTime.Now;
+            string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", dtWndStart)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", dtWndEnd)} 00:00:00.000')";
 
             try
             {
@@ -368,26 +368,26 @@ namespace BL.Analysis.ProcessTypes
                 ChangeCnfigState(sCpId, "2");
                 foreach (var scenSet in scenSets)
                 {
-                    List<string> sCasreg = null;
+                    List<string> lstDvIds = null;
 
                     if (scenSet.iSceIndx == GN_SCE_ID)
                     {
-                        sCasreg = GetCpDvIds(sCpId);
+                        lstDvIds = GetCpDvIds(sCpId);
                     }
                     else
                     {
-                        sCasreg = GetCpDvSceInRange(sCpId, scenSet.iSceId.ToString());
+                        lstDvIds = GetCpDvSceInRange(sCpId, scenSet.iSceId.ToString());
 
                         // If this devId is combined devise
-                        if (IsCombined(sCpId) && IsCombinedDevInSet(sCasreg))
+                        if (IsCombined(sCpId) && IsCombinedDevInSet(lstDvIds))
                         {
-                            sCasreg.Add(COMBINED_ACTVT_BASE.ToString());
+                            lstDvIds.Add(COMBINED_ACTVT_BASE.ToString());
                         }
                     }
 
-                    if (sCasreg != null)
+                    if (lstDvIds != null)
                     {
-                        foreach (var dvId in sCasreg)
+                        foreach (var dvId in lstDvIds)
                         {
                             UpdatePsblFllCnfig(sCpId, dvId, scenSet.iSceId.ToString(), scenSet.sSceStart, scenSet.sSceEnd, scenSet.iSceIndx);
                         }

@@ -211,10 +211,10 @@ namespace BL.Analysis.ProcessTypes
 
                 for (int curElm = 0; curElm < sCpInRange.Length; curElm++)
                 {
-                    string sMnMx = sCpInRange[curElm];
+                    string sCpId = sCpInRange[curElm];
                     #region start analysis Section
 
-                    string sStrtFrom = DelB4Updt(Convert.ToInt32(sMnMx), sCpInRange[curElm]);
+                    string sStrtFrom = DelB4Updt(Convert.ToInt32(sCpId), sCpInRange[curElm]);
                     if (sStrtFrom != null) StartAnalysis(sCpInRange[curElm], sStrtFrom);
 
                     #endregion

@@ -191,12 +191,12 @@ namespace BL.Analysis.ProcessTypes
         private void UpdateScnrio(string sCpId)
         {
             SqlDataReader oDr = null;
-            SqlDatabase oDbStAloneSntncCntxt = null;
+            SqlDatabase oDbWrite = null;
             SqlDatabase oDb = null;
 
             try
             {
-                oDbStAloneSntncCntxt = new SqlDatabase();
+                oDbWrite = new SqlDatabase();
                 oDb = new SqlDatabase();
                 //get a new configuration set id for the scenarios
                 int iconfigSetId = oDb.GetSequesnce("SqActvtScenario");
@@ -250,7 +250,7 @@ namespace BL.Analysis.ProcessTypes
                                         OptmizeDefaultPeriods(sCpId, monitoringDays, ref iPdStart[i], ref iPdEnd[i]);
                                     }
                                     // Insert scenario into database with configuration set and identifier
-                                    iID[i] = oDbStAloneSntncCntxt.Insert(
+                                    iID[i] = oDbWrite.Insert(
                                         "[ActvtScenarioTbl]", "[iScenCnfigSetId],[iScenCnfigId],[Text]",
                                         iconfigSetId + "," + (i + 1) + ",'" + sScn[i] + "'", ""
                                     );
@@ -277,14 +277,14 @@ namespace BL.Analysis.ProcessTypes
                             iAtvScn = dMatch < MIN_PCNTG_VL ? 4 : iAtvScn;
 
                             // Update the DvPriodTbl with the selected scenario ID
-                            oDbStAloneSntncCntxt.UpdateTbl("[DvPriodTbl]", "[iActvtScenarioId]=" + iID[iAtvScn].ToString(),
+                            oDbWrite.UpdateTbl("[DvPriodTbl]", "[iActvtScenarioId]=" + iID[iAtvScn].ToString(),
                                 "[iDvPriodId]=" + oDr.GetInt32(4));
 
                             logger.Info("UpdateScnrio", $"Update DvPriodTbl  iActvtScenarioId: {iID[iAtvScn]},  iDvPriodId:{oDr.GetInt32(4).ToString()}");
                         }
                         oDr.Close();
                     }
-                    if (oDbStAloneSntncCntxt != null) oDbStAloneSntncCntxt.DbClose();
+                    if (oDbWrite != null) oDbWrite.DbClose();
 
                     // Update scenario time windows in database with the assigned periods
                     if (bFirst == false)
@@ -339,7 +339,7 @@ namespace BL.Analysis.ProcessTypes
             {
                 logger.Error(ex, "UpdateScnrio");
                 if (oDr != null) oDr.Close();
-                if (oDbStAloneSntncCntxt != null) oDbStAloneSntncCntxt.DbClose();
+                if (oDbWrite != null) oDbWrite.DbClose();
                 if (oDb != null) oDb.DbClose();
             }
         }

@@ -219,7 +219,7 @@ namespace BL.Analysis.ProcessTypes
             SqlDatabase cDbConnett = null;
             int   iCnt = 0;
             UtilCls cUtil;
-            string sIgnorCnd;
+            string sLastPatternDt;
 
             double dDuration = WA_OPN_DOOR_DUR;
 
@@ -229,9 +229,9 @@ namespace BL.Analysis.ProcessTypes
                 cDbConnett = new SqlDatabase();
                 cUtil = new UtilCls();
 
-                sIgnorCnd = cDbConnett.GetItem("DailyPatternTbl", "TOP 1 convert(varchar, dDailyPatternDt , 121)", "iCpId = " + sCpId + " AND AnalysisTypeId = 2 ORDER BY dDailyPatternDt DESC");
+                sLastPatternDt = cDbConnett.GetItem("DailyPatternTbl", "TOP 1 convert(varchar, dDailyPatternDt , 121)", "iCpId = " + sCpId + " AND AnalysisTypeId = 2 ORDER BY dDailyPatternDt DESC");
 
-                iFromId = cDbConnett.GetId("ActvtTbl", "MAX (ActvtId)", "DateTime<'" + sIgnorCnd + "' AND CpId = " + sCpId + " AND (ActvtDevId = 2)");
+                iFromId = cDbConnett.GetId("ActvtTbl", "MAX (ActvtId)", "DateTime<'" + sLastPatternDt + "' AND CpId = " + sCpId + " AND (ActvtDevId = 2)");
                 sEntranceTime = new string[1];
 
                 DbRder = cDbConnett.SelectData("ActvtTbl", 
@@ -798,7 +798,7 @@ namespace BL.Analysis.ProcessTypes
             double dIsAlone;
             double dPrevIsAlone;
             int iRgn;
-            double dLast30;
+            double dMedianAloneGrade;
             int iTotal;
             TimeSpan Span1;
             DateTime dtExit;
@@ -911,21 +911,21 @@ namespace BL.Analysis.ProcessTypes
 
                 DbRder = cDbConnett1.SelectData("ActvtUsrPrsnceTbl", "TOP " + iTotal + "[iIsAloneGrade]",
                                                     "(CpId  = " + sCpId + ") AND bIsAtHome=1", "iIsAloneGrade ASC");
-                dLast30 = 0;
+                dMedianAloneGrade = 0;
                 if (DbRder != null)
                 {
                     while (DbRder.Read())
                     {
-                        dLast30 = DbRder.GetDouble(0);
+                        dMedianAloneGrade = DbRder.GetDouble(0);
                     }
                     DbRder.Close();
                 }
                 cDbConnett.UpdateTbl("ActvtUsrPrsnceTbl",
                                          "bIsAlone =0",
-                                         "(CpId  = " + sCpId + ") AND iIsAloneGrade >= " + dLast30);
+                                         "(CpId  = " + sCpId + ") AND iIsAloneGrade >= " + dMedianAloneGrade);
                 cDbConnett.UpdateTbl("ActvtUsrPrsnceTbl",
                                          "bIsAlone =1",
-                                         "(CpId  = " + sCpId + ") AND iIsAloneGrade < " + dLast30);
+                                         "(CpId  = " + sCpId + ") AND iIsAloneGrade < " + dMedianAloneGrade);
                 if (cDbConnett != null)
                 {
                     cDbConnett.DbClose();

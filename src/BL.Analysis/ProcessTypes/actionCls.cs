@@ -233,12 +233,12 @@ namespace BL.Analysis.ProcessTypes
                         DurStG = (cDataReader.GetFloat(4) * cDataReader.GetInt32(1) + (float)DiffDtD.TotalMinutes) / (cDataReader.GetInt32(1) + 1);
                         DurSt = (cDataReader.GetFloat(5) * cDataReader.GetInt32(1) + (float)DiffDtE.TotalMinutes) / (cDataReader.GetInt32(1) + 1);
 
-                        float Temp1 = DurStG < 0 ? DurStG * -1 : DurStG;
-                        float Temp2 = DurSt < 0 ? DurSt * -1 : DurSt;
-                        float Temp3 = StartTime < 0 ? StartTime * -1 : StartTime;
-                        float Temp4 = EndTime2 < 0 ? EndTime2 * -1 : EndTime2;
+                        float fAbsStartDev = DurStG < 0 ? DurStG * -1 : DurStG;
+                        float fAbsEndDev = DurSt < 0 ? DurSt * -1 : DurSt;
+                        float fAbsBestStartDev = StartTime < 0 ? StartTime * -1 : StartTime;
+                        float fAbsBestEndDev = EndTime2 < 0 ? EndTime2 * -1 : EndTime2;
 
-                        if (!FirstTime || ((Temp1 + Temp2) / 2) < ((Temp3 + Temp4) / 2))
+                        if (!FirstTime || ((fAbsStartDev + fAbsEndDev) / 2) < ((fAbsBestStartDev + fAbsBestEndDev) / 2))
                         {
                             InStrt = cDataReader.GetDateTime(2);
                             InNd = cDataReader.GetDateTime(3);
@@ -278,12 +278,8 @@ namespace BL.Analysis.ProcessTypes
 
                     if (IntrsctFlg)
                     {
-                        DateTime StStr = StTime;
-                        DateTime EndStr = EndTime;
-                        DateTime EnStgS = InStrt;
-                        DateTime EnStgE = InNd;
-                        TimeSpan DiffDtA = EndStr.Subtract(StStr);
-                        TimeSpan DiffDtC = EnStgE.Subtract(EnStgS);
+                        TimeSpan DiffDtA = EndTime.Subtract(StTime);
+                        TimeSpan DiffDtC = InNd.Subtract(InStrt);
                         IntrsctFlg = ((DiffDtC.TotalMinutes > DiffDtA.TotalMinutes ?
                             DiffDtA.TotalMinutes / DiffDtC.TotalMinutes :
                             DiffDtC.TotalMinutes / DiffDtA.TotalMinutes) > ACTVT_SIZE_RATIO);
