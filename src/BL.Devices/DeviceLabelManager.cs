@@ -30,14 +30,14 @@ namespace BL.Devices
             {
                 if (HasProperty(alertMsg, "ActivityGroupId"))
                 {
-                    var gogoLabel = (IEHCP_EVENT_RULES_ALERT)alertMsg.SpecificEvent;
+                    var rulesAlert = (IEHCP_EVENT_RULES_ALERT)alertMsg.SpecificEvent;
 
-                    var localizedResource = _resourceLocalizedDataAccess.GetLocalizedResourcesByPanelId(cpId, ResourceLocalizedEntityTypesEnum.LocalizedParamItems, gogoLabel.ActivityType.ToActvtTypes().ToString()).FirstOrDefault();
+                    var localizedResource = _resourceLocalizedDataAccess.GetLocalizedResourcesByPanelId(cpId, ResourceLocalizedEntityTypesEnum.LocalizedParamItems, rulesAlert.ActivityType.ToActvtTypes().ToString()).FirstOrDefault();
                     if (localizedResource != null)
                     {
                         return localizedResource.Value;
                     }
-                    return gogoLabel.ActivityType.ToString();
+                    return rulesAlert.ActivityType.ToString();
                 }
                 else
                 {

@@ -14,19 +14,19 @@ namespace BL.Analysis.ProcessTypes
 
         private static readonly ISystemParametersManager _systemParametersManager = IocManager.Instance.Resolve<ISystemParametersManager>();
 
-        private string cx;
+        private string _iXmlCnfigId;
 
         public string iXmlCnfigId
         {
             [LogAspect]
             get
             {
-                return cx;
+                return _iXmlCnfigId;
             }
             [LogAspect]
             set
             {
-                cx = value;
+                _iXmlCnfigId = value;
             }
         }
 

@@ -4,12 +4,12 @@ namespace BL.Devices.ADL
 {
     public class ExtendedDeviceWithRegistrationData : DeviceWithRegistrationData, IExtendedDeviceWithRegistrationData, IExtendedUpdateMobileApplicationDetails
     {
-        private WeR.Infrastructure.Enums.ExternalParty.ExternalPartyResult er;
-        private string es;
+        private WeR.Infrastructure.Enums.ExternalParty.ExternalPartyResult externalResult;
+        private string errorMessage;
 
 
-        public WeR.Infrastructure.Enums.ExternalParty.ExternalPartyResult ExternalResult { get => er; set => er = value; }
-        public string ErrorMessage { get => es; set => es = value; }
+        public WeR.Infrastructure.Enums.ExternalParty.ExternalPartyResult ExternalResult { get => externalResult; set => externalResult = value; }
+        public string ErrorMessage { get => errorMessage; set => errorMessage = value; }
     }
 
     public class ExtendedUpdateMobileApplicationDetails : IExtendedUpdateMobileApplicationDetails

@@ -558,10 +558,10 @@ namespace BL.Notifications.AlertMessageConsumer
             }
         }
 
-        private List<bool> GetNotAtHome(DateTime dDate, string sCpId)
+        private List<bool> GetAtHome(DateTime dDate, string sCpId)
         {
             List<DateTime> pInOutLst = new List<DateTime>();
-            List<bool> pNotAtHomeLstLst = new List<bool>();
+            List<bool> pAtHomeLst = new List<bool>();
             try
             {
                 DateTime dt = dDate.AddDays(-1);
@@ -634,14 +634,14 @@ namespace BL.Notifications.AlertMessageConsumer
                                                        (pInOutLst[i].Hour + (pInOutLst[i].Minute > 45 ? 1 : 0));
                     for (int j = iPrv; j < iNxt; j++)
                     {
-                        pNotAtHomeLstLst.Add((iCount > AT_HM_TH_VAL));
+                        pAtHomeLst.Add((iCount > AT_HM_TH_VAL));
                     }
 
                     if (i == pInOutLst.Count - 1 && iNxt < 23)
                     {
                         for (; iNxt < 23; iNxt++)
                         {
-                            pNotAtHomeLstLst.Add((false));
+                            pAtHomeLst.Add((false));
                         }
                     }
 
@@ -650,15 +650,15 @@ namespace BL.Notifications.AlertMessageConsumer
             }
             catch (Exception e)
             {
-                logger.Error(e, "GetNotAtHome");
+                logger.Error(e, "GetAtHome");
             }
-            return pNotAtHomeLstLst;
+            return pAtHomeLst;
         }
 
         private List<ActvtReportRules> GetReportRules(DateTime dDate, int iCpId)
         {
             List<ActvtReportRules> pActvitReportRules = new List<ActvtReportRules>();
-            List<bool> bAtHome = GetNotAtHome(dDate, iCpId.ToString());
+            List<bool> bAtHome = GetAtHome(dDate, iCpId.ToString());
 
             StringBuilder sqlBld = new StringBuilder();
 

@@ -854,18 +854,18 @@ namespace BL.Notifications.AlertMessageConsumer
         {
             try
             {
-                int oohime = _panelsDataManagerAdl.GetOutOfHomeDurationFromConfigForTime(alertTime);
-                Logger.Info($"Time to config panel Out of home alert = {oohime}; for Time: {alertTime}",true);
+                int outOfHomeConfigMinutes = _panelsDataManagerAdl.GetOutOfHomeDurationFromConfigForTime(alertTime);
+                Logger.Info($"Time to config panel Out of home alert = {outOfHomeConfigMinutes}; for Time: {alertTime}",true);
                 var panelAccount = _panelsDataManagerAdl.GetPanelAccountByCpId(iCpId);
-                var response = _facadeCommandsExecutor.SendOutOfHomeConfiguration(panelAccount, oohime * 60);
+                var response = _facadeCommandsExecutor.SendOutOfHomeConfiguration(panelAccount, outOfHomeConfigMinutes * 60);
                 bool bRes = (response.Response == ResponseCode.Success);
                 if (bRes == true)
                 {
-                    Logger.Info($"Panel number = {panelAccount} succeed config Out Of Home with time = {oohime}", true);
+                    Logger.Info($"Panel number = {panelAccount} succeed config Out Of Home with time = {outOfHomeConfigMinutes}", true);
                 }
                 else
                 {
-                    Logger.Info($"Panel number = {panelAccount} Failed config Out Of Home with time = {oohime}, ResponseCode = {response.Response}", true);
+                    Logger.Info($"Panel number = {panelAccount} Failed config Out Of Home with time = {outOfHomeConfigMinutes}, ResponseCode = {response.Response}", true);
                 }
                 return bRes;
             }

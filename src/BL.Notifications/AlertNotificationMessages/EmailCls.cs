@@ -61,16 +61,16 @@ namespace BL.Notifications.AlertNotificationMessages
         [WeRStateLogger]
         public void FillAdresses(string sCpId, E_AlertType sType, IAlertMsg alertMsg = null)
         {
-            int vendorId = int.Parse(sCpId);
+            int panelId = int.Parse(sCpId);
             var logicalFromAlert=GetLogicalEventFromAlert(alertMsg);
-            recipientsTo = FillAdressesBase(vendorId, MessageTypesEnum.EMAIL, logicalFromAlert);
+            recipientsTo = FillAdressesBase(panelId, MessageTypesEnum.EMAIL, logicalFromAlert);
 
             // Adding recepients from external callback
             var recepientCallbacks = IocManager.Instance.ResolveAll<IMailRecipientsExtension>();
 
             foreach (var callback in recepientCallbacks)
             {
-                var callbackRecepients = callback.GetMailRecipients(vendorId, sType, alertMsg);
+                var callbackRecepients = callback.GetMailRecipients(panelId, sType, alertMsg);
                 foreach (var kvp in callbackRecepients)
                 {
                     if (!recipientsTo.ContainsKey(kvp.Key))
@@ -425,10 +425,10 @@ namespace BL.Notifications.AlertNotificationMessages
                     if (keysSplitted[i].StartsWith(timeLiteralFlag))
                     {
                         var dt = keysSplitted[i].Substring(timeLiteralFlag.Length);
-                        DateTime bla;
-                        if (System.DateTime.TryParse(dt, out bla))
+                        DateTime parsedTime;
+                        if (System.DateTime.TryParse(dt, out parsedTime))
                         {
-                            keysSplitted[i] = bla.ToString("t", CultureInfo);
+                            keysSplitted[i] = parsedTime.ToString("t", CultureInfo);
                         }
                         else
                         {

@@ -267,7 +267,7 @@ namespace BL.Notifications.AlertNotificationMessages
                     var package = _servicePackageDataAccess.GetPackageForAccount(accountID);
                     if (package != null && package.DefaultSettings.NotificationAddApplicationLink)
                     {
-                        SystemParameterData systemParameterData1 = new SystemParameterData
+                        SystemParameterData systemParameterData = new SystemParameterData
                         {
                             SystemParameterKey = new SystemParameterKey
                             {
@@ -276,17 +276,17 @@ namespace BL.Notifications.AlertNotificationMessages
                             }
                         };
 
-                        var systemParameterData = _systemParametersManager.LoadDefenition(systemParameterData1).ToList();
+                        var appLinkParams = _systemParametersManager.LoadDefenition(systemParameterData).ToList();
 
                         if (resourceType == ResourceLocalizedEntityTypesEnum.PushNotification)
                         {
                             mobileApplicationLink = string.Format(GetString("NotificationAdditionalData_MoreInformation", CultureInfo, resourceType),
-                            systemParameterData.Find(x => x.SystemParameterKey.ParameterKey.Equals("AppLink")).Value);
+                            appLinkParams.Find(x => x.SystemParameterKey.ParameterKey.Equals("AppLink")).Value);
                         }
                         else
                         {
                             mobileApplicationLink += string.Format(GetString("NotificationAdditionalData_MoreInformation", CultureInfo, resourceType),
-                            systemParameterData.Find(x => x.SystemParameterKey.ParameterKey.Equals("AppLink")).Value);
+                            appLinkParams.Find(x => x.SystemParameterKey.ParameterKey.Equals("AppLink")).Value);
                         }
                         
                     }

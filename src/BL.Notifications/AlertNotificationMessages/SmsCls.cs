@@ -408,10 +408,10 @@ namespace BL.Notifications.AlertNotificationMessages
         private Dictionary<string, List<string>> GetPhones(string sCpId, E_AlertType sType, IAlertMsg alertMsg)
         {
             Dictionary<string, List<string>> dictPhones_CultureInfo;
-            int account = int.Parse(sCpId);
+            int panelId = int.Parse(sCpId);
 
             var logicalEvent = GetLogicalEventFromAlert(alertMsg);
-            dictPhones_CultureInfo = FillAdressesBase(account, MessageTypesEnum.SMS, logicalEvent);
+            dictPhones_CultureInfo = FillAdressesBase(panelId, MessageTypesEnum.SMS, logicalEvent);
 
             return dictPhones_CultureInfo;
 

@@ -220,8 +220,8 @@ namespace BL.Notifications.NotificationConsumer
                 message.PanelUtcTime = timeInfo.PanelUtcTime;
                 message.ServerTime = timeInfo.ServerTime;
                 message.ServerUtcTime = timeInfo.ServerUtcTime;
-                var response = _serverMessageBuilder.Build(message);
-                _ = publisher.Publish(response).Result;
+                var serverMessage = _serverMessageBuilder.Build(message);
+                _ = publisher.Publish(serverMessage).Result;
             }
         }
 

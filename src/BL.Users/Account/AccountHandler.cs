@@ -53,7 +53,7 @@ namespace BL.Users.Account
             IAlertPreferencesDefaultsDal alertPreferencesDefaultsDal,
             IPanelsDataManagerAdl panelsDataManagerAdl,
             ITimeZoneEventHandler timeZoneEventHandler,
-            IADLUserDataAccess aIadlUserDataAccess,
+            IADLUserDataAccess adlUserDataAccess,
             IDevicesDataManagerAdl devicesDataManagerAdl,
             ISecurityTokenHandler tokenGenerator,
             IVendorServicePackagesHandler vendorServicePackagesHandler,
@@ -64,7 +64,7 @@ namespace BL.Users.Account
             _alertPreferencesDefaultsDal = alertPreferencesDefaultsDal;
             _panelsDataManagerAdl = panelsDataManagerAdl;
             _timeZoneEventHandler = timeZoneEventHandler;
-            _adlUserDataAccess = aIadlUserDataAccess;
+            _adlUserDataAccess = adlUserDataAccess;
             _devicesDataManagerAdl = devicesDataManagerAdl;
             _tokenGenerator = tokenGenerator;
             _vendorServicePackagesHandler = vendorServicePackagesHandler;
@@ -151,8 +151,8 @@ namespace BL.Users.Account
                     throw new BaseServerException() { Response = ResponseCode.PanelLicenseError };
                 }
 
-                var userId = _panelsDataManagerAdl.GetPanelIdByAccountIdentifier(number);
-                isUnique = userId == null;
+                var panelId = _panelsDataManagerAdl.GetPanelIdByAccountIdentifier(number);
+                isUnique = panelId == null;
 
                 if (!isUnique)
                 {
