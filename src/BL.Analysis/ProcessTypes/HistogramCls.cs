@@ -374,7 +374,7 @@ namespace BL.Analysis.ProcessTypes
                 }
 
                 //delete all current data
-                cls.DeleteFromTbl("[HistogramTbl]", "[iCpId] =" + sCpId + " AND [iDevTypeId]=" + sDvTypeId + " AND [AnalysisTypeId] = 1");
+                cls.DeleteFromTbl("[HistogramTbl]", "[iCpId] =" + sCpId + " AND [iDevTypeId]=" + sDvTypeId + " AND [AnalysisTypeId] = " + DV_HIST_TYPE_ID);
 
                 int iTtlDays = 0;
                 if (bIsCntr)

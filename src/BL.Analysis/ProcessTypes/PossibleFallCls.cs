@@ -60,7 +60,7 @@ namespace BL.Analysis.ProcessTypes
             bool bIsFollowMidnit;
             int iCountAtHome;
             DateTime dtWndStart = DateTime.Now;
-            dtWndStart = dtWndStart.AddDays(-120);
+            dtWndStart = dtWndStart.AddDays(-HIST_WIND_SPAN);
 
             DateTime dtWndEnd = DateTime.Now;
             string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", dtWndStart)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", dtWndEnd)} 00:00:00.000')";
@@ -218,7 +218,7 @@ namespace BL.Analysis.ProcessTypes
                                               + " ( 1- " + fStdrScor + " ) )  :" + fStdrScorEffct);
 
                         logger.Info("", "3. Day count is :" + iCountAtHome);
-                        double fDyCntEffct = iSnsMrgnin * fDyCnt * (1 - (iCountAtHome / 120.0));
+                        double fDyCntEffct = iSnsMrgnin * fDyCnt * (1 - (iCountAtHome / (double)HIST_WIND_SPAN));
                         logger.Info("", "3.1 Dy count margin effect ( ( " + iSnsMrgnin + " x " + fDyCnt + ") x "
                                               + " ( 1- ( " + iCountAtHome + "/" + 120 + " ) )  :" + fDyCntEffct);
 
@@ -266,7 +266,7 @@ namespace BL.Analysis.ProcessTypes
             var devIds = new List<string>();
 
             DateTime dtWndStart = DateTime.Now;
-            dtWndStart = dtWndStart.AddDays(-120);
+            dtWndStart = dtWndStart.AddDays(-HIST_WIND_SPAN);
 
             DateTime dtWndEnd = DateTime.Now;
             string sLaxDays = $"( [StartTime]>'{string.Format("{0:yyyy-MM-dd}", dtWndStart)}  00:00:00.000' AND [StartTime]<'{string.Format("{0:yyyy-MM-dd}", dtWndEnd)} 00:00:00.000')";

@@ -203,8 +203,8 @@ namespace BL.Analysis.ProcessTypes
 
                 //activity scenario id arrays + default period start and end times
                 int[] iID = { 0, 0, 0, 0, 0 };
-                int[] iPdStart = { 6, SCE2_BASE_START, SCE3_BASE_START, SCE4_BASE_START, SCE5_BASE_START };
-                int[] iPdEnd = { SCE1_BASE_END, SCE2_BASE_END, 23, 5, 23 };
+                int[] iPdStart = { SCE1_BASE_START, SCE2_BASE_START, SCE3_BASE_START, SCE4_BASE_START, SCE5_BASE_START };
+                int[] iPdEnd = { SCE1_BASE_END, SCE2_BASE_END, SCE3_BASE_END, SCE4_BASE_END, SCE5_BASE_END };
                 string[] sScn = { "Day", "Noon", "After noon", "Night", "scenario5" };
 
                 double dMatch = 0;
@@ -242,7 +242,7 @@ namespace BL.Analysis.ProcessTypes
                             if (bFirst == true)
                             {
                                 // Create the five scenario records in ActvtScenarioTbl
-                                for (int i = 0; i < 5; i++)
+                                for (int i = 0; i < MAX_SCENARIOS; i++)
                                 {
                                     // Optimize the default boundaries for all scenarios but scenario5
                                     if (i < MAX_SCENARIOS - 1)
@@ -274,7 +274,7 @@ namespace BL.Analysis.ProcessTypes
                             }
 
                             // If match is below minimum threshold (50%), assign to scenario5 (fallback)
-                            iAtvScn = dMatch < MIN_PCNTG_VL ? 4 : iAtvScn;
+                            iAtvScn = dMatch < MIN_PCNTG_VL ? MAX_SCENARIOS - 1 : iAtvScn;
 
                             // Update the DvPriodTbl with the selected scenario ID
                             oDbWrite.UpdateTbl("[DvPriodTbl]", "[iActvtScenarioId]=" + iID[iAtvScn].ToString(),
@@ -290,7 +290,7 @@ namespace BL.Analysis.ProcessTypes
                     if (bFirst == false)
                     {
                         // For each scenario, derive the start and end times from its assigned periods
-                        for (int i = 0; i < 5; i++)
+                        for (int i = 0; i < MAX_SCENARIOS; i++)
                         {
                             if (i < MAX_SCENARIOS - 1)  //exclude scenario5, which is the default scenario
                             {

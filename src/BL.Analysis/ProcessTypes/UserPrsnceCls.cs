@@ -131,7 +131,7 @@ namespace BL.Analysis.ProcessTypes
                                                       "(CpId  = " + sCpId +
                                                       ")  AND (Duration  <= " + MIN_ACTVT_INTRVL +
                                                       ")  AND (DateTime > '" + dt1 +
-                                                      "') AND (DateTime < '" + dt2 + "') AND (ActvtDevId != 2)", "");
+                                                      "') AND (DateTime < '" + dt2 + "') AND (ActvtDevId != " + FRONT_DOOR_DEV_TYPE + ")", "");
 
                 if (DbRder != null && DbRder.Read())
                 {
@@ -231,14 +231,14 @@ namespace BL.Analysis.ProcessTypes
 
                 sLastPatternDt = cDbConnett.GetItem("DailyPatternTbl", "TOP 1 convert(varchar, dDailyPatternDt , 121)", "iCpId = " + sCpId + " AND AnalysisTypeId = 2 ORDER BY dDailyPatternDt DESC");
 
-                iFromId = cDbConnett.GetId("ActvtTbl", "MAX (ActvtId)", "DateTime<'" + sLastPatternDt + "' AND CpId = " + sCpId + " AND (ActvtDevId = 2)");
+                iFromId = cDbConnett.GetId("ActvtTbl", "MAX (ActvtId)", "DateTime<'" + sLastPatternDt + "' AND CpId = " + sCpId + " AND (ActvtDevId = " + FRONT_DOOR_DEV_TYPE + ")");
                 sEntranceTime = new string[1];
 
                 DbRder = cDbConnett.SelectData("ActvtTbl", 
                                                "DateTime,EndTime,Duration",
                                                "(ActvtId >= " + iFromId +
                                                " AND  ActvtId <= " + iToId +
-                                                ") AND (CpId  = " + sCpId + ") AND ((ActvtDevId = 2) OR  ([Duration]>" + dDuration + "))",
+                                                ") AND (CpId  = " + sCpId + ") AND ((ActvtDevId = " + FRONT_DOOR_DEV_TYPE + ") OR  ([Duration]>" + dDuration + "))",
                                                 "DateTime");
                 while (DbRder.Read())
                 {

@@ -508,7 +508,7 @@ namespace BL.Analysis.ProcessTypes
         /// <param name="iToActivityId">Last activity</param>
         private void UpdateMe(ref String[] sCpInRange, int iFromActivityId, int iToActivityId)
         {
-            logger.Info(string.Format("###Started Update Action sCpInRange[0]: {0} ; sCpInRange[n]: {1}", sCpInRange[0], sCpInRange[sCpInRange.Length - 1]), true, (MethodPhase)1);
+            logger.Info(string.Format("###Started Update Action sCpInRange[0]: {0} ; sCpInRange[n]: {1}", sCpInRange[0], sCpInRange[sCpInRange.Length - 1]), true, MethodPhase.Start);
 
             //Read data from devices tables and group them
             int every10Percentage = sCpInRange.Count() / 10;
@@ -558,7 +558,7 @@ namespace BL.Analysis.ProcessTypes
                 percentDone++;
 
             }//end sCp
-            logger.Info(string.Format("###Ended Update Action sCpInRange[0]: {0} ; sCpInRange[n]: {1}", sCpInRange[0], sCpInRange[sCpInRange.Length - 1]), true, (MethodPhase)2);
+            logger.Info(string.Format("###Ended Update Action sCpInRange[0]: {0} ; sCpInRange[n]: {1}", sCpInRange[0], sCpInRange[sCpInRange.Length - 1]), true, MethodPhase.End);
         }
 
         public void Update(ref String[] sCpInRange, int iActivityIdFrom, int iActivityIdToId)

@@ -66,8 +66,8 @@ public class CommunicationCorePanelInformationNotifierExtension : ICorePanelInfo
         IAlertServerMessagePayload payload = _serverMessagePayloadFactory.Build<IAlertServerMessagePayload>();
         var timeZoneInfo = _timeZoneEventHandler.HandleEventTimeZone(panelNotifiedState.PanelId);
         payload.iCpId = panelNotifiedState.PanelId;
-        payload.eAlrtGroupType = 4;
-        payload.eAlrtSubType = 18;
+        payload.eAlrtGroupType = (int)eAlertGroupType.Device;
+        payload.eAlrtSubType = (int)E_AlertType.E_ALERT_TYPE_COMMUNICATION_FAULT_RST;
         payload.sAlertTxt = "E_ALERT_TYPE_COMMUNICATION_FAULT_RST";
         payload.iAlertState = 0;
         payload.dAlrtDt = DateTime.Now;

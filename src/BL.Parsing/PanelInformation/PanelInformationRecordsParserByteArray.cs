@@ -33,7 +33,7 @@ namespace BL.Parsing.PanelInformation
     {
         private const string Pattern = "PUT (?<fileName>.*\\.dat).*EHCI(?<dataHeader>.*?)INF(?<infLength>\\w{8})(?<dataBody>.*)CRC";
 
-        private static readonly Regex DataRegex = new Regex("PUT (?<fileName>.*\\.dat).*EHCI(?<dataHeader>.*?)INF(?<infLength>\\w{8})(?<dataBody>.*)CRC",
+        private static readonly Regex DataRegex = new Regex(Pattern,
                                                             RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
         private readonly Dictionary<int, ActvtTypes> _activityTypesActivitySensor;

@@ -276,7 +276,7 @@ namespace BL.Users.Monitoring
                                             || subType == E_AlertType.TEMPERATURE_BELOW_LIMIT || subType == E_AlertType.MUSCLE_SLEEP_MODE) ?
                                             StatusSeveritiesEnum.URGENT : SysStatus.Severity;
 
-                                    if (alrt.iAlrtState == 0)
+                                    if (alrt.iAlrtState == (int)STATE_TYPES.CRITICAL)
                                     {
                                         criticalAlert = true;
                                     }
