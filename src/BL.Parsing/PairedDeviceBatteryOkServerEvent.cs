@@ -26,7 +26,7 @@ public class PairedDeviceBatteryOkServerEvent : ServerEventBase, IPairedDeviceBa
       alertMsg1.DeviceType = deviceType.Value;
     }
     eventMessage.ehcpEvent = WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT.PAIRED_DEVICE_BATTERY_OK;
-    alertMessage.SpecificEvent = (IEHCP_EVENT_MESSAGE) eventMessage;
+    alertMessage.SpecificEvent = eventMessage;
     IAlertMsg alertMessage1 = alertMessage;
     return alertMessage1;
   }

@@ -26,7 +26,7 @@ public class PairedDeviceCommunicationLostServerEvent : ServerEventBase, IPaired
       alertMsg1.DeviceType = deviceType.Value;
     }
     eventMessage.ehcpEvent = WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT.PAIRED_DEVICE_COMMUNICATION_LOST;
-    alertMessage.SpecificEvent = (IEHCP_EVENT_MESSAGE) eventMessage;
+    alertMessage.SpecificEvent = eventMessage;
     IAlertMsg alertMessage1 = alertMessage;
     return alertMessage1;
   }

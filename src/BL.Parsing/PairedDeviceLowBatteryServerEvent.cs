@@ -26,7 +26,7 @@ public class PairedDeviceLowBatteryServerEvent : ServerEventBase, IPairedDeviceL
       alertMsg1.DeviceType = deviceType.Value;
     }
     eventMessage.ehcpEvent = WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT.PAIRED_DEVICE_LOW_BATTERY;
-    alertMessage.SpecificEvent = (IEHCP_EVENT_MESSAGE) eventMessage;
+    alertMessage.SpecificEvent = eventMessage;
     IAlertMsg alertMessage1 = alertMessage;
     return alertMessage1;
   }

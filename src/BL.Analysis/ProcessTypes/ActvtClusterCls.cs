@@ -497,7 +497,7 @@ namespace BL.Analysis.ProcessTypes
         /// </summary>
         private double GetClustSpan(string sCpId, int iDvId)
         {
-            double dClustSpan = (double)ActvtClusterCls.DEFAULT_CLUST_SPAN;
+            double dClustSpan = DEFAULT_CLUST_SPAN;
             SqlDatabase db = null;
 
             try

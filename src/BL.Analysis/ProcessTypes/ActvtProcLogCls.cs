@@ -152,7 +152,7 @@ namespace BL.Analysis.ProcessTypes
             {
                 oDb = new SqlDatabase();
 
-                dbRd = (SqlDataReader)oDb.SelectData("ActvtProcLogTbl INNER JOIN ActvtProcTbl ON ActvtProcLogTbl.ActvtProcTblId = ActvtProcTbl.ActvtProcId",
+                dbRd = oDb.SelectData("ActvtProcLogTbl INNER JOIN ActvtProcTbl ON ActvtProcLogTbl.ActvtProcTblId = ActvtProcTbl.ActvtProcId",
                     "TOP (1) ActvtProcLogTbl.ActvtProcMaxId,ActvtProcLogTbl.NxtUpdateTimeDate,ActvtProcTbl.iIntrvlUpdate",
                     "ActvtProcTbl.ActvtProcName ='" + sLogActvtTbl?.Replace("'", "''") + "'", "ActvtProcLogTbl.ActvtProcLogId DESC");
 
@@ -259,7 +259,7 @@ namespace BL.Analysis.ProcessTypes
             {
                 oDB=new SqlDatabase();
                 // get min next time
-                dbRd = (SqlDataReader)oDB.SelectData("ActvtProcLogTbl", "MIN (NxtUpdateTimeDate)", 
+                dbRd = oDB.SelectData("ActvtProcLogTbl", "MIN (NxtUpdateTimeDate)", 
                     "[ActvtProcTblId]!=2", "");
                 if(dbRd != null && dbRd.Read() && !dbRd.IsDBNull(0))
                 {

@@ -222,7 +222,7 @@ namespace BL.Analysis.ProcessTypes
 
                     if (iThreshold > 0 && i % iThreshold == 0)
                     {
-                        logger.Info("Update() CnfigDataOverride " + (int)((i * 10) / iThreshold) + "% percents done");
+                        logger.Info("Update() CnfigDataOverride " + (i * 10) / iThreshold + "% percents done");
                     }
                     i++;
                 }

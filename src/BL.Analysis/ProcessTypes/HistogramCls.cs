@@ -184,8 +184,8 @@ namespace BL.Analysis.ProcessTypes
                 iAtHm = iAtHm > iTtlDays ? iTtlDays : iAtHm;
 
 
-                iConsistence = iAtHm > 0 ? (double)iActvtCnt / (double)iAtHm : 0;
-                iReliability = iTtlDays > 0 ? (double)iAtHm / (double)iTtlDays : 0;
+                iConsistence = iAtHm > 0 ? iActvtCnt / (double)iAtHm : 0;
+                iReliability = iTtlDays > 0 ? iAtHm / (double)iTtlDays : 0;
 
                 iReliability = iReliability < RLBT_LW ? 0 :
                                     iReliability <= RLBT_MID ? iReliability : 1;
@@ -418,10 +418,10 @@ namespace BL.Analysis.ProcessTypes
                         iTtlDays = (iCntPrsns > iTtlDays) ? iCntPrsns : iTtlDays;
 
                         // calculate the consistency: Nº days the activity happens / Nº days with some movement
-                        double dbConsistency = iCntPrsns > 0 ? (double)iCnt / (double)iCntPrsns : 0;
+                        double dbConsistency = iCntPrsns > 0 ? iCnt / (double)iCntPrsns : 0;
 
                         // calculate the reliability: Number of days with some movement in that period / Total number of days
-                        double dbReliability = iTtlDays > 0 ? (double)iCntPrsns / (double)iTtlDays : 0;
+                        double dbReliability = iTtlDays > 0 ? iCntPrsns / (double)iTtlDays : 0;
                         dbReliability = dbReliability < RLBT_LW ? 0 :
                                             dbReliability <= RLBT_MID ? dbReliability : RLBT_HGH;
 

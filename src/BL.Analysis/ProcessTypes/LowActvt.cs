@@ -229,7 +229,7 @@ namespace BL.Analysis.ProcessTypes
                     }
                     Reader.Close();
                 }
-                iDayCnt = (int)DBObject.GetId("[ActvtTbl]", "COUNT(DISTINCT(convert(varchar, [DateTime], 103)))", sTimeRng + " AND " + sDayCond + " AND [CpId]=" + sCpId + " AND [ActvtDevId]=" + sDvTypeId + sNotClearDays);
+                iDayCnt = DBObject.GetId("[ActvtTbl]", "COUNT(DISTINCT(convert(varchar, [DateTime], 103)))", sTimeRng + " AND " + sDayCond + " AND [CpId]=" + sCpId + " AND [ActvtDevId]=" + sDvTypeId + sNotClearDays);
                 sPrevNotClearDays = sNotClearDays;
                 while (!bStop)
                 {
@@ -280,7 +280,7 @@ namespace BL.Analysis.ProcessTypes
                 {
                     iMidle = iDvCnt;
                     double iClcltd;
-                    double fSensitivity = ((int)DBObject.GetId("[CpUsrTbl]", "[iSnstvt]", "[iCpId]=" + sCpId)) * 10 / 100.0;
+                    double fSensitivity = DBObject.GetId("[CpUsrTbl]", "[iSnstvt]", "[iCpId]=" + sCpId) * 10 / 100.0;
 
                     this.logger.Info("", "******************************************************");
                     this.logger.Info("", "Low activity ( Cp :" + sCpId + " ; device id : " + sDvTypeId + " ; Start hour : " + sSceStart + " ; End hour : " + sSceEnd + ")");

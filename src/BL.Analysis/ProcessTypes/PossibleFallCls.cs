@@ -89,7 +89,7 @@ namespace BL.Analysis.ProcessTypes
                 int iSnsMrgnin = int.Parse(XmlGetParm(iCompensation[iSnsIndex])); // heuristic base margin
 
                 // is sensitivity enough
-                bool bSnstvtNough = (double)((double)iCountAtHome / (double)iNumOfOccurences) >= SNSTVT_TH || iSceIndx == GN_SCE_ID;
+                bool bSnstvtNough = (double)(iCountAtHome / (double)iNumOfOccurences) >= SNSTVT_TH || iSceIndx == GN_SCE_ID;
                 bool bIsValid = false;
 
                 while (!bIsValid && bSnstvtNough)

@@ -240,14 +240,14 @@ namespace BL.Notifications.AlertMessageConsumer
                         var releaseInformation = alertMsg.SpecificEvent as IEHCP_EVENT_RELEASE_INFORMATION;
                         if (releaseInformation.deviceType == DEVICE_TYPE.RFD_HOST)
                         {
-                            galilType = (int)releaseInformation.AttributeType == 647
+                            galilType = releaseInformation.AttributeType == 647
                                 ? "RELEASE_INFORMATION_RFDRadarSensor".ToADLStr()
                                     //PID 647 sends back the sensors version - non PID647 send host version.
                                 : "RELEASE_INFORMATION_RFDHost".ToADLStr();
                         }
                         if (releaseInformation.deviceType == DEVICE_TYPE.VPD)
                         {
-                            galilType = (int)releaseInformation.AttributeType == 647
+                            galilType = releaseInformation.AttributeType == 647
                                 ? "RELEASE_INFORMATION_VPD_NXP".ToADLStr()
                                     //PID 647 sends back the sensors version - non PID647 send host version.
                                 : "RELEASE_INFORMATION_VPD_TI".ToADLStr();
@@ -464,7 +464,7 @@ namespace BL.Notifications.AlertMessageConsumer
             {
                 if (publisher != null)
                 {
-                    ((IDisposable)publisher).Dispose();
+                    publisher.Dispose();
                 }
             }
         }

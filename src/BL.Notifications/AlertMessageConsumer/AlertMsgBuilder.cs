@@ -67,32 +67,32 @@ namespace BL.Notifications.AlertMessageConsumer
 
                 case EHCP_EVENT.RETRIES_FAILED_EMAIL:
                     var retriesEmail = IocManager.Instance.Resolve<IEHCP_EVENT_EMAIL_NOTIFICATION_FAILED>();
-                    ((IEHCP_EVENT_MESSAGE)retriesEmail).deviceNumber = deviceId;
-                    ((IEHCP_EVENT_MESSAGE)retriesEmail).ehcpEvent = ehcpEvent;
-                    ((IEHCP_EVENT_NOTIFICATION_FAILED)retriesEmail).Destination = (string)data;
+                    retriesEmail.deviceNumber = deviceId;
+                    retriesEmail.ehcpEvent = ehcpEvent;
+                    retriesEmail.Destination = (string)data;
                     result = retriesEmail;
                     break;
                 case EHCP_EVENT.RETRIES_FAILED_SMS:
                     var retriesSms = IocManager.Instance.Resolve<IEHCP_EVENT_SMS_NOTIFICATION_FAILED>();
-                    ((IEHCP_EVENT_MESSAGE)retriesSms).deviceNumber = deviceId;
-                    ((IEHCP_EVENT_MESSAGE)retriesSms).ehcpEvent = ehcpEvent;
-                    ((IEHCP_EVENT_NOTIFICATION_FAILED)retriesSms).Destination = (string)data;
+                    retriesSms.deviceNumber = deviceId;
+                    retriesSms.ehcpEvent = ehcpEvent;
+                    retriesSms.Destination = (string)data;
                     result = retriesSms;
                     break;
                 case EHCP_EVENT.USER_REQUESTED_PHOTO_IN_SERVER:
                     var userRequest = IocManager.Instance.Resolve<IEHCP_EVENT_USER_REQUESTED_PHOTO_IN_SERVER>();
-                    ((IEHCP_EVENT_MESSAGE)userRequest).deviceNumber = deviceId;
-                    ((IEHCP_EVENT_MESSAGE)userRequest).ehcpEvent = ehcpEvent;
-                    ((IEHCP_EVENT_PHOTO_IN_SERVER)userRequest).Links = (List<string>)data;
+                    userRequest.deviceNumber = deviceId;
+                    userRequest.ehcpEvent = ehcpEvent;
+                    userRequest.Links = (List<string>)data;
 
                     result = userRequest;
                     break;
 
                 case EHCP_EVENT.ALARM_PHOTO_IN_SERVER:
                     var alarmPhoto = IocManager.Instance.Resolve<IEHCP_EVENT_ALARM_PHOTO_IN_SERVER>();
-                    ((IEHCP_EVENT_MESSAGE)alarmPhoto).deviceNumber = deviceId;
-                    ((IEHCP_EVENT_MESSAGE)alarmPhoto).ehcpEvent = ehcpEvent;
-                    ((IEHCP_EVENT_PHOTO_IN_SERVER)alarmPhoto).Links = (List<string>)data;
+                    alarmPhoto.deviceNumber = deviceId;
+                    alarmPhoto.ehcpEvent = ehcpEvent;
+                    alarmPhoto.Links = (List<string>)data;
                     result = alarmPhoto;
                     break;
                 default:
@@ -124,7 +124,7 @@ namespace BL.Notifications.AlertMessageConsumer
 
             if (result != null)
             {
-                ((IEHCP_EVENT_MESSAGE)result).ehcpEvent = ehcpEvent;
+                result.ehcpEvent = ehcpEvent;
                 result.Description = description;
             }
 
@@ -169,7 +169,7 @@ namespace BL.Notifications.AlertMessageConsumer
             retAlertMsg.EventType = EVENT_TYPE.EVENT_SERVER;
             retAlertMsg.CreateDate = payload.dAlrtDt;
             retAlertMsg.panelAccount = _panelsDataManagerAdl.GetPanelAccountByCpId(payload.iCpId);
-            retAlertMsg.SpecificEvent = GenerateSpecificEvent(eventCode, (object)payload.sSvrt, 0);//dont have this data
+            retAlertMsg.SpecificEvent = GenerateSpecificEvent(eventCode, payload.sSvrt, 0);//dont have this data
 
             retAlertMsg.PanelUtcTime = payload.PanelUtcTime;
             retAlertMsg.PanelTime = payload.PanelTime;

@@ -29,6 +29,6 @@ public class DevicesStatusInformationMessageHandler: IParsedMessageHandlerExtens
     private void SaveDevicesStatusListFromIt3ToDb(IAlertMsg message)
     {
                 _devicesDataManagerAdl.SaveDevicesStatusInformation((IEHCP_DEVICES_STATUS_INFO_IT3)message.SpecificEvent, message.OriginalMessage,
-            message.PanelUtcTime, ((IBaseADLMessage)message).panelAccount);
+            message.PanelUtcTime, message.panelAccount);
     }    
 }

@@ -54,7 +54,7 @@ namespace BL.Parsing.Extensions
                     var presenceEvent = message.SpecificEvent as IEHCP_EVENT_RULES_ALERT;
                     var period = rules.Periods.FirstOrDefault(o => o.SystemId == rule.PeriodId.SystemId);
 
-                    if (awState.IsAwakeAndWellConditionMet(rule, period, (int)presenceEvent.ActivityType, message.PanelTime, message.PanelUtcTime))
+                    if (awState.IsAwakeAndWellConditionMet(rule, period, presenceEvent.ActivityType, message.PanelTime, message.PanelUtcTime))
                     {
                         var time = new TimeInfo()
                         {

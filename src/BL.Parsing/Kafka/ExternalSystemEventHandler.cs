@@ -450,7 +450,7 @@ namespace BL.Parsing.Kafka
         {
             using (var publisher = ServiceBrokerCache.Instance.GetPublisherProxy("Parser"))
             {
-                var serverMessage = _serverMessageBuilder.Build((IServerMessagePayload)payload);
+                var serverMessage = _serverMessageBuilder.Build(payload);
 
                 var result = publisher.Publish(serverMessage).Result;
              

@@ -407,7 +407,7 @@ namespace BL.Parsing.PanelInformation
                 }
 
                 var associatedDevice =
-                    (IDeviceAdl)itemCollection.ToUpdate.FirstOrDefault(o => o.DeviceFamily == (int)TableTypesEnum.PERIPHERAL_DEVICE
+                    itemCollection.ToUpdate.FirstOrDefault(o => o.DeviceFamily == (int)TableTypesEnum.PERIPHERAL_DEVICE
                                                                          && o.DeviceId     == associatedDeviceId
                                                                          && o != deviceAdl);
                 if (associatedDevice == null)

@@ -33,7 +33,7 @@ namespace BL.Parsing.Usm
             if (eventsMessage.Header.Protocol == ProtocolType.Siren3000)
             {
                 //filter Command result events
-                foreach (var s in eventsMessage.Events.OfType<UserMessageEvent>().Where(o => (int)o.EventCodeId == 801))
+                foreach (var s in eventsMessage.Events.OfType<UserMessageEvent>().Where(o => o.EventCodeId == 801))
                 {
                     var commandIdentifier = s.CommandIdentifier.ToString(System.Globalization.CultureInfo.InvariantCulture);
 

@@ -61,7 +61,7 @@ namespace BL.Reports.AdlProDayStoryReport
         public IClusterData CloneClusterData()
         {
             ClusterData clone = new ClusterData();
-            clone.LoadCluster((IClusterData)this);
+            clone.LoadCluster(this);
             return clone;
         }
 

@@ -11,12 +11,12 @@ namespace BL.Reports.AdlProDayStoryReport
     {
         int IDailyReportClusterCollection.RemoveAll(Predicate<IClusterData> match)
         {
-            return base.RemoveAll((Predicate<IClusterData>)match);
+            return base.RemoveAll(match);
         }
 
         void IDailyReportClusterCollection.AddRange(System.Collections.Generic.IEnumerable<IClusterData> collection)
         {
-            base.AddRange((System.Collections.Generic.IEnumerable<IClusterData>)collection);
+            base.AddRange(collection);
         }
     }
 }

@@ -9,12 +9,12 @@ namespace BL.Reports.AdlProDayStoryReport
     {
         int IDailyReportUnknownClusterCollection.RemoveAll(Predicate<IEventDataUnknown> match)
         {
-            return base.RemoveAll((Predicate<IEventDataUnknown>)match);
+            return base.RemoveAll(match);
         }
 
         void IDailyReportUnknownClusterCollection.AddRange(System.Collections.Generic.IEnumerable<IEventDataUnknown> collection)
         {
-            base.AddRange((System.Collections.Generic.IEnumerable<IEventDataUnknown>)collection);
+            base.AddRange(collection);
         }
     }
 }

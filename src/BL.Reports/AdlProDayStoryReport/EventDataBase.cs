@@ -36,7 +36,7 @@ namespace BL.Reports.AdlProDayStoryReport
         /// <summary>
         /// The duration of the event
         /// </summary>
-        public TimeSpan? Duration => EndTime.HasValue ? EndTime.Value - StartTime : (TimeSpan?)null;
+        public TimeSpan? Duration => EndTime.HasValue ? EndTime.Value - StartTime : null;
         /// <summary>
         /// Trimmmed start time or start time if not trimmed
         /// </summary>
@@ -48,7 +48,7 @@ namespace BL.Reports.AdlProDayStoryReport
         /// <summary>
         /// The duration trimmed or not
         /// </summary>
-        public TimeSpan? CalculatedDuration => EndTimeCalculated.HasValue ? EndTimeCalculated.Value - StartTimeCalculated : (TimeSpan?)null;
+        public TimeSpan? CalculatedDuration => EndTimeCalculated.HasValue ? EndTimeCalculated.Value - StartTimeCalculated : null;
         /// <summary>
         /// Clone the BL Object
         /// </summary>

@@ -62,7 +62,7 @@ namespace BL.Users.SuperAdmin
                 if (!logicalEvents.NumericConvertToAlertTypesList.ContainsKey(logicalEvent))
                     return false;
 
-                if (logicalEvents.NumericConvertToAlertTypesList.ContainsKey(logicalEvent) && !this.IsLogicalEventAllow(logicalEvents.NumericConvertToAlertTypesList[(int)logicalEvent], superAdmin.AlertGroupType))
+                if (logicalEvents.NumericConvertToAlertTypesList.ContainsKey(logicalEvent) && !this.IsLogicalEventAllow(logicalEvents.NumericConvertToAlertTypesList[logicalEvent], superAdmin.AlertGroupType))
                     return false;
 
                 return true;

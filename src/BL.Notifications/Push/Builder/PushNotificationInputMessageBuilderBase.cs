@@ -82,7 +82,7 @@ namespace BL.Notifications.Push.Builder
             var pushType = this.PushType;
             if (pushType != null)
             {
-                var inputPushType = ((IMobileApplicationPushData)input.UserPushData).PushType;
+                var inputPushType = input.UserPushData.PushType;
                 if (inputPushType != pushType)
                 {
                     return false;
