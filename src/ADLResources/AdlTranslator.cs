@@ -133,8 +133,7 @@ namespace ADLResources
                 idx = trim.Length;
             }
 
-            var token = trim.Substring(0, idx);
-            return token;
+            return trim.Substring(0, idx);
         }
 
         private string GetToken(int posIn, out int posOut)
@@ -148,8 +147,7 @@ namespace ADLResources
         {
             try
             {
-                var trimmed = text.Split('{', '}').Where((s, i) => i % 2 == 1).Select(int.Parse).ToArray();
-                return trimmed;
+                return text.Split('{', '}').Where((s, i) => i % 2 == 1).Select(int.Parse).ToArray();
             }
             catch (Exception)
             {

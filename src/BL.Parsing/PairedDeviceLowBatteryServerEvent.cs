@@ -21,13 +21,10 @@ public class PairedDeviceLowBatteryServerEvent : ServerEventBase, IPairedDeviceL
     Nullable<WeR.Infrastructure.Enums.AdlEventModel.DEVICE_TYPE> deviceType = device.BaseDeviceType;
     if (deviceType.HasValue)
     {
-      IAlertMsg alertMsg1 = alertMessage;
-      deviceType = device.BaseDeviceType;
-      alertMsg1.DeviceType = deviceType.Value;
+      alertMessage.DeviceType = deviceType.Value;
     }
     eventMessage.ehcpEvent = WeR.Infrastructure.Enums.AdlEventModel.EHCP_EVENT.PAIRED_DEVICE_LOW_BATTERY;
     alertMessage.SpecificEvent = eventMessage;
-    IAlertMsg alertMessage1 = alertMessage;
-    return alertMessage1;
+    return alertMessage;
   }
 }

@@ -477,7 +477,6 @@ namespace BL.Notifications.AlertMessageConsumer
 
         private void HandleActvtAlarm(IAlertMsg alertMsg, E_AlertType eAlrtSubType, string sAlrmTxt, DateTime alertTime, int iCpId, int iDvRoomId, WeR.Infrastructure.Enums.AdlEventModel.DEVICE_TYPE deviceType, string message = null)
         {
-            var devicetype = deviceType;
             var alertLevel = "LVL_HIGH";
 
             var alertSettings = GetResidentAlertSettings(alertMsg.panelAccount, iCpId);
@@ -553,7 +552,7 @@ namespace BL.Notifications.AlertMessageConsumer
                 }
                 else
                 {
-                    var res = _devicesDataManager.GetDeviceByPanelDeviceNumberFamily(iCpId, Convert.ToInt32(devicetype.GetDeviceFamily()), iDvRoomId);
+                    var res = _devicesDataManager.GetDeviceByPanelDeviceNumberFamily(iCpId, Convert.ToInt32(deviceType.GetDeviceFamily()), iDvRoomId);
                     deviceLabel = res != null ? res.Label : string.Empty;
                     if (deviceLabel == string.Empty)
                         deviceLabel = _devicesDataManager.GetDeviceTypeFromActvtDevTbl(iDvRoomId);
@@ -570,7 +569,7 @@ namespace BL.Notifications.AlertMessageConsumer
                     alertTime,
                     deviceLabel, 0,
                     alertLevel,
-                    deviceLabel.Trim(), true, true, false, actvtInfReport != null ? actvtInfReport.sAlrtInf : "", devicetype.GetDeviceFamily(), outOfHomeMinutes, alertMsg);
+                    deviceLabel.Trim(), true, true, false, actvtInfReport != null ? actvtInfReport.sAlrtInf : "", deviceType.GetDeviceFamily(), outOfHomeMinutes, alertMsg);
 
                 alertMsg.AlertAdded = true;
             }

@@ -504,8 +504,7 @@ namespace BL.Notifications.AlertNotificationMessages
         [WeRStateLogger]
         private string getDate(DateTime date, CultureInfo CultureInfo)
         {
-            string dt = date.ToString(CultureInfo);
-            return dt;
+            return date.ToString(CultureInfo);
         }
 
         public static string GetHebrewJewishDateString(DateTime anyDate)

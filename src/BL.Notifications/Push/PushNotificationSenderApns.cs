@@ -128,8 +128,7 @@ namespace BL.Notifications.Push
     [LogContextAspect]
     private JObject GetNotificationPayload(IPushNotificationInputParameters input)
     {
-      var payload = JObject.FromObject(PushNotificationIphoneMessage.FromInputMessage(input));
-      return payload;
+      return JObject.FromObject(PushNotificationIphoneMessage.FromInputMessage(input));
       
     }
     [LogContextAspect]

@@ -47,8 +47,7 @@ public class SmsMessageSender : ISmsMessageSender
         var result = SendInternal(phoneNumber, message);
         // New Sms Messages are notified regardless of the outcome of the "Sent" function result.
         NotifyOnNewMessage(phoneNumber, message, result);
-        var isSuccess = string.IsNullOrEmpty(result);
-        return isSuccess;
+        return string.IsNullOrEmpty(result);
     }
     
     [Log(AttributePriority = 1)]

@@ -42,8 +42,7 @@ namespace BL.Parsing.Kafka
                 formatter.Serialize(ms, this);
                 ms.Flush();
                 ms.Position = 0;
-                string base64String = Convert.ToBase64String(ms.ToArray());
-                return base64String;
+                return Convert.ToBase64String(ms.ToArray());
             }
         }
 

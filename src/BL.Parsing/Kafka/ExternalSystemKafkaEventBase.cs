@@ -6,8 +6,7 @@ using WeR.Infrastructure.Interfaces.KafkaEvents;
 namespace BL.Parsing.Kafka {
   public abstract class ExternalSystemKafkaEventBase : ExternalSystemEventBase, IExternalSystemEvent {
     public IAlertMsg GetAlertMessage() {
-      IAlertMsg resultAlertMessage = base.GetAlertMessage();
-      return resultAlertMessage;
+      return base.GetAlertMessage();
     }
     public List<KeyValuePair<AlertAttributeTypeEnum, string>> GetAdditionalAttributes() {
       List<KeyValuePair<AlertAttributeTypeEnum, string>> attributes = base.GetAdditionalAttributes();

@@ -203,15 +203,14 @@ namespace BL.Users.Monitoring
         /// <param name="boolValue"></param>
         private void LoadAlertPreference(List<AlertPreference> list, AlertTypes type, bool boolValue)
         {
-            var type1 = type;
-            var alert_lastType = list.FirstOrDefault(o => o.AlertType == type1);
+            var alert_lastType = list.FirstOrDefault(o => o.AlertType == type);
             if (alert_lastType != null)
             {
                 alert_lastType.Handled = boolValue;
             }
             else
             {
-                var alert_newType = new AlertPreference { AlertType = type1, Handled = boolValue };
+                var alert_newType = new AlertPreference { AlertType = type, Handled = boolValue };
                 list.Add(alert_newType);
             }
         }

@@ -119,8 +119,7 @@ namespace BL.Users.Monitoring
                         break;
                 }
             }
-            var newList = list.Skip(itemsFilter.Skip).Take(itemsFilter.Take).ToList();
-            return newList;
+            return list.Skip(itemsFilter.Skip).Take(itemsFilter.Take).ToList();
         }
 
         private List<Alert> FilterOpenAlertsByPreferences(MonitoringResidentDTO row, List<Alert> aletrList, List<GetMonitoringEventTypes> eventTypesFilter)

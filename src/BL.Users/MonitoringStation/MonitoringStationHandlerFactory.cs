@@ -37,8 +37,7 @@ namespace BL.Users.MonitoringStation
     {
       try
       {
-        var monitoringStationHandler = IocManager.Instance.Resolve<IMonitoringStationHandler>(monitoringStationRegistrationName);
-        return monitoringStationHandler;
+        return IocManager.Instance.Resolve<IMonitoringStationHandler>(monitoringStationRegistrationName);
       }
       catch (Exception ex)
       {

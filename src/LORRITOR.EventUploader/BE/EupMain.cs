@@ -263,10 +263,9 @@ namespace LORRITOR.EventUploader.BE
         }
         private void RegisterWithGenericType(Type interfaceGeneric, Type classToRegister, string name)
         {
-            var interfaceGenericType = interfaceGeneric;
-            var genericTypeParam = classToRegister.GetInterfaces().First(o => o.IsGenericType && o.GetGenericTypeDefinition() == interfaceGenericType).GenericTypeArguments.First();
+            var genericTypeParam = classToRegister.GetInterfaces().First(o => o.IsGenericType && o.GetGenericTypeDefinition() == interfaceGeneric).GenericTypeArguments.First();
 
-            var interfaceClosedGeneric = interfaceGenericType.MakeGenericType(genericTypeParam);
+            var interfaceClosedGeneric = interfaceGeneric.MakeGenericType(genericTypeParam);
             IocManager.Instance.RegisterType(interfaceClosedGeneric, classToRegister, name);
         }
 

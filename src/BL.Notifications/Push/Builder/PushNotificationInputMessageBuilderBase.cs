@@ -124,8 +124,7 @@ namespace BL.Notifications.Push.Builder
         {
             get
             {
-                var result = this.GetPushType();
-                return result;
+                return this.GetPushType();
             }
         }
 
@@ -133,8 +132,7 @@ namespace BL.Notifications.Push.Builder
         {
             get
             {
-                var result = this.GetAdditionalKey();
-                return result;
+                return this.GetAdditionalKey();
             }
         }
     }
