@@ -250,8 +250,8 @@ namespace ADLResources
         public string ToLowActvTranslatedStr(string lowActv, CultureInfo ci)
         {
             var toRet = lowActv;
-            var path = @"#{c}(.+?)#";
-            foreach (var match in Regex.Matches(toRet, path))
+            var pattern = @"#{c}(.+?)#";
+            foreach (var match in Regex.Matches(toRet, pattern))
             {
                 var matchStr = match.ToString().TrimEnd('#');
                 var res = matchStr;

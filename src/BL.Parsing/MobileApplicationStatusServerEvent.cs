@@ -34,10 +34,10 @@ namespace BL.Parsing
         {
             var msg = base.GetAlertMessage();
 
-            IEHCP_MOBILE_APPLICATION_STATUS ept = IocManager.Instance.Resolve<IEHCP_MOBILE_APPLICATION_STATUS>();
+            IEHCP_MOBILE_APPLICATION_STATUS specificEvent = IocManager.Instance.Resolve<IEHCP_MOBILE_APPLICATION_STATUS>();
 
-            ept.ehcpEvent = EHCP_EVENT.EHCP_MOBILE_APPLICATION_STATUS;
-            msg.SpecificEvent = ept;
+            specificEvent.ehcpEvent = EHCP_EVENT.EHCP_MOBILE_APPLICATION_STATUS;
+            msg.SpecificEvent = specificEvent;
 
             return msg;
         }

@@ -203,19 +203,19 @@ namespace Business.Analysis
 
         private void UpdateAnalysisCnfigDataOverride()
         {
-            var set = new ActvtProcLogCls("CnfigDataOverride");
+            var procLog = new ActvtProcLogCls("CnfigDataOverride");
             _logger.Info("UpdateAnalysisCnfigDataOverride", $"Updating CnfigDataOverride");
-            if (set.bNeedUpdate())
+            if (procLog.bNeedUpdate())
             {
-                _logger.Info("UpdateAnalysisCnfigDataOverride", "sCpInRange:" + set.sCpInRange.Count().ToString());
-                _logger.Info("UpdateAnalysisCnfigDataOverride", $"Update from: {set.iMaxLogId} To: {set.iMaxActvtId}");
+                _logger.Info("UpdateAnalysisCnfigDataOverride", "sCpInRange:" + procLog.sCpInRange.Count().ToString());
+                _logger.Info("UpdateAnalysisCnfigDataOverride", $"Update from: {procLog.iMaxLogId} To: {procLog.iMaxActvtId}");
 
                 var aSet = new CnfigDataOverrideCls();
-                aSet.Update(ref set.sCpInRange,
-                            set.iMaxLogId,
-                            set.iMaxActvtId,
+                aSet.Update(ref procLog.sCpInRange,
+                            procLog.iMaxLogId,
+                            procLog.iMaxActvtId,
                             true);
-                set.LogUpdate();
+                procLog.LogUpdate();
             }
         }
 

@@ -815,17 +815,17 @@ namespace BL.Analysis.ProcessTypes
             SqlDatabase cDbConnett, cDbConnett1;
             SqlDataReader DbRder;
             int id;
-            int iLoop1 = 0;
-            int iLoop2 = 0;
-            string Grp = "";
+            int iPrvCpId = 0;
+            int iPrvDevId = 0;
+            string sPrvTime = "";
             St = Convert.ToDateTime("00:00:00");
             cDbConnett = null;
             cDbConnett1 = null;
             DbRder = null;
             id = 0;
-            iLoop1 = 0;
-            iLoop2 = 0;
-            Grp = "";
+            iPrvCpId = 0;
+            iPrvDevId = 0;
+            sPrvTime = "";
             try
             {
                 cDbConnett = new SqlDatabase();
@@ -837,11 +837,11 @@ namespace BL.Analysis.ProcessTypes
                 {
                     while (DbRder.Read())
                     {
-                        if (iLoop1 != DbRder.GetInt32(0) || iLoop2 != DbRder.GetInt32(1) || Grp != DbRder.GetString(2))
+                        if (iPrvCpId != DbRder.GetInt32(0) || iPrvDevId != DbRder.GetInt32(1) || sPrvTime != DbRder.GetString(2))
                         {
-                            iLoop1 = DbRder.GetInt32(0);
-                            iLoop2 = DbRder.GetInt32(1);
-                            Grp = DbRder.GetString(2);
+                            iPrvCpId = DbRder.GetInt32(0);
+                            iPrvDevId = DbRder.GetInt32(1);
+                            sPrvTime = DbRder.GetString(2);
                             id++;
                         }
                         cDbConnett.Insert("StdPtrnGrpTbl", "[StdPtrnGrpId],[StdPtrnGrpTypeId],[ActvtStdPtrnTblId]", (id + "," + DbRder.GetValue(3) + "," + DbRder.GetValue(4)), "[StdPtrnGrpIndex]");

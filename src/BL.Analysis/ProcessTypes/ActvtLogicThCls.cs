@@ -585,34 +585,34 @@ namespace BL.Analysis.ProcessTypes
                         iSensitivity /= 10; // 10 is max - 1 is min
                         var pVariableSens =
                             XmlGetParm(XML_CNST_MRGN_ID);
-                        var sMarginConst = pVariableSens == "" ? 0.0 :
+                        var dMarginConst = pVariableSens == "" ? 0.0 :
                             double.Parse(pVariableSens) * iSensitivity / 100;
                         pVariableSens =
                             XmlGetParm(XML_STD_SCR_MRGN_ID);
-                        var sMarginStd = pVariableSens == "" ? 0.0 :
+                        var dMarginStd = pVariableSens == "" ? 0.0 :
                             double.Parse(pVariableSens) * iSensitivity / 100;
                         pVariableSens =
                             XmlGetParm(XML_DY_CNT_MRGN_ID);
-                        var sMarginCount = pVariableSens == "" ? 0.0 :
+                        var dMarginCount = pVariableSens == "" ? 0.0 :
                             double.Parse(pVariableSens) * iSensitivity / 100;
                         // fix for case where there are 0 at home days for a "Mobility" alert
                         iDaysAtHome = (iDaysAtHome < primaryCount) ? primaryCount : iDaysAtHome;
                         var dValidity = (iDaysAtHome == 0) ? 0.0 : (double)primaryCount / iDaysAtHome;
-                        var sStdPrtVal = (pRuleParms.dHeuristicMargin * sMarginConst);
-                        sStdPrtVal += dAvg < dStdDev
+                        var dStdPrtVal = (pRuleParms.dHeuristicMargin * dMarginConst);
+                        dStdPrtVal += dAvg < dStdDev
                             ? 0.0
-                            : (pRuleParms.dHeuristicMargin * sMarginStd *
+                            : (pRuleParms.dHeuristicMargin * dMarginStd *
                                (1 - (dAvg == 0.0
                                    ? 0.0
                                    : dStdDev / dAvg)));
-                        sStdPrtVal += (pRuleParms.dHeuristicMargin * sMarginCount *
+                        dStdPrtVal += (pRuleParms.dHeuristicMargin * dMarginCount *
                             (1 - dValidity));
-                        var dTh = dStdDev + sStdPrtVal;
-                        var dMid = dStdDev * 1.5 + sStdPrtVal;
+                        var dTh = dStdDev + dStdPrtVal;
+                        var dMid = dStdDev * 1.5 + dStdPrtVal;
                         dMid = dMid < pRuleParms.dHeuristicMargin * 0.7
                             ? pRuleParms.dHeuristicMargin * 0.7
                             : dMid;
-                        var dHigh = dStdDev * 2 + sStdPrtVal;
+                        var dHigh = dStdDev * 2 + dStdPrtVal;
                         dHigh = dHigh < pRuleParms.dHeuristicMargin
                             ? pRuleParms.dHeuristicMargin
                             : dHigh;

@@ -41,7 +41,7 @@ namespace BL.Devices.Name
                 foreach (var devicesByType in activityTypes)
                 {
                     var count = existingDevicesToConsider.Where(o => o.ActivityType == devicesByType.Key).Count();
-                    int y = 1;
+                    int suffix = 1;
                     foreach (var deviceToUpdate in devicesByType)
                     {
                         var label = GetDeviceLabel(resources, deviceToUpdate.ActivityType, languageId, vendorId);
@@ -49,7 +49,7 @@ namespace BL.Devices.Name
                         {
                             while (true)
                             {
-                                var numberedLabel = $"{label} {count + y}";
+                                var numberedLabel = $"{label} {count + suffix}";
 
                                 if (!labels.Any(o => o != null && o.Equals(numberedLabel, StringComparison.InvariantCultureIgnoreCase))
                                     && !devicesToUpdate.Any(x => !string.IsNullOrEmpty(x.Label) && x.Label.Equals(numberedLabel, StringComparison.InvariantCultureIgnoreCase)))
@@ -57,7 +57,7 @@ namespace BL.Devices.Name
                                     deviceToUpdate.Label = numberedLabel;
                                     break;
                                 }
-                                y++;
+                                suffix++;
                             }
                         }
                         else

@@ -14,7 +14,7 @@ namespace BL.Notifications.AlertMessageConsumer
         #region Members
 
         private static readonly Logger Logger = new Logger(typeof(AdlActivityEhcpEventsMessageTextConvertor), WeRLogicalUnit.AdlSupplementaryShared);
-        private string amPmFormatter = "#{t}";
+        private string timeLiteralFlag = "#{t}";
         private readonly IDeviceLabelManager _deviceLabelManager = IocManager.Instance.Resolve<IDeviceLabelManager>();
 
         #endregion Members
@@ -102,7 +102,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpRuleAlert == null)
                 return string.Empty;
 
-            string time = amPmFormatter + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpRuleAlert.ActualValue)).ToString("HH:mm");
+            string time = timeLiteralFlag + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpRuleAlert.ActualValue)).ToString("HH:mm");
 
             return "E_ALERT_TYPE_EXTREME_LOWACTIVITY" + "|" + time;
         }
@@ -116,7 +116,7 @@ namespace BL.Notifications.AlertMessageConsumer
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
             string locationTag = "E_ALERT_TYPE_LONG_TOTAL_SUSTAINED_ACTIVITY_DURATION" + "|" + deviceLabel + "|" +
-                amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime + "|" + amPmFormatter + ehcpRuleAlert.ActivityPeriodEndTime;
+                timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime + "|" + timeLiteralFlag + ehcpRuleAlert.ActivityPeriodEndTime;
 
             return locationTag;
         }
@@ -129,7 +129,7 @@ namespace BL.Notifications.AlertMessageConsumer
 
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
-            string time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            string time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_EXCESSIVE_NUMBER_OF_PERIODS_OF_SUSTAINED_ACTIVITY" + "|" + deviceLabel + "|" + time;
         }
@@ -151,7 +151,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpRuleAlert == null)
                 return string.Empty;
 
-            string time = amPmFormatter + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpRuleAlert.ActualValue)).ToString("HH:mm");
+            string time = timeLiteralFlag + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpRuleAlert.ActualValue)).ToString("HH:mm");
             return "E_ALERT_TYPE_WANDERING" + "|" + time;
         }
 
@@ -165,7 +165,7 @@ namespace BL.Notifications.AlertMessageConsumer
 
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
-            return "E_ALERT_TYPE_SHORT_DURATION_FROM_FIRST_TO_LAST" + "|" + deviceLabel + "|" + amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime + "|" + amPmFormatter +
+            return "E_ALERT_TYPE_SHORT_DURATION_FROM_FIRST_TO_LAST" + "|" + deviceLabel + "|" + timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime + "|" + timeLiteralFlag +
                 ehcpRuleAlert.ActivityPeriodEndTime;
         }
 
@@ -177,8 +177,8 @@ namespace BL.Notifications.AlertMessageConsumer
                 return string.Empty;
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
-            return "E_ALERT_TYPE_SHORT_TOTAL_SUSTAINED_ACTIVITY_DURATION" + "|" + deviceLabel + "|" + amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime + "|" +
-         amPmFormatter + ehcpRuleAlert.ActivityPeriodEndTime;
+            return "E_ALERT_TYPE_SHORT_TOTAL_SUSTAINED_ACTIVITY_DURATION" + "|" + deviceLabel + "|" + timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime + "|" +
+         timeLiteralFlag + ehcpRuleAlert.ActivityPeriodEndTime;
         }
 
         public string GetAdlLowNumberOfPeriodsOfSustainedActivity(IAlertMsg alertMsg, int cpId)
@@ -188,7 +188,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpRuleAlert == null)
                 return string.Empty;
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
-            var time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            var time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_LOWNUMPOSA" + "|" + deviceLabel + "|" + time;
         }
@@ -200,7 +200,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpRuleAlert == null)
                 return string.Empty;
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
-            var time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            var time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_NOPOSA" + "|" + deviceLabel + "|" + time;
         }
@@ -213,7 +213,7 @@ namespace BL.Notifications.AlertMessageConsumer
                 return string.Empty;
 
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
-            var time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            var time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_EXCESSIVE_NUMBER_OF_DETECTIONS" + "|" + deviceLabel + "|" + time;
         }
@@ -236,7 +236,7 @@ namespace BL.Notifications.AlertMessageConsumer
                 return string.Empty;
 
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
-            var time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            var time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_NOPRESENCE" + "|" + deviceLabel + "|" + time;
         }
@@ -248,7 +248,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpRuleAlert == null)
                 return string.Empty;
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
-            var time = amPmFormatter + ehcpRuleAlert.ActivityPeriodStartTime;
+            var time = timeLiteralFlag + ehcpRuleAlert.ActivityPeriodStartTime;
 
             return "E_ALERT_TYPE_LOW_NUMBER_OF_DETECTIONS" + "|" + deviceLabel + "|" + time;
         }
@@ -260,7 +260,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpOutOfHomeAlert == null)
                 return string.Empty;
 
-            string time = amPmFormatter + alertMsg.PanelTime.AddMinutes(-1 * ehcpOutOfHomeAlert.timeSinceMonitoredUserleftHomeMinutes).ToString("HH:mm");
+            string time = timeLiteralFlag + alertMsg.PanelTime.AddMinutes(-1 * ehcpOutOfHomeAlert.timeSinceMonitoredUserleftHomeMinutes).ToString("HH:mm");
             return "E_ALERT_TYPE_CHECKOUT_V2" + "|" + time;
         }
 
@@ -271,7 +271,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpSignalDurationExceeded == null)
                 return string.Empty;
 
-            string time = amPmFormatter + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpSignalDurationExceeded.durationMinutes)).ToString("HH:mm");
+            string time = timeLiteralFlag + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpSignalDurationExceeded.durationMinutes)).ToString("HH:mm");
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
             int durationMinutes = ehcpSignalDurationExceeded.durationMinutes;
@@ -284,7 +284,7 @@ namespace BL.Notifications.AlertMessageConsumer
             if (ehcpSignalDurationExceeded == null)
                 return string.Empty;
 
-            string time = amPmFormatter + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpSignalDurationExceeded.durationMinutes)).ToString("HH:mm");
+            string time = timeLiteralFlag + alertMsg.PanelTime.AddMinutes(-1 * Convert.ToDouble(ehcpSignalDurationExceeded.durationMinutes)).ToString("HH:mm");
             string deviceLabel = _deviceLabelManager.GetDeviceLabel(alertMsg, cpId);
 
             return "E_ALERT_TYPE_LMTED_DURATION_CLOSED" + "|" + deviceLabel + "|" + time;

@@ -28,11 +28,11 @@ namespace BL.Notifications.Push
     protected override IPushNotificationResult SendInternal(IPushNotificationInputParameters input, PushNotificationSendingOperatingInstucationsDto operatingInstucations)
     {
       byte[] certificateFileContent = this.GetCertificateFileContent();
-      ApnsConfiguration certificate = new ApnsConfiguration(ApnsConfiguration.ApnsServerEnvironment.Production, certificateFileContent, Configuration.CertificatePassword, false);
+      ApnsConfiguration apnsConfiguration = new ApnsConfiguration(ApnsConfiguration.ApnsServerEnvironment.Production, certificateFileContent, Configuration.CertificatePassword, false);
 
       var notifications = BuildApnsNotification(input);
 
-      var apnsBroker = new ApnsServiceBroker(certificate);
+      var apnsBroker = new ApnsServiceBroker(apnsConfiguration);
       var notificationResponses = new ConcurrentBag<ApnsPushNotificationResponseDto>();
       try
       { 
@@ -134,8 +134,8 @@ namespace BL.Notifications.Push
     [LogContextAspect]
     protected override void CheckFeedbackInternal(IPushFeedbackInputParameters input)
     {
-      byte[] numArray = this.GetCertificateFileContent();
-      FeedbackService feedbackService = new FeedbackService(new ApnsConfiguration(ApnsConfiguration.ApnsServerEnvironment.Production, numArray, this.Configuration.CertificatePassword));
+      byte[] certificateFileContent = this.GetCertificateFileContent();
+      FeedbackService feedbackService = new FeedbackService(new ApnsConfiguration(ApnsConfiguration.ApnsServerEnvironment.Production, certificateFileContent, this.Configuration.CertificatePassword));
       try
       {
         this.RegisterToEvents(feedbackService, true);

@@ -1031,7 +1031,7 @@ namespace BL.Parsing.PanelInformation
                 throw new BaseServerException("Unable to split string by pattern") { AdditionalDetails = $@"Attribute value empty" };
             }
 
-            var tryParseInt = ParseIntFromHex(activityTypeAttributeValue);
+            var activityTypeCode = ParseIntFromHex(activityTypeAttributeValue);
 
             var typesCollection = new Dictionary<int, ActvtTypes>();
 
@@ -1047,12 +1047,12 @@ namespace BL.Parsing.PanelInformation
                     break;
             }
 
-            if (!typesCollection.ContainsKey(tryParseInt))
+            if (!typesCollection.ContainsKey(activityTypeCode))
             {
                 throw new BaseServerException("Unknown activity type") { AdditionalDetails = $@"Unable to parse data by pattern: {activityTypeAttributeValue}" };
             }
 
-            var activityType = typesCollection[tryParseInt];
+            var activityType = typesCollection[activityTypeCode];
 
             if (itemType == PanelInformationRecordRecordTypeEnum.SosAndSafety)
             {

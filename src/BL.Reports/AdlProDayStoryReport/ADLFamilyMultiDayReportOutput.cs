@@ -21,13 +21,13 @@ namespace BL.Reports.AdlProDayStoryReport
             set { _activityTypes = value; }
         }
 
-        private List<IGetResidentActivityMissingInformation> _missingAnswers { get; set; }
+        private List<IGetResidentActivityMissingInformation> _missingInformation { get; set; }
 
         [JsonProperty("missingInformation")]
         public List<IGetResidentActivityMissingInformation> MissingInformation
         {
-            get { return _missingAnswers; }
-            set { _missingAnswers = value; }
+            get { return _missingInformation; }
+            set { _missingInformation = value; }
         }
 
         public ADLFamilyMultiDayReportOutput()

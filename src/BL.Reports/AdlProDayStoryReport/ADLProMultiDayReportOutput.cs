@@ -76,16 +76,16 @@ namespace BL.Reports.AdlProDayStoryReport
         {
             if (unkonwnClusters.Any())
             {
-                var missingClusters1 = new GetResidentActivityMissingInformation();
-                missingClusters1.MissingInfoType = DataLostPeriodTypes.Undefined.ToReportString();
+                var unknownClustersInformation = new GetResidentActivityMissingInformation();
+                unknownClustersInformation.MissingInfoType = DataLostPeriodTypes.Undefined.ToReportString();
                 var intervals = unkonwnClusters.Select(z => new GetResidentActivityMissingInformationInterval
                 {
                     StartTime = z.StartTime,
                     EndTime = z.EndTime.Value,
                     PreviousActivity = z.PreviousLogicalActivity.ToMultiDayStoryReportActivityType().ToString()
                 }).ToArray();
-                missingClusters1.Intervals.AddRange(intervals.OrderBy(o => o.StartTime));
-                MissingInformation.Add(missingClusters1);
+                unknownClustersInformation.Intervals.AddRange(intervals.OrderBy(o => o.StartTime));
+                MissingInformation.Add(unknownClustersInformation);
             }
         }
         private void LoadMissingData(List<IEventDataLost> dataLostPeriods)

@@ -233,14 +233,14 @@ namespace BL.Reports.AdlProDayStoryReport
 
                 if (previousFrontDoor != null)
                 {
-                    var o = GetFrontDoorOutOfHome(previousFrontDoor,
+                    var outOfHome = GetFrontDoorOutOfHome(previousFrontDoor,
                         _reportActivtyList
                             .Where(o => o.StartTime > previousFrontDoor.StartTime)
                             .ToArray());
 
-                    if (o != null)
+                    if (outOfHome != null)
                     {
-                        _reportOutOfHomeList.Add(o);
+                        _reportOutOfHomeList.Add(outOfHome);
                     }
                 }
             }
@@ -255,10 +255,10 @@ namespace BL.Reports.AdlProDayStoryReport
 
                 if (lastActivity is { LogicalLocation: ActvtTypes.AckFrontDoor })
                 {
-                    var o = GetFrontDoorOutOfHome(lastActivity, _reportActivtyList.ToArray());
-                    if (o != null)
+                    var outOfHome = GetFrontDoorOutOfHome(lastActivity, _reportActivtyList.ToArray());
+                    if (outOfHome != null)
                     {
-                        _reportOutOfHomeList.Add(o);
+                        _reportOutOfHomeList.Add(outOfHome);
                     }
                 }
             }
@@ -272,11 +272,11 @@ namespace BL.Reports.AdlProDayStoryReport
 
             foreach (var frontDoor in frontDoors)
             {
-                var o = GetFrontDoorOutOfHome(frontDoor, _reportActivtyList
+                var outOfHome = GetFrontDoorOutOfHome(frontDoor, _reportActivtyList
                     .Where(o => o.StartTime > frontDoor.StartTime).ToArray());
-                if (o != null)
+                if (outOfHome != null)
                 {
-                    _reportOutOfHomeList.Add(o);
+                    _reportOutOfHomeList.Add(outOfHome);
                 }
             }
         }
