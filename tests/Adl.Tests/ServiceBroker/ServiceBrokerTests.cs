@@ -19,7 +19,7 @@ using ServiceBroker.Infrastructure.Interfaces.Publisher;
 using WeR.Infrastructure.Infrastructure.Ioc;
 using Xunit;
 
-namespace Adl.Tests.Messaging
+namespace Adl.Tests.ServiceBroker
 {
     /// <summary>
     /// Publishing through ServiceBrokerCache and listening through IListenerManager, over the global container and
