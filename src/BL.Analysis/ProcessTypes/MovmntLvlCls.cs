@@ -266,7 +266,7 @@ namespace BL.Analysis.ProcessTypes
                                         }
                                         reader.Close();
                                     }
-                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP (15) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iActvtDevId + ") AND (CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "') AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt desc");
+                                    reader = sDbConnet.SelectData("ActvtTbl", "TOP (15) PERCENT COUNT(ActvtId) AS iCnt, CONVERT(varchar, DateTime, 103) AS CntDt", "(CpId = " + sCpId + ") AND (ActvtDevId = " + iActvtDevId + ") AND (((CONVERT(varchar, DateTime, 108) >= '" + sStart + "') AND (CONVERT(varchar, EndTime, 108) < '" + sEnd + "'))" + sEndIgnr + ") AND (DATENAME(weekday, DateTime) = '" + sDyOfWk + "') " + sFilter + " GROUP BY CONVERT(varchar, DateTime, 103)", "iCnt desc");
                                     if (reader != null)
                                     {
                                         while (reader.Read())
