@@ -467,7 +467,7 @@ namespace LORRITOR.EventUploader.BE.Consumer
                         }
                     }
                 }
-                TransmissionErrorStateChanged(_disableTransmission);
+                TransmissionErrorStateChanged(_disableTransmission && ActivateHeartbeatOnError);
             }
         }
 
