@@ -112,6 +112,21 @@ namespace Adl.Tests.EventUploader
         }
 
         [Fact]
+        public void A_subscriber_without_heartbeat_goes_on_sending_past_too_many_failures()
+        {
+            var failingEvents = 3;
+            using var receiver = new HttpReceiver { Answer = request => request.Path == "/events" && failingEvents-- > 0 ? HttpStatusCode.InternalServerError : HttpStatusCode.OK };
+            TestDatabase.Use();
+            TestDatabase.Execute(Classes, Subscriber(1, 1, 1), "INSERT INTO EupPanelSubscribers VALUES (10, 1)");
+
+            var (_, exitCode) = Run(Alert(10, "EHCP_PANIC_ALARM", DateTime.UtcNow), receiver,
+                ("EUP_Subscriber__1__RetriesInterval", "300"), ("EUP_Subscriber__1__MaxTransmissionErrors", "1"));
+
+            Assert.Equal(0, exitCode);
+            Assert.Equal(new[] { "/events 500", "/events 500", "/events 500", "/events 200" }, receiver.Requests.Select(o => $"{o.Path} {o.Status}"));
+        }
+
+        [Fact]
         public void A_failed_sending_is_retried_and_after_too_many_failures_the_heartbeat_clears_the_error_state()
         {
             var failingEvents = 2;
