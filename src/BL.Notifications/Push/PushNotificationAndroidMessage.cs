@@ -29,11 +29,8 @@ namespace BL.Notifications.Push {
         [JsonProperty( "to", NullValueHandling = NullValueHandling.Ignore )]
         public string Recipient { get; set; }
 
-        [JsonIgnore]
-        public string Recipients { get; set; }
-
         [JsonProperty( "registration_ids", NullValueHandling = NullValueHandling.Ignore )]
-        private string[] RecipientList { get; set; }
+        public string[] Recipients { get; set; }
 
         [JsonProperty( "notification", NullValueHandling = NullValueHandling.Ignore )]
         public PushNotificationAndroidMessageDataNotification Notification { get; set; }
@@ -47,8 +44,7 @@ namespace BL.Notifications.Push {
             var message = new PushNotificationAndroidMessage();
 
             if ( HasMultipleRecipients ) {
-                message.Recipients = inputParameters.PushData.GetRecipientsAsString();
-                message.RecipientList = inputParameters.PushData.Recipients.ToArray();
+                message.Recipients = inputParameters.PushData.Recipients.ToArray();
             }
             else { 
                 message.Recipient = inputParameters.PushData.Recipients.First();
