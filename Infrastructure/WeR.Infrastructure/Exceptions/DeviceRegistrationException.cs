@@ -8,11 +8,5 @@ namespace WeR.Infrastructure.Exceptions
         public DeviceRegistrationException(string message) : base(message)
         {
         }
-
-        public new string AdditionalDetails
-        {
-            get { return base.AdditionalDetails; }
-            set { base.AdditionalDetails = value; }
-        }
     }
 }
