@@ -7,6 +7,7 @@ using BL.ServiceBroker.Configuration;
 using BL.ServiceBroker.Consumer;
 using BL.ServiceBroker.Publisher;
 using BL.ServiceBroker.ServerMessage;
+using BL.ServiceBroker.ServerMessage.Payload;
 using Broker;
 using ServiceBroker.Infrastructure.Cache;
 using ServiceBroker.Infrastructure.Dto;
@@ -28,6 +29,7 @@ namespace Adl.Tests.ServiceBroker
     [Collection("IocManager.Instance")]
     public class ServiceBrokerTests
     {
+        /// <summary>A payload of a type that the program doesn't hold.</summary>
         public class TextPayload : IServerMessagePayload
         {
             public ServerMessageHeader Header { get; set; } = new ServerMessageHeader();
@@ -40,7 +42,7 @@ namespace Adl.Tests.ServiceBroker
 
             public MessageConsumerResponse HandleMessage(IServerMessagePayload message)
             {
-                Texts.Enqueue(((TextPayload)message).Text);
+                Texts.Enqueue(((KafkaMessageServerMessagePayload)message).Message);
                 return MessageConsumerResponse.CreateOk();
             }
 
@@ -111,10 +113,10 @@ namespace Adl.Tests.ServiceBroker
         }
 
         /// <summary>
-        /// Publishes <paramref name="text"/> to the channel, listens on its queue until <paramref name="responses"/>
-        /// responses came (or 5 s), stops, and returns them.
+        /// Publishes <paramref name="text"/> (a Kafka message payload; after <paramref name="first"/>, if given) to the channel, listens
+        /// on its queue until <paramref name="responses"/> responses came (or 5 s), stops, and returns them.
         /// </summary>
-        private static List<MessageHandledEventArgs> PublishAndListen(string name, string text, int delayTime, int responses)
+        private static List<MessageHandledEventArgs> PublishAndListen(string name, string text, int delayTime, int responses, IServerMessagePayload first = null)
         {
             var handled = new BlockingCollection<MessageHandledEventArgs>();
             var listenerManager = IocManager.Instance.Resolve<IListenerManager>();
@@ -122,10 +124,14 @@ namespace Adl.Tests.ServiceBroker
             listenerManager.StartListeners("BrokerTestChannel" + name);
             try
             {
-                var payload = new TextPayload { Text = text, Header = { DelayTime = delayTime } };
-                var message = IocManager.Instance.Resolve<IServerMessageBuilder>().Build(payload);
-                var published = ServiceBrokerCache.Instance.GetPublisherProxy("BrokerTestChannel" + name).Publish(message).Result;
-                Assert.True(Assert.Single(published).IsSuccessResponse());
+                foreach (var payload in new[] { first, new KafkaMessageServerMessagePayload { Message = text, Header = new ServerMessageHeader { DelayTime = delayTime } } })
+                {
+                    if (payload == null)
+                        continue;
+                    var message = IocManager.Instance.Resolve<IServerMessageBuilder>().Build(payload);
+                    var published = ServiceBrokerCache.Instance.GetPublisherProxy("BrokerTestChannel" + name).Publish(message).Result;
+                    Assert.True(Assert.Single(published).IsSuccessResponse());
+                }
 
                 var result = new List<MessageHandledEventArgs>();
                 while (result.Count < responses && handled.TryTake(out var args, TimeSpan.FromSeconds(5)))
@@ -141,7 +147,8 @@ namespace Adl.Tests.ServiceBroker
         [Fact]
         public void A_message_published_to_a_channel_reaches_its_configured_consumer_and_is_acknowledged()
         {
-            var handled = PublishAndListen("Recording", "hello", 0, 1);
+            // a message naming a type that the program doesn't hold is not rebuilt, and dropped
+            var handled = PublishAndListen("Recording", "hello", 0, 2, new TextPayload { Text = "foreign" });
 
             var args = Assert.Single(handled);
             Assert.Equal("BrokerTestRecording", args.ConsumerName);
