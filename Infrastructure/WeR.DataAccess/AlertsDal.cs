@@ -9,10 +9,13 @@ namespace WeR.DataAccess
 {
     public class AlertsDal : IAlertsDal
     {
-        /// <summary>The handling session of the panel's latest open alert (of the group <paramref name="filter"/>, 0: any); 0 when none.</summary>
-        public int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, int filter) => SqlDataAccess.Scalar<int>(
-            "SELECT iAlrtHndlrId FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId IS NOT NULL AND iAlertStstus < 3 AND (@Filter = 0 OR iAlertTypeId = @Filter) " +
-            "ORDER BY iAlertStatusId DESC LIMIT 1", ("PanelId", panelId), ("Filter", filter));
+        /// <summary>
+        /// The handling session of the panel's latest alert whose state is below <paramref name="filter"/>, the caller's condition: a state
+        /// and the alert groups it takes, e.g. "3 AND ([iAlertTypeId] =4)", built from numbers; 0 when none.
+        /// </summary>
+        public int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, string filter) => SqlDataAccess.Scalar<int>(
+            "SELECT iAlrtHndlrId FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId IS NOT NULL AND iAlertStstus < " + filter +
+            " ORDER BY iAlertStatusId DESC LIMIT 1", ("PanelId", panelId));
 
         /// <summary>Saves the alert; its id.</summary>
         public int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo, string alertMessage, int alertHandlerSessionId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime, DateTime panelTime, DateTime serverTime, DateTime serverUtcTime, Guid alertRawId, E_AlertType eAlrtSubType, int ruleId, IAlertAttributeCollection alertAttributeCollection, DEVICE_TYPE? baseDeviceType) =>

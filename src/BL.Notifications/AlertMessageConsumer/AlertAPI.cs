@@ -145,10 +145,8 @@ namespace BL.Notifications.AlertMessageConsumer
                         alrtGrpSufx = alrtGrpPrfx + eAlrtGroupType.GetHashCode().ToString(CultureInfo.InvariantCulture) + ")";
                     }
 
-                    int parsedFiltr = 0;
                     string sSesCnd = alrtGrpSufx;
-                    int.TryParse("3" + sSesCnd, out parsedFiltr);
-                    int iActSesnID = _alertsDal.GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(iCpId, parsedFiltr);
+                    int iActSesnID = _alertsDal.GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(iCpId, "3" + sSesCnd);
 
                     if (iActSesnID == 0 && eAlrtGroupType != eAlertGroupType.CtlPanel)
                     {
@@ -562,9 +560,9 @@ namespace BL.Notifications.AlertMessageConsumer
             int retVal = default(int);
 
                 int dvCde;
-                if (int.TryParse(string.Format("{0}{1}", sActvSesn, sSesCnd), out dvCde))
+                if (int.TryParse(sActvSesn, out dvCde))
                 {
-                    retVal = this._alertHandlerDataManager.UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(panelid, dvCde);
+                    retVal = this._alertHandlerDataManager.UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(panelid, string.Format("{0}{1}", dvCde, sSesCnd));
                 }
                 else
                 {

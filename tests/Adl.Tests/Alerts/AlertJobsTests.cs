@@ -74,6 +74,9 @@ namespace Adl.Tests.Alerts
             _consumer.HandleMessage(payload);
         }
 
+        private static string[] Sessions() => SqlDataAccess.Query(
+            "SELECT concat_ws(' ', iAlertSubType, iAlertTypeId, iAlrtHndlrId, iSubStsId) FROM ActvtAlrtStsTbl ORDER BY iAlertStatusId", r => r.Value<string>(0)).ToArray();
+
         private static string[] Alerts() => SqlDataAccess.Query(
             "SELECT concat_ws(' ', iCpId, iAlertSubType, iAlertStstus, sAlrt) FROM ActvtAlrtStsTbl ORDER BY iAlertStatusId", r => r.Value<string>(0)).ToArray();
 
@@ -96,7 +99,8 @@ namespace Adl.Tests.Alerts
             Assert.Equal(new[] { "1 Emergency 0 #{c}Emergency|Pendant|LVL_HIGH|", "1 None 0 #{c}PUSH_CONFIG_FAILED|Pendant|LVL_HIGH|" }, Alerts());
             Assert.Contains("\"Value\":\"48.85\"", SqlDataAccess.Scalar<string>("SELECT AlertAttributes FROM ActvtAlrtStsTbl WHERE iAlertStatusId = 1"));
             Assert.True(SqlDataAccess.Scalar<bool>("SELECT bBypass FROM CpUsrTbl WHERE iCpId = 1"));
-            Assert.Equal(1, SqlDataAccess.Scalar<int>("SELECT ErrorHandlerId FROM Devices WHERE DeviceId = 3"));
+            // the device alert's own handling session: the emergency's is of another group
+            Assert.Equal(2, SqlDataAccess.Scalar<int>("SELECT ErrorHandlerId FROM Devices WHERE DeviceId = 3"));
             Assert.Equal("Sick Feels dizzy rose", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', AlertType, AlertText, Param1) FROM ManualAlerts"));
             Assert.Equal("1 EHCP_KEEP_ALIVE", SqlDataAccess.Scalar<string>("SELECT concat_ws(' ', PanelId, EhcpEvent) FROM AlertHandlerDiscardedAlerts"));
             Assert.Equal(2, SqlDataAccess.Scalar<int>("SELECT count(*) FROM AlertRtProc WHERE iCpId = 1 AND OriginalMsg = '1001 EV'"));
@@ -128,6 +132,8 @@ namespace Adl.Tests.Alerts
                 Assert.Equal(new[] { "1 Battery 0 #{c}Battery|Front door|LVL_HIGH|", "1 DoorOpen 0 #{c}DoorOpen|Front door|LVL_HIGH|", "1 EHCP_MBL__BLUETOOTH_IS_ON 4 #{c}EHCP_MBL__BLUETOOTH_IS_ON|#{c}CONTROL_PANEL||",
                     $"1 MedEmerg 0 #{{c}}MedEmerg|{pendant}|LVL_HIGH|EHCP_MEDICAL_EMERGENCY_BUTTON_PRESSED",
                     "1 MinutesOutOfDoor 0 #{c}MinutesOutOfDoor|Control Panel|LVL_HIGH|125" }, Alerts());
+                // an alert joins the open handling session of its group (15 technical, 5 activity, 6 acute) as its next sub-status
+                Assert.Equal(new[] { "Battery 15 1 1", "DoorOpen 5 2 1", "EHCP_MBL__BLUETOOTH_IS_ON 15 1 2", "MedEmerg 6 3 1", "MinutesOutOfDoor 5 2 2" }, Sessions());
                 Assert.Equal("2024-05-01 09:55:00 2024-05-01 12:00:00", SqlDataAccess.Scalar<string>(
                     "SELECT concat_ws(' ', PrsnceTimeDate, EndTimeDate) FROM ActvtUsrPrsnceTbl WHERE CpId = 1 AND bIsAtHome = 0"));
                 Assert.Contains("\"commandCode\":\"SendOutOfHomeConfiguration\",\"parameters\":{\"outOfHomeSeconds\":7200}", Assert.Single(File.ReadAllLines(outbox)));

@@ -9,7 +9,7 @@ namespace WeR.Infrastructure.Interfaces.Alerts
     /// </summary>
     public interface IAlertsDal
     {
-        int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, int filter);
+        int GetIdFromActvtAlrtStsTblWithAlrtHndlrIdHasValue(int panelId, string filter);
 
         int AddNewAlert(int iCpId, eAlertGroupType eAlrtGroupType, int alertState, DateTime alerttDateTime, string sAlrtInfo,
             string alertMessage, int alertHandlerSessionId, int subStsId, string sPrm1, string sPrm2, string sPrm3, EHCP_EVENT? ehcpEvent, DateTime panelUtcTime,
