@@ -146,20 +146,22 @@ namespace Adl.Tests.Notifications
             using var pushy = new HttpReceiver();
             Panel(pushy.Url, Certificate());
             TestDatabase.Execute(Wants(2, EHCP_EVENT.FIRE_ALERT), Wants(3, EHCP_EVENT.FIRE_ALERT), Wants(4, EHCP_EVENT.FIRE_ALERT), Wants(5, EHCP_EVENT.FIRE_ALERT),
-                Wants(1, EHCP_EVENT.EHCP_PANIC_ALARM), "INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId, VendorId) VALUES ('FIRE_ALERT', 'Smoke in {0}', 10, 1, 8)");
+                Wants(1, EHCP_EVENT.EHCP_PANIC_ALARM), Wants(5, EHCP_EVENT.DOOR), "INSERT INTO ResourcesLocalized (ResourceKey, Value, EntityType, LanguageId, VendorId) VALUES " +
+                "('FIRE_ALERT', 'Smoke in {0}', 10, 1, 8), ('DOOR', 'Door opened: {0}', 10, 1, 8)");
 
-            IocManager.Instance.Resolve<IPushNotificationHandler>().SendPushNotificationAlert(new PushAlertMessageInputParametersDto
-            {
-                PanelId = 30, MessageBody = "Smoke detected", DeviceLabel = "Hall",
-                AlertMsg = new AlertMsg
+            foreach (var (ehcpEvent, body, zone) in new[] { (EHCP_EVENT.FIRE_ALERT, "Smoke detected", "Kitchen"), (EHCP_EVENT.DOOR, "Door opened", "Front door") })
+                IocManager.Instance.Resolve<IPushNotificationHandler>().SendPushNotificationAlert(new PushAlertMessageInputParametersDto
                 {
-                    PanelId = 30, SpecificEvent = new EHCP_EVENT_MESSAGE { ehcpEvent = EHCP_EVENT.FIRE_ALERT },
-                    AlertAttributes = new AlertAttributeCollection { new NotificationParameter { Key = AlertAttributeTypeEnum.ZoneName, Value = "Kitchen" } }
-                }
-            });
+                    PanelId = 30, MessageBody = body, DeviceLabel = "Hall",
+                    AlertMsg = new AlertMsg
+                    {
+                        PanelId = 30, SpecificEvent = new EHCP_EVENT_MESSAGE { ehcpEvent = ehcpEvent },
+                        AlertAttributes = new AlertAttributeCollection { new NotificationParameter { Key = AlertAttributeTypeEnum.ZoneName, Value = zone } }
+                    }
+                });
 
-            // Dan by the default builder (the SMS text), Eli of vendor TorviDex by its fire builder; Ruth wants no fire pushes
-            Assert.Equal(new[] { ("fcm-dan", null, "Smoke detected"), ("fcm-eli", "CHL Alert!", "Smoke in Kitchen") },
+            // Dan by the default builder (the SMS text), Eli of vendor TorviDex by its fire and door builders (the door's zone); Ruth wants no fire pushes
+            Assert.Equal(new[] { ("fcm-dan", null, "Smoke detected"), ("fcm-eli", "CHL Alert!", "Smoke in Kitchen"), ("fcm-eli", "CHL Alert!", "Door opened: Front door") },
                 Outbox("fcm").Select(o => ((string)o["to"], (string)o["notification"]["title"], (string)o["notification"]["body"])));
             Assert.Equal("ab12cd", (string)Assert.Single(Outbox("apns"))["token"]);
             Assert.StartsWith("POST /push?api_key=pushy-key {\"to\":\"pushy-mia\",\"notification\":{\"body\":\"Smoke detected\"}", Assert.Single(pushy.Requests).ToString());

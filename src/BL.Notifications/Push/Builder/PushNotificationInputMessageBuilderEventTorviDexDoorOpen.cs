@@ -25,7 +25,7 @@ namespace BL.Notifications.Push.Builder
         {
             message.Title = "CHL Alert!";
             message.Boby = string.Format(resourceValueDto.Value,
-                AlertAttributeCollectionHelper.TryGetValueFromAttributeCollection(input.AlertMsg.AlertAttributes, AlertAttributeTypeEnum.CHL_MSG_CODE));
+                AlertAttributeCollectionHelper.TryGetValueFromAttributeCollection(input.AlertMsg.AlertAttributes, AlertAttributeTypeEnum.ZoneName, string.Empty));
 
             var irregularBodyValues = new Dictionary<string, string>
             {
