@@ -299,7 +299,7 @@ namespace BL.Analysis.ProcessTypes
                         }
                         if (iActvtDys == 0)
                         {
-                            break;
+                            continue;
                         }
                     }
                 }
