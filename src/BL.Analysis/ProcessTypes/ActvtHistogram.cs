@@ -1054,6 +1054,7 @@ namespace BL.Analysis.ProcessTypes
                     cDbConnett = new SqlDatabase();
                     cDbConnett1 = new SqlDatabase();
                     cDbConnett2 = new SqlDatabase();
+                    pXls = new StaticWebReportCls();
                     cActvtHistFinal = new C_ActvtHistFinal[1];
                     cActvtHistFinal[0] = new C_ActvtHistFinal();
                     DbRder = cDbConnett2.SelectData("StdPtrnTbl", "[iCpId],[iDevId]", "[AnalysisTypeId]=" + sAnalysisType.GetHashCode() + " AND [StdPtrnGrpTypeId] = " + 8
