@@ -594,8 +594,8 @@ namespace BL.Analysis.ProcessTypes
                     {
                         bool bDtVal = (int.Parse(sCalTime1.Substring(0, 2)) > int.Parse(sCalTime2.Substring(0, 2)));
 
-                        string sDyOfWk = eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTVT ? "( convert(varchar, [DateTime], 108) >= '" + sCalTime1 + "' AND   convert(varchar, [DateTime], 108) <  '" + sCalTime2 + "' ) "
-                            + "AND  [ActvtDevId] = " + sDvId + " AND [CpId]=" + sCpId + " AND [DateTime]>'" + string.Format("{0:yyyy-MM-dd}", dDtWnd) + " 00:00:00' "
+                        string sDyOfWk = eHistoMode == E_ActvtHistMode.E_ACTVT_HIST_MODE_ACTVT ? "( convert(varchar, [StartTime], 108) >= '" + sCalTime1 + "' AND   convert(varchar, [StartTime], 108) <  '" + sCalTime2 + "' ) "
+                            + "AND  [iDevId] = " + sDvId + " AND [iCpId]=" + sCpId + " AND [StartTime]>'" + string.Format("{0:yyyy-MM-dd}", dDtWnd) + " 00:00:00' "
                             : "( "
                             + (bDtVal ? "( convert(varchar, [StartTime], 108 ) BETWEEN   '" + sCalTime1 + "' AND '23:59:59' ) OR ( convert(varchar, [EndTime], 108 ) BETWEEN   '" + sCalTime1 + "' AND '23:59:59') "
                          + " OR ( convert(varchar, [StartTime], 108 ) BETWEEN '00:00:00' AND '" + sCalTime2 + "' ) OR ( convert(varchar, [EndTime], 108 ) BETWEEN   '00:00:00' AND '" + sCalTime2 + "') "
