@@ -14,11 +14,11 @@ namespace WeR.DataAccess
             SqlDataAccess.Execute("UPDATE CpUsrTbl SET bBypass = @Bypass WHERE iCpId = @PanelId", ("PanelId", panelId), ("Bypass", bypass));
 
         /// <summary>
-        /// The next sub-status number of the panel's alerts of the handling session, <paramref name="alertHandlerSessionId"/> being the caller's
+        /// The next sub-status number of the panel's alerts of the handling session, <paramref name="sessionCondition"/> being the caller's
         /// condition: the session and the alert groups it takes, e.g. "17 AND ([iAlertTypeId] =4)", built from numbers.
         /// </summary>
-        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, string alertHandlerSessionId) => SqlDataAccess.Scalar<int>(
-            "SELECT COALESCE(MAX(iSubStsId), 0) + 1 FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId = " + alertHandlerSessionId, ("PanelId", panelId));
+        public int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, string sessionCondition) => SqlDataAccess.Scalar<int>(
+            "SELECT COALESCE(MAX(iSubStsId), 0) + 1 FROM ActvtAlrtStsTbl WHERE iCpId = @PanelId AND iAlrtHndlrId = " + sessionCondition, ("PanelId", panelId));
 
         /// <summary>The rows of the caller's SELECT statement.</summary>
         public DataTable GetDataTableForSelect(string sql) => SqlDataAccess.Table(sql);

@@ -148,7 +148,7 @@ namespace Adl.Tests.ServiceBroker
         public void A_message_published_to_a_channel_reaches_its_configured_consumer_and_is_acknowledged()
         {
             // a message naming a type that the program doesn't hold is not rebuilt, and dropped
-            var handled = PublishAndListen("Recording", "hello", 0, 2, new TextPayload { Text = "foreign" });
+            var handled = PublishAndListen("Recording", "hello", 0, 1, new TextPayload { Text = "foreign" });
 
             var args = Assert.Single(handled);
             Assert.Equal("BrokerTestRecording", args.ConsumerName);

@@ -9,7 +9,7 @@ namespace WeR.Infrastructure.Interfaces.Panel
     {
         int AddToAlrtHndlrTbl(DateTime alertDateTime, string alertText);
         void SetBypassForCpUsrTbl(int panelId, bool bypass);
-        int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, string alertHandlerSessionId);
+        int UpdateActvtAlrtStsTblAndGetMaxSubStsGrpId(int panelId, string sessionCondition);
         DataTable GetDataTableForSelect(string sql);
     }
 }
